@@ -1,0 +1,12 @@
+namespace Brilemex.Serialization.V29
+{
+    /// <summary>
+    /// Same order as in earlier versions, so saved values stay the same.
+    /// </summary>
+    public enum BodyPart
+    {
+        UpperBody,
+        Fingers,
+        LowerBody,
+    }
+}

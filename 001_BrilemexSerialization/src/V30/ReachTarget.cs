@@ -1,0 +1,11 @@
+namespace Brilemex.Serialization.V30
+{
+    /// <summary>
+    /// Saved by position; LeftFoot is 0 and RightFoot is 1.
+    /// </summary>
+    public enum ReachTarget
+    {
+        LeftFoot,
+        RightFoot,
+    }
+}

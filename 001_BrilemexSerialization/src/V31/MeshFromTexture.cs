@@ -1,0 +1,34 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Brilemex.Serialization.V31
+{
+    /// <summary>
+    /// A textured quad with an optional depth texture and a transform.
+    /// </summary>
+    public sealed class MeshFromTexture
+    {
+        [NotNull] public SerializableTexture2D Texture2D { get; set; }
+        [CanBeNull] public SerializableTexture2D Texture2DDepth { get; set; }
+        public Vector3 Position { get; set; }
+        public Quaternion Rotation { get; set; }
+        public Vector3 Scale { get; set; }
+        public float DepthFactor { get; set; }
+
+        /// <summary>
+        /// Only the depth texture may be null; a null main texture throws while upgrading.
+        /// </summary>
+        [NotNull] public static MeshFromTexture Upgrade([NotNull] V30.MeshFromTexture old) =>
+            new MeshFromTexture
+            {
+                Texture2D = SerializableTexture2D.Upgrade(old.Texture2D),
+                Texture2DDepth = old.Texture2DDepth == null
+                    ? null
+                    : SerializableTexture2D.Upgrade(old.Texture2DDepth),
+                Position = old.Position,
+                Rotation = old.Rotation,
+                Scale = old.Scale,
+                DepthFactor = old.DepthFactor
+            };
+    }
+}

@@ -1,0 +1,13 @@
+namespace Brilemex.Serialization.V33
+{
+    /// <summary>
+    /// Has four values only; files of this version never hold later model types.
+    /// </summary>
+    public enum BrilemexModelType
+    {
+        Imported,
+        Default,
+        DemoAsset,
+        Builtin,
+    }
+}

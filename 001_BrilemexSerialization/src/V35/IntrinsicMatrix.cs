@@ -1,0 +1,115 @@
+using JetBrains.Annotations;
+
+namespace Brilemex.Serialization.V35
+{
+  /// <summary>
+  /// Camera intrinsics stored as a 3x4 matrix of doubles, element Mrc being row r, column c.
+  /// </summary>
+  public sealed class IntrinsicMatrix
+  {
+    public double M00 { get; set; }
+
+    public double M01 { get; set; }
+
+    public double M02 { get; set; }
+
+    public double M03 { get; set; }
+
+    public double M10 { get; set; }
+
+    public double M11 { get; set; }
+
+    public double M12 { get; set; }
+
+    public double M13 { get; set; }
+
+    public double M20 { get; set; }
+
+    public double M21 { get; set; }
+
+    public double M22 { get; set; }
+
+    public double M23 { get; set; }
+
+    /// <summary>
+    /// Copies all twelve elements unchanged; the V34 and V35 layouts hold the same values.
+    /// </summary>
+    [NotNull]
+    public static IntrinsicMatrix Upgrade([NotNull] global::Brilemex.Serialization.V34.IntrinsicMatrix old)
+      => new IntrinsicMatrix {
+        M00 = old.M00,
+        M01 = old.M01,
+        M02 = old.M02,
+        M03 = old.M03,
+        M10 = old.M10,
+        M11 = old.M11,
+        M12 = old.M12,
+        M13 = old.M13,
+        M20 = old.M20,
+        M21 = old.M21,
+        M22 = old.M22,
+        M23 = old.M23 };
+  }
+
+  /// <summary>
+  /// Extrinsics stored as a full 4x4 matrix, so unlike the intrinsics it carries a fourth row.
+  /// </summary>
+  public sealed class ExtrinsicsMatrix
+  {
+    public double M00 { get; set; }
+
+    public double M01 { get; set; }
+
+    public double M02 { get; set; }
+
+    public double M03 { get; set; }
+
+    public double M10 { get; set; }
+
+    public double M11 { get; set; }
+
+    public double M12 { get; set; }
+
+    public double M13 { get; set; }
+
+    public double M20 { get; set; }
+
+    public double M21 { get; set; }
+
+    public double M22 { get; set; }
+
+    public double M23 { get; set; }
+
+    public double M30 { get; set; }
+
+    public double M31 { get; set; }
+
+    public double M32 { get; set; }
+
+    public double M33 { get; set; }
+
+    /// <summary>
+    /// Copies all sixteen elements unchanged. A new element added to either version must be added
+    /// here too, or it loads as zero.
+    /// </summary>
+    [NotNull]
+    public static ExtrinsicsMatrix Upgrade([NotNull] global::Brilemex.Serialization.V34.ExtrinsicsMatrix old)
+      => new ExtrinsicsMatrix {
+        M00 = old.M00,
+        M01 = old.M01,
+        M02 = old.M02,
+        M03 = old.M03,
+        M10 = old.M10,
+        M11 = old.M11,
+        M12 = old.M12,
+        M13 = old.M13,
+        M20 = old.M20,
+        M21 = old.M21,
+        M22 = old.M22,
+        M23 = old.M23,
+        M30 = old.M30,
+        M31 = old.M31,
+        M32 = old.M32,
+        M33 = old.M33 };
+  }
+}

@@ -1,0 +1,41 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Brilemex.Serialization.V39
+{
+	#region Data
+
+	/// <summary>
+	/// A textured quad or mesh placed in the scene, with an optional depth texture scaled by
+	/// DepthFactor.
+	/// </summary>
+	[Serializable]
+	public sealed class MeshFromTexture
+	{
+		[NotNull]
+		public SerializableTexture2D Texture2D { get; set; }
+
+		[CanBeNull]
+		public SerializableTexture2D Texture2DDepth { get; set; }
+
+		public Vector3 Position { get; set; }
+		public Quaternion Rotation { get; set; }
+		public Vector3 Scale { get; set; }
+		public float DepthFactor { get; set; }
+
+		[NotNull]
+		public static MeshFromTexture Upgrade([NotNull] V38.MeshFromTexture old) =>
+			new MeshFromTexture
+			{
+				Texture2D = SerializableTexture2D.Upgrade( old.Texture2D ) ,
+				Texture2DDepth = old.Texture2DDepth != null
+					                 ? SerializableTexture2D.Upgrade( old.Texture2DDepth )
+					                 : null ,
+				Position = old.Position , Rotation = old.Rotation , Scale = old.Scale ,
+				DepthFactor = old.DepthFactor ,
+			};
+	}
+
+	#endregion
+}

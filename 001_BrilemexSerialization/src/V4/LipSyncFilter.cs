@@ -1,0 +1,14 @@
+using JetBrains.Annotations;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Brilemex.Serialization.V4
+{
+    /// <summary>
+    /// Has no settings. Upgrading only keeps the fact that the filter is present.
+    /// </summary>
+    public sealed class LipSyncFilter
+    {
+        [NotNull] public static LipSyncFilter Upgrade([NotNull] Brilemex.Serialization.V3.LipSyncFilter old) =>
+            new LipSyncFilter();
+    }
+}

@@ -1,0 +1,19 @@
+using JetBrains.Annotations;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Brilemex.Serialization.V4
+{
+    /// <summary>
+    /// V4 foot-sliding removal settings. Threshold and Offset are copied unchanged.
+    /// </summary>
+    public sealed class RemoveFootSlidingFilter
+    {
+        public float Threshold { get; set; }
+        public float Offset { get; set; }
+
+        [NotNull]
+        public static RemoveFootSlidingFilter Upgrade(
+            [NotNull] Brilemex.Serialization.V3.RemoveFootSlidingFilter old) =>
+            new RemoveFootSlidingFilter { Threshold = old.Threshold, Offset = old.Offset };
+    }
+}

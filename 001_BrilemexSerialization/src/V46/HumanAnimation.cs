@@ -1,0 +1,31 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Brilemex.Serialization.V46
+{
+
+/// <summary>
+/// Muscle curves, plus root, feet and hands poses.
+/// </summary>
+public sealed class HumanAnimation
+{
+    [NotNull] public PoseAnimation                          Body         { get; set; }
+    [NotNull] public PoseAnimation                          LeftFoot      { get; set; }
+    [NotNull] public PoseAnimation                          LeftHand      { get; set; }
+    [NotNull] public AnimationCurve[]                       Muscles      { get; set; }
+    [NotNull] public PoseAnimation                          RightFoot     { get; set; }
+    [NotNull] public PoseAnimation                          RightHand     { get; set; }
+
+    [NotNull]
+    public static HumanAnimation Upgrade([NotNull] V45.HumanAnimation old) =>
+        new HumanAnimation
+        {
+            Muscles   = old.Muscles,
+            Body      = PoseAnimation.Upgrade(old.Body),
+            LeftFoot  = PoseAnimation.Upgrade(old.LeftFoot),
+            RightFoot = PoseAnimation.Upgrade(old.RightFoot),
+            LeftHand  = PoseAnimation.Upgrade(old.LeftHand),
+            RightHand = PoseAnimation.Upgrade(old.RightHand),
+        };
+}
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Brilemex
+{
+    /// <summary>
+    /// Keeps the takes loaded by Execute so Undo can remove exactly those from the project.
+    /// </summary>
+    public sealed class ImportTakeCommand : IUndoableAction
+    {
+        private readonly string _nameOfTake;
+        private readonly string _path;
+        private List<PlayableTake> _state;
+        
+        public ImportTakeCommand([NotNull] string path, [NotNull] string nameOfTake = "")
+        {
+            _path = path;
+            _nameOfTake = nameOfTake;
+        }
+
+        public void Execute(CurrentProject a)
+        {
+            // Holds the takes created by this import. Undo depends on it being set.
+            _state = a.LoadAnimationsFromFile(_path, _nameOfTake);
+        }
+
+        public void Undo(CurrentProject a)
+        {
+            foreach (PlayableTake state in _state)
+            {
+                // Each take is removed from the project before it is disposed.
+                a.ProjectData.Takes.Remove(state);
+                state.Dispose();
+            }
+            _state = null;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Brilemex.Components;
+
+namespace Brilemex.Panels
+{
+    /// <summary>
+    /// Builds a stretchable viewport that shows the camera's render texture and routes pointer
+    /// input to the camera.
+    /// </summary>
+    public sealed class CameraPanel : IPanelBuilder
+    {
+        readonly CurrentProject currentProject;
+        readonly UnityLikeCamera camera;
+        readonly Action doubleClick;
+        
+        public CameraPanel(CurrentProject currentProject, UnityLikeCamera camera, Action doubleClick = null)
+        {
+            this.currentProject = currentProject;
+            this.camera = camera;
+            this.doubleClick = doubleClick;
+        }
+        
+        public PanelHandle Attach(Transform parent, int index)
+        {
+            var go = new GameObject("CameraImage");
+            var rectTransform = go.AddComponent<RectTransform>();
+            rectTransform.SetParent(parent, false);
+            rectTransform.SetSiblingIndex(index);
+            go.AddComponent<CanvasRenderer>();
+            var layout = go.AddComponent<LayoutElement>();
+            layout.flexibleWidth = 1f;
+            layout.flexibleHeight = 1f;
+            var rawImage = go.AddComponent<RawImage>();
+            // The resizer owns the texture; the raw image and the camera's target must both point
+            // at that same texture.
+            var resizer = CameraRenderTextureResizer.Create(go);
+            var preview = go.AddComponent<CameraPreviewComponent>();
+            resizer.UnityCamera = camera.MainCamera;
+            rawImage.texture = resizer.texture;
+            camera.MainCamera.targetTexture = resizer.texture;
+            // Only the vertical wheel delta zooms; horizontal scrolling is ignored.
+            preview.Scroll += ev => camera.Zoom(ev.scrollDelta.y, 10f);
+
+            // Any click switches the active take to Timeline; only a left double click also
+            // toggles the take video panel.
+            void OnClick(PointerEventData ev)
+            {
+                currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
+                if (ev != null && ev.button == PointerEventData.InputButton.Left && ev.clickCount == 2)
+                {
+                    doubleClick?.Invoke();
+                    currentProject.ProjectData.IsTakeVideoPanelVisible = !currentProject.ProjectData.IsTakeVideoPanelVisible;
+                }
+            }
+            preview.PointerClick += OnClick;
+            // With the drag threshold off, the first pointer movement starts a drag, so navigation
+            // begins without a dead zone.
+            preview.InitializePotentialDrag += ev => ev.useDragThreshold = false;
+            preview.BeginDrag += camera.HandlePointerDown;
+            preview.Drag += camera.HandleDrag;
+            preview.EndDrag += camera.HandlePointerUp;
+            
+            // On detach the camera stops rendering into this panel's texture; the checks skip a
+            // camera already destroyed.
+            return new PanelHandle(rectTransform, () =>
+            {
+                if (camera && camera.MainCamera)
+                    camera.MainCamera.targetTexture = null;
+            });
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace RuntimeGizmos
+{
+    public enum CenterType
+    {
+        /// <summary>
+        /// All is the first member, so it is the default value.
+        /// </summary>
+        All, 
+        Solo
+    }
+}
