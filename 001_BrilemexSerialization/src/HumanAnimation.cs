@@ -28,7 +28,7 @@ namespace Brilemex.Serialization
         public PoseAnimation RightHand { get; set; }
 
         [NotNull]
-        public static HumanAnimation Upgrade([NotNull] V42.HumanAnimation old)
+        public static HumanAnimation Upgrade([NotNull] V46.HumanAnimation old)
         {
             // Muscles carries over the old curve array by reference, while each pose track goes
             // through PoseAnimation.Upgrade.

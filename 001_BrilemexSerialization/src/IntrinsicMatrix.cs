@@ -23,8 +23,8 @@ namespace Brilemex.Serialization {
         /// axes and puts the principal point at the centre. For 1920×1080 that gives M00 = M11 =
         /// 1152, M02 = 960 and M12 = 540.
         /// </summary>
-        public static Brilemex.Serialization.V46.IntrinsicMatrix From(int width, int height) {
-            return new Brilemex.Serialization.V46.IntrinsicMatrix {
+        public static global::Brilemex.Serialization.V46.IntrinsicMatrix From(int width, int height) {
+            return new global::Brilemex.Serialization.V46.IntrinsicMatrix {
                 M00 = width * .6d,
                 M01 = 0d,
                 M02 = width / 2d,

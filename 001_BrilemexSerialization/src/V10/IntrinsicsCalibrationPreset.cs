@@ -28,7 +28,7 @@ namespace Brilemex.Serialization.V10
         /// by their own steps, other fields are copied unchanged.
         /// </summary>
         [NotNull]
-        public static IntrinsicsCalibrationPreset Upgrade([NotNull] Brilemex.Serialization.V9.IntrinsicsCalibrationPreset old)
+        public static IntrinsicsCalibrationPreset Upgrade([NotNull] global::Brilemex.Serialization.V9.IntrinsicsCalibrationPreset old)
         {
             return new IntrinsicsCalibrationPreset
             {

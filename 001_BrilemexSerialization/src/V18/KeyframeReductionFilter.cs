@@ -10,6 +10,6 @@ public sealed class KeyframeReductionFilter
     public float ReductionAmount { set; get; }
 
     [NotNull]
-    public static KeyframeReductionFilter Upgrade([NotNull] Brilemex.Serialization.V17.KeyframeReductionFilter old) =>
+    public static KeyframeReductionFilter Upgrade([NotNull] global::Brilemex.Serialization.V17.KeyframeReductionFilter old) =>
         new() { ReductionAmount = old.ReductionAmount };
 }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
-using CanBeNull = JetBrains.Annotations.CanBeNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using UnityEngine;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

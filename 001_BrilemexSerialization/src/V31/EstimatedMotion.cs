@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

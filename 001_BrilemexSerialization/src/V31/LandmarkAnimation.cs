@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

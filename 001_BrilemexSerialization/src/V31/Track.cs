@@ -1,6 +1,5 @@
 using System.Linq;
 using JetBrains.Annotations;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

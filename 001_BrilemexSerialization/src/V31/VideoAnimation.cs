@@ -1,6 +1,4 @@
 using JetBrains.Annotations;
-using NotNull = JetBrains.Annotations.NotNullAttribute;
-using CanBeNull = JetBrains.Annotations.CanBeNullAttribute;
 
 namespace Brilemex.Serialization.V31
 {

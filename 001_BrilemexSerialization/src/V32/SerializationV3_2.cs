@@ -19,7 +19,7 @@ namespace Brilemex.Serialization.V32
         [NotNull] public Vector2[][] Lines { get; set; }
 
         [NotNull]
-        public static Annotation Upgrade([NotNull] Brilemex.Serialization.V31.Annotation old)
+        public static Annotation Upgrade([NotNull] global::Brilemex.Serialization.V31.Annotation old)
             => new Annotation { Frame = old.Frame, Message = old.Message, Lines = old.Lines };
     }
 
@@ -38,7 +38,7 @@ namespace Brilemex.Serialization.V32
         /// Every clip is upgraded in order. An empty clip list produces a new empty list.
         /// </summary>
         [NotNull]
-        public static Track Upgrade([NotNull] Brilemex.Serialization.V31.Track old)
+        public static Track Upgrade([NotNull] global::Brilemex.Serialization.V31.Track old)
             => new Track
             {
                 Name                  = old.Name,
@@ -84,7 +84,7 @@ namespace Brilemex.Serialization.V32
         public           Vector3                    PositionOffset             { get; set; }
 
         [NotNull]
-        public static Clip Upgrade([NotNull] Brilemex.Serialization.V31.Clip old)
+        public static Clip Upgrade([NotNull] global::Brilemex.Serialization.V31.Clip old)
             => new Clip
             {
                 Id                          = old.Id,
@@ -125,7 +125,7 @@ namespace Brilemex.Serialization.V32
         [NotNull] public List<IntervalWithTransition> Intervals { get; set; }
 
         [NotNull]
-        public static ReachAnimation Upgrade([NotNull] Brilemex.Serialization.V31.ReachAnimation old)
+        public static ReachAnimation Upgrade([NotNull] global::Brilemex.Serialization.V31.ReachAnimation old)
             => new ReachAnimation
             {
                 Target    = (ReachTarget)old.Target,
@@ -144,7 +144,7 @@ namespace Brilemex.Serialization.V32
         public float TransitionFrom  { get; set; }
         public float TransitionTo    { get; set; }
 
-        public static IntervalWithTransition Upgrade(Brilemex.Serialization.V31.IntervalWithTransition old)
+        public static IntervalWithTransition Upgrade(global::Brilemex.Serialization.V31.IntervalWithTransition old)
             => new IntervalWithTransition
             {
                 From           = old.From,
@@ -163,7 +163,7 @@ namespace Brilemex.Serialization.V32
         public                 SalientAnimationType Type  { get; set; }
         [NotNull] public       List<SalientPose>    Poses { get; set; }
 
-        public static SalientAnimation Upgrade([NotNull] Brilemex.Serialization.V31.SalientAnimation old)
+        public static SalientAnimation Upgrade([NotNull] global::Brilemex.Serialization.V31.SalientAnimation old)
             => new SalientAnimation { Type = (SalientAnimationType)old.Type, Poses = old.Poses.Select(SalientPose.Upgrade).ToList() };
     }
 
@@ -176,7 +176,7 @@ namespace Brilemex.Serialization.V32
         public KeyType Type { get; set; }
         public int     Frame { get; set; }
 
-        public static SalientPose Upgrade([NotNull] Brilemex.Serialization.V31.SalientPose old)
+        public static SalientPose Upgrade([NotNull] global::Brilemex.Serialization.V31.SalientPose old)
             => new SalientPose { Type = (KeyType)old.Type, Frame = old.Frame };
     }
 
@@ -185,7 +185,7 @@ namespace Brilemex.Serialization.V32
         public float ReductionAmount { get; set; }
 
         [NotNull]
-        public static KeyframeReductionFilter Upgrade([NotNull] Brilemex.Serialization.V31.KeyframeReductionFilter old)
+        public static KeyframeReductionFilter Upgrade([NotNull] global::Brilemex.Serialization.V31.KeyframeReductionFilter old)
             => new KeyframeReductionFilter { ReductionAmount = old.ReductionAmount };
     }
 
@@ -195,7 +195,7 @@ namespace Brilemex.Serialization.V32
     public sealed class LipSyncFilter
     {
         [NotNull]
-        public static LipSyncFilter Upgrade([NotNull] Brilemex.Serialization.V31.LipSyncFilter old)
+        public static LipSyncFilter Upgrade([NotNull] global::Brilemex.Serialization.V31.LipSyncFilter old)
             => new LipSyncFilter();
     }
 
@@ -204,7 +204,7 @@ namespace Brilemex.Serialization.V32
         public uint WindowSize { get; set; }
 
         [NotNull]
-        public static MedianFilter Upgrade([NotNull] Brilemex.Serialization.V31.MedianFilter old)
+        public static MedianFilter Upgrade([NotNull] global::Brilemex.Serialization.V31.MedianFilter old)
             => new MedianFilter { WindowSize = old.WindowSize };
     }
 
@@ -221,7 +221,7 @@ namespace Brilemex.Serialization.V32
         public float    CutoffForDerivative{get;set;}
 
         [NotNull]
-        public static OneEuroFilter Upgrade([NotNull] Brilemex.Serialization.V31.OneEuroFilter old)
+        public static OneEuroFilter Upgrade([NotNull] global::Brilemex.Serialization.V31.OneEuroFilter old)
             => new OneEuroFilter
             {
                 BodyPart               = (BodyPart)old.BodyPart,
@@ -238,7 +238,7 @@ namespace Brilemex.Serialization.V32
         public float Offset    { get; set; }
 
         [NotNull]
-        public static RemoveFootSlidingFilter Upgrade([NotNull] Brilemex.Serialization.V31.RemoveFootSlidingFilter old)
+        public static RemoveFootSlidingFilter Upgrade([NotNull] global::Brilemex.Serialization.V31.RemoveFootSlidingFilter old)
             => new RemoveFootSlidingFilter { Threshold = old.Threshold, Offset = old.Offset };
     }
 
@@ -256,7 +256,7 @@ namespace Brilemex.Serialization.V32
         public           bool                  IsBuiltInPreset       { get; set; }
 
         [NotNull]
-        public static IntrinsicsCalibrationPreset Upgrade([NotNull] Brilemex.Serialization.V31.IntrinsicsCalibrationPreset old)
+        public static IntrinsicsCalibrationPreset Upgrade([NotNull] global::Brilemex.Serialization.V31.IntrinsicsCalibrationPreset old)
             => new IntrinsicsCalibrationPreset
             {
                 IntrinsicMatrix        = IntrinsicMatrix.Upgrade(old.IntrinsicMatrix),
@@ -279,7 +279,7 @@ namespace Brilemex.Serialization.V32
         [NotNull] public byte[] Bytes { get; set; }
 
         [NotNull]
-        public static SerializableTexture2D Upgrade([NotNull] Brilemex.Serialization.V31.SerializableTexture2D old)
+        public static SerializableTexture2D Upgrade([NotNull] global::Brilemex.Serialization.V31.SerializableTexture2D old)
             => new SerializableTexture2D { Width = old.Width, Height = old.Height, Bytes = old.Bytes };
     }
 
@@ -297,7 +297,7 @@ namespace Brilemex.Serialization.V32
         public               float                        DepthFactor    { get; set; }
 
         [NotNull]
-        public static MeshFromTexture Upgrade([NotNull] Brilemex.Serialization.V31.MeshFromTexture old)
+        public static MeshFromTexture Upgrade([NotNull] global::Brilemex.Serialization.V31.MeshFromTexture old)
             => new MeshFromTexture
             {
                 Texture2D      = SerializableTexture2D.Upgrade(old.Texture2D),
@@ -319,7 +319,7 @@ namespace Brilemex.Serialization.V32
         public Vector3    Scale    { get; set; }
 
         [NotNull]
-        public static SerializableDirectionalLight Upgrade([NotNull] Brilemex.Serialization.V31.SerializableDirectionalLight old)
+        public static SerializableDirectionalLight Upgrade([NotNull] global::Brilemex.Serialization.V31.SerializableDirectionalLight old)
             => new SerializableDirectionalLight
             {
                 Active   = old.Active,
@@ -455,7 +455,7 @@ namespace Brilemex.Serialization.V32
         /// <summary>
         /// Copies the fraction exactly without reducing it, including a zero denominator.
         /// </summary>
-        public static Rational Upgrade(Brilemex.Serialization.V31.Rational old)
+        public static Rational Upgrade(global::Brilemex.Serialization.V31.Rational old)
             => new Rational { Numerator = old.Numerator, Denominator = old.Denominator };
     }
 }

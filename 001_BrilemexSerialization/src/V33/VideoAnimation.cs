@@ -65,8 +65,8 @@ namespace Brilemex.Serialization.V33
 				Mocap = old.Mocap is { } mocap ? MocapPoseAnimation.Upgrade(mocap) : null,
 				Transformation = (VideoTransformation) old.Transformation,
 				CalibrationStatus = AllDefault(old.ExtrinsicsMatrix)
-					? VideoCalibrationStatus.Uncalibrated
-					: VideoCalibrationStatus.Calibrated
+					? VideoCalibrationStatus.NotCalibrated
+					: VideoCalibrationStatus.FullBody
 			};
 		}
 	}

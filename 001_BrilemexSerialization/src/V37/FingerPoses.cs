@@ -20,7 +20,7 @@ namespace Brilemex.Serialization.V37
             {
                 FrameRate = Rational.Upgrade(old.FrameRate),
                 Poses = old.Poses
-                    .Select(p => (p.Frame, IsohandPose.Upgrade(p.Left), IsohandPose.Upgrade(p.Right))).ToList(),
+                    .Select(p => (p.timeIndex, IsohandPose.Upgrade(p.left), IsohandPose.Upgrade(p.right))).ToList(),
             };
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -31,7 +32,7 @@ namespace Brilemex.Serialization.V4
         /// stays empty. AnimationBundleSample stays null if it was null.
         /// </summary>
         [NotNull]
-        public static Clip Upgrade([NotNull] Brilemex.Serialization.V3.Clip old, List<Take> takes, ref int nextId) =>
+        public static Clip Upgrade([NotNull] global::Brilemex.Serialization.V3.Clip old, List<Take> takes, ref int nextId) =>
             new Clip
             {
                 Name = old.Name,
@@ -62,7 +63,7 @@ namespace Brilemex.Serialization.V4
         /// end up pointing at one take.
         /// </summary>
         [NotNull]
-        private static Take FindOrMakeNewTake([NotNull] Brilemex.Serialization.V3.Clip oldClip,
+        private static Take FindOrMakeNewTake([NotNull] global::Brilemex.Serialization.V3.Clip oldClip,
             [NotNull] List<Take> takes, ref int nextId)
         {
             // Scans in list order, so if several takes match, the earliest one wins.
@@ -100,7 +101,7 @@ namespace Brilemex.Serialization.V4
         /// element by element, in the same order.
         /// </summary>
         private static bool CompareAnimationBundles(
-            [NotNull] Brilemex.Serialization.V3.AnimationBundle animationBundle1,
+            [NotNull] global::Brilemex.Serialization.V3.AnimationBundle animationBundle1,
             [NotNull] AnimationBundle animationBundle2)
         {
             if (animationBundle1.FacialAnimationId != animationBundle2.FacialAnimationId) return false;

@@ -28,7 +28,7 @@ namespace Brilemex.Serialization.V4
         /// <summary>
         /// All five values are copied unchanged, and none are reordered between versions.
         /// </summary>
-        public static DistortionCoefficients Upgrade(Brilemex.Serialization.V3.DistortionCoefficients old) =>
+        public static DistortionCoefficients Upgrade(global::Brilemex.Serialization.V3.DistortionCoefficients old) =>
             new DistortionCoefficients { K1 = old.K1, K2 = old.K2, P1 = old.P1, P2 = old.P2, K3 = old.K3 };
     }
 }

@@ -27,7 +27,7 @@ namespace Brilemex.Serialization.V4
         /// All sixteen entries are copied one to one. The matrix is not inverted, transposed or
         /// checked for being orthonormal.
         /// </summary>
-        public static ExtrinsicsMatrix Upgrade(Brilemex.Serialization.V3.ExtrinsicsMatrix old) =>
+        public static ExtrinsicsMatrix Upgrade(global::Brilemex.Serialization.V3.ExtrinsicsMatrix old) =>
             new ExtrinsicsMatrix
             {
                 M00 = old.M00, M01 = old.M01, M02 = old.M02, M03 = old.M03,

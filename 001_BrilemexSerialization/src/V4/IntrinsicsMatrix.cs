@@ -22,7 +22,7 @@ namespace Brilemex.Serialization.V4
         /// <summary>
         /// All twelve entries are copied one to one. Nothing is rescaled or validated.
         /// </summary>
-        public static IntrinsicsMatrix Upgrade(Brilemex.Serialization.V3.IntrinsicsMatrix old) =>
+        public static IntrinsicsMatrix Upgrade(global::Brilemex.Serialization.V3.IntrinsicsMatrix old) =>
             new IntrinsicsMatrix
             {
                 M00 = old.M00, M01 = old.M01, M02 = old.M02, M03 = old.M03,

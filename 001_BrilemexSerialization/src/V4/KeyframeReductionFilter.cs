@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -12,7 +13,7 @@ namespace Brilemex.Serialization.V4
 
         [NotNull]
         public static KeyframeReductionFilter Upgrade(
-            [NotNull] Brilemex.Serialization.V3.KeyframeReductionFilter old) =>
+            [NotNull] global::Brilemex.Serialization.V3.KeyframeReductionFilter old) =>
             new KeyframeReductionFilter { ReductionAmount = old.ReductionAmount };
     }
 }

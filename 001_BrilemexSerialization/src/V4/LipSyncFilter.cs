@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -8,7 +9,7 @@ namespace Brilemex.Serialization.V4
     /// </summary>
     public sealed class LipSyncFilter
     {
-        [NotNull] public static LipSyncFilter Upgrade([NotNull] Brilemex.Serialization.V3.LipSyncFilter old) =>
+        [NotNull] public static LipSyncFilter Upgrade([NotNull] global::Brilemex.Serialization.V3.LipSyncFilter old) =>
             new LipSyncFilter();
     }
 }

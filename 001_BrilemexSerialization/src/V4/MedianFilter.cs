@@ -10,7 +10,7 @@ namespace Brilemex.Serialization.V4
         public uint WindowSize { get; set; }
 
         [NotNull]
-        public static MedianFilter Upgrade([NotNull] Brilemex.Serialization.V3.MedianFilter old) =>
+        public static MedianFilter Upgrade([NotNull] global::Brilemex.Serialization.V3.MedianFilter old) =>
             new MedianFilter { WindowSize = old.WindowSize };
     }
 }

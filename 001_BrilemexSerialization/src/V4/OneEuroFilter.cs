@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -19,7 +20,7 @@ namespace Brilemex.Serialization.V4
         /// same numbering, or the part would change meaning.
         /// </summary>
         [NotNull]
-        public static OneEuroFilter Upgrade([NotNull] Brilemex.Serialization.V3.OneEuroFilter old) =>
+        public static OneEuroFilter Upgrade([NotNull] global::Brilemex.Serialization.V3.OneEuroFilter old) =>
             new OneEuroFilter
             {
                 BodyPart = (BodyPart)old.BodyPart,

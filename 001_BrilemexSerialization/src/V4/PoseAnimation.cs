@@ -14,7 +14,7 @@ namespace Brilemex.Serialization.V4
         /// Both parts are required, so a V3 pose missing either one is passed on unchecked.
         /// </summary>
         [NotNull]
-        public static PoseAnimation Upgrade([NotNull] Brilemex.Serialization.V3.PoseAnimation old) =>
+        public static PoseAnimation Upgrade([NotNull] global::Brilemex.Serialization.V3.PoseAnimation old) =>
             new PoseAnimation
             {
                 Position = PositionAnimation.Upgrade(old.Position),

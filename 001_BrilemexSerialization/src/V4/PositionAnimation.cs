@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -18,7 +19,7 @@ namespace Brilemex.Serialization.V4
         /// changes both.
         /// </summary>
         [NotNull]
-        public static PositionAnimation Upgrade([NotNull] Brilemex.Serialization.V3.PositionAnimation old) =>
+        public static PositionAnimation Upgrade([NotNull] global::Brilemex.Serialization.V3.PositionAnimation old) =>
             new PositionAnimation { X = old.X, Y = old.Y, Z = old.Z };
     }
 }

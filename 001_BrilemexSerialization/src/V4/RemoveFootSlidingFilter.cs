@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -13,7 +14,7 @@ namespace Brilemex.Serialization.V4
 
         [NotNull]
         public static RemoveFootSlidingFilter Upgrade(
-            [NotNull] Brilemex.Serialization.V3.RemoveFootSlidingFilter old) =>
+            [NotNull] global::Brilemex.Serialization.V3.RemoveFootSlidingFilter old) =>
             new RemoveFootSlidingFilter { Threshold = old.Threshold, Offset = old.Offset };
     }
 }

@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -19,7 +20,7 @@ namespace Brilemex.Serialization.V4
         /// No normalisation is done. The four curves carry over exactly as stored.
         /// </summary>
         [NotNull]
-        public static RotationAnimation Upgrade([NotNull] Brilemex.Serialization.V3.RotationAnimation old) =>
+        public static RotationAnimation Upgrade([NotNull] global::Brilemex.Serialization.V3.RotationAnimation old) =>
             new RotationAnimation { X = old.X, Y = old.Y, Z = old.Z, W = old.W };
     }
 }

@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -19,7 +20,7 @@ namespace Brilemex.Serialization.V4
         /// then be matched by later clips, and each new take gets a distinct id.
         /// </summary>
         [NotNull]
-        public static Timeline Upgrade([NotNull] Brilemex.Serialization.V3.Timeline old, List<Take> takes,
+        public static Timeline Upgrade([NotNull] global::Brilemex.Serialization.V3.Timeline old, List<Take> takes,
             ref int nextId)
         {
             var trackResult = new List<Track>();

@@ -1,6 +1,7 @@
 using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -17,7 +18,7 @@ namespace Brilemex.Serialization.V4
         /// take creation stays consistent.
         /// </summary>
         [NotNull]
-        public static Track Upgrade([NotNull] Brilemex.Serialization.V3.Track old, List<Take> takes, ref int nextId)
+        public static Track Upgrade([NotNull] global::Brilemex.Serialization.V3.Track old, List<Take> takes, ref int nextId)
         {
             var clips = new List<Clip>();
             foreach (var clip in old.Clips)

@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brilemex.Serialization.V4
 {
@@ -29,7 +30,7 @@ namespace Brilemex.Serialization.V4
         /// values are structs, so each one is rebuilt field by field.
         /// </summary>
         [NotNull]
-        public static VideoAnimation Upgrade([NotNull] Brilemex.Serialization.V3.VideoAnimation old) =>
+        public static VideoAnimation Upgrade([NotNull] global::Brilemex.Serialization.V3.VideoAnimation old) =>
             new VideoAnimation
             {
                 Id = old.Id,

@@ -293,7 +293,7 @@ namespace Brilemex.Serialization.V44
         {
             // Each tuple keeps its frame number, and both hands are upgraded. Neither hand pose
             // may be null, even when it is marked invalid.
-            return new FingerPoses {FrameRate = FrameRate.Upgrade(old.FrameRate), Poses = old.Poses.Select(p => (p.frame, IsohandPose.Upgrade(p.left), IsohandPose.Upgrade(p.right))).ToList()};
+            return new FingerPoses {FrameRate = FrameRate.Upgrade(old.FrameRate), Poses = old.Poses.Select(p => (p.Item1, IsohandPose.Upgrade(p.Item2), IsohandPose.Upgrade(p.Item3))).ToList()};
         }
     }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Brilemex.Serialization.Base;
 using UnityEngine;
 
 namespace Brilemex.Serialization.V45

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Brilemex.Serialization.Base;
 using UnityEngine;
 
 namespace Brilemex.Serialization.V46

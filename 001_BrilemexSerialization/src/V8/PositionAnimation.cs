@@ -20,7 +20,7 @@ namespace Brilemex.Serialization.V8
         /// reference, so the old and new objects share the same AnimationCurve instances.
         /// </summary>
         [NotNull]
-        public static PositionAnimation Upgrade([NotNull] Brilemex.Serialization.V7.PositionAnimation old) => new PositionAnimation()
+        public static PositionAnimation Upgrade([NotNull] global::Brilemex.Serialization.V7.PositionAnimation old) => new PositionAnimation()
         {
             X = old.X,
             Y = old.Y,

@@ -23,7 +23,7 @@ namespace Brilemex.Serialization.V8
         /// reference, so later edits through either object show in both.
         /// </summary>
         [NotNull]
-        public static RotationAnimation Upgrade([NotNull] Brilemex.Serialization.V7.RotationAnimation old) => new RotationAnimation()
+        public static RotationAnimation Upgrade([NotNull] global::Brilemex.Serialization.V7.RotationAnimation old) => new RotationAnimation()
         {
             X = old.X,
             Y = old.Y,

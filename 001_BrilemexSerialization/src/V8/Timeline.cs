@@ -17,7 +17,7 @@ namespace Brilemex.Serialization.V8
         /// stand, and a null In or Out stays null.
         /// </summary>
         [NotNull]
-        public static Timeline Upgrade([NotNull] Brilemex.Serialization.V7.Timeline old) => new()
+        public static Timeline Upgrade([NotNull] global::Brilemex.Serialization.V7.Timeline old) => new()
         {
             Tracks = old.Tracks.Select(Track.Upgrade).ToList(),
             CurrentTime = old.CurrentTime,
@@ -42,7 +42,7 @@ namespace Brilemex.Serialization.V8
         /// track with no clips gives an empty list.
         /// </summary>
         [NotNull]
-        public static Track Upgrade([NotNull] Brilemex.Serialization.V7.Track old) => new()
+        public static Track Upgrade([NotNull] global::Brilemex.Serialization.V7.Track old) => new()
         {
             Name = old.Name,
             Clips = old.Clips.Select(Clip.Upgrade).ToList(),
@@ -80,7 +80,7 @@ namespace Brilemex.Serialization.V8
         /// AnimationBundleSample stays null rather than being upgraded.
         /// </summary>
         [NotNull]
-        public static Clip Upgrade([NotNull] Brilemex.Serialization.V7.Clip old) => new()
+        public static Clip Upgrade([NotNull] global::Brilemex.Serialization.V7.Clip old) => new()
         {
             Name                        = old.Name,
             CroppedStart                = old.CroppedStart,
@@ -105,21 +105,21 @@ namespace Brilemex.Serialization.V8
     {
         public float ReductionAmount { get; set; }
         
-        [NotNull] public static KeyframeReductionFilter Upgrade([NotNull] Brilemex.Serialization.V7.KeyframeReductionFilter old) => new() { ReductionAmount = old.ReductionAmount };
+        [NotNull] public static KeyframeReductionFilter Upgrade([NotNull] global::Brilemex.Serialization.V7.KeyframeReductionFilter old) => new() { ReductionAmount = old.ReductionAmount };
     }
 
     public sealed class LipSyncFilter
     {
         //No values for the Lip Sync Filter.
         
-        [NotNull] public static LipSyncFilter Upgrade([NotNull] Brilemex.Serialization.V7.LipSyncFilter old) => new();
+        [NotNull] public static LipSyncFilter Upgrade([NotNull] global::Brilemex.Serialization.V7.LipSyncFilter old) => new();
     }
 
     public sealed class MedianFilter
     {
         public uint WindowSize { get; set; }
         
-        [NotNull] public static MedianFilter Upgrade([NotNull] Brilemex.Serialization.V7.MedianFilter old) => new() { WindowSize = old.WindowSize };
+        [NotNull] public static MedianFilter Upgrade([NotNull] global::Brilemex.Serialization.V7.MedianFilter old) => new() { WindowSize = old.WindowSize };
     }
 
     public sealed class OneEuroFilter
@@ -134,7 +134,7 @@ namespace Brilemex.Serialization.V8
         /// BodyPart is converted by a plain enum cast on the underlying value. A value with no
         /// matching V8 member is kept as a number, not rejected.
         /// </summary>
-        [NotNull] public static OneEuroFilter Upgrade([NotNull] Brilemex.Serialization.V7.OneEuroFilter old) => new()
+        [NotNull] public static OneEuroFilter Upgrade([NotNull] global::Brilemex.Serialization.V7.OneEuroFilter old) => new()
         {
             BodyPart = (BodyPart)old.BodyPart,
             Frequency = old.Frequency,
@@ -152,7 +152,7 @@ namespace Brilemex.Serialization.V8
         /// <summary>
         /// Threshold and Offset are copied exactly, with no change of range or scale.
         /// </summary>
-        [NotNull] public static RemoveFootSlidingFilter Upgrade([NotNull] Brilemex.Serialization.V7.RemoveFootSlidingFilter old) => new() { Threshold = old.Threshold, Offset = old.Offset };
+        [NotNull] public static RemoveFootSlidingFilter Upgrade([NotNull] global::Brilemex.Serialization.V7.RemoveFootSlidingFilter old) => new() { Threshold = old.Threshold, Offset = old.Offset };
     }
 
 
