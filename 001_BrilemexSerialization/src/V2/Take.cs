@@ -9,7 +9,7 @@ namespace Brilemex.Serialization.V2 {
   public sealed class Take {
     /// <summary>
     /// V1 has no lip-sync animation or calibration lengths, so both start as null. Every other
-    /// animation is passed through its own Upgrade.
+    /// animation that is present is passed through its own Upgrade; an absent one stays null.
     /// </summary>
     [NotNull] public static Take Upgrade([NotNull] V1.Take old) {
       return new Take
@@ -17,15 +17,15 @@ namespace Brilemex.Serialization.V2 {
         Name = old.Name,
         AnimatableId = old.AnimatableId,
         RecordingSettings = V2.RecordingSettings.Upgrade(old.RecordingSettings),
-        HumanAnimation = V2.HumanAnimation.Upgrade(old.HumanAnimation),
-        FacialAnimation = V2.FacialAnimation.Upgrade(old.FacialAnimation),
+        HumanAnimation = old.HumanAnimation == null ? null : V2.HumanAnimation.Upgrade(old.HumanAnimation),
+        FacialAnimation = old.FacialAnimation == null ? null : V2.FacialAnimation.Upgrade(old.FacialAnimation),
         LipSyncAnimation = null,
-        AudioClipAnimation = V2.AudioClipAnimation.Upgrade(old.AudioClipAnimation),
-        TransformAnimation = V2.TransformAnimation.Upgrade(old.TransformAnimation),
-        HeadsetAnimation = V2.TransformAnimation.Upgrade(old.HeadsetAnimation),
-        LeftControllerAnimation = V2.TransformAnimation.Upgrade(old.LeftControllerAnimation),
-        RightControllerAnimation = V2.TransformAnimation.Upgrade(old.RightControllerAnimation),
-        HeadRelativeToPhoneAnimation = V2.TransformAnimation.Upgrade(old.HeadRelativeToPhoneAnimation),
+        AudioClipAnimation = old.AudioClipAnimation == null ? null : V2.AudioClipAnimation.Upgrade(old.AudioClipAnimation),
+        TransformAnimation = old.TransformAnimation == null ? null : V2.TransformAnimation.Upgrade(old.TransformAnimation),
+        HeadsetAnimation = old.HeadsetAnimation == null ? null : V2.TransformAnimation.Upgrade(old.HeadsetAnimation),
+        LeftControllerAnimation = old.LeftControllerAnimation == null ? null : V2.TransformAnimation.Upgrade(old.LeftControllerAnimation),
+        RightControllerAnimation = old.RightControllerAnimation == null ? null : V2.TransformAnimation.Upgrade(old.RightControllerAnimation),
+        HeadRelativeToPhoneAnimation = old.HeadRelativeToPhoneAnimation == null ? null : V2.TransformAnimation.Upgrade(old.HeadRelativeToPhoneAnimation),
         VRPhonePose = old.VRPhonePose,
         ARPhonePose = old.ARPhonePose,
         CalibrationLengths = null,

@@ -384,7 +384,7 @@ namespace Brilemex.Serialization.V3 {
             if (old.Muscles == null)
                 for (var i = 0; i < muscles.Length; i++) muscles[i] = new UnityEngine.AnimationCurve();
             
-            // A missing Body becomes an empty PoseAnimation rather than null, keeping the non-null
+            // A missing Body becomes a PoseAnimation of empty curves rather than null, keeping the non-null
             // contract for older facial data. BlendShapes is passed through by reference, not
             // copied.
             return new FacialAnimation {
@@ -393,7 +393,9 @@ namespace Brilemex.Serialization.V3 {
                 HeadTransform = PoseAnimation.Upgrade(old.HeadTransform),
                 Duration = old.Duration,
                 Muscles = muscles,
-                Body = old.Body == null ? new PoseAnimation() : PoseAnimation.Upgrade(old.Body)
+                Body = PoseAnimation.Upgrade(old.Body ?? new V2.PoseAnimation {
+                    Position = new[] { new UnityEngine.AnimationCurve(), new UnityEngine.AnimationCurve(), new UnityEngine.AnimationCurve() },
+                    Rotation = new[] { new UnityEngine.AnimationCurve(), new UnityEngine.AnimationCurve(), new UnityEngine.AnimationCurve(), new UnityEngine.AnimationCurve() } })
             };
         }
     }

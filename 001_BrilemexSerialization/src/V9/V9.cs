@@ -151,16 +151,17 @@ namespace Brilemex.Serialization.V9 {
         [NotNull]
         public static FacialAnimation Upgrade([NotNull] V8.FacialAnimation old) {
             // The previous version has no head, camera or eye data, so these four members get
-            // fresh objects instead of upgraded ones. Their own curve properties are not assigned
-            // here.
+            // fresh objects of empty curves instead of upgraded ones.
+            RotationAnimation EmptyRotation() => new RotationAnimation { X = new UnityEngine.AnimationCurve(), Y = new UnityEngine.AnimationCurve(), Z = new UnityEngine.AnimationCurve(), W = new UnityEngine.AnimationCurve() };
+            PoseAnimation EmptyPose() => new PoseAnimation { Position = new PositionAnimation { X = new UnityEngine.AnimationCurve(), Y = new UnityEngine.AnimationCurve(), Z = new UnityEngine.AnimationCurve() }, Rotation = EmptyRotation() };
             return new FacialAnimation {
                 Id = old.Id,
                 Duration = old.Duration,
                 BlendShapes = old.BlendShapes,
-                HeadPose = new PoseAnimation(),
-                CameraPose = new PoseAnimation(),
-                LeftEye = new RotationAnimation(),
-                RightEye = new RotationAnimation()
+                HeadPose = EmptyPose(),
+                CameraPose = EmptyPose(),
+                LeftEye = EmptyRotation(),
+                RightEye = EmptyRotation()
             };
         }
     }
