@@ -1,6 +1,6 @@
 namespace Brilemex
 {
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         private static Serialization.V1.SerializedProject ReadProject11(System.IO.BinaryReader reader)
         {

@@ -2549,10 +2549,10 @@ namespace Brilemex
             project.NextAvailableTakeNumber = reader.ReadInt32();
 
             var numBrilemexs = reader.ReadUInt64();
-            var brilemexs = new List<Brilemex.Serialization.V3.Brilemex>();
+            var brilemexs = new List<global::Brilemex.Serialization.V3.Brilemex>();
             for (ulong i = 0; i < numBrilemexs; i++)
             {
-                var brilemex = new Brilemex.Serialization.V3.Brilemex();
+                var brilemex = new global::Brilemex.Serialization.V3.Brilemex();
                 brilemex.Id = reader.ReadInt32();
                 brilemex.Path = reader.ReadString();
 

@@ -17,7 +17,7 @@ namespace Brilemex
         /// file stores it, so adding, removing or reordering any read here or in the helpers below
         /// shifts every later field. Enum values are cast from Int32 without range checks.
         /// </summary>
-        private static SerializedProject Mbed093c7a55c450f9129b14aa90a739d6c3ec2b0a5303606cfecf6851fd57db6(BinaryReader reader)
+        internal static SerializedProject Mbed093c7a55c450f9129b14aa90a739d6c3ec2b0a5303606cfecf6851fd57db6(BinaryReader reader)
         {
             // Keyframe holds seven 4-byte fields (time, value, inTangent, outTangent,
             // weightedMode, inWeight, outWeight), so 7 × 4 = 28 bytes is the layout the file uses
@@ -79,7 +79,7 @@ namespace Brilemex
             return result;
         }
 
-        private static class V46ProjectReader
+        internal static class V46ProjectReader
         {
             internal static Vector2 ReadVector2(BinaryReader reader)
             {
@@ -634,6 +634,28 @@ namespace Brilemex
                 return take;
             }
 
+            internal static Pose ReadPose(BinaryReader reader)
+            {
+                return new Pose(ReadVector3(reader), ReadQuaternion(reader));
+            }
+
+            /// <summary>
+            /// The body pose (position, rotation, muscles) comes first, then the four effector
+            /// poses in name order: left foot, left hand, right foot, right hand.
+            /// </summary>
+            internal static FullHumanPose ReadFullHumanPose(BinaryReader reader)
+            {
+                var pose = new FullHumanPose();
+                pose.body.bodyPosition = ReadVector3(reader);
+                pose.body.bodyRotation = ReadQuaternion(reader);
+                pose.body.muscles = ReadSingles(reader);
+                pose.leftFoot = ReadPose(reader);
+                pose.leftHand = ReadPose(reader);
+                pose.rightFoot = ReadPose(reader);
+                pose.rightHand = ReadPose(reader);
+                return pose;
+            }
+
             internal static SalientAnimation ReadSalientAnimation(BinaryReader reader)
             {
                 var salient = new SalientAnimation();
@@ -645,7 +667,7 @@ namespace Brilemex
                     // Read nullable EditedPose
                     if (reader.ReadBoolean())
                     {
-                        pose.EditedPose = new FullHumanPose();
+                        pose.EditedPose = ReadFullHumanPose(reader);
                     }
                     else
                     {

@@ -8,7 +8,7 @@ namespace Brilemex
 	/// <summary>
 	/// Reads a version 28 serialized project from a binary stream.
 	/// </summary>
-	public static class ProjectDeserializer
+	public static partial class ProjectDeserializer
 	{
 		private static unsafe global::Brilemex.Serialization.V28.SerializedProject ReadSerializedProject2(BinaryReader reader)
 		{
@@ -2781,10 +2781,10 @@ namespace Brilemex
 														videoAnimation.Duration = reader.ReadInt32();
 														videoAnimation.Width = reader.ReadInt32();
 														videoAnimation.Height = reader.ReadInt32();
-														global::Brilemex.Serialization.V28.Rational frameRate = default;
-														frameRate.Numerator = reader.ReadInt32();
-														frameRate.Denominator = reader.ReadInt32();
-														videoAnimation.FrameRate = frameRate;
+														global::Brilemex.Serialization.V28.Rational videoFrameRate = default;
+														videoFrameRate.Numerator = reader.ReadInt32();
+														videoFrameRate.Denominator = reader.ReadInt32();
+														videoAnimation.FrameRate = videoFrameRate;
 														videoAnimation.SyncOffset = reader.ReadInt32();
 														videoAnimation.Muted = reader.ReadBoolean();
 														videoAnimation.ResolutionIndex = reader.ReadInt32();

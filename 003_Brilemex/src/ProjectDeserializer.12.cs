@@ -11,7 +11,7 @@ using static System.Runtime.CompilerServices.Unsafe;
 
 namespace Brilemex
 {
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         #region Deserialization
 

@@ -12,7 +12,7 @@ namespace Brilemex
     /// Builds a SerializedProject from a binary stream. Each reader consumes exactly the bytes of
     /// its own item and leaves the stream at the start of the next field.
     /// </summary>
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         /// <summary>
         /// Reads the sections in a fixed order: human, facial, lip-sync, audio, world pose, video,
@@ -45,18 +45,18 @@ namespace Brilemex
                 human.Id = r.ReadInt32();
                 // 16 is the smallest encoded curve: an 8-byte key count plus two 4-byte wrap
                 // modes.
-                var muscleCount = ReadCount(r, 16);
+                var muscleCount = ReadV30Count(r, 16);
                 var muscles = new AnimationCurve[muscleCount];
                 for (var j = 0UL; j < muscleCount; j++)
-                    muscles[j] = ReadCurve(r);
+                    muscles[j] = ReadV30Curve(r);
                 human.Muscles = muscles;
                 // The five poses are stored in this order: body, left foot, right foot, left hand,
                 // right hand.
-                human.Body = ReadPose(r);
-                human.LeftFoot = ReadPose(r);
-                human.RightFoot = ReadPose(r);
-                human.LeftHand = ReadPose(r);
-                human.RightHand = ReadPose(r);
+                human.Body = ReadV30Pose(r);
+                human.LeftFoot = ReadV30Pose(r);
+                human.RightFoot = ReadV30Pose(r);
+                human.LeftHand = ReadV30Pose(r);
+                human.RightHand = ReadV30Pose(r);
                 humanAnimations.Add(human);
             }
             project.HumanAnimations = humanAnimations;
@@ -68,10 +68,10 @@ namespace Brilemex
                 var facial = new FacialAnimation();
                 facial.Id = r.ReadInt32();
                 facial.BlendShapes = ReadNamedCurves(r);
-                facial.HeadPose = ReadPose(r);
-                facial.CameraPose = ReadPose(r);
-                facial.LeftEye = ReadRotation(r);
-                facial.RightEye = ReadRotation(r);
+                facial.HeadPose = ReadV30Pose(r);
+                facial.CameraPose = ReadV30Pose(r);
+                facial.LeftEye = ReadV30Rotation(r);
+                facial.RightEye = ReadV30Rotation(r);
                 facialAnimations.Add(facial);
             }
             project.FacialAnimations = facialAnimations;
@@ -95,7 +95,7 @@ namespace Brilemex
                 var clipName = r.ReadString();
                 var channels = r.ReadInt32();
                 var frequency = r.ReadInt32();
-                var samples = ReadFloatArray(r);
+                var samples = ReadV30FloatArray(r);
                 // The clip is created unstreamed so SetData can fill every sample from offset 0.
                 audio.AudioClip = AudioClip.Create(clipName,samples.Length,channels,frequency,false);
                 audio.AudioClip.SetData(samples,0);
@@ -111,10 +111,10 @@ namespace Brilemex
                 worldPose.Id = r.ReadInt32();
                 // 56 is the smallest encoded PositionAnimation: three empty curves at 16 bytes
                 // each plus the 4-byte unit and system values.
-                var positionCount = ReadCount(r, 56);
+                var positionCount = ReadV30Count(r, 56);
                 var positions = new PositionAnimation[positionCount];
                 for (var j = 0UL; j < positionCount; j++)
-                    positions[j] = ReadPosition(r);
+                    positions[j] = ReadV30Position(r);
                 worldPose.PositionAnimations = positions;
                 worldPoseAnimations.Add(worldPose);
             }
@@ -137,7 +137,7 @@ namespace Brilemex
             var takeCount = r.ReadUInt64();
             var takes = new List<Take>();
             for (var i = 0UL; i < takeCount; i++)
-                takes.Add(ReadTake(r));
+                takes.Add(ReadV30Take(r));
             project.Takes = takes;
 
             var timeline = new Timeline();
@@ -150,7 +150,7 @@ namespace Brilemex
                 var clipCount = r.ReadUInt64();
                 var clips = new List<Clip>();
                 for (var j = 0UL; j < clipCount; j++)
-                    clips.Add(ReadClip(r));
+                    clips.Add(ReadV30Clip(r));
                 track.Clips = clips;
                 // The six track flags follow the clip list, in this order.
                 track.Sampling = r.ReadBoolean();
@@ -164,8 +164,8 @@ namespace Brilemex
             timeline.Tracks = tracks;
             // In and Out each carry their own presence byte.
             timeline.CurrentTime = r.ReadSingle();
-            timeline.In = ReadNullableInt(r);
-            timeline.Out = ReadNullableInt(r);
+            timeline.In = ReadV30NullableInt(r);
+            timeline.Out = ReadV30NullableInt(r);
             project.Timeline = timeline;
 
             var skyboxCount = r.ReadUInt64();
@@ -196,7 +196,7 @@ namespace Brilemex
             return project;
         }
 
-        private static unsafe AnimationCurve ReadCurve(BinaryReader r)
+        private static unsafe AnimationCurve ReadV30Curve(BinaryReader r)
         {
             var curve = new AnimationCurve();
             // Fast path: when the in-memory Keyframe is exactly 28 bytes, the raw bytes are copied
@@ -205,7 +205,7 @@ namespace Brilemex
             // other.
             if (sizeof(Keyframe) == 28)
             {
-                var keyframes = new Keyframe[ReadCount(r, sizeof(Keyframe))];
+                var keyframes = new Keyframe[ReadV30Count(r, sizeof(Keyframe))];
                 // fixed over an empty array gives a null pointer, so the copy is skipped when
                 // there are no keys.
                 if (keyframes.Length > 0)
@@ -220,7 +220,7 @@ namespace Brilemex
             {
                 // On disk a keyframe is always 28 bytes (seven 4-byte fields), whatever
                 // sizeof(Keyframe) is in memory, so the literal is used here.
-                var count = ReadCount(r, 28);
+                var count = ReadV30Count(r, 28);
                 var keyframes = new Keyframe[count];
                 for (var i = 0UL; i < count; i++)
                 {
@@ -248,38 +248,38 @@ namespace Brilemex
             for (var i = 0UL; i < count; i++)
             {
                 var name = r.ReadString();
-                var curve = ReadCurve(r);
+                var curve = ReadV30Curve(r);
                 curves.Add((name, curve));
             }
             return curves;
         }
 
-        private static PositionAnimation ReadPosition(BinaryReader r)
+        private static PositionAnimation ReadV30Position(BinaryReader r)
         {
             var position = new PositionAnimation();
-            position.X = ReadCurve(r);
-            position.Y = ReadCurve(r);
-            position.Z = ReadCurve(r);
+            position.X = ReadV30Curve(r);
+            position.Y = ReadV30Curve(r);
+            position.Z = ReadV30Curve(r);
             position.Unit = (PositionUnit) r.ReadInt32();
             position.System = (CoordinateSystem) r.ReadInt32();
             return position;
         }
 
-        private static RotationAnimation ReadRotation(BinaryReader r)
+        private static RotationAnimation ReadV30Rotation(BinaryReader r)
         {
             var rotation = new RotationAnimation();
-            rotation.X = ReadCurve(r);
-            rotation.Y = ReadCurve(r);
-            rotation.Z = ReadCurve(r);
-            rotation.W = ReadCurve(r);
+            rotation.X = ReadV30Curve(r);
+            rotation.Y = ReadV30Curve(r);
+            rotation.Z = ReadV30Curve(r);
+            rotation.W = ReadV30Curve(r);
             return rotation;
         }
 
-        private static PoseAnimation ReadPose(BinaryReader r)
+        private static PoseAnimation ReadV30Pose(BinaryReader r)
         {
             var pose = new PoseAnimation();
-            pose.Position = ReadPosition(r);
-            pose.Rotation = ReadRotation(r);
+            pose.Position = ReadV30Position(r);
+            pose.Rotation = ReadV30Rotation(r);
             return pose;
         }
 
@@ -298,14 +298,14 @@ namespace Brilemex
         /// A presence byte comes first. When it is false no int follows, and the next read starts
         /// right after the flag.
         /// </summary>
-        private static int? ReadNullableInt(BinaryReader r)
+        private static int? ReadV30NullableInt(BinaryReader r)
         {
             if (r.ReadBoolean())
                 return r.ReadInt32();
             return new int?();
         }
 
-        private static List<int> ReadIntList(BinaryReader r)
+        private static List<int> ReadV30IntList(BinaryReader r)
         {
             var count = r.ReadUInt64();
             var values = new List<int>();
@@ -321,7 +321,7 @@ namespace Brilemex
         /// within int for ReadBytes and array sizes. Example: 1,000 bytes left with elementSize 16
         /// allows at most 62 elements. Non-seekable streams only get the int cap.
         /// </summary>
-        private static ulong ReadCount(BinaryReader r, int elementSize)
+        private static ulong ReadV30Count(BinaryReader r, int elementSize)
         {
             var count = r.ReadUInt64();
             var limit = (ulong) (int.MaxValue / elementSize);
@@ -333,9 +333,9 @@ namespace Brilemex
             return count;
         }
 
-        private static float[] ReadFloatArray(BinaryReader r)
+        private static float[] ReadV30FloatArray(BinaryReader r)
         {
-            var count = ReadCount(r, 4);
+            var count = ReadV30Count(r, 4);
             var values = new float[count];
             // count * 4 cannot overflow int because ReadCount capped count at int.MaxValue / 4.
             // Example: 3 floats read 12 bytes.
@@ -362,7 +362,7 @@ namespace Brilemex
             return quaternion;
         }
 
-        private static RecordingSettings ReadRecordingSettings(BinaryReader r)
+        private static RecordingSettings ReadV30RecordingSettings(BinaryReader r)
         {
             var settings = new RecordingSettings();
             settings.Facial = r.ReadBoolean();
@@ -370,7 +370,7 @@ namespace Brilemex
             settings.Audio = r.ReadBoolean();
             // Each flag is stored as one byte and block-copied into the bool array, one byte per
             // bool.
-            var count = ReadCount(r, 1);
+            var count = ReadV30Count(r, 1);
             var humanBones = new bool[count];
             Buffer.BlockCopy(r.ReadBytes((int) count), 0, humanBones, 0, (int) count);
             settings.HumanBones = humanBones;
@@ -381,15 +381,15 @@ namespace Brilemex
         /// Each single id has its own presence byte. Video ids are a plain count-prefixed list that
         /// may be empty.
         /// </summary>
-        private static AnimationBundle ReadAnimationBundle(BinaryReader r)
+        private static AnimationBundle ReadV30AnimationBundle(BinaryReader r)
         {
             var animationBundle = new AnimationBundle();
-            animationBundle.HumanAnimationId = ReadNullableInt(r);
-            animationBundle.FacialAnimationId = ReadNullableInt(r);
-            animationBundle.LipSyncAnimationId = ReadNullableInt(r);
-            animationBundle.AudioClipAnimationId = ReadNullableInt(r);
-            animationBundle.WorldPoseAnimationId = ReadNullableInt(r);
-            animationBundle.VideoAnimationIds = ReadIntList(r);
+            animationBundle.HumanAnimationId = ReadV30NullableInt(r);
+            animationBundle.FacialAnimationId = ReadV30NullableInt(r);
+            animationBundle.LipSyncAnimationId = ReadV30NullableInt(r);
+            animationBundle.AudioClipAnimationId = ReadV30NullableInt(r);
+            animationBundle.WorldPoseAnimationId = ReadV30NullableInt(r);
+            animationBundle.VideoAnimationIds = ReadV30IntList(r);
             return animationBundle;
         }
 
@@ -469,15 +469,15 @@ namespace Brilemex
                 // not define load unchanged.
                 mocap.Type = (MocapPoseAnimation.TypeDiscriminator) r.ReadInt32();
                 // 64 is the smallest encoded landmark: four empty curves at 16 bytes each.
-                var landmarkCount = ReadCount(r, 64);
+                var landmarkCount = ReadV30Count(r, 64);
                 var landmarks = new LandmarkAnimation[landmarkCount];
                 for (var i = 0UL; i < landmarkCount; i++)
                 {
                     var landmark = new LandmarkAnimation();
-                    landmark.X = ReadCurve(r);
-                    landmark.Y = ReadCurve(r);
-                    landmark.Z = ReadCurve(r);
-                    landmark.Visibility = ReadCurve(r);
+                    landmark.X = ReadV30Curve(r);
+                    landmark.Y = ReadV30Curve(r);
+                    landmark.Z = ReadV30Curve(r);
+                    landmark.Visibility = ReadV30Curve(r);
                     landmarks[i] = landmark;
                 }
                 mocap.LandmarksAnimation = landmarks;
@@ -510,8 +510,8 @@ namespace Brilemex
                 remappings.Add(remapping);
             }
             brilemex.AppleNameToBlendShapeRemapping = remappings;
-            brilemex.LeftEyeRemapValues = ReadEyeRemapValues(r);
-            brilemex.RightEyeRemapValues = ReadEyeRemapValues(r);
+            brilemex.LeftEyeRemapValues = ReadV30EyeRemapValues(r);
+            brilemex.RightEyeRemapValues = ReadV30EyeRemapValues(r);
             var offsetCount = r.ReadUInt64();
             var poseOffsets = new Dictionary<HumanBodyBones,Vector3>();
             for (var i = 0UL; i < offsetCount; i++)
@@ -533,7 +533,7 @@ namespace Brilemex
             return brilemex;
         }
 
-        private static EyeRemapValues ReadEyeRemapValues(BinaryReader r)
+        private static EyeRemapValues ReadV30EyeRemapValues(BinaryReader r)
         {
             var values = new EyeRemapValues();
             values.MinVertical = r.ReadSingle();
@@ -543,18 +543,18 @@ namespace Brilemex
             return values;
         }
 
-        private static Take ReadTake(BinaryReader r)
+        private static Take ReadV30Take(BinaryReader r)
         {
             var take = new Take();
             take.Id = r.ReadInt32();
             take.Name = r.ReadString();
-            take.BrilemexId = ReadNullableInt(r);
-            take.RecordingSettings = ReadRecordingSettings(r);
-            take.AnimationBundle = ReadAnimationBundle(r);
-            take.In = ReadNullableInt(r);
-            take.Out = ReadNullableInt(r);
+            take.BrilemexId = ReadV30NullableInt(r);
+            take.RecordingSettings = ReadV30RecordingSettings(r);
+            take.AnimationBundle = ReadV30AnimationBundle(r);
+            take.In = ReadV30NullableInt(r);
+            take.Out = ReadV30NullableInt(r);
             take.CurrentTime = r.ReadSingle();
-            take.CalibrationTakeReferenceId = ReadNullableInt(r);
+            take.CalibrationTakeReferenceId = ReadV30NullableInt(r);
             take.CurrentLensPreset = r.ReadString();
             // Intervals are stored as pairs of Int32 frame values, From before To.
             var intervalCount = r.ReadUInt64();
@@ -573,14 +573,14 @@ namespace Brilemex
             return take;
         }
 
-        private static Clip ReadClip(BinaryReader r)
+        private static Clip ReadV30Clip(BinaryReader r)
         {
             var clip = new Clip();
             clip.Id = r.ReadInt32();
             clip.Name = r.ReadString();
             clip.CroppedStart = r.ReadInt32();
             clip.CroppedEnd = r.ReadInt32();
-            clip.RecordingSettings = ReadRecordingSettings(r);
+            clip.RecordingSettings = ReadV30RecordingSettings(r);
 
             var reductionCount = r.ReadUInt64();
             var reductionFilters = new List<KeyframeReductionFilter>();
@@ -638,14 +638,14 @@ namespace Brilemex
             // The sample bundle is optional and flagged by a presence byte. When it is false the
             // next field is BrilemexId.
             if (r.ReadBoolean())
-                clip.AnimationBundleSample = ReadAnimationBundle(r);
+                clip.AnimationBundleSample = ReadV30AnimationBundle(r);
             else
                 clip.AnimationBundleSample = null;
-            clip.BrilemexId = ReadNullableInt(r);
+            clip.BrilemexId = ReadV30NullableInt(r);
             clip.Begin = r.ReadInt32();
-            clip.GroupIds = ReadIntList(r);
+            clip.GroupIds = ReadV30IntList(r);
             clip.IsPose = r.ReadBoolean();
-            clip.RestingFaceBlendShapes = ReadFloatArray(r);
+            clip.RestingFaceBlendShapes = ReadV30FloatArray(r);
 
             var reachCount = r.ReadUInt64();
             var reachAnimations = new List<ReachAnimation>();
@@ -699,13 +699,13 @@ namespace Brilemex
             return clip;
         }
 
-        private static Brilemex.Serialization.V30.SerializableTexture2D ReadTexture(BinaryReader r)
+        private static global::Brilemex.Serialization.V30.SerializableTexture2D ReadTexture(BinaryReader r)
         {
-            var texture = new Brilemex.Serialization.V30.SerializableTexture2D();
+            var texture = new global::Brilemex.Serialization.V30.SerializableTexture2D();
             texture.Width = r.ReadInt32();
             texture.Height = r.ReadInt32();
             // The byte length is checked against the remaining data at one byte per element.
-            var length = ReadCount(r, 1);
+            var length = ReadV30Count(r, 1);
             texture.Bytes = new byte[length];
             r.BaseStream.Read(texture.Bytes, 0, (int) length);
             return texture;

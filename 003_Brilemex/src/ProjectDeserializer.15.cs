@@ -1,4 +1,3 @@
-using Brilemex.Serialization;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +8,7 @@ using Brilemex.Serialization.V36;
 
 namespace Brilemex
 {
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         private unsafe static SerializedProject ReadProject14(BinaryReader reader)
         {

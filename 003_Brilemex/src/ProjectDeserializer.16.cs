@@ -36,10 +36,10 @@ namespace Brilemex
             // Counts use 64-bit unsigned values. This list count is not checked against the stream
             // length, so a corrupt count only fails once reads run past the end.
             var brilemexsCount = reader.ReadUInt64();
-            var brilemexs = new List<Brilemex.Serialization.V38.Brilemex>();
+            var brilemexs = new List<global::Brilemex.Serialization.V38.Brilemex>();
             for (var i = 0UL; i < brilemexsCount; i++)
             {
-                var brilemex = new Brilemex.Serialization.V38.Brilemex();
+                var brilemex = new global::Brilemex.Serialization.V38.Brilemex();
                 brilemex.Id = reader.ReadInt32();
                 brilemex.ModelType = (Serialization.V38.BrilemexModelType)reader.ReadInt32();
                 brilemex.Path = reader.ReadString();
@@ -106,10 +106,10 @@ namespace Brilemex
             project.Brilemexs = brilemexs;
 
             var takesCount = reader.ReadUInt64();
-            var takes = new List<Brilemex.Serialization.V38.Take>();
+            var takes = new List<global::Brilemex.Serialization.V38.Take>();
             for (var i = 0UL; i < takesCount; i++)
             {
-                var take = new Brilemex.Serialization.V38.Take();
+                var take = new global::Brilemex.Serialization.V38.Take();
                 take.Id = reader.ReadInt32();
                 take.Name = reader.ReadString();
                 // Optional values are stored as a boolean presence flag followed by the value only
@@ -225,7 +225,7 @@ namespace Brilemex
                             tuple.Item1 = reader.ReadInt32();
                             // Each pose element is four floats, 16 bytes, which is the per-element
                             // bound for the count check.
-                            var arrayCount = ReadCount(reader, 4 * sizeof(float));
+                            var arrayCount = ReadV38Count(reader, 4 * sizeof(float));
                             var array = new Vector4[arrayCount];
                             for (var k = 0UL; k < arrayCount; k++)
                             {
@@ -268,7 +268,7 @@ namespace Brilemex
                     var channels = reader.ReadInt32();
                     // The returned value is a number of floats, not bytes. It is bounded using 4
                     // bytes per float and then scaled by sizeof(float) for the byte read.
-                    var byteCount = ReadCount(reader, sizeof(float));
+                    var byteCount = ReadV38Count(reader, sizeof(float));
                     var floatCount = byteCount;
                     var floatArray = new float[floatCount];
                     // ReadBytes can return fewer bytes than asked at the end of the stream. In
@@ -303,7 +303,7 @@ namespace Brilemex
                         var tuple = default((int, Vector4[]));
                         tuple.Item1 = reader.ReadInt32();
                         // Same element bound as the video mocap poses: 16 bytes per Vector4.
-                        var arrayCount = ReadCount(reader, 4 * sizeof(float));
+                        var arrayCount = ReadV38Count(reader, 4 * sizeof(float));
                         var array = new Vector4[arrayCount];
                         for (var k = 0UL; k < arrayCount; k++)
                         {
@@ -345,7 +345,7 @@ namespace Brilemex
                         var isohandPose1 = new Serialization.V38.IsohandPose();
                         isohandPose1.IsValid = reader.ReadBoolean();
                         // Quaternions are four floats, so each rotation needs at least 16 bytes.
-                        var rotationsCount = ReadCount(reader, 4 * sizeof(float));
+                        var rotationsCount = ReadV38Count(reader, 4 * sizeof(float));
                         var rotations = new Quaternion[rotationsCount];
                         for (var k = 0UL; k < rotationsCount; k++)
                         {
@@ -363,7 +363,7 @@ namespace Brilemex
                         isohandPose2.IsValid = reader.ReadBoolean();
                         // The second hand pose is read with the same layout, immediately after the
                         // first.
-                        var rotationsCount2 = ReadCount(reader, 4 * sizeof(float));
+                        var rotationsCount2 = ReadV38Count(reader, 4 * sizeof(float));
                         var rotations2 = new Quaternion[rotationsCount2];
                         for (var k = 0UL; k < rotationsCount2; k++)
                         {
@@ -431,7 +431,7 @@ namespace Brilemex
                     // Each muscle takes at least 16 bytes on disk: an 8-byte key count plus two
                     // 4-byte wrap modes. That is the minimum element size used to bound the muscle
                     // count against the remaining stream.
-                    var musclesCount = ReadCount(reader, 16);
+                    var musclesCount = ReadV38Count(reader, 16);
                     var muscles = new AnimationCurve[musclesCount];
                     for (var j = 0UL; j < musclesCount; j++)
                     {
@@ -443,7 +443,7 @@ namespace Brilemex
                         {
                             // The bound uses the measured keyframe size, which is 28 on this
                             // branch, so it matches the on-disk key size.
-                            var keyArrayLen = ReadCount(reader, keyframeSize);
+                            var keyArrayLen = ReadV38Count(reader, keyframeSize);
                             var keyArray = new Keyframe[keyArrayLen];
                             if (keyArrayLen > 0)
                             {
@@ -470,7 +470,7 @@ namespace Brilemex
                         {
                             // The bound is fixed at 28 because that is the on-disk key size, even
                             // though the runtime Keyframe size differs on this branch.
-                            var keyCount = ReadCount(reader, 28);
+                            var keyCount = ReadV38Count(reader, 28);
                             var keyArray = new Keyframe[keyCount];
                             for (var k = 0UL; k < keyCount; k++)
                             {
@@ -604,7 +604,7 @@ namespace Brilemex
                         {
                             // The bound uses the measured keyframe size, which is 28 on this
                             // branch.
-                            var keyArrayLen = ReadCount(reader, keyframeSize);
+                            var keyArrayLen = ReadV38Count(reader, keyframeSize);
                             var keyArray = new Keyframe[keyArrayLen];
                             if (keyArrayLen > 0)
                             {
@@ -629,7 +629,7 @@ namespace Brilemex
                         {
                             // The on-disk key size is 28 here, even when the runtime Keyframe size
                             // is not.
-                            var keyCount = ReadCount(reader, 28);
+                            var keyCount = ReadV38Count(reader, 28);
                             var keyArray = new Keyframe[keyCount];
                             for (var k = 0UL; k < keyCount; k++)
                             {
@@ -728,7 +728,7 @@ namespace Brilemex
                         {
                             // The bound uses the measured keyframe size, which is 28 on this
                             // branch.
-                            var keyArrayLen = ReadCount(reader, keyframeSize);
+                            var keyArrayLen = ReadV38Count(reader, keyframeSize);
                             var keyArray = new Keyframe[keyArrayLen];
                             if (keyArrayLen > 0)
                             {
@@ -751,7 +751,7 @@ namespace Brilemex
                         {
                             // The on-disk size of 28 bounds the count even though the runtime
                             // layout differs.
-                            var keyCount = ReadCount(reader, 28);
+                            var keyCount = ReadV38Count(reader, 28);
                             var keyArray = new Keyframe[keyCount];
                             for (var k = 0UL; k < keyCount; k++)
                             {
@@ -802,7 +802,7 @@ namespace Brilemex
 
                     // There are at least 16 bytes per muscle: an 8-byte key count plus two 4-byte
                     // wrap modes.
-                    var musclesCount = ReadCount(reader, 16);
+                    var musclesCount = ReadV38Count(reader, 16);
                     var muscles = new AnimationCurve[musclesCount];
                     for (var j = 0UL; j < musclesCount; j++)
                     {
@@ -813,7 +813,7 @@ namespace Brilemex
                         {
                             // The bound uses the measured keyframe size, which is 28 on this
                             // branch.
-                            var keyArrayLen = ReadCount(reader, keyframeSize);
+                            var keyArrayLen = ReadV38Count(reader, keyframeSize);
                             var keyArray = new Keyframe[keyArrayLen];
                             if (keyArrayLen > 0)
                             {
@@ -835,7 +835,7 @@ namespace Brilemex
                         else
                         {
                             // Bounded with the 28-byte on-disk key size.
-                            var keyCount = ReadCount(reader, 28);
+                            var keyCount = ReadV38Count(reader, 28);
                             var keyArray = new Keyframe[keyCount];
                             for (var k = 0UL; k < keyCount; k++)
                             {
@@ -1030,7 +1030,7 @@ namespace Brilemex
 
                     // One byte per bool, so the bound uses an element size of 1. BlockCopy treats
                     // each byte as a bool value.
-                    var humanBonesCount = ReadCount(reader, 1);
+                    var humanBonesCount = ReadV38Count(reader, 1);
                     var humanBones = new bool[humanBonesCount];
                     // A truncated stream gives a shorter byte array, and BlockCopy then throws
                     // rather than leaving bones unset.
@@ -1064,7 +1064,7 @@ namespace Brilemex
 
                     // The count is in floats. The byte read multiplies it by 4, so a count of 10
                     // reads 40 bytes.
-                    var restingFaceBlendShapesCount = ReadCount(reader, sizeof(float));
+                    var restingFaceBlendShapesCount = ReadV38Count(reader, sizeof(float));
                     var restingFaceBlendShapes = new float[restingFaceBlendShapesCount];
                     // BlockCopy throws if fewer bytes remain than the count implies.
                     System.Buffer.BlockCopy(reader.ReadBytes((int)restingFaceBlendShapesCount * sizeof(float)), 0, restingFaceBlendShapes, 0, (int)(restingFaceBlendShapesCount * sizeof(float)));
@@ -1154,12 +1154,12 @@ namespace Brilemex
 
                 // Each line needs at least its own 8-byte point count, so that is the minimum
                 // element size used to bound the number of lines.
-                var linesCount = ReadCount(reader, sizeof(ulong));
+                var linesCount = ReadV38Count(reader, sizeof(ulong));
                 var lines = new Vector2[linesCount][];
                 for (var j = 0UL; j < linesCount; j++)
                 {
                     // Each point is two floats, 8 bytes, for the count bound.
-                    var pointsCount = ReadCount(reader, 2 * sizeof(float));
+                    var pointsCount = ReadV38Count(reader, 2 * sizeof(float));
                     var points = new Vector2[pointsCount];
                     for (var k = 0UL; k < pointsCount; k++)
                     {
@@ -1211,7 +1211,7 @@ namespace Brilemex
                 texture2D.Height = reader.ReadInt32();
                 // The texture bytes are bounded at one byte per element before the array is
                 // allocated.
-                var byteCount = ReadCount(reader, 1);
+                var byteCount = ReadV38Count(reader, 1);
                 texture2D.Bytes = new byte[byteCount];
                 // Stream.Read can return fewer bytes than requested, and its return value is not
                 // examined here. Width and height are stored separately from these bytes.
@@ -1225,7 +1225,7 @@ namespace Brilemex
                     var texture2DDepth = new Serialization.V38.SerializableTexture2D();
                     texture2DDepth.Width = reader.ReadInt32();
                     texture2DDepth.Height = reader.ReadInt32();
-                    var byteCountDepth = ReadCount(reader, 1);
+                    var byteCountDepth = ReadV38Count(reader, 1);
                     texture2DDepth.Bytes = new byte[byteCountDepth];
                     // Stream.Read may fill less than the whole buffer, and the count it returns is
                     // not used.
@@ -1272,7 +1272,7 @@ namespace Brilemex
                 var texture2D = new Serialization.V38.SerializableTexture2D();
                 texture2D.Width = reader.ReadInt32();
                 texture2D.Height = reader.ReadInt32();
-                var byteCount = ReadCount(reader, 1);
+                var byteCount = ReadV38Count(reader, 1);
                 texture2D.Bytes = new byte[byteCount];
                 // Stream.Read's returned count is not checked, as with the skybox textures.
                 reader.BaseStream.Read(texture2D.Bytes, 0, (int)byteCount);
@@ -1283,7 +1283,7 @@ namespace Brilemex
                         var texture2DDepth = new Serialization.V38.SerializableTexture2D();
                         texture2DDepth.Width = reader.ReadInt32();
                         texture2DDepth.Height = reader.ReadInt32();
-                        var byteCountDepth = ReadCount(reader, 1);
+                        var byteCountDepth = ReadV38Count(reader, 1);
                         texture2DDepth.Bytes = new byte[byteCountDepth];
                         // This has the same optional depth layout as the skybox entries.
                         reader.BaseStream.Read(texture2DDepth.Bytes, 0, (int)byteCountDepth);
@@ -1362,7 +1362,7 @@ namespace Brilemex
         /// 4 throws. This stops a corrupt count from allocating a huge array before any element is
         /// read. On a stream that cannot seek, no check is made.
         /// </summary>
-        private static ulong ReadCount(System.IO.BinaryReader reader, int elementSize)
+        private static ulong ReadV38Count(System.IO.BinaryReader reader, int elementSize)
         {
             var count = reader.ReadUInt64();
             var stream = reader.BaseStream;
@@ -1385,7 +1385,7 @@ namespace Brilemex
         /// </summary>
         private static unsafe Keyframe[] ReadKeyframes(System.IO.BinaryReader reader, int keyframeSize)
         {
-            var keyArrayLen = ReadCount(reader, 28);
+            var keyArrayLen = ReadV38Count(reader, 28);
             var keyArray = new Keyframe[keyArrayLen];
             if (keyArrayLen > 0)
             {

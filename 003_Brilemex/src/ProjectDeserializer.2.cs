@@ -10,7 +10,7 @@ using Brilemex.Serialization.V11;
 
 namespace Brilemex
 {
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         unsafe static SerializedProject ReadProject3(BinaryReader reader)
         {
@@ -4093,12 +4093,12 @@ namespace Brilemex
             // Brilemexs
             var __len_Brilemexs = reader.ReadUInt64();
             {
-                var tmp473 = new List<Brilemex.Serialization.V11.Brilemex>();
+                var tmp473 = new List<global::Brilemex.Serialization.V11.Brilemex>();
                 for (var i473 = 0UL; i473 < __len_Brilemexs; i473++)
                 {
-                    Brilemex.Serialization.V11.Brilemex tmp474;
+                    global::Brilemex.Serialization.V11.Brilemex tmp474;
                     {
-                        var tmp476 = new Brilemex.Serialization.V11.Brilemex();
+                        var tmp476 = new global::Brilemex.Serialization.V11.Brilemex();
                         tmp476.Id = reader.ReadInt32();
                         tmp476.Path = reader.ReadString();
                         {

@@ -8,7 +8,7 @@ using Brilemex.Serialization.V16;
 using SerializedBrilemex = Brilemex.Serialization.V16.Brilemex;
 
 namespace Brilemex {
-  public static class ProjectDeserializer {
+  public static partial class ProjectDeserializer {
     private const int PackedKeyframeSize = 28;
 
     /// <summary>
@@ -34,17 +34,17 @@ namespace Brilemex {
         human.Id = reader.ReadInt32();
         // ReadCount is used wherever an array is sized straight from the stream. Lists that grow
         // one element at a time read a plain UInt64 instead.
-        ulong muscleCount = ReadCount(reader, 1);
+        ulong muscleCount = ReadV16Count(reader, 1);
         var muscles = new AnimationCurve[muscleCount];
         for (ulong m = 0ul; m < muscleCount; m++) {
-          muscles[m] = ReadCurve(reader, copyKeyframes);
+          muscles[m] = ReadV16Curve(reader, copyKeyframes);
         }
         human.Muscles = muscles;
-        human.Body = ReadPose(reader, copyKeyframes);
-        human.LeftFoot = ReadPose(reader, copyKeyframes);
-        human.RightFoot = ReadPose(reader, copyKeyframes);
-        human.LeftHand = ReadPose(reader, copyKeyframes);
-        human.RightHand = ReadPose(reader, copyKeyframes);
+        human.Body = ReadV16Pose(reader, copyKeyframes);
+        human.LeftFoot = ReadV16Pose(reader, copyKeyframes);
+        human.RightFoot = ReadV16Pose(reader, copyKeyframes);
+        human.LeftHand = ReadV16Pose(reader, copyKeyframes);
+        human.RightHand = ReadV16Pose(reader, copyKeyframes);
         humanAnimations.Add(human);
       }
       project.HumanAnimations = humanAnimations;
@@ -56,10 +56,10 @@ namespace Brilemex {
         facial.Id = reader.ReadInt32();
         facial.Duration = reader.ReadSingle();
         facial.BlendShapes = ReadBlendShapes(reader, copyKeyframes);
-        facial.HeadPose = ReadPose(reader, copyKeyframes);
-        facial.CameraPose = ReadPose(reader, copyKeyframes);
-        facial.LeftEye = ReadRotation(reader, copyKeyframes);
-        facial.RightEye = ReadRotation(reader, copyKeyframes);
+        facial.HeadPose = ReadV16Pose(reader, copyKeyframes);
+        facial.CameraPose = ReadV16Pose(reader, copyKeyframes);
+        facial.LeftEye = ReadV16Rotation(reader, copyKeyframes);
+        facial.RightEye = ReadV16Rotation(reader, copyKeyframes);
         facialAnimations.Add(facial);
       }
       project.FacialAnimations = facialAnimations;
@@ -84,7 +84,7 @@ namespace Brilemex {
         int frequency = reader.ReadInt32();
         // Each sample is a 4-byte float, so 1000 samples take 4000 bytes. checked makes the
         // multiplication throw instead of wrapping.
-        ulong sampleCount = ReadCount(reader, 4);
+        ulong sampleCount = ReadV16Count(reader, 4);
         var samples = new float[sampleCount];
         int sampleByteCount = checked((int)(sampleCount * 4ul));
         // ReadBytes may return fewer bytes at end of stream. BlockCopy then throws
@@ -101,7 +101,7 @@ namespace Brilemex {
       for (ulong i = 0ul; i < transformCount; i++) {
         var transform = new TransformAnimation();
         transform.Id = reader.ReadInt32();
-        transform.PoseAnimation = ReadPose(reader, copyKeyframes);
+        transform.PoseAnimation = ReadV16Pose(reader, copyKeyframes);
         transformAnimations.Add(transform);
       }
       project.TransformAnimations = transformAnimations;
@@ -111,10 +111,10 @@ namespace Brilemex {
       for (ulong i = 0ul; i < triangulatedCount; i++) {
         var triangulated = new TriangulatedPoseAnimation();
         triangulated.Id = reader.ReadInt32();
-        ulong positionCount = ReadCount(reader, 1);
+        ulong positionCount = ReadV16Count(reader, 1);
         var positions = new PositionAnimation[positionCount];
         for (ulong p = 0ul; p < positionCount; p++) {
-          positions[p] = ReadPosition(reader, copyKeyframes);
+          positions[p] = ReadV16Position(reader, copyKeyframes);
         }
         triangulated.PositionAnimations = positions;
         triangulatedPoseAnimations.Add(triangulated);
@@ -188,14 +188,14 @@ namespace Brilemex {
         video.ExtrinsicsMatrix = extrinsics;
         if (reader.ReadBoolean()) {
           var mocap = new EstimatedPoseAnimation();
-          ulong landmarkCount = ReadCount(reader, 1);
+          ulong landmarkCount = ReadV16Count(reader, 1);
           var landmarks = new LandmarkAnimation[landmarkCount];
           for (ulong l = 0ul; l < landmarkCount; l++) {
             var landmark = new LandmarkAnimation();
-            landmark.X = ReadCurve(reader, copyKeyframes);
-            landmark.Y = ReadCurve(reader, copyKeyframes);
-            landmark.Z = ReadCurve(reader, copyKeyframes);
-            landmark.Visibility = ReadCurve(reader, copyKeyframes);
+            landmark.X = ReadV16Curve(reader, copyKeyframes);
+            landmark.Y = ReadV16Curve(reader, copyKeyframes);
+            landmark.Z = ReadV16Curve(reader, copyKeyframes);
+            landmark.Visibility = ReadV16Curve(reader, copyKeyframes);
             landmarks[l] = landmark;
           }
           mocap.LandmarksAnimation = landmarks;
@@ -238,8 +238,8 @@ namespace Brilemex {
           remappings.Add(new RemappingBlendShapeApple { AppleName = reader.ReadString(), MinRemapping = reader.ReadSingle(), MaxRemapping = reader.ReadSingle() });
         }
         brilemex.AppleNameToBlendShapeRemapping = remappings;
-        brilemex.LeftEyeRemapValues = ReadEyeRemapValues(reader);
-        brilemex.RightEyeRemapValues = ReadEyeRemapValues(reader);
+        brilemex.LeftEyeRemapValues = ReadV16EyeRemapValues(reader);
+        brilemex.RightEyeRemapValues = ReadV16EyeRemapValues(reader);
         ulong poseOffsetCount = reader.ReadUInt64();
         var poseOffsets = new Dictionary<HumanBodyBones, Vector3>();
         for (ulong p = 0ul; p < poseOffsetCount; p++) {
@@ -261,9 +261,9 @@ namespace Brilemex {
         var take = new Take();
         take.Id = reader.ReadInt32();
         take.Name = reader.ReadString();
-        take.BrilemexId = ReadNullableInt(reader);
-        take.RecordingSettings = ReadRecordingSettings(reader);
-        take.AnimationBundle = ReadAnimationBundle(reader);
+        take.BrilemexId = ReadV16NullableInt(reader);
+        take.RecordingSettings = ReadV16RecordingSettings(reader);
+        take.AnimationBundle = ReadV16AnimationBundle(reader);
         take.In = ReadNullableFloat(reader);
         take.Out = ReadNullableFloat(reader);
         take.CurrentTime = reader.ReadSingle();
@@ -273,7 +273,7 @@ namespace Brilemex {
         } else {
           take.TakeVideoAnimationType = null;
         }
-        take.CalibrationTakeReferenceId = ReadNullableInt(reader);
+        take.CalibrationTakeReferenceId = ReadV16NullableInt(reader);
         take.CurrentLensPreset = reader.ReadString();
         ulong intervalCount = reader.ReadUInt64();
         var intervals = new List<Interval>();
@@ -295,7 +295,7 @@ namespace Brilemex {
         ulong clipCount = reader.ReadUInt64();
         var clips = new List<Clip>();
         for (ulong c = 0ul; c < clipCount; c++) {
-          clips.Add(ReadClip(reader));
+          clips.Add(ReadV16Clip(reader));
         }
         track.Clips = clips;
         track.Sampling = reader.ReadBoolean();
@@ -311,13 +311,13 @@ namespace Brilemex {
       return project;
     }
 
-    private static Clip ReadClip(BinaryReader reader) {
+    private static Clip ReadV16Clip(BinaryReader reader) {
       var clip = new Clip();
       clip.Id = reader.ReadInt32();
       clip.Name = reader.ReadString();
       clip.CroppedStart = reader.ReadSingle();
       clip.CroppedEnd = reader.ReadSingle();
-      clip.RecordingSettings = ReadRecordingSettings(reader);
+      clip.RecordingSettings = ReadV16RecordingSettings(reader);
 
       ulong reductionCount = reader.ReadUInt64();
       var reductionFilters = new List<KeyframeReductionFilter>();
@@ -364,23 +364,23 @@ namespace Brilemex {
       clip.TakeReferenceId = reader.ReadInt32();
       if (reader.ReadBoolean()) {
         // A clip's bundle is optional and flag-prefixed. In Take it is always present.
-        clip.AnimationBundleSample = ReadAnimationBundle(reader);
+        clip.AnimationBundleSample = ReadV16AnimationBundle(reader);
       } else {
         clip.AnimationBundleSample = null;
       }
-      clip.BrilemexId = ReadNullableInt(reader);
+      clip.BrilemexId = ReadV16NullableInt(reader);
       clip.Begin = reader.ReadSingle();
-      clip.GroupIds = ReadIntList(reader);
+      clip.GroupIds = ReadV16IntList(reader);
       clip.IsPose = reader.ReadBoolean();
       return clip;
     }
 
-    private static RecordingSettings ReadRecordingSettings(BinaryReader reader) {
+    private static RecordingSettings ReadV16RecordingSettings(BinaryReader reader) {
       var settings = new RecordingSettings();
       settings.Facial = reader.ReadBoolean();
       settings.LipSync = reader.ReadBoolean();
       settings.Audio = reader.ReadBoolean();
-      ulong boneCount = ReadCount(reader, 1);
+      ulong boneCount = ReadV16Count(reader, 1);
       var humanBones = new bool[boneCount];
       // Each bone flag takes one byte and is read as a bool.
       Buffer.BlockCopy(reader.ReadBytes((int)boneCount), 0, humanBones, 0, (int)boneCount);
@@ -388,19 +388,19 @@ namespace Brilemex {
       return settings;
     }
 
-    private static AnimationBundle ReadAnimationBundle(BinaryReader reader) {
+    private static AnimationBundle ReadV16AnimationBundle(BinaryReader reader) {
       var bundle = new AnimationBundle();
-      bundle.HumanAnimationId = ReadNullableInt(reader);
-      bundle.FacialAnimationId = ReadNullableInt(reader);
-      bundle.LipSyncAnimationId = ReadNullableInt(reader);
-      bundle.AudioClipAnimationId = ReadNullableInt(reader);
-      bundle.TransformAnimationId = ReadNullableInt(reader);
-      bundle.TriangulatedPoseAnimationId = ReadNullableInt(reader);
-      bundle.VideoAnimationIds = ReadIntList(reader);
+      bundle.HumanAnimationId = ReadV16NullableInt(reader);
+      bundle.FacialAnimationId = ReadV16NullableInt(reader);
+      bundle.LipSyncAnimationId = ReadV16NullableInt(reader);
+      bundle.AudioClipAnimationId = ReadV16NullableInt(reader);
+      bundle.TransformAnimationId = ReadV16NullableInt(reader);
+      bundle.TriangulatedPoseAnimationId = ReadV16NullableInt(reader);
+      bundle.VideoAnimationIds = ReadV16IntList(reader);
       return bundle;
     }
 
-    private static EyeRemapValues ReadEyeRemapValues(BinaryReader reader) {
+    private static EyeRemapValues ReadV16EyeRemapValues(BinaryReader reader) {
       var values = new EyeRemapValues();
       values.MinVertical = reader.ReadSingle();
       values.MaxVertical = reader.ReadSingle();
@@ -415,7 +415,7 @@ namespace Brilemex {
     /// capped at remaining bytes / elementSize. For example, 280 bytes left with elementSize 28
     /// allows at most 10 keyframes.
     /// </summary>
-    private static ulong ReadCount(BinaryReader reader, int elementSize) {
+    private static ulong ReadV16Count(BinaryReader reader, int elementSize) {
       ulong count = reader.ReadUInt64();
       Stream stream = reader.BaseStream;
       ulong limit = int.MaxValue;
@@ -432,7 +432,7 @@ namespace Brilemex {
       return count;
     }
 
-    private static List<int> ReadIntList(BinaryReader reader) {
+    private static List<int> ReadV16IntList(BinaryReader reader) {
       ulong count = reader.ReadUInt64();
       var values = new List<int>();
       for (ulong i = 0ul; i < count; i++) {
@@ -444,7 +444,7 @@ namespace Brilemex {
     /// <summary>
     /// The encoding is a boolean presence flag, then an Int32 only if the flag is set.
     /// </summary>
-    private static int? ReadNullableInt(BinaryReader reader) {
+    private static int? ReadV16NullableInt(BinaryReader reader) {
       if (reader.ReadBoolean()) {
         return reader.ReadInt32();
       }
@@ -463,33 +463,33 @@ namespace Brilemex {
       var blendShapes = new List<(string, AnimationCurve)>();
       for (ulong i = 0ul; i < count; i++) {
         string name = reader.ReadString();
-        AnimationCurve curve = ReadCurve(reader, copyKeyframes);
+        AnimationCurve curve = ReadV16Curve(reader, copyKeyframes);
         blendShapes.Add((name, curve));
       }
       return blendShapes;
     }
 
-    private static PoseAnimation ReadPose(BinaryReader reader, bool copyKeyframes) {
+    private static PoseAnimation ReadV16Pose(BinaryReader reader, bool copyKeyframes) {
       var pose = new PoseAnimation();
-      pose.Position = ReadPosition(reader, copyKeyframes);
-      pose.Rotation = ReadRotation(reader, copyKeyframes);
+      pose.Position = ReadV16Position(reader, copyKeyframes);
+      pose.Rotation = ReadV16Rotation(reader, copyKeyframes);
       return pose;
     }
 
-    private static PositionAnimation ReadPosition(BinaryReader reader, bool copyKeyframes) {
+    private static PositionAnimation ReadV16Position(BinaryReader reader, bool copyKeyframes) {
       var position = new PositionAnimation();
-      position.X = ReadCurve(reader, copyKeyframes);
-      position.Y = ReadCurve(reader, copyKeyframes);
-      position.Z = ReadCurve(reader, copyKeyframes);
+      position.X = ReadV16Curve(reader, copyKeyframes);
+      position.Y = ReadV16Curve(reader, copyKeyframes);
+      position.Z = ReadV16Curve(reader, copyKeyframes);
       return position;
     }
 
-    private static RotationAnimation ReadRotation(BinaryReader reader, bool copyKeyframes) {
+    private static RotationAnimation ReadV16Rotation(BinaryReader reader, bool copyKeyframes) {
       var rotation = new RotationAnimation();
-      rotation.X = ReadCurve(reader, copyKeyframes);
-      rotation.Y = ReadCurve(reader, copyKeyframes);
-      rotation.Z = ReadCurve(reader, copyKeyframes);
-      rotation.W = ReadCurve(reader, copyKeyframes);
+      rotation.X = ReadV16Curve(reader, copyKeyframes);
+      rotation.Y = ReadV16Curve(reader, copyKeyframes);
+      rotation.Z = ReadV16Curve(reader, copyKeyframes);
+      rotation.W = ReadV16Curve(reader, copyKeyframes);
       return rotation;
     }
 
@@ -498,13 +498,13 @@ namespace Brilemex {
     /// keyframe on the stream is 28 bytes: time, value, inTangent, outTangent, weightedMode,
     /// inWeight and outWeight, read in that order.
     /// </summary>
-    private static unsafe AnimationCurve ReadCurve(BinaryReader reader, bool copyKeyframes) {
+    private static unsafe AnimationCurve ReadV16Curve(BinaryReader reader, bool copyKeyframes) {
       var curve = new AnimationCurve();
       // The bulk path copies raw stream bytes straight into Keyframe memory. It relies on the
       // in-memory Keyframe size being exactly 28 bytes, which Deserialize checks before setting
       // copyKeyframes.
       if (copyKeyframes) {
-        var keys = new Keyframe[ReadCount(reader, Unsafe.SizeOf<Keyframe>())];
+        var keys = new Keyframe[ReadV16Count(reader, Unsafe.SizeOf<Keyframe>())];
         if (keys.Length > 0) {
           // checked turns an overflowing byte count into an exception. ReadCount already caps the
           // count, for example to int.MaxValue / 28 keyframes on a seekable stream.
@@ -525,7 +525,7 @@ namespace Brilemex {
       } else {
         // Sized by the packed 28-byte record, because the stream layout does not change when the
         // in-memory Keyframe size does.
-        ulong count = ReadCount(reader, PackedKeyframeSize);
+        ulong count = ReadV16Count(reader, PackedKeyframeSize);
         var keys = new Keyframe[count];
         for (ulong i = 0ul; i < count; i++) {
           var key = default(Keyframe);

@@ -249,10 +249,10 @@ namespace Brilemex
                 var collectionCount = reader.ReadUInt64();
                 // Brilemex here is both the namespace and a type inside it, so the type is
                 // written with its full name.
-                var collection = new List<Brilemex.Serialization.V17.Brilemex>();
+                var collection = new List<global::Brilemex.Serialization.V17.Brilemex>();
                 for (ulong i = 0; i < collectionCount; i++)
                 {
-                    var item = new Brilemex.Serialization.V17.Brilemex();
+                    var item = new global::Brilemex.Serialization.V17.Brilemex();
                     item.Id = reader.ReadInt32();
                     item.Path = reader.ReadString();
                     {

@@ -11,7 +11,7 @@ namespace Brilemex
 	/// Reads a project in the fifth binary layout. Every value is read strictly in the order it was
 	/// written, so adding, removing or reordering any read shifts every later field.
 	/// </summary>
-	public static class ProjectDeserializer
+	public static partial class ProjectDeserializer
 	{
 		/// <summary>
 		/// The stream must be positioned just after any header. On return the reader sits after the
@@ -64,7 +64,7 @@ namespace Brilemex
 
 				// Element size 1, so the byte count is checked against the bytes actually left in
 				// the stream and against int.MaxValue before the array is allocated.
-				ulong bytesLength = ReadCount(r, 1);
+				ulong bytesLength = ReadV2Count(r, 1);
 				animatable.Bytes = new byte[bytesLength];
 				// The count was already limited to int.MaxValue by ReadCount, so this cast cannot
 				// overflow.
@@ -125,7 +125,7 @@ namespace Brilemex
 
 					// Each curve takes at least 16 bytes on disk. Checking the count against that
 					// minimum keeps a corrupt count from allocating a huge array.
-					ulong animationMusclesLength = ReadCount(r, curveMinimumSize);
+					ulong animationMusclesLength = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] muscles = new AnimationCurve[animationMusclesLength];
 					for (ulong j = 0; j < animationMusclesLength; j++)
 					{
@@ -138,7 +138,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							// Skipping the copy for an empty curve also avoids pinning a
@@ -166,7 +166,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -197,7 +197,7 @@ namespace Brilemex
 					{
 						// The body position curves are read before the rotation curves. The feet,
 						// hands, head and tracked-device poses below use the same order.
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -207,7 +207,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -228,7 +228,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -252,7 +252,7 @@ namespace Brilemex
 						}
 						body.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -262,7 +262,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -283,7 +283,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -312,7 +312,7 @@ namespace Brilemex
 					// LeftFoot
 					V2.PoseAnimation leftFoot = new();
 					{
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -322,7 +322,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -343,7 +343,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -367,7 +367,7 @@ namespace Brilemex
 						}
 						leftFoot.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -377,7 +377,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -398,7 +398,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -427,7 +427,7 @@ namespace Brilemex
 					// RightFoot
 					V2.PoseAnimation rightFoot = new();
 					{
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -437,7 +437,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -458,7 +458,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -482,7 +482,7 @@ namespace Brilemex
 						}
 						rightFoot.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -492,7 +492,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -513,7 +513,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -542,7 +542,7 @@ namespace Brilemex
 					// LeftHand
 					V2.PoseAnimation leftHand = new();
 					{
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -552,7 +552,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -573,7 +573,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -597,7 +597,7 @@ namespace Brilemex
 						}
 						leftHand.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -607,7 +607,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -628,7 +628,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -657,7 +657,7 @@ namespace Brilemex
 					// RightHand
 					V2.PoseAnimation rightHand = new();
 					{
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -667,7 +667,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -688,7 +688,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -712,7 +712,7 @@ namespace Brilemex
 						}
 						rightHand.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -722,7 +722,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -743,7 +743,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -795,7 +795,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -816,7 +816,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -845,7 +845,7 @@ namespace Brilemex
 					// HeadTransform
 					V2.PoseAnimation headTransform = new();
 					{
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -855,7 +855,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -876,7 +876,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -900,7 +900,7 @@ namespace Brilemex
 						}
 						headTransform.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -910,7 +910,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -931,7 +931,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -963,7 +963,7 @@ namespace Brilemex
 					// Optional muscles
 					if (r.ReadBoolean())
 					{
-						ulong musclesLength = ReadCount(r, curveMinimumSize);
+						ulong musclesLength = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] muscles = new AnimationCurve[musclesLength];
 						for (ulong j = 0; j < musclesLength; j++)
 						{
@@ -973,7 +973,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -994,7 +994,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -1028,7 +1028,7 @@ namespace Brilemex
 					{
 						V2.PoseAnimation body = new();
 
-						ulong positionCount = ReadCount(r, curveMinimumSize);
+						ulong positionCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] position = new AnimationCurve[positionCount];
 						for (ulong j = 0; j < positionCount; j++)
 						{
@@ -1038,7 +1038,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -1059,7 +1059,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -1083,7 +1083,7 @@ namespace Brilemex
 						}
 						body.Position = position;
 
-						ulong rotationCount = ReadCount(r, curveMinimumSize);
+						ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 						AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 						for (ulong j = 0; j < rotationCount; j++)
 						{
@@ -1093,7 +1093,7 @@ namespace Brilemex
 							{
 								// FAST PATH
 								// Read directly into Keyframes
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 								if (keyframeCount > 0)
@@ -1114,7 +1114,7 @@ namespace Brilemex
 							{
 								// SLOW PATH
 								// Read fields individually
-								ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+								ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 								Keyframe[] keyframes = new Keyframe[keyframeCount];
 								for (ulong k = 0; k < keyframeCount; k++)
 								{
@@ -1170,7 +1170,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1191,7 +1191,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1240,7 +1240,7 @@ namespace Brilemex
 					// The element size is 4 bytes per float sample, so samplesLength × 4 is known
 					// to fit in an int and in the remaining stream. For example, 1000 samples need
 					// 4000 bytes.
-					ulong samplesLength = ReadCount(r, sizeof(float));
+					ulong samplesLength = ReadV2Count(r, sizeof(float));
 					float[] samples = new float[samplesLength];
 					// The bytes are block-copied into the float array. This assumes the file
 					// stores floats in the machine's byte order.
@@ -1266,7 +1266,7 @@ namespace Brilemex
 						Id = r.ReadInt32()
 					};
 					V2.PoseAnimation poseAnimation = new();
-					ulong positionCount = ReadCount(r, curveMinimumSize);
+					ulong positionCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] position = new AnimationCurve[positionCount];
 					for (ulong j = 0; j < positionCount; j++)
 					{
@@ -1276,7 +1276,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1297,7 +1297,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1321,7 +1321,7 @@ namespace Brilemex
 					}
 					poseAnimation.Position = position;
 
-					ulong rotationCount = ReadCount(r, curveMinimumSize);
+					ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 					for (ulong j = 0; j < rotationCount; j++)
 					{
@@ -1331,7 +1331,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1352,7 +1352,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1391,7 +1391,7 @@ namespace Brilemex
 						Id = r.ReadInt32()
 					};
 					V2.PoseAnimation poseAnimation = new();
-					ulong positionCount = ReadCount(r, curveMinimumSize);
+					ulong positionCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] position = new AnimationCurve[positionCount];
 					for (ulong j = 0; j < positionCount; j++)
 					{
@@ -1401,7 +1401,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1422,7 +1422,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1446,7 +1446,7 @@ namespace Brilemex
 					}
 					poseAnimation.Position = position;
 
-					ulong rotationCount = ReadCount(r, curveMinimumSize);
+					ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 					for (ulong j = 0; j < rotationCount; j++)
 					{
@@ -1456,7 +1456,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1477,7 +1477,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1516,7 +1516,7 @@ namespace Brilemex
 						Id = r.ReadInt32()
 					};
 					V2.PoseAnimation poseAnimation = new();
-					ulong positionCount = ReadCount(r, curveMinimumSize);
+					ulong positionCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] position = new AnimationCurve[positionCount];
 					for (ulong j = 0; j < positionCount; j++)
 					{
@@ -1526,7 +1526,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1547,7 +1547,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1571,7 +1571,7 @@ namespace Brilemex
 					}
 					poseAnimation.Position = position;
 
-					ulong rotationCount = ReadCount(r, curveMinimumSize);
+					ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 					for (ulong j = 0; j < rotationCount; j++)
 					{
@@ -1581,7 +1581,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1602,7 +1602,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1641,7 +1641,7 @@ namespace Brilemex
 						Id = r.ReadInt32()
 					};
 					V2.PoseAnimation poseAnimation = new();
-					ulong positionCount = ReadCount(r, curveMinimumSize);
+					ulong positionCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] position = new AnimationCurve[positionCount];
 					for (ulong j = 0; j < positionCount; j++)
 					{
@@ -1651,7 +1651,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1672,7 +1672,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1696,7 +1696,7 @@ namespace Brilemex
 					}
 					poseAnimation.Position = position;
 
-					ulong rotationCount = ReadCount(r, curveMinimumSize);
+					ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 					for (ulong j = 0; j < rotationCount; j++)
 					{
@@ -1706,7 +1706,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1727,7 +1727,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1766,7 +1766,7 @@ namespace Brilemex
 						Id = r.ReadInt32()
 					};
 					V2.PoseAnimation poseAnimation = new();
-					ulong positionCount = ReadCount(r, curveMinimumSize);
+					ulong positionCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] position = new AnimationCurve[positionCount];
 					for (ulong j = 0; j < positionCount; j++)
 					{
@@ -1776,7 +1776,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1797,7 +1797,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -1821,7 +1821,7 @@ namespace Brilemex
 					}
 					poseAnimation.Position = position;
 
-					ulong rotationCount = ReadCount(r, curveMinimumSize);
+					ulong rotationCount = ReadV2Count(r, curveMinimumSize);
 					AnimationCurve[] rotation = new AnimationCurve[rotationCount];
 					for (ulong j = 0; j < rotationCount; j++)
 					{
@@ -1831,7 +1831,7 @@ namespace Brilemex
 						{
 							// FAST PATH
 							// Read directly into Keyframes
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 
 							if (keyframeCount > 0)
@@ -1852,7 +1852,7 @@ namespace Brilemex
 						{
 							// SLOW PATH
 							// Read fields individually
-							ulong keyframeCount = ReadCount(r, keyframeExpectedSize);
+							ulong keyframeCount = ReadV2Count(r, keyframeExpectedSize);
 							Keyframe[] keyframes = new Keyframe[keyframeCount];
 							for (ulong k = 0; k < keyframeCount; k++)
 							{
@@ -2316,7 +2316,7 @@ namespace Brilemex
 		}
 
 		// Reads an element count and makes sure the stream can still hold that many elements.
-		private static ulong ReadCount(BinaryReader r, ulong elementSize)
+		private static ulong ReadV2Count(BinaryReader r, ulong elementSize)
 		{
 			// The count is stored as a uint64, even though arrays here are limited to int range.
 			ulong count = r.ReadUInt64();

@@ -22,7 +22,7 @@ using V24LandmarkAnimation = Brilemex.Serialization.V24.LandmarkAnimation;
 
 namespace Brilemex
 {
-    public static class ProjectDeserializer
+    public static partial class ProjectDeserializer
     {
         /// <summary>
         /// Reads a serialized project from a binary stream.
@@ -42,85 +42,85 @@ namespace Brilemex
                 var serializedHumanAnimation = new HumanAnimation()
                 {
                     Id = reader.ReadInt32(),
-                    Muscles = new UnityEngine.AnimationCurve[ReadCount(reader, 1)].Select(_ => ReadCurve(reader, keyFrameSize)).ToArray(),
+                    Muscles = new UnityEngine.AnimationCurve[ReadV24Count(reader, 1)].Select(_ => ReadV24Curve(reader, keyFrameSize)).ToArray(),
                     Body = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     LeftFoot = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     RightFoot = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     LeftHand = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     RightHand = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     }
                 };
@@ -138,53 +138,53 @@ namespace Brilemex
                     Duration = reader.ReadSingle(),
                     BlendShapes = Enumerable.Range(0, (int)reader.ReadUInt64()).Select(_ => (
                         Name: reader.ReadString(),
-                        Curve: ReadCurve(reader, keyFrameSize)
+                        Curve: ReadV24Curve(reader, keyFrameSize)
                     )).ToList(),
                     HeadPose = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     CameraPose = new PoseAnimation()
                     {
                         Position = new PositionAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize)
                         },
                         Rotation = new RotationAnimation()
                         {
-                            X = ReadCurve(reader, keyFrameSize),
-                            Y = ReadCurve(reader, keyFrameSize),
-                            Z = ReadCurve(reader, keyFrameSize),
-                            W = ReadCurve(reader, keyFrameSize)
+                            X = ReadV24Curve(reader, keyFrameSize),
+                            Y = ReadV24Curve(reader, keyFrameSize),
+                            Z = ReadV24Curve(reader, keyFrameSize),
+                            W = ReadV24Curve(reader, keyFrameSize)
                         }
                     },
                     LeftEye = new RotationAnimation()
                     {
-                        X = ReadCurve(reader, keyFrameSize),
-                        Y = ReadCurve(reader, keyFrameSize),
-                        Z = ReadCurve(reader, keyFrameSize),
-                        W = ReadCurve(reader, keyFrameSize)
+                        X = ReadV24Curve(reader, keyFrameSize),
+                        Y = ReadV24Curve(reader, keyFrameSize),
+                        Z = ReadV24Curve(reader, keyFrameSize),
+                        W = ReadV24Curve(reader, keyFrameSize)
                     },
                     RightEye = new RotationAnimation()
                     {
-                        X = ReadCurve(reader, keyFrameSize),
-                        Y = ReadCurve(reader, keyFrameSize),
-                        Z = ReadCurve(reader, keyFrameSize),
-                        W = ReadCurve(reader, keyFrameSize)
+                        X = ReadV24Curve(reader, keyFrameSize),
+                        Y = ReadV24Curve(reader, keyFrameSize),
+                        Z = ReadV24Curve(reader, keyFrameSize),
+                        W = ReadV24Curve(reader, keyFrameSize)
                     }
                 };
                 facialAnimations.Add(serializedFacialAnimation);
@@ -200,7 +200,7 @@ namespace Brilemex
                     Id = reader.ReadInt32(),
                     BlendShapes = Enumerable.Range(0, (int)reader.ReadUInt64()).Select(_ => (
                         Name: reader.ReadString(),
-                        Curve: ReadCurve(reader, keyFrameSize)
+                        Curve: ReadV24Curve(reader, keyFrameSize)
                     )).ToList(),
                     Duration = reader.ReadSingle()
                 };
@@ -219,7 +219,7 @@ namespace Brilemex
                 var name = reader.ReadString();
                 var channels = reader.ReadInt32();
                 var frequency = reader.ReadInt32();
-                var samples = ReadFloatArray(reader);
+                var samples = ReadV24FloatArray(reader);
                 serializedAudioClipAnimation.AudioClip = UnityEngine.AudioClip.Create(name, samples.Length, channels, frequency, false);
                 serializedAudioClipAnimation.AudioClip.SetData(samples, 0);
                 audioClipAnimations.Add(serializedAudioClipAnimation);
@@ -233,11 +233,11 @@ namespace Brilemex
                 var serializedWorldPoseAnimation = new WorldPoseAnimation
                 {
                     Id = reader.ReadInt32(),
-                    PositionAnimations = new PositionAnimation[ReadCount(reader, 1)].Select(_ => new PositionAnimation()
+                    PositionAnimations = new PositionAnimation[ReadV24Count(reader, 1)].Select(_ => new PositionAnimation()
                     {
-                        X = ReadCurve(reader, keyFrameSize),
-                        Y = ReadCurve(reader, keyFrameSize),
-                        Z = ReadCurve(reader, keyFrameSize)
+                        X = ReadV24Curve(reader, keyFrameSize),
+                        Y = ReadV24Curve(reader, keyFrameSize),
+                        Z = ReadV24Curve(reader, keyFrameSize)
                     }).ToArray()
                 };
                 worldPoseAnimations.Add(serializedWorldPoseAnimation);
@@ -285,13 +285,13 @@ namespace Brilemex
                     Mocap = reader.ReadBoolean() ? new V24MocapPoseAnimation
                     {
                         Type = (V24MocapPoseAnimation.TypeDiscriminator)reader.ReadInt32(),
-                        LandmarksAnimation = new V24LandmarkAnimation[ReadCount(reader, 1)].Select(_ => 
+                        LandmarksAnimation = new V24LandmarkAnimation[ReadV24Count(reader, 1)].Select(_ => 
                             new V24LandmarkAnimation()
                             {
-                                X = ReadCurve(reader, keyFrameSize),
-                                Y = ReadCurve(reader, keyFrameSize),
-                                Z = ReadCurve(reader, keyFrameSize),
-                                Visibility = ReadCurve(reader, keyFrameSize)
+                                X = ReadV24Curve(reader, keyFrameSize),
+                                Y = ReadV24Curve(reader, keyFrameSize),
+                                Z = ReadV24Curve(reader, keyFrameSize),
+                                Visibility = ReadV24Curve(reader, keyFrameSize)
                             }).ToArray(),
                     } : null,
                     Rotation = reader.ReadInt32(),
@@ -330,7 +330,7 @@ namespace Brilemex
                         z = reader.ReadSingle()
                     },
                     AppleNameToBlendShapeRemapping = new List<RemappingBlendShapeApple>(
-                        new RemappingBlendShapeApple[ReadCount(reader, 1)].Select(_ => new RemappingBlendShapeApple
+                        new RemappingBlendShapeApple[ReadV24Count(reader, 1)].Select(_ => new RemappingBlendShapeApple
                         {
                             AppleName = reader.ReadString(),
                             MinRemapping = reader.ReadSingle(),
@@ -352,7 +352,7 @@ namespace Brilemex
                         MaxHorizontal = reader.ReadSingle()
                     },
                     PoseOffsets = new Dictionary<HumanBodyBones, Vector3>(
-                        new KeyValuePair<HumanBodyBones, Vector3>[ReadCount(reader, 1)].Select(_ =>
+                        new KeyValuePair<HumanBodyBones, Vector3>[ReadV24Count(reader, 1)].Select(_ =>
                         {
                             var bone = (HumanBodyBones)reader.ReadInt32();
                             var vector = new Vector3
@@ -402,7 +402,7 @@ namespace Brilemex
                     CalibrationTakeReferenceId = reader.ReadBoolean() ? reader.ReadInt32() : (int?)null,
                     CurrentLensPreset = reader.ReadString(),
                     HumanMotionFromMocap = new List<V24Interval>(
-                        new V24Interval[ReadCount(reader, 1)].Select(_ => new V24Interval
+                        new V24Interval[ReadV24Count(reader, 1)].Select(_ => new V24Interval
                         {
                             From = reader.ReadSingle(),
                             To = reader.ReadSingle()
@@ -417,11 +417,11 @@ namespace Brilemex
             var timeline = new V24Timeline
             {
                 Tracks = new List<V24Track>(
-                    new V24Track[ReadCount(reader, 1)].Select(track => new V24Track
+                    new V24Track[ReadV24Count(reader, 1)].Select(track => new V24Track
                     {
                         Name = reader.ReadString(),
                         Clips = new List<V24Clip>(
-                            new V24Clip[ReadCount(reader, 1)].Select(clip => new V24Clip
+                            new V24Clip[ReadV24Count(reader, 1)].Select(clip => new V24Clip
                             {
                                 Id = reader.ReadInt32(),
                                 Name = reader.ReadString(),
@@ -435,22 +435,22 @@ namespace Brilemex
                                     HumanBones = ReadBoolArray(reader)
                                 },
                                 KeyframeReductionFilters = new List<KeyframeReductionFilter>(
-                                    new KeyframeReductionFilter[ReadCount(reader, 1)].Select(item => new KeyframeReductionFilter
+                                    new KeyframeReductionFilter[ReadV24Count(reader, 1)].Select(item => new KeyframeReductionFilter
                                     {
                                         ReductionAmount = reader.ReadSingle()
                                     })
                                 ),
-                                LipSyncFilters = new List<Brilemex.Serialization.V24.LipSyncFilter>(
-                                    new Brilemex.Serialization.V24.LipSyncFilter[reader.ReadUInt64()].Select(item => new Brilemex.Serialization.V24.LipSyncFilter())
+                                LipSyncFilters = new List<global::Brilemex.Serialization.V24.LipSyncFilter>(
+                                    new global::Brilemex.Serialization.V24.LipSyncFilter[reader.ReadUInt64()].Select(item => new global::Brilemex.Serialization.V24.LipSyncFilter())
                                 ),
                                 MedianFilters = new List<MedianFilter>(
-                                    new MedianFilter[ReadCount(reader, 1)].Select(item => new MedianFilter
+                                    new MedianFilter[ReadV24Count(reader, 1)].Select(item => new MedianFilter
                                     {
                                         WindowSize = reader.ReadUInt32()
                                     })
                                 ),
                                 OneEuroFilters = new List<OneEuroFilter>(
-                                    new OneEuroFilter[ReadCount(reader, 1)].Select(item => new OneEuroFilter
+                                    new OneEuroFilter[ReadV24Count(reader, 1)].Select(item => new OneEuroFilter
                                     {
                                         BodyPart = (BodyPart)reader.ReadInt32(),
                                         Frequency = reader.ReadSingle(),
@@ -460,7 +460,7 @@ namespace Brilemex
                                     })
                                 ),
                                 RemoveFootSlidingFilters = new List<RemoveFootSlidingFilter>(
-                                    new RemoveFootSlidingFilter[ReadCount(reader, 1)].Select(item => new RemoveFootSlidingFilter
+                                    new RemoveFootSlidingFilter[ReadV24Count(reader, 1)].Select(item => new RemoveFootSlidingFilter
                                     {
                                         Threshold = reader.ReadSingle(),
                                         Offset = reader.ReadSingle()
@@ -480,7 +480,7 @@ namespace Brilemex
                                 Begin = reader.ReadSingle(),
                                 GroupIds = new List<int>(Enumerable.Range(0, unchecked((int)reader.ReadUInt64())).Select(item => reader.ReadInt32())),
                                 IsPose = reader.ReadBoolean(),
-                                RestingFaceBlendShapes = ReadFloatArray(reader)
+                                RestingFaceBlendShapes = ReadV24FloatArray(reader)
                             })
                         ),
                         Sampling = reader.ReadBoolean(),
@@ -505,12 +505,12 @@ namespace Brilemex
                     Texture2D = new SerializableTexture2D {
                         Width = reader.ReadInt32(),
                         Height = reader.ReadInt32(),
-                        Bytes = reader.ReadBytes(ReadCount(reader, 1))
+                        Bytes = reader.ReadBytes(ReadV24Count(reader, 1))
                     },
                     Texture2DDepth = reader.ReadBoolean() ? new SerializableTexture2D {
                         Width = reader.ReadInt32(),
                         Height = reader.ReadInt32(),
-                        Bytes = reader.ReadBytes(ReadCount(reader, 1))
+                        Bytes = reader.ReadBytes(ReadV24Count(reader, 1))
                     } : null,
                     Position = new Vector3 {
                         x = reader.ReadSingle(),
@@ -543,12 +543,12 @@ namespace Brilemex
                     Texture2D = new SerializableTexture2D {
                         Width = reader.ReadInt32(),
                         Height = reader.ReadInt32(),
-                        Bytes = reader.ReadBytes(ReadCount(reader, 1))
+                        Bytes = reader.ReadBytes(ReadV24Count(reader, 1))
                     },
                     Texture2DDepth = reader.ReadBoolean() ? new SerializableTexture2D {
                         Width = reader.ReadInt32(),
                         Height = reader.ReadInt32(),
-                        Bytes = reader.ReadBytes(ReadCount(reader, 1))
+                        Bytes = reader.ReadBytes(ReadV24Count(reader, 1))
                     } : null,
                     Position = new Vector3 {
                         x = reader.ReadSingle(),
@@ -598,13 +598,13 @@ namespace Brilemex
             return project;
         }
 
-        private static unsafe UnityEngine.AnimationCurve ReadCurve(BinaryReader reader, int keyFrameSize)
+        private static unsafe UnityEngine.AnimationCurve ReadV24Curve(BinaryReader reader, int keyFrameSize)
         {
             var curve = new UnityEngine.AnimationCurve();
 
             if (keyFrameSize == 28)
             {
-                var keys = new UnityEngine.Keyframe[ReadCount(reader, keyFrameSize)];
+                var keys = new UnityEngine.Keyframe[ReadV24Count(reader, keyFrameSize)];
                 if (keys.Length > 0)
                 {
                     var buf = ReadExactBytes(reader, keys.Length * System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>());
@@ -617,7 +617,7 @@ namespace Brilemex
             }
             else
             {
-                var numKeys = (ulong)ReadCount(reader, 28);
+                var numKeys = (ulong)ReadV24Count(reader, 28);
                 var keys = new UnityEngine.Keyframe[numKeys];
                 for (var i = 0UL; i < numKeys; i++)
                 {
@@ -642,21 +642,21 @@ namespace Brilemex
 
         private static bool[] ReadBoolArray(BinaryReader reader)
         {
-            var count = ReadCount(reader, 1);
+            var count = ReadV24Count(reader, 1);
             var values = new bool[count];
             Buffer.BlockCopy(ReadExactBytes(reader, count), 0, values, 0, count);
             return values;
         }
 
-        private static float[] ReadFloatArray(BinaryReader reader)
+        private static float[] ReadV24FloatArray(BinaryReader reader)
         {
-            var count = ReadCount(reader, 4);
+            var count = ReadV24Count(reader, 4);
             var values = new float[count];
             Buffer.BlockCopy(ReadExactBytes(reader, count * 4), 0, values, 0, count * 4);
             return values;
         }
 
-        private static int ReadCount(BinaryReader reader, int elementSize)
+        private static int ReadV24Count(BinaryReader reader, int elementSize)
         {
             var count = reader.ReadUInt64();
             var max = (ulong)(int.MaxValue / elementSize);

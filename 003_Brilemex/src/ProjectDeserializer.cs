@@ -2,7 +2,7 @@ namespace Brilemex {
 
 	public static partial class ProjectDeserializer {
 		/// <summary>
-		/// Shared default count used when reading saved projects; value unexplained here.
+		/// Format version that WriteToFile writes at the head of a project file: the current model, one past V46.
 		/// </summary>
 		public const int DefaultCount = 47;
 	}

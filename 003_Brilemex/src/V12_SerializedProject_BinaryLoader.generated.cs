@@ -8,20 +8,20 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static unsafe Brilemex.Serialization.V12.SerializedProject ReadProject13(BinaryReader reader)
+        private static unsafe global::Brilemex.Serialization.V12.SerializedProject ReadProject13(BinaryReader reader)
         {
             int sz = System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>();
             if (!Application.isEditor && sz != 28)
             {
                 Debug.LogWarning($"Keyframe size is {sz} bytes, expected 28 bytes. This will affect serialization speed.");
             }
-            var obj = new Brilemex.Serialization.V12.SerializedProject();
+            var obj = new global::Brilemex.Serialization.V12.SerializedProject();
             var countX13B6 = reader.ReadUInt64();
-            var X13B6 = new System.Collections.Generic.List<Brilemex.Serialization.V12.HumanAnimation>();
+            var X13B6 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.HumanAnimation>();
             for (ulong i13B6 = 0; i13B6 < countX13B6; ++i13B6)
             {
-            Brilemex.Serialization.V12.HumanAnimation x13B6;
-            var X13B7 = new Brilemex.Serialization.V12.HumanAnimation();
+            global::Brilemex.Serialization.V12.HumanAnimation x13B6;
+            var X13B7 = new global::Brilemex.Serialization.V12.HumanAnimation();
             X13B7.Id = reader.ReadInt32();
             var countX13B9 = reader.ReadUInt64();
             var X13B9 = new UnityEngine.AnimationCurve[countX13B9];
@@ -64,8 +64,8 @@ namespace Brilemex
             X13B9[i13B9].postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             }
             X13B7.Muscles = X13B9;
-            var XBC6C = new Brilemex.Serialization.V12.PoseAnimation();
-            var XBC71 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XBC6C = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XBC71 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XBC71.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -172,7 +172,7 @@ namespace Brilemex
             XBC71.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBC71.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBC6C.Position = XBC71;
-            var XBE0D = new Brilemex.Serialization.V12.RotationAnimation();
+            var XBE0D = new global::Brilemex.Serialization.V12.RotationAnimation();
             XBE0D.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -315,8 +315,8 @@ namespace Brilemex
             XBE0D.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBC6C.Rotation = XBE0D;
             X13B7.Body = XBC6C;
-            var XBF0F = new Brilemex.Serialization.V12.PoseAnimation();
-            var XBF14 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XBF0F = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XBF14 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XBF14.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -423,7 +423,7 @@ namespace Brilemex
             XBF14.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBF14.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBF0F.Position = XBF14;
-            var XC0B0 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XC0B0 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XC0B0.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -566,8 +566,8 @@ namespace Brilemex
             XC0B0.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XBF0F.Rotation = XC0B0;
             X13B7.LeftFoot = XBF0F;
-            var XC1F9 = new Brilemex.Serialization.V12.PoseAnimation();
-            var XC1FE = new Brilemex.Serialization.V12.PositionAnimation();
+            var XC1F9 = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XC1FE = new global::Brilemex.Serialization.V12.PositionAnimation();
             XC1FE.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -674,7 +674,7 @@ namespace Brilemex
             XC1FE.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC1FE.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC1F9.Position = XC1FE;
-            var XC3B6 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XC3B6 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XC3B6.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -817,8 +817,8 @@ namespace Brilemex
             XC3B6.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC1F9.Rotation = XC3B6;
             X13B7.RightFoot = XC1F9;
-            var XC4FF = new Brilemex.Serialization.V12.PoseAnimation();
-            var XC504 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XC4FF = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XC504 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XC504.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -925,7 +925,7 @@ namespace Brilemex
             XC504.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC504.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC4FF.Position = XC504;
-            var XC66D = new Brilemex.Serialization.V12.RotationAnimation();
+            var XC66D = new global::Brilemex.Serialization.V12.RotationAnimation();
             XC66D.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1068,8 +1068,8 @@ namespace Brilemex
             XC66D.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC4FF.Rotation = XC66D;
             X13B7.LeftHand = XC4FF;
-            var XC7E3 = new Brilemex.Serialization.V12.PoseAnimation();
-            var XC7E8 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XC7E3 = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XC7E8 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XC7E8.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1176,7 +1176,7 @@ namespace Brilemex
             XC7E8.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC7E8.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XC7E3.Position = XC7E8;
-            var XC9A1 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XC9A1 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XC9A1.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1324,11 +1324,11 @@ namespace Brilemex
             }
             obj.HumanAnimations = X13B6;
             var countXCAF3 = reader.ReadUInt64();
-            var XCAF3 = new System.Collections.Generic.List<Brilemex.Serialization.V12.FacialAnimation>();
+            var XCAF3 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.FacialAnimation>();
             for (ulong iCAF3 = 0; iCAF3 < countXCAF3; ++iCAF3)
             {
-            Brilemex.Serialization.V12.FacialAnimation xCAF3;
-            var XCAF4 = new Brilemex.Serialization.V12.FacialAnimation();
+            global::Brilemex.Serialization.V12.FacialAnimation xCAF3;
+            var XCAF4 = new global::Brilemex.Serialization.V12.FacialAnimation();
             XCAF4.Id = reader.ReadInt32();
             XCAF4.Duration = reader.ReadSingle();
             var countXCAF8 = reader.ReadUInt64();
@@ -1377,8 +1377,8 @@ namespace Brilemex
             XCAF8.Add(xCAF8);
             }
             XCAF4.BlendShapes = XCAF8;
-            var XCB5C = new Brilemex.Serialization.V12.PoseAnimation();
-            var XCB61 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XCB5C = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XCB61 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XCB61.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1485,7 +1485,7 @@ namespace Brilemex
             XCB61.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCB61.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCB5C.Position = XCB61;
-            var XCCA9 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XCCA9 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XCCA9.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1628,8 +1628,8 @@ namespace Brilemex
             XCCA9.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCB5C.Rotation = XCCA9;
             XCAF4.HeadPose = XCB5C;
-            var XCDEA = new Brilemex.Serialization.V12.PoseAnimation();
-            var XCDEF = new Brilemex.Serialization.V12.PositionAnimation();
+            var XCDEA = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XCDEF = new global::Brilemex.Serialization.V12.PositionAnimation();
             XCDEF.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1736,7 +1736,7 @@ namespace Brilemex
             XCDEF.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCDEF.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCDEA.Position = XCDEF;
-            var XCEF8 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XCEF8 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XCEF8.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -1879,7 +1879,7 @@ namespace Brilemex
             XCEF8.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCDEA.Rotation = XCEF8;
             XCAF4.CameraPose = XCDEA;
-            var XD03A = new Brilemex.Serialization.V12.RotationAnimation();
+            var XD03A = new global::Brilemex.Serialization.V12.RotationAnimation();
             XD03A.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2021,7 +2021,7 @@ namespace Brilemex
             XD03A.W.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XD03A.W.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XCAF4.LeftEye = XD03A;
-            var XD18B = new Brilemex.Serialization.V12.RotationAnimation();
+            var XD18B = new global::Brilemex.Serialization.V12.RotationAnimation();
             XD18B.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2168,11 +2168,11 @@ namespace Brilemex
             }
             obj.FacialAnimations = XCAF3;
             var countXD2D9 = reader.ReadUInt64();
-            var XD2D9 = new System.Collections.Generic.List<Brilemex.Serialization.V12.LipSyncAnimation>();
+            var XD2D9 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.LipSyncAnimation>();
             for (ulong iD2D9 = 0; iD2D9 < countXD2D9; ++iD2D9)
             {
-            Brilemex.Serialization.V12.LipSyncAnimation xD2D9;
-            var XD2DA = new Brilemex.Serialization.V12.LipSyncAnimation();
+            global::Brilemex.Serialization.V12.LipSyncAnimation xD2D9;
+            var XD2DA = new global::Brilemex.Serialization.V12.LipSyncAnimation();
             XD2DA.Id = reader.ReadInt32();
             var countXD2DE = reader.ReadUInt64();
             var XD2DE = new System.Collections.Generic.List<System.ValueTuple<string, UnityEngine.AnimationCurve>>();
@@ -2226,11 +2226,11 @@ namespace Brilemex
             }
             obj.LipSyncAnimations = XD2D9;
             var countXD342 = reader.ReadUInt64();
-            var XD342 = new System.Collections.Generic.List<Brilemex.Serialization.V12.AudioClipAnimation>();
+            var XD342 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.AudioClipAnimation>();
             for (ulong iD342 = 0; iD342 < countXD342; ++iD342)
             {
-            Brilemex.Serialization.V12.AudioClipAnimation xD342;
-            var XD343 = new Brilemex.Serialization.V12.AudioClipAnimation();
+            global::Brilemex.Serialization.V12.AudioClipAnimation xD342;
+            var XD343 = new global::Brilemex.Serialization.V12.AudioClipAnimation();
             XD343.Id = reader.ReadInt32();
             var XD345 = reader.ReadString();
             var XD346 = reader.ReadInt32();
@@ -2247,14 +2247,14 @@ namespace Brilemex
             }
             obj.AudioClipAnimations = XD342;
             var countXD3AD = reader.ReadUInt64();
-            var XD3AD = new System.Collections.Generic.List<Brilemex.Serialization.V12.TransformAnimation>();
+            var XD3AD = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.TransformAnimation>();
             for (ulong iD3AD = 0; iD3AD < countXD3AD; ++iD3AD)
             {
-            Brilemex.Serialization.V12.TransformAnimation xD3AD;
-            var XD3AE = new Brilemex.Serialization.V12.TransformAnimation();
+            global::Brilemex.Serialization.V12.TransformAnimation xD3AD;
+            var XD3AE = new global::Brilemex.Serialization.V12.TransformAnimation();
             XD3AE.Id = reader.ReadInt32();
-            var XD3B1 = new Brilemex.Serialization.V12.PoseAnimation();
-            var XD3B2 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XD3B1 = new global::Brilemex.Serialization.V12.PoseAnimation();
+            var XD3B2 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XD3B2.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2361,7 +2361,7 @@ namespace Brilemex
             XD3B2.Z.preWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XD3B2.Z.postWrapMode = (UnityEngine.WrapMode)reader.ReadInt32();
             XD3B1.Position = XD3B2;
-            var XD4B5 = new Brilemex.Serialization.V12.RotationAnimation();
+            var XD4B5 = new global::Brilemex.Serialization.V12.RotationAnimation();
             XD4B5.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2509,17 +2509,17 @@ namespace Brilemex
             }
             obj.TransformAnimations = XD3AD;
             var countXD605 = reader.ReadUInt64();
-            var XD605 = new System.Collections.Generic.List<Brilemex.Serialization.V12.TriangulatedPoseAnimation>();
+            var XD605 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.TriangulatedPoseAnimation>();
             for (ulong iD605 = 0; iD605 < countXD605; ++iD605)
             {
-            Brilemex.Serialization.V12.TriangulatedPoseAnimation xD605;
-            var XD606 = new Brilemex.Serialization.V12.TriangulatedPoseAnimation();
+            global::Brilemex.Serialization.V12.TriangulatedPoseAnimation xD605;
+            var XD606 = new global::Brilemex.Serialization.V12.TriangulatedPoseAnimation();
             XD606.Id = reader.ReadInt32();
             var countXD608 = reader.ReadUInt64();
-            var XD608 = new Brilemex.Serialization.V12.PositionAnimation[countXD608];
+            var XD608 = new global::Brilemex.Serialization.V12.PositionAnimation[countXD608];
             for (ulong iD608 = 0; iD608 < countXD608; ++iD608)
             {
-            var XD609 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XD609 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XD609.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2629,10 +2629,10 @@ namespace Brilemex
             }
             XD606.BodyAnimation = XD608;
             var countXD708 = reader.ReadUInt64();
-            var XD708 = new Brilemex.Serialization.V12.PositionAnimation[countXD708];
+            var XD708 = new global::Brilemex.Serialization.V12.PositionAnimation[countXD708];
             for (ulong iD708 = 0; iD708 < countXD708; ++iD708)
             {
-            var XD709 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XD709 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XD709.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2742,10 +2742,10 @@ namespace Brilemex
             }
             XD606.LeftHandAnimation = XD708;
             var countXD808 = reader.ReadUInt64();
-            var XD808 = new Brilemex.Serialization.V12.PositionAnimation[countXD808];
+            var XD808 = new global::Brilemex.Serialization.V12.PositionAnimation[countXD808];
             for (ulong iD808 = 0; iD808 < countXD808; ++iD808)
             {
-            var XD809 = new Brilemex.Serialization.V12.PositionAnimation();
+            var XD809 = new global::Brilemex.Serialization.V12.PositionAnimation();
             XD809.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -2859,11 +2859,11 @@ namespace Brilemex
             }
             obj.TriangulatedPoseAnimations = XD605;
             var countXD8E0 = reader.ReadUInt64();
-            var XD8E0 = new System.Collections.Generic.List<Brilemex.Serialization.V12.VideoAnimation>();
+            var XD8E0 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.VideoAnimation>();
             for (ulong iD8E0 = 0; iD8E0 < countXD8E0; ++iD8E0)
             {
-            Brilemex.Serialization.V12.VideoAnimation xD8E0;
-            var XD8E1 = new Brilemex.Serialization.V12.VideoAnimation();
+            global::Brilemex.Serialization.V12.VideoAnimation xD8E0;
+            var XD8E1 = new global::Brilemex.Serialization.V12.VideoAnimation();
             XD8E1.Id = reader.ReadInt32();
             XD8E1.Path = reader.ReadString();
             XD8E1.Duration = reader.ReadSingle();
@@ -2875,8 +2875,8 @@ namespace Brilemex
             XD8E1.ResolutionIndex = reader.ReadInt32();
             if(reader.ReadBoolean())
             {
-            var XD8E8 = new Brilemex.Serialization.V12.IntrinsicsCalibrationPreset();
-            var XD8E9 = new Brilemex.Serialization.V12.IntrinsicsMatrix();
+            var XD8E8 = new global::Brilemex.Serialization.V12.IntrinsicsCalibrationPreset();
+            var XD8E9 = new global::Brilemex.Serialization.V12.IntrinsicsMatrix();
             XD8E9.M00 = reader.ReadDouble();
             XD8E9.M01 = reader.ReadDouble();
             XD8E9.M02 = reader.ReadDouble();
@@ -2890,7 +2890,7 @@ namespace Brilemex
             XD8E9.M22 = reader.ReadDouble();
             XD8E9.M23 = reader.ReadDouble();
             XD8E8.IntrinsicsMatrix = XD8E9;
-            var XD8EA = new Brilemex.Serialization.V12.DistortionCoefficients();
+            var XD8EA = new global::Brilemex.Serialization.V12.DistortionCoefficients();
             XD8EA.K1 = reader.ReadDouble();
             XD8EA.K2 = reader.ReadDouble();
             XD8EA.P1 = reader.ReadDouble();
@@ -2907,7 +2907,7 @@ namespace Brilemex
             {
             XD8E1.IntrinsicsCalibrationPreset = null;
             }
-            var XD8EC = new Brilemex.Serialization.V12.ExtrinsicsMatrix();
+            var XD8EC = new global::Brilemex.Serialization.V12.ExtrinsicsMatrix();
             XD8EC.M00 = reader.ReadDouble();
             XD8EC.M01 = reader.ReadDouble();
             XD8EC.M02 = reader.ReadDouble();
@@ -2927,12 +2927,12 @@ namespace Brilemex
             XD8E1.ExtrinsicsMatrix = XD8EC;
             if(reader.ReadBoolean())
             {
-            var XD8F7 = new Brilemex.Serialization.V12.EstimatedPoseAnimation();
+            var XD8F7 = new global::Brilemex.Serialization.V12.EstimatedPoseAnimation();
             var countXD8FA = reader.ReadUInt64();
-            var XD8FA = new Brilemex.Serialization.V12.LandmarkAnimation[countXD8FA];
+            var XD8FA = new global::Brilemex.Serialization.V12.LandmarkAnimation[countXD8FA];
             for (ulong iD8FA = 0; iD8FA < countXD8FA; ++iD8FA)
             {
-            var XD8FB = new Brilemex.Serialization.V12.LandmarkAnimation();
+            var XD8FB = new global::Brilemex.Serialization.V12.LandmarkAnimation();
             XD8FB.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -3077,10 +3077,10 @@ namespace Brilemex
             }
             XD8F7.BodyAnimation = XD8FA;
             var countXDA44 = reader.ReadUInt64();
-            var XDA44 = new Brilemex.Serialization.V12.LandmarkAnimation[countXDA44];
+            var XDA44 = new global::Brilemex.Serialization.V12.LandmarkAnimation[countXDA44];
             for (ulong iDA44 = 0; iDA44 < countXDA44; ++iDA44)
             {
-            var XDA45 = new Brilemex.Serialization.V12.LandmarkAnimation();
+            var XDA45 = new global::Brilemex.Serialization.V12.LandmarkAnimation();
             XDA45.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -3225,10 +3225,10 @@ namespace Brilemex
             }
             XD8F7.LeftHandAnimation = XDA44;
             var countXDB8F = reader.ReadUInt64();
-            var XDB8F = new Brilemex.Serialization.V12.LandmarkAnimation[countXDB8F];
+            var XDB8F = new global::Brilemex.Serialization.V12.LandmarkAnimation[countXDB8F];
             for (ulong iDB8F = 0; iDB8F < countXDB8F; ++iDB8F)
             {
-            var XDB90 = new Brilemex.Serialization.V12.LandmarkAnimation();
+            var XDB90 = new global::Brilemex.Serialization.V12.LandmarkAnimation();
             XDB90.X = new UnityEngine.AnimationCurve();
             if(sz == 28)
             {
@@ -3387,11 +3387,11 @@ namespace Brilemex
             obj.VideoAnimations = XD8E0;
             obj.NextAvailableTakeNumber = reader.ReadInt32();
             var countXDD5F = reader.ReadUInt64();
-            var XDD5F = new System.Collections.Generic.List<Brilemex.Serialization.V12.Brilemex>();
+            var XDD5F = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.Brilemex>();
             for (ulong iDD5F = 0; iDD5F < countXDD5F; ++iDD5F)
             {
-            Brilemex.Serialization.V12.Brilemex xDD5F;
-            var XDD60 = new Brilemex.Serialization.V12.Brilemex();
+            global::Brilemex.Serialization.V12.Brilemex xDD5F;
+            var XDD60 = new global::Brilemex.Serialization.V12.Brilemex();
             XDD60.Id = reader.ReadInt32();
             XDD60.Path = reader.ReadString();
             var XDD62 = new UnityEngine.Vector3();
@@ -3406,11 +3406,11 @@ namespace Brilemex
             XDD63.w = reader.ReadSingle();
             XDD60.RotationOffset = XDD63;
             var countXDD64 = reader.ReadUInt64();
-            var XDD64 = new System.Collections.Generic.List<Brilemex.Serialization.V12.RemappingBlendShapeApple>();
+            var XDD64 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.RemappingBlendShapeApple>();
             for (ulong iDD64 = 0; iDD64 < countXDD64; ++iDD64)
             {
-            Brilemex.Serialization.V12.RemappingBlendShapeApple xDD64;
-            var XDD65 = new Brilemex.Serialization.V12.RemappingBlendShapeApple();
+            global::Brilemex.Serialization.V12.RemappingBlendShapeApple xDD64;
+            var XDD65 = new global::Brilemex.Serialization.V12.RemappingBlendShapeApple();
             XDD65.AppleName = reader.ReadString();
             XDD65.MinRemapping = reader.ReadSingle();
             XDD65.MaxRemapping = reader.ReadSingle();
@@ -3418,13 +3418,13 @@ namespace Brilemex
             XDD64.Add(xDD64);
             }
             XDD60.AppleNameToBlendShapeRemapping = XDD64;
-            var XDD66 = new Brilemex.Serialization.V12.EyeRemapValues();
+            var XDD66 = new global::Brilemex.Serialization.V12.EyeRemapValues();
             XDD66.MinVertical = reader.ReadSingle();
             XDD66.MaxVertical = reader.ReadSingle();
             XDD66.MinHorizontal = reader.ReadSingle();
             XDD66.MaxHorizontal = reader.ReadSingle();
             XDD60.LeftEyeRemapValues = XDD66;
-            var XDD67 = new Brilemex.Serialization.V12.EyeRemapValues();
+            var XDD67 = new global::Brilemex.Serialization.V12.EyeRemapValues();
             XDD67.MinVertical = reader.ReadSingle();
             XDD67.MaxVertical = reader.ReadSingle();
             XDD67.MinHorizontal = reader.ReadSingle();
@@ -3452,11 +3452,11 @@ namespace Brilemex
             }
             obj.Brilemexs = XDD5F;
             var countXDD6B = reader.ReadUInt64();
-            var XDD6B = new System.Collections.Generic.List<Brilemex.Serialization.V12.Take>();
+            var XDD6B = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.Take>();
             for (ulong iDD6B = 0; iDD6B < countXDD6B; ++iDD6B)
             {
-            Brilemex.Serialization.V12.Take xDD6B;
-            var XDD6C = new Brilemex.Serialization.V12.Take();
+            global::Brilemex.Serialization.V12.Take xDD6B;
+            var XDD6C = new global::Brilemex.Serialization.V12.Take();
             XDD6C.Id = reader.ReadInt32();
             XDD6C.Name = reader.ReadString();
             if(reader.ReadBoolean())
@@ -3467,7 +3467,7 @@ namespace Brilemex
             {
             XDD6C.BrilemexId = null;
             }
-            var XDD6F = new Brilemex.Serialization.V12.RecordingSettings();
+            var XDD6F = new global::Brilemex.Serialization.V12.RecordingSettings();
             XDD6F.Facial = reader.ReadBoolean();
             XDD6F.LipSync = reader.ReadBoolean();
             XDD6F.Audio = reader.ReadBoolean();
@@ -3476,7 +3476,7 @@ namespace Brilemex
             Buffer.BlockCopy(reader.ReadBytes((int)XDD72), 0, XDD73, 0, (int)XDD72);
             XDD6F.HumanBones = XDD73;
             XDD6C.RecordingSettings = XDD6F;
-            var XDD74 = new Brilemex.Serialization.V12.AnimationBundle();
+            var XDD74 = new global::Brilemex.Serialization.V12.AnimationBundle();
             if(reader.ReadBoolean())
             {
             XDD74.HumanAnimationId = reader.ReadInt32();
@@ -3554,7 +3554,7 @@ namespace Brilemex
             XDD6C.CurrentTime = reader.ReadSingle();
             if(reader.ReadBoolean())
             {
-            XDD6C.TakeVideoAnimationType = (Brilemex.Serialization.V12.TakeVideoAnimationType)reader.ReadInt32();
+            XDD6C.TakeVideoAnimationType = (global::Brilemex.Serialization.V12.TakeVideoAnimationType)reader.ReadInt32();
             }
             else
             {
@@ -3570,11 +3570,11 @@ namespace Brilemex
             }
             XDD6C.CurrentLensPreset = reader.ReadString();
             var XDD8A = reader.ReadUInt64();
-            var XDD8B = new System.Collections.Generic.List<Brilemex.Serialization.V12.Interval>();
+            var XDD8B = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.Interval>();
             for (ulong iDD8B = 0; iDD8B < XDD8A; ++iDD8B)
             {
-            Brilemex.Serialization.V12.Interval xDD8B;
-            var XDD8C = new Brilemex.Serialization.V12.Interval();
+            global::Brilemex.Serialization.V12.Interval xDD8B;
+            var XDD8C = new global::Brilemex.Serialization.V12.Interval();
             XDD8C.Start = reader.ReadSingle();
             XDD8C.End = reader.ReadSingle();
             xDD8B = XDD8C;
@@ -3585,25 +3585,25 @@ namespace Brilemex
             XDD6B.Add(xDD6B);
             }
             obj.Takes = XDD6B;
-            var XDD8D = new Brilemex.Serialization.V12.Timeline();
+            var XDD8D = new global::Brilemex.Serialization.V12.Timeline();
             var countXDD8F = reader.ReadUInt64();
-            var XDD8F = new System.Collections.Generic.List<Brilemex.Serialization.V12.Track>();
+            var XDD8F = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.Track>();
             for (ulong iDD8F = 0; iDD8F < countXDD8F; ++iDD8F)
             {
-            Brilemex.Serialization.V12.Track xDD8F;
-            var XDD91 = new Brilemex.Serialization.V12.Track();
+            global::Brilemex.Serialization.V12.Track xDD8F;
+            var XDD91 = new global::Brilemex.Serialization.V12.Track();
             XDD91.Name = reader.ReadString();
             var countXDD93 = reader.ReadUInt64();
-            var XDD93 = new System.Collections.Generic.List<Brilemex.Serialization.V12.Clip>();
+            var XDD93 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.Clip>();
             for (ulong iDD93 = 0; iDD93 < countXDD93; ++iDD93)
             {
-            Brilemex.Serialization.V12.Clip xDD93;
-            var XDD95 = new Brilemex.Serialization.V12.Clip();
+            global::Brilemex.Serialization.V12.Clip xDD93;
+            var XDD95 = new global::Brilemex.Serialization.V12.Clip();
             XDD95.Id = reader.ReadInt32();
             XDD95.Name = reader.ReadString();
             XDD95.CroppedStart = reader.ReadSingle();
             XDD95.CroppedEnd = reader.ReadSingle();
-            var XDD99 = new Brilemex.Serialization.V12.RecordingSettings();
+            var XDD99 = new global::Brilemex.Serialization.V12.RecordingSettings();
             XDD99.Facial = reader.ReadBoolean();
             XDD99.LipSync = reader.ReadBoolean();
             XDD99.Audio = reader.ReadBoolean();
@@ -3613,44 +3613,44 @@ namespace Brilemex
             XDD99.HumanBones = XDD9D;
             XDD95.RecordingSettings = XDD99;
             var countXDD9E = reader.ReadUInt64();
-            var XDD9E = new System.Collections.Generic.List<Brilemex.Serialization.V12.KeyframeReductionFilter>();
+            var XDD9E = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.KeyframeReductionFilter>();
             for (ulong iDD9E = 0; iDD9E < countXDD9E; ++iDD9E)
             {
-            Brilemex.Serialization.V12.KeyframeReductionFilter xDD9E;
-            var XDD9F = new Brilemex.Serialization.V12.KeyframeReductionFilter();
+            global::Brilemex.Serialization.V12.KeyframeReductionFilter xDD9E;
+            var XDD9F = new global::Brilemex.Serialization.V12.KeyframeReductionFilter();
             XDD9F.ReductionAmount = reader.ReadSingle();
             xDD9E = XDD9F;
             XDD9E.Add(xDD9E);
             }
             XDD95.KeyframeReductionFilters = XDD9E;
             var countXDDA1 = reader.ReadUInt64();
-            var XDDA1 = new System.Collections.Generic.List<Brilemex.Serialization.V12.LipSyncFilter>();
+            var XDDA1 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.LipSyncFilter>();
             for (ulong iDDA1 = 0; iDDA1 < countXDDA1; ++iDDA1)
             {
-            Brilemex.Serialization.V12.LipSyncFilter xDDA1;
-            var XDDA2 = new Brilemex.Serialization.V12.LipSyncFilter();
+            global::Brilemex.Serialization.V12.LipSyncFilter xDDA1;
+            var XDDA2 = new global::Brilemex.Serialization.V12.LipSyncFilter();
             xDDA1 = XDDA2;
             XDDA1.Add(xDDA1);
             }
             XDD95.LipSyncFilters = XDDA1;
             var countXDDA3 = reader.ReadUInt64();
-            var XDDA3 = new System.Collections.Generic.List<Brilemex.Serialization.V12.MedianFilter>();
+            var XDDA3 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.MedianFilter>();
             for (ulong iDDA3 = 0; iDDA3 < countXDDA3; ++iDDA3)
             {
-            Brilemex.Serialization.V12.MedianFilter xDDA3;
-            var XDDA4 = new Brilemex.Serialization.V12.MedianFilter();
+            global::Brilemex.Serialization.V12.MedianFilter xDDA3;
+            var XDDA4 = new global::Brilemex.Serialization.V12.MedianFilter();
             XDDA4.WindowSize = reader.ReadUInt32();
             xDDA3 = XDDA4;
             XDDA3.Add(xDDA3);
             }
             XDD95.MedianFilters = XDDA3;
             var countXDDA6 = reader.ReadUInt64();
-            var XDDA6 = new System.Collections.Generic.List<Brilemex.Serialization.V12.OneEuroFilter>();
+            var XDDA6 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.OneEuroFilter>();
             for (ulong iDDA6 = 0; iDDA6 < countXDDA6; ++iDDA6)
             {
-            Brilemex.Serialization.V12.OneEuroFilter xDDA6;
-            var XDDA7 = new Brilemex.Serialization.V12.OneEuroFilter();
-            XDDA7.BodyPart = (Brilemex.Serialization.V12.BodyPart)reader.ReadInt32();
+            global::Brilemex.Serialization.V12.OneEuroFilter xDDA6;
+            var XDDA7 = new global::Brilemex.Serialization.V12.OneEuroFilter();
+            XDDA7.BodyPart = (global::Brilemex.Serialization.V12.BodyPart)reader.ReadInt32();
             XDDA7.Frequency = reader.ReadSingle();
             XDDA7.MinimumCutoffFrequency = reader.ReadSingle();
             XDDA7.Beta = reader.ReadSingle();
@@ -3660,11 +3660,11 @@ namespace Brilemex
             }
             XDD95.OneEuroFilters = XDDA6;
             var countXDDA8 = reader.ReadUInt64();
-            var XDDA8 = new System.Collections.Generic.List<Brilemex.Serialization.V12.RemoveFootSlidingFilter>();
+            var XDDA8 = new System.Collections.Generic.List<global::Brilemex.Serialization.V12.RemoveFootSlidingFilter>();
             for (ulong iDDA8 = 0; iDDA8 < countXDDA8; ++iDDA8)
             {
-            Brilemex.Serialization.V12.RemoveFootSlidingFilter xDDA8;
-            var XDDA9 = new Brilemex.Serialization.V12.RemoveFootSlidingFilter();
+            global::Brilemex.Serialization.V12.RemoveFootSlidingFilter xDDA8;
+            var XDDA9 = new global::Brilemex.Serialization.V12.RemoveFootSlidingFilter();
             XDDA9.Threshold = reader.ReadSingle();
             XDDA9.Offset = reader.ReadSingle();
             xDDA8 = XDDA9;
@@ -3674,7 +3674,7 @@ namespace Brilemex
             XDD95.TakeReferenceId = reader.ReadInt32();
             if(reader.ReadBoolean())
             {
-            var XDDAB = new Brilemex.Serialization.V12.AnimationBundle();
+            var XDDAB = new global::Brilemex.Serialization.V12.AnimationBundle();
             if(reader.ReadBoolean())
             {
             XDDAB.HumanAnimationId = reader.ReadInt32();
