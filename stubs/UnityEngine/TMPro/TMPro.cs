@@ -135,11 +135,9 @@ namespace TMPro
 
 		public TMP_Text textComponent { get; set; }
 		public RectTransform textViewport { get; set; }
-		public Graphic placeholder { get; set; }
 		public ContentType contentType { get; set; }
 		public float pointSize { get; set; }
 		public bool richText { get; set; } = true;
-		public bool isFocused => m_Focused;
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
@@ -204,7 +202,6 @@ namespace TMPro
 		{
 			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
-			public OptionData(Sprite image) { this.image = image; }
 			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
 			public string text { get; set; }
 			public Sprite image { get; set; }
@@ -242,7 +239,6 @@ namespace TMPro
 
 		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
 		public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-		public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
 		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
 		public virtual void OnPointerClick(PointerEventData eventData) { }

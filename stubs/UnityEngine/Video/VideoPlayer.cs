@@ -1,0 +1,122 @@
+// Stand-in for the Unity engine: UnityEngine.Video (VideoPlayer, VideoClip); it decodes and plays nothing, and Prepare learns only whether the file is there.
+using System;
+using System.IO;
+
+namespace UnityEngine.Video
+{
+	public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+	public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
+	public enum VideoSource { VideoClip, Url }
+
+	public sealed class VideoClip : Object
+	{
+		public string originalPath { get; internal set; }
+		public ulong frameCount { get; internal set; }
+		public double frameRate { get; internal set; }
+		public double length { get; internal set; }
+		public uint width { get; internal set; }
+		public uint height { get; internal set; }
+	}
+
+	public sealed class VideoPlayer : Behaviour
+	{
+		public delegate void EventHandler(VideoPlayer source);
+		public delegate void ErrorEventHandler(VideoPlayer source, string message);
+		public delegate void FrameReadyEventHandler(VideoPlayer source, long frameIdx);
+
+		public event EventHandler prepareCompleted;
+		public event EventHandler started;
+		public event EventHandler seekCompleted;
+		public event ErrorEventHandler errorReceived;
+
+		private string m_Url;
+		private bool m_Prepared, m_Playing, m_Paused;
+		private int m_PrepareFrame = -1;
+		private double m_Time;
+
+		public VideoSource source { get; set; } = VideoSource.VideoClip;
+		public VideoClip clip { get; set; }
+		public string url { get => m_Url; set { if (m_Url != value) { Stop(); m_Url = value; source = VideoSource.Url; } } }
+		public VideoRenderMode renderMode { get; set; } = VideoRenderMode.CameraFarPlane;
+		public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.AudioSource;
+		public RenderTexture targetTexture { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public bool waitForFirstFrame { get; set; } = true;
+		public bool skipOnDrop { get; set; } = true;
+		public bool isLooping { get; set; }
+
+		// Nothing is decoded, so what a decoder would read from the file stays unknown (zero).
+		public ushort audioTrackCount => 0;
+		public ulong frameCount => 0;
+		public float frameRate => 0f;
+		public double length => 0.0;
+		public uint width => 0;
+		public uint height => 0;
+		public long frame { get => 0; set { } }
+		public double time { get => m_Time; set { m_Time = Math.Max(0.0, value); if (m_Prepared) seekCompleted?.Invoke(this); } }
+
+		public bool isPrepared { get { Poll(); return m_Prepared; } }
+		public bool isPlaying { get { Poll(); return m_Playing && !m_Paused; } }
+		public bool isPaused => m_Paused;
+
+		private string FilePath()
+		{
+			if (source == VideoSource.VideoClip) return clip != null ? clip.originalPath : null;
+			if (string.IsNullOrEmpty(m_Url)) return null;
+			return Uri.TryCreate(m_Url, UriKind.Absolute, out Uri uri) && uri.IsFile ? uri.LocalPath : m_Url;
+		}
+
+		// Preparation ends on a later frame, as in Unity: then prepareCompleted if the file is there, errorReceived if not.
+		public void Prepare()
+		{
+			if (m_Prepared || m_PrepareFrame >= 0) return;
+			m_PrepareFrame = Time.frameCount;
+		}
+
+		private void Poll()
+		{
+			if (m_PrepareFrame < 0 || Time.frameCount <= m_PrepareFrame) return;
+			m_PrepareFrame = -1;
+			string path = FilePath();
+			if (path != null && File.Exists(path))
+			{
+				m_Prepared = true;
+				prepareCompleted?.Invoke(this);
+				if (m_Playing) started?.Invoke(this);
+			}
+			else
+			{
+				m_Playing = false;
+				errorReceived?.Invoke(this, "Cannot read file " + (path ?? "(none)") + ".");
+			}
+		}
+
+		private void Update() => Poll();
+
+		public void Play()
+		{
+			m_Paused = false;
+			if (m_Playing) return;
+			m_Playing = true;
+			if (m_Prepared) started?.Invoke(this);
+			else Prepare();
+		}
+
+		public void Pause()
+		{
+			if (!m_Prepared && m_PrepareFrame < 0) Prepare();
+			m_Paused = true;
+			m_Playing = true;
+		}
+
+		public void Stop()
+		{
+			m_Playing = m_Paused = m_Prepared = false;
+			m_PrepareFrame = -1;
+			m_Time = 0.0;
+		}
+
+		public void StepForward() { if (m_Prepared) m_Paused = true; }
+		public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
+	}
+}
