@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Video (VideoPlayer, VideoClip); it decodes and plays nothing, and Prepare learns only whether the file is there.
+// Stand-in for the Unity engine: UnityEngine.Video (VideoPlayer); it decodes and plays nothing, and Prepare learns only whether the file is there.
 using System;
 using System.IO;
 
@@ -6,26 +6,13 @@ namespace UnityEngine.Video
 {
 	public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
 	public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
-	public enum VideoSource { VideoClip, Url }
-
-	public sealed class VideoClip : Object
-	{
-		public string originalPath { get; internal set; }
-		public ulong frameCount { get; internal set; }
-		public double frameRate { get; internal set; }
-		public double length { get; internal set; }
-		public uint width { get; internal set; }
-		public uint height { get; internal set; }
-	}
 
 	public sealed class VideoPlayer : Behaviour
 	{
 		public delegate void EventHandler(VideoPlayer source);
 		public delegate void ErrorEventHandler(VideoPlayer source, string message);
-		public delegate void FrameReadyEventHandler(VideoPlayer source, long frameIdx);
 
 		public event EventHandler prepareCompleted;
-		public event EventHandler started;
 		public event EventHandler seekCompleted;
 		public event ErrorEventHandler errorReceived;
 
@@ -34,9 +21,7 @@ namespace UnityEngine.Video
 		private int m_PrepareFrame = -1;
 		private double m_Time;
 
-		public VideoSource source { get; set; } = VideoSource.VideoClip;
-		public VideoClip clip { get; set; }
-		public string url { get => m_Url; set { if (m_Url != value) { Stop(); m_Url = value; source = VideoSource.Url; } } }
+		public string url { get => m_Url; set { if (m_Url != value) { Stop(); m_Url = value; } } }
 		public VideoRenderMode renderMode { get; set; } = VideoRenderMode.CameraFarPlane;
 		public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.AudioSource;
 		public RenderTexture targetTexture { get; set; }
@@ -57,11 +42,9 @@ namespace UnityEngine.Video
 
 		public bool isPrepared { get { Poll(); return m_Prepared; } }
 		public bool isPlaying { get { Poll(); return m_Playing && !m_Paused; } }
-		public bool isPaused => m_Paused;
 
 		private string FilePath()
 		{
-			if (source == VideoSource.VideoClip) return clip != null ? clip.originalPath : null;
 			if (string.IsNullOrEmpty(m_Url)) return null;
 			return Uri.TryCreate(m_Url, UriKind.Absolute, out Uri uri) && uri.IsFile ? uri.LocalPath : m_Url;
 		}
@@ -82,7 +65,6 @@ namespace UnityEngine.Video
 			{
 				m_Prepared = true;
 				prepareCompleted?.Invoke(this);
-				if (m_Playing) started?.Invoke(this);
 			}
 			else
 			{
@@ -98,8 +80,7 @@ namespace UnityEngine.Video
 			m_Paused = false;
 			if (m_Playing) return;
 			m_Playing = true;
-			if (m_Prepared) started?.Invoke(this);
-			else Prepare();
+			if (!m_Prepared) Prepare();
 		}
 
 		public void Pause()
