@@ -589,7 +589,6 @@ namespace UnityEngine.UI
 
 	public class GraphicRaycaster : BaseRaycaster { }
 
-	[ExecuteAlways]
 	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
 	{
 		private Graphic m_Graphic;
