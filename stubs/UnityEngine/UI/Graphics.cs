@@ -65,22 +65,22 @@ namespace UnityEngine.UI
 		public Type type { get; set; }
 		public override Texture mainTexture => sprite != null ? sprite.texture : null;
 
-		// The size the sprite has at one pixel per unit, as Unity's SetNativeSize gives it.
+		// The sprite's size in pixels (a stand-in sprite covers its whole texture).
 		public override void SetNativeSize()
 		{
-			if (sprite == null) return;
+			if (sprite == null || sprite.texture == null) return;
 			rectTransform.anchorMax = rectTransform.anchorMin;
-			rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+			rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
 			SetAllDirty();
 		}
 
 		public virtual void CalculateLayoutInputHorizontal() { }
 		public virtual void CalculateLayoutInputVertical() { }
 		public virtual float minWidth => 0f;
-		public virtual float preferredWidth => sprite != null ? sprite.rect.width : 0f;
+		public virtual float preferredWidth => sprite != null && sprite.texture != null ? sprite.texture.width : 0f;
 		public virtual float flexibleWidth => -1f;
 		public virtual float minHeight => 0f;
-		public virtual float preferredHeight => sprite != null ? sprite.rect.height : 0f;
+		public virtual float preferredHeight => sprite != null && sprite.texture != null ? sprite.texture.height : 0f;
 		public virtual float flexibleHeight => -1f;
 		public virtual int layoutPriority => 0;
 	}
