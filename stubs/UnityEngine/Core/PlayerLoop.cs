@@ -11,9 +11,10 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>
-    /// The one entry the host uses to run the engine: <see cref="RunInitializeHooks"/> once at start,
-    /// then <see cref="RunFrame"/> per frame until <see cref="HasQuit"/>. Scene loads requested by the program are handed to
-    /// <see cref="SceneLoader"/>, which the host sets.
+    /// The one entry the host uses to run the engine: set <see cref="SceneLoader"/>, call <see cref="RunInitializeHooks"/> once,
+    /// SceneManager.LoadScene(first scene), then <see cref="RunFrame"/> per frame until <see cref="HasQuit"/>. Each scene load
+    /// (the first one's, then the program's own) is handed to <see cref="SceneLoader"/> at the start of the next frame, after
+    /// the old scene's objects are destroyed; the AfterSceneLoad hooks run after the first.
     /// </summary>
     public static class PlayerLoop
     {
@@ -62,7 +63,7 @@ namespace UnityEngine
             s_AfterSceneLoadHooks.AddRange(hooks.Where(h => h.type == RuntimeInitializeLoadType.AfterSceneLoad).Select(h => h.method));
         }
 
-        /// <summary>Runs the AfterSceneLoad hooks found by <see cref="RunInitializeHooks"/>, once the first scene is built.</summary>
+        /// <summary>Runs the AfterSceneLoad hooks found by <see cref="RunInitializeHooks"/>; the first scene load does it itself.</summary>
         public static void RunAfterSceneLoadHooks()
         {
             var hooks = s_AfterSceneLoadHooks.ToArray();
@@ -301,6 +302,7 @@ namespace UnityEngine
             if (SceneLoader != null) SceneLoader(name);
             else Debug.LogError($"Scene '{name}' couldn't be loaded: the player has no scene loader.");
             SceneManager.RaiseLoaded(name);
+            RunAfterSceneLoadHooks();
         }
 
         static void Quit()

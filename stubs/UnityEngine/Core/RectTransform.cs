@@ -15,10 +15,10 @@ namespace UnityEngine
 
         public static event Action<RectTransform> reapplyDrivenProperties;
 
-        public Vector2 anchorMin { get => m_AnchorMin; set { m_AnchorMin = value; Changed(); } }
-        public Vector2 anchorMax { get => m_AnchorMax; set { m_AnchorMax = value; Changed(); } }
-        public Vector2 pivot { get => m_Pivot; set { m_Pivot = value; Changed(); } }
-        public Vector2 sizeDelta { get => m_SizeDelta; set { m_SizeDelta = value; Changed(); } }
+        public Vector2 anchorMin { get => m_AnchorMin; set { var r = rect; m_AnchorMin = value; Changed(r); } }
+        public Vector2 anchorMax { get => m_AnchorMax; set { var r = rect; m_AnchorMax = value; Changed(r); } }
+        public Vector2 pivot { get => m_Pivot; set { var r = rect; m_Pivot = value; Changed(r); } }
+        public Vector2 sizeDelta { get => m_SizeDelta; set { var r = rect; m_SizeDelta = value; Changed(r); } }
         public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
         public Vector3 anchoredPosition3D
         {
@@ -61,10 +61,11 @@ namespace UnityEngine
             get => m_AnchoredPosition - Mul(m_SizeDelta, m_Pivot);
             set
             {
+                var r = rect;
                 var offset = value - offsetMin;
                 m_SizeDelta -= offset;
                 m_AnchoredPosition += Mul(offset, Vector2.one - m_Pivot);
-                Changed();
+                Changed(r);
             }
         }
 
@@ -73,10 +74,11 @@ namespace UnityEngine
             get => m_AnchoredPosition + Mul(m_SizeDelta, Vector2.one - m_Pivot);
             set
             {
+                var r = rect;
                 var offset = value - offsetMax;
                 m_SizeDelta += offset;
                 m_AnchoredPosition += Mul(offset, m_Pivot);
-                Changed();
+                Changed(r);
             }
         }
 
@@ -91,6 +93,7 @@ namespace UnityEngine
 
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
+            var r = rect;
             int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
             bool end = edge == Edge.Top || edge == Edge.Right;
             float anchor = end ? 1f : 0f;
@@ -100,7 +103,7 @@ namespace UnityEngine
             var ap = m_AnchoredPosition;
             ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
             m_AnchoredPosition = ap;
-            Changed();
+            Changed(r);
         }
 
         /// <summary>The corners of the rect in world space: bottom-left, top-left, top-right, bottom-right.</summary>
@@ -124,9 +127,10 @@ namespace UnityEngine
 
         static Vector2 Mul(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 
-        void Changed()
+        // Unity tells the object's scripts when its rect's size has changed.
+        void Changed(Rect before)
         {
-            if (m_GameObject != null && m_GameObject.activeInHierarchy)
+            if (rect.size != before.size && m_GameObject != null && m_GameObject.activeInHierarchy)
                 PlayerLoop.Send(m_GameObject, "OnRectTransformDimensionsChange");
         }
     }

@@ -292,6 +292,9 @@ namespace UnityEngine
         public void SetVector(int nameID, Vector4 value) => SetVector(N(nameID), value);
         public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public void SetMatrix(string name, Matrix4x4 value) => m_Values[name] = value;
+        public void SetVectorArray(string name, Vector4[] values) => m_Values[name] = (Vector4[])values.Clone();
+        public void SetVectorArray(string name, List<Vector4> values) => m_Values[name] = values.ToArray();
+        public void SetFloatArray(string name, float[] values) => m_Values[name] = (float[])values.Clone();
         public void EnableKeyword(string keyword) => m_Values["keyword:" + keyword] = true;
         public void DisableKeyword(string keyword) => m_Values.Remove("keyword:" + keyword);
         public bool IsKeywordEnabled(string keyword) => m_Values.ContainsKey("keyword:" + keyword);
