@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
-            => obj == null ? "" : Write(obj, obj.GetType(), 0).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
+            => obj == null ? "" : WriteFields(obj, obj.GetType(), 0).ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)
@@ -28,7 +28,7 @@ namespace UnityEngine
         {
             if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
             if (string.IsNullOrWhiteSpace(json)) return;
-            Read(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite, 0);
+            ReadFields(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite, 0);
         }
 
         static object Create(Type type)
@@ -67,6 +67,11 @@ namespace UnityEngine
                 if (value != null) foreach (var item in (IList)value) array.Add(Write(item, element, depth + 1));
                 return array;
             }
+            return WriteFields(value, type, depth);
+        }
+
+        static JsonObject WriteFields(object value, Type type, int depth)
+        {
             var obj = new JsonObject();
             if (value == null || depth > 10) return obj;
             foreach (var f in Fields(type)) obj[f.Name] = Write(f.GetValue(value), f.FieldType, depth + 1);
@@ -94,6 +99,11 @@ namespace UnityEngine
                 foreach (var item in items) list.Add(item);
                 return list;
             }
+            return ReadFields(node, type, existing, depth);
+        }
+
+        static object ReadFields(JsonNode node, Type type, object existing, int depth)
+        {
             if (!(node is JsonObject obj) || depth > 10) return existing;
             var target = existing ?? Create(type);
             foreach (var f in Fields(type))
