@@ -59,10 +59,17 @@ namespace UnityEngine
         public static event Action quitting;
         public static event Action<bool> focusChanged;
 
+        // logMessageReceived is raised on the frame loop's thread (a message logged elsewhere is handed to it), the threaded one at once.
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+            try
+            {
+                logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+                if (logMessageReceived == null) return;
+                if (PlayerLoop.IsLoopThread) logMessageReceived(condition, stackTrace, type);
+                else PlayerLoop.Post(() => logMessageReceived?.Invoke(condition, stackTrace, type));
+            }
+            catch (Exception e) { Console.Error.WriteLine(e); }
         }
 
         /// <summary>Logs the address; no browser is opened.</summary>

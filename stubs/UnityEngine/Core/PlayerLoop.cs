@@ -103,9 +103,26 @@ namespace UnityEngine
                 if (b.m_EnableCalled && b.m_Started && b is MonoBehaviour mb) Send(mb, name);
         }
 
+        static Thread s_LoopThread;
+
+        // True on the thread that runs the frames (or anywhere before the first frame).
+        internal static bool IsLoopThread => s_LoopThread == null || s_LoopThread == Thread.CurrentThread;
+
+        internal static void Post(Action action)
+        {
+            EnsureContextCreated();
+            s_Context.Post(_ => action(), null);
+        }
+
+        static void EnsureContextCreated()
+        {
+            if (s_Context == null) Interlocked.CompareExchange(ref s_Context, new MainThreadContext(), null);
+        }
+
         static void EnsureContext()
         {
-            if (s_Context == null) s_Context = new MainThreadContext();
+            EnsureContextCreated();
+            s_LoopThread = Thread.CurrentThread;
             if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context);
         }
 
