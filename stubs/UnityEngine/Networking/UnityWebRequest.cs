@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -40,12 +41,18 @@ namespace UnityEngine.Networking
 		public Result result { get; private set; } = Result.InProgress;
 		public long responseCode { get; private set; }
 		public string error { get; private set; }
-		public bool isDone => m_Task != null && m_Task.IsCompleted;
+		public bool isDone { get; private set; }
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			var operation = new UnityWebRequestAsyncOperation { webRequest = this };
-			m_Task = Task.Run(RunAsync).ContinueWith(_ => Complete(operation), TaskScheduler.Default);
+			// The operation completes on the frame loop's thread, as the coroutine that waits on it runs there.
+			SynchronizationContext context = SynchronizationContext.Current;
+			m_Task = Task.Run(RunAsync).ContinueWith(_ =>
+			{
+				if (context != null) context.Post(__ => Complete(operation), null);
+				else Complete(operation);
+			}, TaskScheduler.Default);
 			return operation;
 		}
 
@@ -92,6 +99,7 @@ namespace UnityEngine.Networking
 
 		private void Complete(UnityWebRequestAsyncOperation operation)
 		{
+			isDone = true;
 			if (downloadHandler != null) downloadHandler.isDone = true;
 			operation.MarkDone();
 		}

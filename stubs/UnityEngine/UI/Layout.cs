@@ -45,6 +45,9 @@ namespace UnityEngine.UI
 		private static readonly List<ICanvasElement> s_Layout = new List<ICanvasElement>();
 		private static bool s_PerformingLayout;
 
+		// Unity runs the layout pass when the canvases are about to render.
+		static CanvasUpdateRegistry() { Canvas.willRenderCanvases += PerformUpdate; }
+
 		public static bool RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
 		{
 			if (element == null || s_PerformingLayout) return false;
@@ -59,7 +62,7 @@ namespace UnityEngine.UI
 
 		public static bool IsRebuildingLayout() => s_PerformingLayout;
 
-		public static void PerformUpdate()
+		private static void PerformUpdate()
 		{
 			s_PerformingLayout = true;
 			try

@@ -73,8 +73,6 @@ namespace UnityEngine.Video
 			}
 		}
 
-		private void Update() => Poll();
-
 		public void Play()
 		{
 			m_Paused = false;
