@@ -575,8 +575,11 @@ namespace UnityEngine.UI
 			if (m_Canvas != null) m_Canvas.scaleFactor = scaleFactor;
 		}
 
-		// The canvas keeps no pixels-per-unit of its own here; nothing is drawn.
-		protected void SetReferencePixelsPerUnit(float referencePixelsPerUnit) { }
+		protected void SetReferencePixelsPerUnit(float referencePixelsPerUnit)
+		{
+			if (m_Canvas == null) m_Canvas = GetComponent<Canvas>();
+			if (m_Canvas != null) m_Canvas.referencePixelsPerUnit = referencePixelsPerUnit;
+		}
 	}
 
 	public class Mask : UIBehaviour
