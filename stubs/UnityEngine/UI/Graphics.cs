@@ -4,8 +4,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public interface IMaskable { void RecalculateMasking(); }
-	public interface IMaterialModifier { Material GetModifiedMaterial(Material baseMaterial); }
 	public interface IMeshModifier { void ModifyMesh(VertexHelper verts); }
 
 	[RequireComponent(typeof(RectTransform))]
@@ -16,7 +14,6 @@ namespace UnityEngine.UI
 		[SerializeField] private Color m_Color = Color.white;
 		[SerializeField] private bool m_RaycastTarget = true;
 		private RectTransform m_RectTransform;
-		private CanvasRenderer m_CanvasRenderer;
 
 		private static Material s_DefaultUI;
 		public static Material defaultGraphicMaterial => s_DefaultUI != null ? s_DefaultUI : (s_DefaultUI = new Material(Shader.Find("UI/Default")));
@@ -26,10 +23,8 @@ namespace UnityEngine.UI
 		public Vector4 raycastPadding { get; set; }
 		public RectTransform rectTransform => m_RectTransform != null ? m_RectTransform : (m_RectTransform = GetComponent<RectTransform>());
 		public Canvas canvas => GetComponentInParent<Canvas>();
-		public CanvasRenderer canvasRenderer => m_CanvasRenderer != null ? m_CanvasRenderer : (m_CanvasRenderer = GetComponent<CanvasRenderer>());
 		public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set { if (m_Material != value) { m_Material = value; SetMaterialDirty(); } } }
 		public virtual Material materialForRendering => material;
-		public virtual Texture mainTexture => null;
 
 		public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
 		public virtual void SetLayoutDirty() { if (IsActive()) LayoutRebuilder.MarkLayoutForRebuild(rectTransform); }
@@ -47,14 +42,7 @@ namespace UnityEngine.UI
 		protected override void OnRectTransformDimensionsChange() { if (IsActive()) { SetLayoutDirty(); SetVerticesDirty(); } }
 	}
 
-	public abstract class MaskableGraphic : Graphic, IMaskable, IMaterialModifier
-	{
-		public class CullStateChangedEvent : Events.UnityEvent<bool> { }
-		public CullStateChangedEvent onCullStateChanged = new CullStateChangedEvent();
-		public bool maskable { get; set; } = true;
-		public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
-		public virtual void RecalculateMasking() { }
-	}
+	public abstract class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic, ILayoutElement
 	{
@@ -63,7 +51,6 @@ namespace UnityEngine.UI
 		[SerializeField] private Sprite m_Sprite;
 		public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
 		public Type type { get; set; }
-		public override Texture mainTexture => sprite != null ? sprite.texture : null;
 
 		// The sprite's size in pixels (a stand-in sprite covers its whole texture).
 		public override void SetNativeSize()
@@ -89,15 +76,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private Texture m_Texture;
 		public Texture texture { get => m_Texture; set { if (m_Texture != value) { m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); } } }
-		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public override Texture mainTexture => m_Texture;
-
-		public override void SetNativeSize()
-		{
-			if (m_Texture == null) return;
-			rectTransform.anchorMax = rectTransform.anchorMin;
-			rectTransform.sizeDelta = new Vector2(m_Texture.width * uvRect.width, m_Texture.height * uvRect.height);
-		}
 	}
 
 	// What the text generator reports; nothing is laid out, so the best-fit size is the set size.

@@ -198,7 +198,6 @@ namespace UnityEngine.UI
 		[SerializeField] protected float m_Value;
 		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public RectTransform fillRect { get; set; }
 		public RectTransform handleRect { get; set; }
 		public Direction direction { get; set; }
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
@@ -207,12 +206,6 @@ namespace UnityEngine.UI
 		public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value); } } }
 		public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value); } } }
 		public virtual float value { get => wholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
-
-		public float normalizedValue
-		{
-			get => Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value);
-			set => this.value = Mathf.Lerp(minValue, maxValue, value);
-		}
 
 		public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
@@ -237,26 +230,9 @@ namespace UnityEngine.UI
 	public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
 	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-		[Serializable]
-		public class ScrollEvent : UnityEvent<float> { }
 
-		[SerializeField] private float m_Value;
-		[SerializeField] private float m_Size = 0.2f;
 		public RectTransform handleRect { get; set; }
 		public Direction direction { get; set; }
-		public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-
-		public float value { get => m_Value; set => Set(value); }
-		public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
-		public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
-		private void Set(float input, bool sendCallback = true)
-		{
-			float v = Mathf.Clamp01(input);
-			if (m_Value == v) return;
-			m_Value = v;
-			if (sendCallback) onValueChanged.Invoke(v);
-		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData) { }
@@ -267,9 +243,6 @@ namespace UnityEngine.UI
 	{
 		public enum MovementType { Unrestricted, Elastic, Clamped }
 		public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
-
 		[SerializeField] private Vector2 m_NormalizedPosition;
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
@@ -283,12 +256,9 @@ namespace UnityEngine.UI
 		public ScrollbarVisibility horizontalScrollbarVisibility { get; set; }
 		public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
 		public float verticalScrollbarSpacing { get; set; }
-		public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
 
-		// Nothing is laid out, so the positions are the values last set (0 to 1).
-		public Vector2 normalizedPosition { get => m_NormalizedPosition; set { if (m_NormalizedPosition != value) { m_NormalizedPosition = value; onValueChanged.Invoke(value); } } }
-		public float horizontalNormalizedPosition { get => m_NormalizedPosition.x; set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-		public float verticalNormalizedPosition { get => m_NormalizedPosition.y; set => normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+		// Nothing is laid out, so the position is the value last set (0 to 1).
+		public float verticalNormalizedPosition { get => m_NormalizedPosition.y; set => m_NormalizedPosition.y = value; }
 
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
@@ -318,28 +288,24 @@ namespace UnityEngine.UI
 		protected override void OnRectTransformDimensionsChange() => SetDirty();
 	}
 
-	public class InputField : Selectable, ISubmitHandler
+	public class InputField : Selectable
 	{
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
-		[Serializable]
-		public class SubmitEvent : UnityEvent<string> { }
 
 		[SerializeField] private string m_Text = string.Empty;
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
-		public string text { get => m_Text; set => SetText(value, true); }
-		public void SetTextWithoutNotify(string input) => SetText(input, false);
-
-		private void SetText(string value, bool sendCallback)
+		public string text
 		{
-			value ??= string.Empty;
-			if (m_Text == value) return;
-			m_Text = value;
-			if (sendCallback) onValueChanged.Invoke(m_Text);
+			get => m_Text;
+			set
+			{
+				value ??= string.Empty;
+				if (m_Text == value) return;
+				m_Text = value;
+				onValueChanged.Invoke(m_Text);
+			}
 		}
-
-		public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable()) onEndEdit.Invoke(m_Text); }
 	}
 }
