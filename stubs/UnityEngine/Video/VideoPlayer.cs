@@ -50,9 +50,11 @@ namespace UnityEngine.Video
 		}
 
 		// Preparation ends on a later frame, as in Unity: then prepareCompleted if the file is there, errorReceived if not.
+		// A pooled player may be prepared again for the same url; the file is looked at anew each time.
 		public void Prepare()
 		{
-			if (m_Prepared || m_PrepareFrame >= 0) return;
+			if (m_PrepareFrame >= 0) return;
+			m_Prepared = false;
 			m_PrepareFrame = Time.frameCount;
 		}
 
@@ -83,7 +85,7 @@ namespace UnityEngine.Video
 
 		public void Pause()
 		{
-			if (!m_Prepared && m_PrepareFrame < 0) Prepare();
+			if (!m_Prepared) Prepare();
 			m_Paused = true;
 			m_Playing = true;
 		}
