@@ -288,7 +288,7 @@ namespace UnityEngine.UI
 
 		protected void SetDirty() { if (IsActive()) LayoutRebuilder.MarkLayoutForRebuild(rectTransform); }
 		protected override void OnEnable() { base.OnEnable(); SetDirty(); }
-		protected override void OnDisable() { m_Tracker.Clear(); SetDirty(); base.OnDisable(); }
+		protected override void OnDisable() { m_Tracker.Clear(); LayoutRebuilder.MarkLayoutForRebuild(rectTransform); base.OnDisable(); }
 		protected override void OnRectTransformDimensionsChange() { base.OnRectTransformDimensionsChange(); SetDirty(); }
 		protected virtual void OnTransformChildrenChanged() => SetDirty();
 	}
