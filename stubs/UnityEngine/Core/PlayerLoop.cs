@@ -72,7 +72,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs one frame: scene load, Start, posted continuations, FixedUpdate, Update, Invoke, coroutines,
-        /// LateUpdate, end-of-frame coroutines, pending destroys and a requested quit.</summary>
+        /// LateUpdate, Canvas.willRenderCanvases, end-of-frame coroutines, pending destroys and a requested quit.</summary>
         public static void RunFrame()
         {
             if (HasQuit) return;
@@ -92,6 +92,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             Message("LateUpdate");
+            Canvas.RaiseWillRenderCanvases();
             RunCoroutines(true);
             RunPendingDestroys();
             if (s_QuitRequested) Quit();

@@ -347,7 +347,14 @@ namespace UnityEngine
         public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
 
         public static event Action willRenderCanvases;
-        public static void ForceUpdateCanvases() => willRenderCanvases?.Invoke();
+        public static void ForceUpdateCanvases() => RaiseWillRenderCanvases();
+
+        // Raised each frame after LateUpdate, as before Unity draws the canvases.
+        internal static void RaiseWillRenderCanvases()
+        {
+            try { willRenderCanvases?.Invoke(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     public sealed class CanvasRenderer : Component
