@@ -8,6 +8,7 @@ using SharpGLTF.Transforms;
 using SharpGLTF.Validation;
 using UnityEngine;
 using Animation = SharpGLTF.Schema2.Animation;
+using Weight = System.ValueTuple<int, float>;
 
 namespace Brilemex
 {
@@ -104,18 +105,18 @@ namespace Brilemex
             // from the mesh extras entry "targetNames".
             foreach (var node in model.LogicalNodes.Where(n => n.MorphWeights?.Count > 0))
             {
-                if (node.Mesh.Extras.Content is not IReadOnlyDictionary<string, object> a || !a.ContainsKey("targetNames"))
+                if (node.Mesh.Extras is not System.Text.Json.Nodes.JsonObject a || !a.ContainsKey("targetNames"))
                 {
                     continue;
                 }
 
-                if (a["targetNames"] is not IReadOnlyList<object> b)
+                if (a["targetNames"] is not System.Text.Json.Nodes.JsonArray b)
                 {
                     continue;
                 }
 
                 // Curves whose name is not among the target names get index -1 and are dropped.
-                var targetNames = b.OfType<string>().ToList();
+                var targetNames = b.GetValues<string>().ToList();
                 var blendShapes =
                     sample.Curves
                         .Select(blendShape => (IndexOf(targetNames, blendShape.Item1), blendShape.Item2))
@@ -126,7 +127,7 @@ namespace Brilemex
                 {
                     // The weight count is passed so that each keyframe expands to a full weight
                     // array for the node.
-                    d.CreateMorphChannel(node, BuildMorphKeyframes(blendShapes), node.MorphWeights.Count);
+                    d.CreateMorphChannel(node, BuildMorphKeyframes(blendShapes).ToDictionary(k => k.Key, k => { var w = new float[node.MorphWeights.Count]; k.Value.ForEach(x => w[x.Item1] = x.Item2); return w; }), node.MorphWeights.Count);
                 }
             }
         }

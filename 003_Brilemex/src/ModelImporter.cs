@@ -323,7 +323,7 @@ namespace Brilemex
                 return false;
             }
             
-            return (string) ((IReadOnlyDictionary<string, object>) jsonSerializable.GetType().GetProperty("Properties").GetValue(jsonSerializable))["specVersion"] == "0.0";
+            return (string) ((IReadOnlyDictionary<string, System.Text.Json.Nodes.JsonNode>) jsonSerializable.GetType().GetProperty("Properties").GetValue(jsonSerializable))["specVersion"] == "0.0";
         }
 
         /// <summary>
