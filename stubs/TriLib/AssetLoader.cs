@@ -208,7 +208,7 @@ namespace TriLibCore
 			{
 				boneName = pair.Value.name,
 				humanName = HumanTrait.BoneName[(int)pair.Key.HumanBone],
-				limit = new UnityEngine.HumanLimit { useDefaultValues = true }
+				limit = pair.Key.HumanLimit
 			}).ToArray();
 			var skeleton = context.RootGameObject.GetComponentsInChildren<Transform>().Select(t => new SkeletonBone
 			{

@@ -20,12 +20,6 @@ namespace TriLibCore.General
 		}
 	}
 
-	[Serializable]
-	public struct HumanLimit
-	{
-		public bool useDefaultValues;
-	}
-
 	public enum StringComparisonMode { LeftEqualsRight }
 
 	public enum AnimationType { Generic, Humanoid }
