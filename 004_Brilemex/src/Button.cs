@@ -1,13 +1,14 @@
 using System;
+using Brilemex.Components;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Brilemex
 {
-  public sealed class Button
+  public sealed class TextButton
   {
-    public Button(
+    public TextButton(
       string name,
       string text,
       string tooltip = "",

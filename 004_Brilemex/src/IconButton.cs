@@ -1,4 +1,5 @@
 using System;
+using Brilemex.Components;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
