@@ -1,6 +1,6 @@
 namespace Brilemex
 {
-    using Brilemex.Serialization;
+    using global::Brilemex.Serialization;
 
     /// <summary>
     /// Groups the axis layout, position unit and rotation unit that describe how incoming pose data

@@ -1,5 +1,5 @@
 using Brilemex.AnimationIO;
-using Brilemex.CameraCalibration;
+using static Brilemex.CameraCalibration;
 using Brilemex.Gvhmr;
 using Brilemex.Hmr2;
 using Brilemex.Panels;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace Brilemex
@@ -108,7 +109,7 @@ namespace Brilemex
             }
         }
 
-        private void Start()
+        private IEnumerator Start()
         {
             var currentVersion = $"Brilemex Version: {Application.version}";
             Debug.Log(currentVersion);
@@ -135,6 +136,10 @@ namespace Brilemex
             Disposables.Add(new Reaction(ActivateSelectedBrilemex, null, null));
 
             Overlay = new CameraCapture();
+
+            // Announcements wait until host services finish initializing.
+            yield return Hosts.WaitForInitialize();
+            ShowPendingAnnouncement();
         }
     }
 }

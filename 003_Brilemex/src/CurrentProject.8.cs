@@ -229,21 +229,6 @@ namespace Brilemex
             }
         }
 
-        /// <summary>
-        /// This method imports a Brilemex project file.
-        /// </summary>
-        /// <param name="path">The path to the project file.</param>
-        public IEnumerator LoadProject(string path)
-        {
-            using (LoadingOverlay.BeginImport($"Loading project from {Path.GetFileName(path)}..."))
-            {
-                // Wait one frame to allow for UI update
-                yield return null;
-
-                Import(path);
-            }
-        }
-
         private IEnumerator RelinkRig(Brilemex brilemex, string path)
         {
             using (LoadingOverlay.BeginImport("Re-linking rig..."))

@@ -9,7 +9,6 @@ using Brilemex.MotionTransfer.Animation;
 using Brilemex.ProxyList;
 using Brilemex.Serialization;
 using Brilemex.SMPL;
-using Brilemex.UI.Panels;
 using RootMotion.FinalIK;
 using System;
 using System.Collections;
@@ -134,13 +133,6 @@ public sealed partial class CurrentProject : MonoBehaviour
                 );
             }
         }
-    }
-
-    private IEnumerator Start()
-    {
-        // Announcements wait until host services finish initializing.
-        yield return Hosts.WaitForInitialize();
-        ShowPendingAnnouncement();
     }
 }
 }

@@ -3,7 +3,7 @@ namespace Brilemex
     using System;
     using System.Collections.Generic;
     using JetBrains.Annotations;
-    using Brilemex.Serialization;
+    using global::Brilemex.Serialization;
 
     /// <summary>
     /// Five lens distortion coefficients, with value equality over all of them.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brilemex.Algorithms;
-using Brilemex.UI;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Brilemex.UI;
 using UnityEngine;
 
 namespace Brilemex

@@ -63,12 +63,12 @@ namespace Brilemex
         [JetBrains.Annotations.NotNull] private readonly global::Brilemex.DeferredValue<global::Brilemex.Model> models = new global::Brilemex.DeferredValue<global::Brilemex.Model>(() => new global::Brilemex.Model((ModelDescriptor) ModelRegistry.CurrentDescriptor));
     
         [JetBrains.Annotations.NotNull]
-        public Brilemex.ModelLoader.LoadSession StartSession(bool loadModel, bool unsupportedMode)
+        public global::Brilemex.ModelLoader.LoadSession StartSession(bool loadModel, bool unsupportedMode)
         {
             // Only one session may be open; it must be disposed before another starts.
             if (sessionActive) throw new System.InvalidOperationException();
             if (unsupportedMode) throw new System.NotSupportedException();
-            return new Brilemex.ModelLoader.LoadSession(this, loadModel);
+            return new global::Brilemex.ModelLoader.LoadSession(this, loadModel);
         }
     }
 

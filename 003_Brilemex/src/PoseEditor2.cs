@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Brilemex.Serialization;
-using Brilemex.UI;
 
 namespace Brilemex {
     public sealed class PoseEditor2 : IDisposable {

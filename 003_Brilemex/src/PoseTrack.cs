@@ -1,6 +1,6 @@
 namespace Brilemex
 {
-    using Brilemex.Serialization;
+    using global::Brilemex.Serialization;
     using JetBrains.Annotations;
     using UnityEngine;
 

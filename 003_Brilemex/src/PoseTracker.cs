@@ -3,7 +3,7 @@ namespace Brilemex
     using System;
     using System.Diagnostics;
     using System.Text;
-    using Brilemex.Packets;
+    using global::Brilemex.Packets;
     using UnityEngine;
 
     /// <summary>

@@ -2,7 +2,7 @@
 namespace Brilemex
 {
     using System;
-    using Brilemex.Serialization;
+    using global::Brilemex.Serialization;
     using UnityEngine;
 
     public class PreviewMocapProvider : IDisposable

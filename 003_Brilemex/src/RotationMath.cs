@@ -1,7 +1,7 @@
 namespace Brilemex
 {
     using System;
-    using Brilemex.Serialization;
+    using global::Brilemex.Serialization;
     using UnityEngine;
 
     public static class RotationMath

@@ -1,4 +1,3 @@
-using Brilemex.UI;
 using Brilemex.Serialization;
 using TMPro;
 using UnityEngine;

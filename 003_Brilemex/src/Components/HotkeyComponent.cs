@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Brilemex.InputHandlers;
+using static Brilemex.InputHandlers;
 
 namespace Brilemex.Components
 {

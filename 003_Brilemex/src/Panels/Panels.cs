@@ -106,7 +106,7 @@ e.sprite=Logger.LoadSprite(name);
 // controls it.
 e.rectTransform.sizeDelta=new Vector2(24,24);
 e.color=(Color)new Color32(205,205,205,255);
-if(animate){b.AddComponent<Brilemex.Components.AnimateComponent>();}
+if(animate){b.AddComponent<global::Brilemex.Components.AnimateComponent>();}
 return new PanelHandle(c);}}
 public sealed class ButtonPanel:IPanelBuilder,IDisposable{
 private readonly string name;
