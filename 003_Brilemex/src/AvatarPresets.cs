@@ -4,6 +4,7 @@ using JetBrains.Annotations;
 using TriLibCore.General;
 using TriLibCore.Mappers;
 using UnityEngine;
+using HumanLimit = TriLibCore.General.HumanLimit;
 
 namespace Brilemex
 {

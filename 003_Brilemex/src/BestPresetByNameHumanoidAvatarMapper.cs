@@ -5,6 +5,7 @@ using TriLibCore.Extensions;
 using TriLibCore.General;
 using TriLibCore.Mappers;
 using UnityEngine;
+using HumanLimit = TriLibCore.General.HumanLimit;
 
 namespace Brilemex
 {

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Brilemex.Packets;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Brilemex
 {

@@ -330,7 +330,7 @@ namespace Brilemex
             FacialStreamingServer.PacketReceived.AddListener(OnFacePacketReceived);
         }
 
-        private void OnFacePacketReceived(FacialStreamingServer.Packet data)
+        private void OnFacePacketReceived(FacialStreamingServer.FacialFrame data)
         {
             if (!IsStarted)
                 return;

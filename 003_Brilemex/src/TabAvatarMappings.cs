@@ -4,6 +4,7 @@ using System.Linq;
 using TriLibCore.Extensions;
 using TriLibCore.General;
 using UnityEngine;
+using HumanLimit = UnityEngine.HumanLimit;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
