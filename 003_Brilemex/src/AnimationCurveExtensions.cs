@@ -3,14 +3,14 @@ using UnityEngine;
 
 namespace Brilemex
 {
-    public static class AnimationCurveExtensions
+    public static class CurveKeyUtility
     {
-        public static int AddKeyAt(this AnimationCurve curve, float time, float value) => curve.AddKey(time, value);
+        public static int AddKey(this AnimationCurve curve, float time, float value) => curve.AddKey(time, value);
 
-        public static int AddOrSetKey(this AnimationCurve curve, float time, float value)
+        public static int SetKey(this AnimationCurve curve, float time, float value)
         {
             // Unity's AddKey returns -1 when a key already exists at that time.
-            var index = AddKeyAt(curve, time, value);
+            var index = AddKey(curve, time, value);
             if (index == -1)
             {
                 index = FindKeyIndex(curve, time);
@@ -43,7 +43,7 @@ namespace Brilemex
             return index;
         }
 
-        public static void SmoothAllTangents(this AnimationCurve curve)
+        public static void SmoothTangents(this AnimationCurve curve)
         {
             for (int i = 0; i < curve.length; i++)
             {
@@ -96,7 +96,7 @@ namespace Brilemex
         /// backwards keeps unvisited indices valid, and keys are time-sorted, so the loop stops at
         /// the lower bound.
         /// </summary>
-        public static void RemoveKeysBetween(this AnimationCurve curve, float timeExclusive, float inclusiveThreshold)
+        public static void ClearRange(this AnimationCurve curve, float timeExclusive, float inclusiveThreshold)
         {
             for (int i = curve.length - 1; i >= 0; i--)
             {
@@ -114,13 +114,13 @@ namespace Brilemex
             {
                 if (keys[i].time == time)
                 {
-                    RemoveKeyAndSmooth(curve, i);
+                    RemoveKey(curve, i);
                     return;
                 }
             }
         }
 
-        public static void RemoveKeyAndSmooth(this AnimationCurve curve, int index)
+        public static void RemoveKey(this AnimationCurve curve, int index)
         {
             curve.RemoveKey(index);
             var prevIndex = index - 1;
@@ -148,6 +148,123 @@ namespace Brilemex
             curve.SmoothTangents(index, 0);
             ApplyTangent(curve, index);
         }
+
+        /// <summary>
+        /// Adds a key only where none exists at that time; an existing key keeps its value.
+        /// </summary>
+        public static int InsertKey(AnimationCurve curve, float time, float value)
+        {
+            var index = FindKeyIndex(curve, time);
+            if (index != -1) return index;
+            index = curve.AddKey(time, value);
+            SmoothAround(curve, index);
+            return index;
+        }
+
+        /// <summary>
+        /// A key already at this time gets the mean of its value and the new one; otherwise the
+        /// value is added as a new key.
+        /// </summary>
+        public static int BlendKey(AnimationCurve curve, float time, float value)
+        {
+            var index = FindKeyIndex(curve, time);
+            if (index == -1) return SetKey(curve, time, value);
+            SetKeyValue(curve, index, (curve[index].value + value) * 0.5f);
+            return index;
+        }
+
+        /// <summary>
+        /// Adds offset to the value at this time, keying the curve there if it has no key yet.
+        /// </summary>
+        public static void OffsetKey(AnimationCurve curve, float time, float offset)
+        {
+            SetKey(curve, time, curve.Evaluate(time) + offset);
+        }
+
+        /// <summary>
+        /// Moves every key at or after the given time later by offset (earlier when negative).
+        /// </summary>
+        public static void OffsetKeys(AnimationCurve curve, float time, float offset)
+        {
+            var keys = curve.keys;
+            for (int i = 0; i < keys.Length; i++)
+                if (keys[i].time >= time)
+                    keys[i].time += offset;
+            curve.keys = keys;
+        }
+
+        public static void ShiftKeys(AnimationCurve curve, float offset) => OffsetKeys(curve, float.NegativeInfinity, offset);
+
+        /// <summary>
+        /// Stretches the key times so the curve runs from 0 to the given time; the first key lands
+        /// on 0 and the last on time.
+        /// </summary>
+        public static void SetTimeAll(AnimationCurve curve, float time)
+        {
+            var keys = curve.keys;
+            if (keys.Length == 0) return;
+            float start = keys[0].time, span = keys[keys.Length - 1].time - start;
+            for (int i = 0; i < keys.Length; i++)
+                keys[i].time = span > 0f ? (keys[i].time - start) / span * time : time;
+            curve.keys = keys;
+        }
+
+        /// <summary>
+        /// Keeps the keys from start to end (both inclusive) and moves them so start becomes 0.
+        /// </summary>
+        public static void TrimTime(AnimationCurve curve, float start, float end)
+        {
+            var kept = new System.Collections.Generic.List<Keyframe>();
+            foreach (var key in curve.keys)
+            {
+                if (key.time < start || key.time > end) continue;
+                var moved = key;
+                moved.time -= start;
+                kept.Add(moved);
+            }
+            curve.keys = kept.ToArray();
+        }
+
+        /// <summary>
+        /// Shifts every key by dt and wraps it into [0, loopLength), so a looping curve can start
+        /// anywhere in its cycle.
+        /// </summary>
+        public static void RemapKeys(AnimationCurve curve, float dt, float loopLength)
+        {
+            var keys = curve.keys;
+            for (int i = 0; i < keys.Length; i++)
+            {
+                var t = (keys[i].time + dt) % loopLength;
+                keys[i].time = t < 0f ? t + loopLength : t;
+            }
+            Array.Sort(keys, (a, b) => a.time.CompareTo(b.time));
+            curve.keys = keys;
+        }
+
+        public static void SortKeys(AnimationCurve curve)
+        {
+            var keys = curve.keys;
+            Array.Sort(keys, (a, b) => a.time.CompareTo(b.time));
+            curve.keys = keys;
+        }
+
+        /// <summary>
+        /// Flattens every key's tangents.
+        /// </summary>
+        public static void ResetTangents(AnimationCurve curve)
+        {
+            for (int i = 0; i < curve.length; i++)
+            {
+                var key = curve[i];
+                key.inTangent = key.outTangent = 0f;
+                curve.MoveKey(i, key);
+            }
+        }
+
+        /// <summary>
+        /// Gives the key at the index the smooth tangent used for new keys.
+        /// </summary>
+        public static void SetTangentMode(AnimationCurve curve, int index) => ApplyTangent(curve, index);
 
         static void SmoothAround(AnimationCurve curve, int index)
         {

@@ -41,7 +41,7 @@ namespace Brilemex
         private void OnBoneMappingPresetsChanged()
         {
             // Erase all guis from Add Mapping Category
-            TransformExtensions2.DestroyChildren(AddMappingCategory);
+            TransformExtensions.DestroyChildren(AddMappingCategory);
 
             // Instantiate new mapping category for each preset.
             for (int i = 0; i < AvatarPresets.BestPresetMapper.BoneMappingPresets.Count; i++)

@@ -23,7 +23,7 @@ namespace Brilemex
             {
                 // A direct child lookup is tried first, and the deep search is used only when it
                 // returns null.
-                var transform = TransformExtensions2.FindChild(assetLoaderContext.RootGameObject.transform, boneName, false) ??
+                var transform = TransformExtensions.FindChild(assetLoaderContext.RootGameObject.transform, boneName, false) ??
                                 assetLoaderContext.RootGameObject.transform.FindDeepChild(boneName, StringComparisonMode.LeftEqualsRight, true);
                 if (transform != null)
                 {
@@ -71,7 +71,7 @@ namespace Brilemex
             {
                 foreach (var (bone, boneName) in preset.BoneMappings)
                 {
-                    var tr = TransformExtensions2.FindChild(obj.transform, boneName, false) ??
+                    var tr = TransformExtensions.FindChild(obj.transform, boneName, false) ??
                              obj.transform.FindDeepChild(boneName, StringComparisonMode.LeftEqualsRight, true);
                     // The filter limits which found transforms count toward a preset's score.
                     if (tr != null && filterHumanoidRigs(tr.gameObject))

@@ -437,7 +437,7 @@ namespace Brilemex
                     new[] { humanbone.boneName }
                 );
 
-                var transform = TransformExtensions2.FindChild(importerContext.RootGameObject.transform, humanbone.boneName, false);
+                var transform = TransformExtensions.FindChild(importerContext.RootGameObject.transform, humanbone.boneName, false);
                 // Add throws if two human bones produce equal BoneMapping keys.
                 bm.Add(boneMapping, transform);
             }
@@ -449,7 +449,7 @@ namespace Brilemex
             // fails.
             for (int i = 0; i < Rig.RigBones.Length; ++i)
             {
-                var transform = TransformExtensions2.FindChild(PoseVisualizer.Animator.transform, Rig.RigBones[i].name, false);
+                var transform = TransformExtensions.FindChild(PoseVisualizer.Animator.transform, Rig.RigBones[i].name, false);
                 Rig.RigBones[i] = new SkeletonBone()
                 {
                     name = Rig.RigBones[i].name,

@@ -97,7 +97,7 @@ namespace Brilemex
             {
                 // The parent is cleared first so buttons left over in the scene do not sit
                 // alongside the generated ones.
-                TransformExtensions2.DestroyChildren(parent.transform);
+                TransformExtensions.DestroyChildren(parent.transform);
                 BuildNavigationUI();
                 foreach(var newTab in tabs)
                 {

@@ -85,7 +85,7 @@ namespace Brilemex {
 
         //Set gizmo position and rotation to bone
         foreach ((_, var parentBone, var childBone) in LimbChains) {
-          TransformExtensions2.SetWorldPose(Gizmos[childBone].transform, TransformExtensions2.GetWorldPose(_avatar.Animator.GetBoneTransform(childBone)));
+          TransformExtensions.SetWorldPose(Gizmos[childBone].transform, TransformExtensions.GetWorldPose(_avatar.Animator.GetBoneTransform(childBone)));
 
           _referenceRotations[childBone] = _avatar.Animator.GetBoneTransform(childBone).rotation; 
           // Hand rotations start from the bone's current local rotation.
@@ -188,9 +188,9 @@ namespace Brilemex {
         Pivot = Gizmos[HumanBodyBones.RightLowerArm].transform.position,
         Socket = new Pose(Gizmos[HumanBodyBones.RightHand].transform.position, _initialLocalRotations[HumanBodyBones.RightHand]),
         Tip = Gizmos[HumanBodyBones.LeftLowerLeg].transform.position,
-        Palm = TransformExtensions2.GetWorldPose(Gizmos[HumanBodyBones.LeftFoot].transform),
+        Palm = TransformExtensions.GetWorldPose(Gizmos[HumanBodyBones.LeftFoot].transform),
         Knuckle = Gizmos[HumanBodyBones.RightLowerLeg].transform.position,
-        Thumb = TransformExtensions2.GetWorldPose(Gizmos[HumanBodyBones.RightFoot].transform),
+        Thumb = TransformExtensions.GetWorldPose(Gizmos[HumanBodyBones.RightFoot].transform),
         Spin = Gizmos[HumanBodyBones.Head].transform.rotation
       });
 

@@ -161,7 +161,7 @@ namespace Brilemex {
             }
             return ClearSliders;
         }
-        private void ClearSliders() => TransformExtensions2.DestroyChildren(content);
+        private void ClearSliders() => TransformExtensions.DestroyChildren(content);
 #nullable restore
     }
 }

@@ -111,8 +111,8 @@ namespace Brilemex
 
 		public Action RebuildTracks()
 		{
-			TransformExtensions2.DestroyChildren(trackHeadersHolder);
-			TransformExtensions2.DestroyChildren(TrackContainer);
+			TransformExtensions.DestroyChildren(trackHeadersHolder);
+			TransformExtensions.DestroyChildren(TrackContainer);
 			Tracks.Clear();
 			for (var trackIndex = 0; trackIndex < Playback.State.Tracks.Count; trackIndex++)
 			{

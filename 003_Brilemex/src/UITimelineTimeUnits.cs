@@ -72,7 +72,7 @@ namespace Brilemex
             if (!initialized)
             {
                 initialized = true;
-                TransformExtensions2.DestroyChildren(container);
+                TransformExtensions.DestroyChildren(container);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Brilemex
         {
             // The list is rebuilt from scratch each time, so it reflects the current visibility of
             // every track.
-            TransformExtensions2.DestroyChildren(hiddenTracksListParent.transform);
+            TransformExtensions.DestroyChildren(hiddenTracksListParent.transform);
 
             foreach (var track in Playback.State.Tracks)
             {
