@@ -55,7 +55,7 @@ namespace Brilemex
 
         public event Action Finished;
 
-        public bool IsFinished => p_coroutines.Count == 0;
+        public bool HasFinished => p_coroutines.Count == 0;
         public string LoadingMessage => p_loadingMessage;
         public bool SupportsCancellation => p_cancellationTokenSource != null;
         public bool UseProgress => p_useProgress;
@@ -148,7 +148,7 @@ namespace Brilemex
                         if (coroutine is IDisposable disposable)
                             disposable.Dispose();
 
-                    // Clearing the stack makes IsFinished true, so a cancelled task ends the same
+                    // Clearing the stack makes HasFinished true, so a cancelled task ends the same
                     // way as a completed one.
                     p_coroutines.Clear();
                 }

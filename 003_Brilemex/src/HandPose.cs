@@ -113,6 +113,10 @@ namespace Brilemex
             { isValid = value; }
         }
 
+        int IBoneRotations.Count => RotationCount;
+
+        bool IBoneRotations.IsValid => IsValid2;
+
         private Quaternion[] Rotations
         {
             get

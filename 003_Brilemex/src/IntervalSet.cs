@@ -30,6 +30,10 @@ public sealed class IntervalSet : IIntervalSet
 	[NotNull]
 	public System.Collections.Generic.IReadOnlyList<IndexRange> Segments => ChangeList;
 
+	int IIntervalSet.Count => SegmentCount;
+
+	System.Collections.Generic.IReadOnlyList<IndexRange> IIntervalSet.Intervals => Segments;
+
 	// End of the last interval
 	public int MaxEnd => Segments.Count == 0
 		? 0

@@ -33,6 +33,10 @@ namespace Brilemex
         public IReadOnlyList<IndexRange> 
             Intervals2 => _intervals;
 
+        int IIntervalSet.Count => Count2;
+
+        IReadOnlyList<IndexRange> IIntervalSet.Intervals => Intervals2;
+
            public IndexRange this [int   i] => _intervals[ i ];
 
 

@@ -20,7 +20,7 @@ namespace Brilemex
 
       public string LoadingMessage3 { get; }
 
-      public bool IsFinished { get; private set; }
+      public bool HasFinished { get; private set; }
 
       /// <summary>
       /// Runs the whole action synchronously. Nothing here stops a second call from running it
@@ -29,7 +29,7 @@ namespace Brilemex
       public void Update()
       {
          action();
-         IsFinished = true;
+         HasFinished = true;
       }
    }
 }

@@ -17,6 +17,14 @@ namespace Brilemex {
         public List<ReactiveGraph.INode> Dependencies => _outgoing;
         
         public bool IsDebug { get; set; }
+
+        string ReactiveGraph.INode.Name => DebugName;
+        StackTrace ReactiveGraph.INode.StackTrace => CreationTrace;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Incoming => Dependents;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Outgoing => Dependencies;
+        ReactiveGraph.NodeStatus ReactiveGraph.INode.Status { get => CurrentState; set => CurrentState = value; }
+        bool ReactiveGraph.INode.IsRegistered => IsValid;
+        bool ReactiveGraph.INode.Trace { get => IsDebug; set => IsDebug = value; }
         
         /// <summary>
         /// The plain action is wrapped so that it returns no cleanup.

@@ -27,6 +27,10 @@ namespace Brilemex
 
         IReadOnlyList<bool> IPoseFrame.HumanBones => HumanBoneFlags;
 
+        bool IPoseFrame.Audio => Audio2;
+
+        bool IPoseFrame.Face => Face2;
+
         /// <summary>
         /// Argument order differs from the settings fields: Facial goes to face, Audio to audio.
         /// </summary>

@@ -168,6 +168,10 @@ namespace Brilemex {
 
         public readonly IReadOnlyList<int> ToeTips => ToeTipIndices;
 
+        readonly int IItemList.Count => Count3;
+
+        readonly IReadOnlyList<int> IHumanoidSkeleton.JointsTouchingGroundInTPose => ToeTipIndices;
+
         public Landmark Belly { get; set; }
         public Landmark Head { get; set; }
         public Landmark Jaw { get; set; }
