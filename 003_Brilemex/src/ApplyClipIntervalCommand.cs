@@ -25,7 +25,7 @@ namespace Brilemex {
 
             // Re-adds the clip if absent, so this command also works for a clip not yet in the
             // project.
-            if (!ctx.ProjectData.Clips.Contains(m_clip)) {
+            if (!ctx.ProjectData.SelectedClips.Contains(m_clip)) {
                 ctx.ProjectData.AddClip(m_clip);
             }
 
@@ -39,7 +39,7 @@ namespace Brilemex {
             m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.Clear();
             m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.AddRange(m_oldIntervals);
 
-            if (!ctx.ProjectData.Clips.Contains(m_clip)) {
+            if (!ctx.ProjectData.SelectedClips.Contains(m_clip)) {
                 ctx.ProjectData.AddClip(m_clip);
             }
 

@@ -140,6 +140,16 @@ namespace Brilemex
             }
         }
 
+        /// <summary>
+        /// The take being dragged onto the timeline; TakeInsertCommand places it and clears it.
+        /// </summary>
+        public PlayableTake TakeDragDropWaiting { get; set; }
+
+        /// <summary>
+        /// Clips shown under the pointer while a take is dragged; the fit test ignores them.
+        /// </summary>
+        public List<RuntimeClip> TakeDragDropTransientClipWithTakes { get; } = new List<RuntimeClip>();
+
         private readonly TrackedList2<Brilemex> _brilemexs = new TrackedList2<Brilemex>();
         public TrackedList2<Brilemex> Brilemexs => _brilemexs;
 
@@ -276,6 +286,15 @@ namespace Brilemex
             _selectedClips.Add(selection);
             IsContextPanelCollapsed = false;
         }
+        /// <summary>
+        /// Drops takes that were removed by setting their entry to null.
+        /// </summary>
+        public void ClearNulls()
+        {
+            for (int i = Takes.Count - 1; i >= 0; i--)
+                if (Takes[i] == null) Takes.RemoveAt(i);
+        }
+
         public void RemoveSelectedClip(RuntimeClip selection) => _selectedClips.Remove(selection);
         public void ClearSelectedClips()
         {

@@ -50,7 +50,7 @@ namespace Brilemex
 			Target.ReachTargets.AddRange(NewReachTracks);
 			// The clip may not be in the project yet, so the first edit registers it; the Contains
 			// check stops a second Execute or Undo from adding it twice.
-			if (!project.ProjectData.Clips.Contains(Target))
+			if (!project.ProjectData.SelectedClips.Contains(Target))
 			{
 				project.ProjectData.AddClip(Target);
 			}
@@ -64,7 +64,7 @@ namespace Brilemex
 			Target.ReleaseDuration           = OldReleaseDuration;
 			Target.ReachTargets.Clear();
 			Target.ReachTargets.AddRange(OldReachTracks);
-			if (!project.ProjectData.Clips.Contains(Target))
+			if (!project.ProjectData.SelectedClips.Contains(Target))
 			{
 				project.ProjectData.AddClip(Target);
 			}

@@ -77,7 +77,7 @@ namespace Brilemex
             // way back.
             if (addTo == null && currentProject.ProjectData.SelectedClips.Contains(clip))
             {
-                currentProject.ProjectData.Deselect(clip);
+                currentProject.ProjectData.RemoveSelectedClip(clip);
             }
         }
     }

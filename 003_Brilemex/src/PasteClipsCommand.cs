@@ -93,11 +93,11 @@ namespace Brilemex
             // with an empty paste it goes to 0.
             currentProject.Model.SetCurrentTime(newX);
 
-            currentProject.ProjectData.ClearSelection();
+            currentProject.ProjectData.ClearSelectedClips();
 
             foreach (var newClip in newClips)
             {
-                currentProject.ProjectData.AddToSelection(newClip);
+                currentProject.ProjectData.AddSelectedClip(newClip);
             }
         }
 

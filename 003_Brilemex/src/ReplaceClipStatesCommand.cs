@@ -33,7 +33,7 @@ namespace Brilemex
 
             if (!currentProject.ProjectData.SelectedClips.Contains(clip))
             {
-                currentProject.ProjectData.Select(clip);
+                currentProject.ProjectData.AddClip(clip);
             }
         }
 
@@ -45,7 +45,7 @@ namespace Brilemex
 
             if (!currentProject.ProjectData.SelectedClips.Contains(clip))
             {
-                currentProject.ProjectData.Select(clip);
+                currentProject.ProjectData.AddClip(clip);
             }
         }
     }

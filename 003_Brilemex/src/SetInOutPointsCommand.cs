@@ -49,15 +49,15 @@ namespace Brilemex
     {
       // Switches to the edited take first so the change is applied to, and seen on, the right
       // take.
-      if (!ReferenceEquals(project.ProjectData.CurrentTake, _take))
-        project.ProjectData.CurrentTake = _take;
+      if (!ReferenceEquals(project.ProjectData.SelectedTake, _take))
+        project.ProjectData.SelectedTake = _take;
       _take.SetRange(_newIn, _newOut);
     }
 
     public void Undo(CurrentProject project)
     {
-      if (!ReferenceEquals(project.ProjectData.CurrentTake, _take))
-        project.ProjectData.CurrentTake = _take;
+      if (!ReferenceEquals(project.ProjectData.SelectedTake, _take))
+        project.ProjectData.SelectedTake = _take;
       _take.SetRange(_oldIn, _oldOut);
     }
   }

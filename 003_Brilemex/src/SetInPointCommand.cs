@@ -29,15 +29,15 @@ namespace Brilemex
     {
       // Makes the edited take current before changing it, so undo or redo from another take shows
       // the affected take.
-      if (!ReferenceEquals(project.ProjectData.CurrentTake, _take))
-        project.ProjectData.CurrentTake = _take;
+      if (!ReferenceEquals(project.ProjectData.SelectedTake, _take))
+        project.ProjectData.SelectedTake = _take;
       _take.SetInPoint(_newIn);
     }
 
     public void Undo(CurrentProject project)
     {
-      if (!ReferenceEquals(project.ProjectData.CurrentTake, _take))
-        project.ProjectData.CurrentTake = _take;
+      if (!ReferenceEquals(project.ProjectData.SelectedTake, _take))
+        project.ProjectData.SelectedTake = _take;
       _take.SetRange(_oldIn, _oldOut);
     }
   }

@@ -241,7 +241,7 @@ namespace Brilemex
             if (groupWithClipsUnderneath)
             {
                 var clipsToGroupWith = new List<RuntimeClip> { clipWithTake };
-                float clipOutFrame = clipInsertFrame + clipWithTake.DurationInFrames;
+                float clipOutFrame = clipInsertFrame + clipWithTake.Duration;
                 foreach (var track in currentProject.Model.Tracks)
                 {
                     if (track == null || track.Locked || !track.Visible) continue;
@@ -250,8 +250,8 @@ namespace Brilemex
                         // The comparisons are strict. A clip that starts or ends exactly on the
                         // new clip's edges is not linked, and neither is one that spans it
                         // completely.
-                        if ((clipInsertFrame < clip.ClipInFrame && clip.ClipInFrame < clipOutFrame) ||
-                            (clipInsertFrame < clip.ClipOutFrame && clip.ClipOutFrame < clipOutFrame))
+                        if ((clipInsertFrame < clip.Begin && clip.Begin < clipOutFrame) ||
+                            (clipInsertFrame < clip.EndFrame && clip.EndFrame < clipOutFrame))
                         {
                             clipsToGroupWith.Add(clip);
                         }

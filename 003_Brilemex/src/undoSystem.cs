@@ -82,7 +82,7 @@ namespace Brilemex
         {
             TakeToDelete = takeToDelete;
             SubActions = new List<ClipMoveCommand>();
-            foreach (var track in currentProject.Model.tracks)
+            foreach (var track in currentProject.Model.Tracks)
             {
                 foreach (var stepData in track.Clips)
                 {
@@ -104,13 +104,13 @@ namespace Brilemex
             currentProject.ProjectData.ClearNulls();
             // The index is read after ClearNulls, so it points into the list with nulls removed.
             // Undo reinserts at that position.
-            IndexInLibraryOfTakeToDelete = currentProject.ProjectData.takes.IndexOf(TakeToDelete);
-            currentProject.ProjectData.takes.Remove(TakeToDelete);
+            IndexInLibraryOfTakeToDelete = currentProject.ProjectData.Takes.IndexOf(TakeToDelete);
+            currentProject.ProjectData.Takes.Remove(TakeToDelete);
 
             // After the delete, the work-in-progress take becomes the first visible take left, or
             // null if none is visible.
             PlayableTake? firstSelectableTake = null;
-            foreach (var take in currentProject.ProjectData.takes)
+            foreach (var take in currentProject.ProjectData.Takes)
             {
                 if (take.Visible)
                 {
@@ -118,7 +118,7 @@ namespace Brilemex
                     break;
                 }
             }
-            currentProject.ProjectData.workInProgressTake = firstSelectableTake;
+            currentProject.ProjectData.SelectedTake = firstSelectableTake;
         }
         
         public void Undo(CurrentProject currentProject)
@@ -127,7 +127,7 @@ namespace Brilemex
             // opposite order to their removal.
             for (int i = SubActions.Count - 1; i >= 0; i--) SubActions[i].Undo(currentProject);
             
-            TrackedList2<PlayableTake> takes = currentProject.ProjectData.takes;
+            TrackedList2<PlayableTake> takes = currentProject.ProjectData.Takes;
             
             // The index is -1 if Undo runs before Execute or the take was not in the list. It may
             // equal Count, which Insert accepts as an append. Any other value falls back to Add.
@@ -139,7 +139,7 @@ namespace Brilemex
             {
                 takes.Add(TakeToDelete);
             }
-            currentProject.ProjectData.workInProgressTake = TakeToDelete;
+            currentProject.ProjectData.SelectedTake = TakeToDelete;
         }
     }
 
@@ -156,14 +156,14 @@ namespace Brilemex
 
         public void Execute(CurrentProject currentProject)
         {
-            currentProject.Model.tracks.Remove(track);
+            currentProject.Model.Tracks.Remove(track);
         }
 
         public void Undo(CurrentProject currentProject)
         {
             // TrackIndex is the one passed to the constructor. Undo is only valid if the earlier
             // tracks are the same as when the track was removed.
-            currentProject.Model.tracks.Insert(TrackIndex, track);
+            currentProject.Model.Tracks.Insert(TrackIndex, track);
         }
     }
 }
