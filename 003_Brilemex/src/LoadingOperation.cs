@@ -74,7 +74,7 @@ namespace Brilemex
       IsBackground = isBackgroundTask;
     }
 
-    public bool IsDone => internalTask.IsCompleted;
+    public bool HasFinished => internalTask.IsCompleted;
 
     public string LoadingMessage2 => loadingMessage;
 
