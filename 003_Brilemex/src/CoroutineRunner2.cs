@@ -58,7 +58,7 @@ namespace Brilemex
         public bool HasFinished => p_coroutines.Count == 0;
         public string LoadingMessage => p_loadingMessage;
         public bool SupportsCancellation => p_cancellationTokenSource != null;
-        public bool UseProgress => p_useProgress;
+        public bool SupportsProgress => p_useProgress;
         public bool IsBackgroundTask => p_isBackgroundTask;
 
         public float Progress

@@ -62,29 +62,29 @@ namespace Brilemex
       internalTask = task;
       if (progress != null)
       {
-        HasProgress = true;
-        // Progress raises this through its captured synchronization context, so Progress2 may
+        SupportsProgress = true;
+        // Progress raises this through its captured synchronization context, so Progress may
         // update after the task itself reports done.
         progress.ProgressChanged += OnProgressChanged;
       }
 
-      // Null is allowed here; it makes the operation non-cancellable, which IsCancellable reports
+      // Null is allowed here; it makes the operation non-cancellable, which SupportsCancellation reports
       // and Cancel enforces.
       this.cancellationTokenSource = cancellationTokenSource!;
-      IsBackground = isBackgroundTask;
+      IsBackgroundTask = isBackgroundTask;
     }
 
     public bool HasFinished => internalTask.IsCompleted;
 
-    public string LoadingMessage2 => loadingMessage;
+    public string LoadingMessage => loadingMessage;
 
-    public bool IsCancellable => cancellationTokenSource != null;
+    public bool SupportsCancellation => cancellationTokenSource != null;
 
-    public bool HasProgress { get; }
+    public bool SupportsProgress { get; }
 
-    public bool IsBackground { get; }
+    public bool IsBackgroundTask { get; }
 
-    public float Progress2
+    public float Progress
     {
       get => progress;
       private set => progress = value;
@@ -143,7 +143,7 @@ namespace Brilemex
 
     void OnProgressChanged(object sender, float value)
     {
-      Progress2 = value;
+      Progress = value;
     }
   }
 }

@@ -9,7 +9,7 @@ namespace Brilemex
       public LoadingOperation2(Action action, string loadingMessage)
       {
          this.action = action;
-         LoadingMessage3 = loadingMessage;
+         LoadingMessage = loadingMessage;
       }
       private readonly Action action;
 
@@ -18,7 +18,7 @@ namespace Brilemex
       /// </summary>
       public void Dispose() => Finished?.Invoke();
 
-      public string LoadingMessage3 { get; }
+      public string LoadingMessage { get; }
 
       public bool HasFinished { get; private set; }
 
