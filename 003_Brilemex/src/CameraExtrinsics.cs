@@ -135,6 +135,31 @@ namespace Brilemex
             return M30 == 0d && M31 == 0d && M32 == 0d && M33 == 1d;
         }
 
+        /// <summary>
+        /// The rotation block (R{row}{col}) and the translation column (Tx, Ty, Tz).
+        /// </summary>
+        public double R00 => M00;
+        public double R01 => M01;
+        public double R02 => M02;
+        public double R10 => M10;
+        public double R11 => M11;
+        public double R12 => M12;
+        public double R20 => M20;
+        public double R21 => M21;
+        public double R22 => M22;
+        public double Tx => M03;
+        public double Ty => M13;
+        public double Tz => M23;
+
+        public static explicit operator Matrix4x4(CameraExtrinsics e)
+        {
+            var m = new Matrix4x4();
+            for (int r = 0; r < 4; r++)
+                for (int c = 0; c < 4; c++)
+                    m[r, c] = (float)e[r, c];
+            return m;
+        }
+
         public static explicit operator CameraExtrinsics(Matrix4x4 m) => new CameraExtrinsics(m.m00, m.m01, m.m02, m.m03, m.m10, m.m11, m.m12, m.m13, m.m20, m.m21, m.m22, m.m23, m.m30, m.m31, m.m32, m.m33);
 
         public static CameraExtrinsics FromExtrinsicsMatrix([NotNull] Serialization.ExtrinsicsMatrix m) => new CameraExtrinsics(m.M00, m.M01, m.M02, m.M03, m.M10, m.M11, m.M12, m.M13, m.M20, m.M21, m.M22, m.M23, m.M30, m.M31, m.M32, m.M33);
@@ -160,7 +185,12 @@ namespace Brilemex
             return true;
         }
 
-        public override string ToString() => string.Join(", ", Enumerable.Range(0, Length).Select(i => this[i].ToString("R", CultureInfo.InvariantCulture)));
+        public override string ToString()
+        {
+            var cells = new string[Length];
+            for (int i = 0; i < cells.Length; i++) cells[i] = this[i].ToString("R", CultureInfo.InvariantCulture);
+            return string.Join(", ", cells);
+        }
 
         public bool Equals(CameraExtrinsics other) => M00.Equals(other.M00) && M01.Equals(other.M01) && M02.Equals(other.M02) && M03.Equals(other.M03) && M10.Equals(other.M10) && M11.Equals(other.M11) && M12.Equals(other.M12) && M13.Equals(other.M13) && M20.Equals(other.M20) && M21.Equals(other.M21) && M22.Equals(other.M22) && M23.Equals(other.M23) && M30.Equals(other.M30) && M31.Equals(other.M31) && M32.Equals(other.M32) && M33.Equals(other.M33);
 

@@ -43,9 +43,8 @@ namespace Brilemex {
             CreationTrace = new StackTrace(true);
             // Without a name, the label comes from the first stack frame outside Graph.cs, giving
             // the declaring type and method of the calling code.
-            DebugName = name ?? $"Effect ({CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs")
-                .GetMethod().DeclaringType.Name}.{CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs")
-                .GetMethod().Name})";
+            var caller = CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs").GetMethod();
+            DebugName = name ?? $"Effect ({caller.DeclaringType.Name}.{caller.Name})";
             _graph = graph ?? ReactiveGraph.Instance;
             _action = action;
             // The parent is captured once, from the tracker that is running when this reaction is

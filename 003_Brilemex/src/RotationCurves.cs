@@ -123,7 +123,7 @@ namespace Brilemex
             // conventions throws rather than storing angles in the wrong frame.
             if (rotation.Order != order
                 || rotation.Unit != rotUnit
-                || rotation.CoordinateSystem != coords)
+                || rotation.System != coords)
             {
                 throw new System.ArgumentException(null, nameof(rotation));
             }
@@ -137,7 +137,7 @@ namespace Brilemex
         {
             if (rotation.Order != order
                 || rotation.Unit != rotUnit
-                || rotation.CoordinateSystem != coords)
+                || rotation.System != coords)
             {
                 throw new System.ArgumentException(null, nameof(rotation));
             }
@@ -152,7 +152,7 @@ namespace Brilemex
         {
             if (rotation.Order != order
                 || rotation.Unit != rotUnit
-                || rotation.CoordinateSystem != coords)
+                || rotation.System != coords)
             {
                 throw new System.ArgumentException(null, nameof(rotation));
             }
@@ -243,7 +243,7 @@ namespace Brilemex
         {
             if (rotation.Order != order
                 || rotation.Unit != rotUnit
-                || rotation.CoordinateSystem != coords)
+                || rotation.System != coords)
             {
                 throw new System.ArgumentException(null, nameof(rotation));
             }
