@@ -53,7 +53,7 @@ namespace Brilemex
 					new ImportModelCommand(project.ProjectData.Brilemexs.Count, BrilemexModelType.Prime, Brilemex.PrimePath, false));
 			}
 
-			project.Layout.ShowLoading(new CoroutineRunner2(
+			project.Layout.StartTask(new CoroutineRunner2(
 				ExportAnimationCoroutine(path),
 				"Exporting to " + Path.GetFileName(path) + "...",
 				null,
@@ -78,7 +78,7 @@ namespace Brilemex
 				ShowExportDialog();
 				return;
 			}
-			Logger.Log("No clips within in and out.");
+			UI.Notification("No clips within in and out.");
 		}
 
 		private static bool HasAudioStream(VideoAnimationAsset videoAnimation)
@@ -314,7 +314,7 @@ namespace Brilemex
 
 			yield return ExportClips(project.ProjectData, Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path));
 
-			Logger.Log("Exported animation to " + path);
+			UI.Notification("Exported animation to " + path);
 		}
 
 		private bool SetupExportAnimation(
@@ -374,7 +374,7 @@ namespace Brilemex
 
 				if (brilemex.ModelType == BrilemexModelType.BuiltIn && modelPath == null)
 				{
-					Logger.Log("The built-in character " + brilemex.FileName + " is not exportable.");
+					UI.Notification("The built-in character " + brilemex.FileName + " is not exportable.");
 					return false;
 				}
 
@@ -450,7 +450,7 @@ namespace Brilemex
 
 		private void OnExportPathChosen(string path)
 		{
-			project.Layout.ShowLoading(new CoroutineRunner2(
+			project.Layout.StartTask(new CoroutineRunner2(
 				ExportAnimationCoroutine(path),
 				"Exporting to " + Path.GetFileName(path) + "...",
 				null,

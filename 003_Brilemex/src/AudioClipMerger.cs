@@ -16,14 +16,14 @@ namespace Brilemex
         {
             if (!CheckFrequencyEquality(commandAudioClips))
             {
-                LoadingOverlay.Logger.LogError(
+                LoadingOverlay.Logger.ShowError(
                     "Could not merge audio clips into one file on exporting. Audio clips do not have the same frequency.");
                 throw new ArgumentException("Audio clips do not have the same frequency");
             }
 
             if (!CheckChannelsEquality(commandAudioClips))
             {
-                LoadingOverlay.Logger.LogError(
+                LoadingOverlay.Logger.ShowError(
                     "Could not merge audio clips into one file on exporting. Audio clips do not have the same channel count.");
                 throw new ArgumentException("Audio clips do not have the same channel count");
             }

@@ -180,7 +180,7 @@ namespace Brilemex
                 return boneName.Replace("right", "left");
             }
 
-            Logger.EditorMessageBox("Could not automatically assign right counterpart of \n" + boneName + ".");
+            UI.Notification("Could not automatically assign right counterpart of \n" + boneName + ".");
             return null!;
         }
 

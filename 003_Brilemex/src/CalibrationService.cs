@@ -93,7 +93,7 @@ namespace Brilemex
             // The take is changed through the undo history, so a calibration can be undone like
             // any other edit.
             UndoHistory.RunCommand(CalibrationUpdateCommand.FromCamera(take, intrinsics, extrinsics, fullBody ? VideoCalibrationStatus.FullBody : VideoCalibrationStatus.UpperBody));
-            Logger.Log("Calibration successful.");
+            UI.Notification("Calibration successful.");
         }
 
         static IEnumerator FindExtrinsicsInVideo(Matrix3x4 intrinsics, VideoAnimationAsset video, int calibrationFrame, PoseCalibrator extrinsicsStep, Action<CameraExtrinsics> onResult, IProgress<float> progress = null, CancellationToken cancellation = default)
@@ -171,7 +171,7 @@ namespace Brilemex
             // Profile key bytes are passed only when the project has webcam profiles, otherwise
             // null.
             capture.ApplyCalibration(status, intrinsics, extrinsics, profiles.HasValue ? profiles.GetValueOrDefault().keyBytes : null);
-            Logger.Log("Calibration successful.");
+            UI.Notification("Calibration successful.");
         }
 
         static IEnumerator FindExtrinsicsInPixels(Matrix3x4 intrinsics, int width, int height, byte[] pixels, PoseCalibrator extrinsicsStep, Action<CameraExtrinsics> onResult, IProgress<float> progress = null, CancellationToken cancellation = default)

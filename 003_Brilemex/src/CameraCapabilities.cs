@@ -141,7 +141,7 @@ namespace Brilemex
 				if (availableResolutions.Count == 0)
 				{
 					Debug.Log($"Camera \"{humanName}\" does not contain valid resolution formats.");
-					LoadingOverlay.Logger.ErrorAlert("Camera \"" + humanName + "\" does not contain valid resolution formats.\n Cameras need to support 1080p or 720p for use in Brilemex.", null, null);
+					LoadingOverlay.Logger.ShowError("Camera \"" + humanName + "\" does not contain valid resolution formats.\n Cameras need to support 1080p or 720p for use in Brilemex.", null, null);
 				}
 
 				return availableResolutions;

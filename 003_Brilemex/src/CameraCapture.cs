@@ -455,13 +455,13 @@ public sealed unsafe class CameraCapture : IDisposable {
     var path = Marshal.PtrToStringUTF8(output);
 
     if(path == null) {
-      Logger.Error("No video produced.");
+      UI.Notification("No video produced.");
       return;
     }
 
     var cancellation = new CancellationTokenSource();
     var progress = new Progress<float>();
-    project.Layout.block(new CoroutineRunner2(SaveVideo(project, path, progress, cancellation.Token), "Saving video...", progress, cancellation, false));
+    project.Layout.StartTask(new CoroutineRunner2(SaveVideo(project, path, progress, cancellation.Token), "Saving video...", progress, cancellation, false));
   }
 
   public bool PollRecordingComplete() {

@@ -355,7 +355,7 @@ namespace Brilemex
                     }
                     catch (Exception e)
                     {
-                        Logger.LogError($"Error occured:\n{e}");
+                        UI.Notification($"Error occured:\n{e}");
                         Debug.LogException(e);
                         _isDirty = false;
                     }

@@ -119,7 +119,7 @@ namespace Brilemex
                     "Starts calibration for a specific take. Requires the TakeIndex (0-based integer)\nand the Frame number to calibrate on.",
                     (currentProject,args)=>
                     {
-                        currentProject.Layout.Show(currentProject.Mode.StartCalibration(currentProject.ProjectData.Takes[int.Parse(args[0])],int.Parse(args[1])));
+                        currentProject.Layout.StartTask(currentProject.Mode.CalibrateFrame(currentProject.ProjectData.Takes[int.Parse(args[0])],int.Parse(args[1])));
                     }
                 ),
                 new (
@@ -310,7 +310,7 @@ namespace Brilemex
             // command may only set IsBusy or show the overlay a frame or more later. Checking at
             // once could see idle and go on too early.
             for (int i = 0; i < 5; i++) yield return null;
-            while (currentProject.Layout.IsBusy || LoadingOverlay.IsShown) yield return null;
+            while (currentProject.Layout.IsTaskRunning || LoadingOverlay.IsDisplayed) yield return null;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Brilemex
                     if (!File.Exists(resolvedPath))
                     {
                         Debug.LogWarning($"Cannot import brilemex from {path} as the file does not exist.");
-                        LoadingOverlay.Logger.Alert("Cannot import brilemex from\n\n" + path +
+                        LoadingOverlay.Logger.ShowError("Cannot import brilemex from\n\n" + path +
                                                     "\n\n as the file does not exist. Please relink in Rigs->Highlighted path.",
                             null, null
                         );
@@ -145,7 +145,7 @@ namespace Brilemex
             }
             catch (Exception e)
             {
-                LoadingOverlay.Logger.Alert("Failed to import rig.", e, null);
+                LoadingOverlay.Logger.ShowError("Failed to import rig.", e, null);
                 // Rethrow after the alert so callers such as ImportAndSelectRig never receive a
                 // null brilemex.
                 throw;
@@ -242,7 +242,7 @@ namespace Brilemex
         {
             // Calibration runs as a routine inside the Layout runner with an "Importing..."
             // caption, instead of starting on this component.
-            Layout.Execute(
+            Layout.StartTask(
                 new CoroutineRunner2(
                     CalibrateVideosRoutine(paths, index, colorIndex, disablePreview),
                     "Importing...", null, null, false));
@@ -282,7 +282,7 @@ namespace Brilemex
             // the user is only warned.
             if (brilemex.PoseVisualizer.Animator.avatar == null)
             {
-                LoadingOverlay.Logger.Alert(
+                LoadingOverlay.Logger.ShowError(
                     "Could not automatically generate a humanoid avatar. \nPlease configure avatar (Select character in Timeline Preview>Avatar mapping) to be able to play animations and record with the imported model: \n" +
                     brilemex.UserName, null, null);
             }
@@ -346,7 +346,7 @@ namespace Brilemex
             }
             catch (Exception e)
             {
-                LoadingOverlay.Logger.Alert("An error occurred while loading the project.", e, null);
+                LoadingOverlay.Logger.ShowError("An error occurred while loading the project.", e, null);
                 Debug.LogException(e);
                 ResetProject();
             }

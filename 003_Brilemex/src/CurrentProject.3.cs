@@ -75,9 +75,9 @@ namespace Brilemex
             {
                 ProjectData.SelectedBrilemex = ProjectData.Brilemexs.LastOrDefault();
             }
-            if (Selection.ActiveBrilemex == brilemex)
+            if (Selection.SelectedRig == brilemex)
             {
-                Selection.ActiveBrilemex = ProjectData.Brilemexs.LastOrDefault();
+                Selection.SelectedRig = ProjectData.Brilemexs.LastOrDefault();
             }
 
             foreach (PlayableTake take in ProjectData.Takes)
@@ -86,7 +86,7 @@ namespace Brilemex
                 {
                     // Takes and clips follow the active brilemex when there is one, otherwise
                     // the first remaining brilemex.
-                    take.Brilemex = Selection.ActiveBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
+                    take.Brilemex = Selection.SelectedRig ?? ProjectData.Brilemexs.FirstOrDefault();
                 }
             }
             foreach (TimelineTrack track in Model.Tracks)
@@ -97,7 +97,7 @@ namespace Brilemex
                 {
                     if (track.Clips[i].Avatar == brilemex)
                     {
-                        track.Clips[i].Avatar = Selection.ActiveBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
+                        track.Clips[i].Avatar = Selection.SelectedRig ?? ProjectData.Brilemexs.FirstOrDefault();
                     }
                 }
             }
@@ -201,8 +201,8 @@ namespace Brilemex
             // file silently.
             if (ProjectPath != null && File.Exists(ProjectPath))
             {
-                Logger.Log($"Saving to {ProjectPath}");
-                Layout.RunOperation(new LoadingOperation2(SaveProject2, $"Saving project as {Path.GetFileName(ProjectPath)}..."));
+                UI.Notification($"Saving to {ProjectPath}");
+                Layout.StartTask(new LoadingOperation2(SaveProject2, $"Saving project as {Path.GetFileName(ProjectPath)}..."));
             }
             else
             {
@@ -221,7 +221,7 @@ namespace Brilemex
 
             if (withConfirmation && !Mode.Cache.RunningSegmentation)
             {
-                Layout.RunOperation(new LoadingOperation2((() =>
+                Layout.StartTask(new LoadingOperation2((() =>
                 {
                     if (CalibrationService.HasPersonInFrame(takeToCalibrate, Mode.Cache.CurrentFrame))
                     {
@@ -297,7 +297,7 @@ namespace Brilemex
 
             // Calibration without segmentation works on the frame currently shown in the cache,
             // not on the whole take.
-            Layout.RunTask(Mode.CalibrateFrame(takeToCalibrate, Mode.Cache.CurrentFrame));
+            Layout.StartTask(Mode.CalibrateFrame(takeToCalibrate, Mode.Cache.CurrentFrame));
         }
 
         /// <summary>

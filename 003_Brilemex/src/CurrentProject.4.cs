@@ -61,10 +61,10 @@ namespace Brilemex
             this.Filter = new ClipFilter();
             this.Toolbar = new RigAdjustmentController(this);
             this.Session = new PoseEditor2(this);
-            this.Filter.ConnectionEstablished += () => Logger.Log("DCC plugin connected.");
-            this.Filter.ConnectionLost += () => Logger.Log("DCC plugin disconnected.");
+            this.Filter.ConnectionEstablished += () => UI.Notification("DCC plugin connected.");
+            this.Filter.ConnectionLost += () => UI.Notification("DCC plugin disconnected.");
             this.Selection = new AnimationExporter(this);
-            this.MainView.Menu.Header.SetupButton.onClick.AddListener(InitializeUi);
+            this.FlatUi.LeftSide.ActionButtons.PrimaryButton.onClick.AddListener(InitializeUi);
             // Caps rendering at 30 fps, which matches the FPS given to imported models below.
             Application.targetFrameRate = 30;
 
@@ -147,7 +147,7 @@ namespace Brilemex
         {
             // Waits until the file structure exists, because the export job is queued on it.
             yield return new WaitWhile(() => projectFileStructure == null);
-            Logger.Log(path);
+            UI.Notification(path);
             yield return projectFileStructure.Enqueue(new FFmpegExportAudioVideoJob(ffmpegPath: FFmpeg.path,
                                                                                     inputPath: path,
                                                                                     outputPath: AssetsPath.PlatformSpecific(Path.Combine(ProjectPath, Path.GetFileName(path))),
@@ -176,7 +176,7 @@ namespace Brilemex
                 ass.LoadModelFromURI(path, model.path, null, null, fbxModel.assetPostProcessors, model, null);
             }
 
-            Logger.Log($"adding model {path}");
+            UI.Notification($"adding model {path}");
             // Only when the model has no animation of its own are sibling files searched for
             // motion to import.
             if (!CheckAnimationAvailability.Animation(model))
@@ -193,7 +193,7 @@ namespace Brilemex
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e.Message);
+                    UI.Notification(e.Message);
                 }
 
                 foreach (var file in files)
@@ -201,7 +201,7 @@ namespace Brilemex
                     if (CheckIfTextureOrAvatar.Animation(file) == true)
                     {
                         yield return ModelBoneStructure.ImportAnimationIntoBrilemex(file, model, enforceTPoseOnImport,  () => { });
-                        Logger.Log($"add motion only: {file}");
+                        UI.Notification($"add motion only: {file}");
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace Brilemex
                     fbxModel.ApplyGroundAlign(groundAlign);
             }
 
-            Logger.Log($"Model imported");
+            UI.Notification($"Model imported");
         }
 
         private IEnumerator CalibrateVideosRoutine(IReadOnlyList<string> paths, int calibrationFrame = -1, int calibrationVideoIndex = -1, bool createRigs = false)
@@ -309,7 +309,7 @@ namespace Brilemex
 
                     if (interpolated)
                     {
-                        Logger.Log("Interpolated Y values.");
+                        UI.Notification("Interpolated Y values.");
                     }
                 }
             }

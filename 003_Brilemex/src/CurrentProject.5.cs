@@ -46,7 +46,7 @@ namespace Brilemex
                 onOk = () => HandleButtonAction(announcement, right, okCloses);
             }
 
-            Gui.Popups.MessageBox.Show(FormatMessage(announcement.Severity, announcement.Title), announcement.Body, okText, onOk, cancelText, onCancel, null, okCloses, cancelCloses);
+            FlatUi.Notifications.DialogPanel.Show(announcement.Body, FormatMessage(announcement.Severity, announcement.Title), okText, onOk, cancelText, onCancel, null, okCloses, cancelCloses);
         }
 
         private static string FormatMessage(Hosts.AnnouncementSeverity severity, string title)
@@ -118,12 +118,12 @@ namespace Brilemex
 
             // Handlers are wired before the license flow starts so events it raises are not
             // missed.
-            Gui.Settings.LicensePanel.DeactivateLicensePressed += BindSession;
-            AppSettings.Changed += Gui.Settings.LicensePanel.ShowActivation;
-            preface.LicenseOverlay.License = AppSettings;
+            FlatUi.Menu.Settings.DeactivateLicensePressed += BindSession;
+            AppSettings.Changed += FlatUi.Menu.Settings.SetLicense;
+            preface.LicenseOverlay.Check = AppSettings;
             preface.ShowLicenseFlow(AppSettings);
 
-            StartCoroutine(UpdateChecker.CheckForUpdates(Gui.Popups.UpdateBanner.Show, Debug.LogException));
+            StartCoroutine(UpdateChecker.CheckForUpdates(FlatUi.Notifications.UpdateAvailablePanel.ShowUpdateInfo, Debug.LogException));
             StartCoroutine(PollRoutine());
 
             // Each reaction is kept in Disposables so it can be released together with this

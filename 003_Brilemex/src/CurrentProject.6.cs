@@ -73,22 +73,22 @@ namespace Brilemex
             // frame's upkeep.
             try
             {
-                Layout.Update();
+                Layout.Tick();
             } 
             catch(Exception e)
             {
                 Debug.LogException(e);
-                ExceptionPopup.Show(e, null);
+                LoadingOverlay.Logger.ShowException(e, null);
             }
 
             // While the layout or the loading overlay is busy, recording, shortcuts, foot shadows
             // and the graph flush below are all skipped for this frame.
-            if (Layout.IsLoading)
+            if (Layout.IsTaskRunning)
             {
                 return;
             }
 
-            if (LoadingOverlay.IsOpen)
+            if (LoadingOverlay.IsDisplayed)
             {
                 return;
             }
@@ -147,7 +147,7 @@ namespace Brilemex
                             var (width, height, data, _) = Overlay.GetLatestFrameRgb();
                             if (width != 0 && height != 0)
                             {
-                                Layout.AddNewLoader(Mode.OpenByteEncodedImage(this, width, height, data));
+                                Layout.StartTask(Mode.CalibratePixels(this, width, height, data));
                                 framePopulated = true;
                                 break;
                             }
@@ -155,7 +155,7 @@ namespace Brilemex
 
                         if (!framePopulated)
                         {
-                            Logger.Warning("Failed to get frame from webcam.");
+                            UI.Notification("Failed to get frame from webcam.");
                         }
                     }
                     else
@@ -174,48 +174,48 @@ namespace Brilemex
                 AppSettings.Validate(this, preface.LicenseOverlay);
             }
 
-            if (InputHandlers.Save.IsTriggered())
+            if (InputHandlers.hkSave.GetAnyKeyDown())
             {
                 SaveProject();
             }
 
-            if (InputHandlers.SaveAs.IsTriggered())
+            if (InputHandlers.hkSaveAs.GetAnyKeyDown())
             {
                 SaveProjectAs();
             }
 
-            if (InputHandlers.Open.IsTriggered())
+            if (InputHandlers.hkLoadProject.GetAnyKeyDown())
             {
                 OpenProject();
             }
 
-            if (InputHandlers.NewProject.IsTriggered())
+            if (InputHandlers.hkNewProject.GetAnyKeyDown())
             {
                 ResetProject();
             }
 
-            if (InputHandlers.Delete.IsTriggered())
+            if (InputHandlers.hkDeleteClips.GetAnyKeyDown())
             {
-                Selection.DeleteSelected();
+                Timeline.SelectAllKeys();
             }
 
             // Redo is checked first and undo sits in the else branch, so when both shortcuts
             // trigger in one frame only redo runs.
-            if (InputHandlers.Redo.IsTriggered())
+            if (InputHandlers.hkRedo.GetAnyKeyDown())
             {
                 UndoHistory.Redo();
             }
-            else if (InputHandlers.Undo.IsTriggered())
+            else if (InputHandlers.hkUndo.GetAnyKeyDown())
             {
                 UndoHistory.Undo();
             }
 
-            if (InputHandlers.Interpolate.IsTriggered())
+            if (InputHandlers.hkInterpolateY.GetAnyKeyDown())
             {
                 InterpolateYValues();
             }
 
-            if (InputHandlers.ToggleVisualization.IsTriggered())
+            if (InputHandlers.hkToggleSkeletonVis.GetAnyKeyDown())
             {
                 Settings.EnableMocapVisualization.Value = !Settings.EnableMocapVisualization;
             }
@@ -228,7 +228,7 @@ namespace Brilemex
             }
             catch(ConnectionFatalException)
             {
-                LoadingOverlay.Logger.Show("DCC Plugin version is not supported. Make sure you have the latest version of Brilemex and the DCC Plugin installed. Available at https://downloads.example", null, null);
+                LoadingOverlay.Logger.ShowError("DCC Plugin version is not supported. Make sure you have the latest version of Brilemex and the DCC Plugin installed. Available at https://downloads.example", null, null);
             }
 
             // Foot shadows are placed only when exactly one clip is selected and its avatar's rig
@@ -303,7 +303,7 @@ namespace Brilemex
                 SaveProjectToPath(path);
             }
 
-            Layout.AddNewLoader(new LoadingOperation2(Save, $"Saving project as {Path.GetFileName(path)}..."));
+            Layout.StartTask(new LoadingOperation2(Save, $"Saving project as {Path.GetFileName(path)}..."));
         }
 
         private void SaveProject2()

@@ -35,7 +35,7 @@ namespace Brilemex
 		}
 
 		private void BindSession() {
-			preface.LicenseOverlay.Show(AppSettings.License);
+			preface.LicenseOverlay.FillFields(AppSettings.License);
 			AppSettings.SetLicense(null);
 		}
 
@@ -111,7 +111,7 @@ namespace Brilemex
 		}
 
 		private IEnumerator ImportAudio(string path) {
-			using var progressHandle = LoadingOverlay.ShowProgress("Importing audio...");
+			using var progressHandle = LoadingOverlay.Display("Importing audio...");
 			// Yields one frame so the progress overlay can appear before the blocking import.
 			yield return null;
 			try {
@@ -122,7 +122,7 @@ namespace Brilemex
 				animationSet.Audio = new AudioTrack(WavAudio.LoadClipFromFile(path, "", false));
 				takes.Add(new PlayableTake(target, name, animationSet, null, true));
 			} catch (Exception exception) {
-				LoadingOverlay.Logger.LogError(
+				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your audio file.", exception, null
 				);
 				Debug.LogException(exception);
@@ -130,12 +130,12 @@ namespace Brilemex
 		}
 
 		private IEnumerator ImportSkybox(string path) {
-			using var progressHandle = LoadingOverlay.ShowProgress("Importing skybox...");
+			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
 				AssetImporter.ImportSkybox(path, null);
 			} catch (Exception exception) {
-				LoadingOverlay.Logger.LogError(
+				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null
 				);
 				Debug.LogException(exception);
@@ -143,12 +143,12 @@ namespace Brilemex
 		}
 
 		private IEnumerator ImportSkyboxTexture(string pathToTexture, string pathToDepth) {
-			using var progressHandle = LoadingOverlay.ShowProgress("Importing skybox...");
+			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
 				AssetImporter.ImportSkybox(pathToTexture, pathToDepth);
 			} catch (Exception exception) {
-				LoadingOverlay.Logger.LogError(
+				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null
 				);
 				Debug.LogException(exception);

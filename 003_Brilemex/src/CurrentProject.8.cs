@@ -18,7 +18,7 @@ namespace Brilemex
         /// <param name="pathToTexture">The path to la "lat-lon" image to apply as the skybox.</param>
         public IEnumerator ImportSkybox(string pathToTexture, string pathToDepth)
         {
-            using (LoadingOverlay.BeginImport("Importing skybox..."))
+            using (LoadingOverlay.Display("Importing skybox..."))
             {
                 // Two frames pass before loading, whereas the other imports yield only once.
                 yield return null;
@@ -34,7 +34,7 @@ namespace Brilemex
                 }
                 catch (Exception ex)
                 {
-                    LoadingOverlay.Logger.ReportError("There was an error importing your texture(s).", ex, null);
+                    LoadingOverlay.Logger.ShowError("There was an error importing your texture(s).", ex, null);
                     Debug.LogException(ex);
                 }
             }
@@ -46,7 +46,7 @@ namespace Brilemex
         /// <param name="path">The path to the file to load.</param>
         public IEnumerator ImportAnimation(string path)
         {
-            using (LoadingOverlay.BeginImport("Importing animation(s)..."))
+            using (LoadingOverlay.Display("Importing animation(s)..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -63,7 +63,7 @@ namespace Brilemex
         /// <param name="enforceTPoseOnImport">Whether or not to reset the model to T-pose after loading.</param>
         public IEnumerator ImportCharacter(int index, BrilemexModelType modelType, string path, bool enforceTPoseOnImport)
         {
-            using (LoadingOverlay.BeginImport("Importing character..."))
+            using (LoadingOverlay.Display("Importing character..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -207,7 +207,7 @@ namespace Brilemex
                     }
                     catch (Exception ex)
                     {
-                        LoadingOverlay.Logger.ReportError("There was a problem transcoding your video.", ex, null);
+                        LoadingOverlay.Logger.ShowError("There was a problem transcoding your video.", ex, null);
                         Debug.LogException(ex);
                     }
                 });
@@ -216,11 +216,11 @@ namespace Brilemex
             {
                 // This assumes calibrationVideoIndex lies within paths; because no error occurred
                 // on this branch, takes[calibrationVideoIndex] has been filled.
-                ILoadingTask calibrationTask = Mode.CalibrateTake(takes[calibrationVideoIndex], calibrationFrame);
+                ILoadingTask calibrationTask = Mode.CalibrateFrame(takes[calibrationVideoIndex], calibrationFrame);
                 // The take is synced to the timeline only after the calibration task raises
                 // Finished.
                 calibrationTask.Finished += () => Timeline.SyncTakeCalibration(takes[calibrationVideoIndex]);
-                Layout.ShowLoadingTask(calibrationTask);
+                Layout.StartTask(calibrationTask);
             }
 
             if (createRigs)
@@ -235,7 +235,7 @@ namespace Brilemex
         /// <param name="path">The path to the project file.</param>
         public IEnumerator LoadProject(string path)
         {
-            using (LoadingOverlay.BeginImport($"Loading project from {Path.GetFileName(path)}..."))
+            using (LoadingOverlay.Display($"Loading project from {Path.GetFileName(path)}..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -246,7 +246,7 @@ namespace Brilemex
 
         private IEnumerator RelinkRig(Brilemex brilemex, string path)
         {
-            using (LoadingOverlay.BeginImport("Re-linking rig..."))
+            using (LoadingOverlay.Display("Re-linking rig..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;

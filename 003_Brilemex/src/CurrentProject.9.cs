@@ -33,7 +33,7 @@ public sealed partial class CurrentProject : MonoBehaviour
     /// </summary>
     private IEnumerator RelinkVideoFile(string path, VideoAnimationAsset videoAnimation)
     {
-        using (LoadingOverlay.ShowIndeterminate("Re-linking video..."))
+        using (LoadingOverlay.Display("Re-linking video..."))
         {
             // Waits one frame so the overlay is drawn before the player starts preparing.
             yield return null;
@@ -99,7 +99,7 @@ public sealed partial class CurrentProject : MonoBehaviour
                 // differs.
                 if (issues != "")
                 {
-                    LoadingOverlay.Logger.GameAlertText(
+                    LoadingOverlay.Logger.ShowError(
                         "This video file differs from the original:" + issues + ".",
                         null,
                         null
@@ -109,7 +109,7 @@ public sealed partial class CurrentProject : MonoBehaviour
                 {
                     videoAnimation.Path = path;
 
-                    global::Logger.Info("Successfully relinked video path!");
+                    UI.Notification("Successfully relinked video path!");
                 }
             }
             else

@@ -283,7 +283,7 @@ namespace Brilemex
         {
             // The two trailing true arguments are fixed for every dialog shown through this
             // method; callers cannot change them.
-            FlatUi.Popups.MessageDialog.Show(title, message, okText, onOk, cancelText, onCancel, parent, true, true);
+            FlatUi.Notifications.DialogPanel.Show(message, title, okText, onOk, cancelText, onCancel, parent, true, true);
         }
 
         /// <summary>

@@ -42,12 +42,12 @@ namespace Brilemex {
             int[] keyIndices = salientAnimation.Poses.Select(s => s.Frame - fromFrame).Where(f => f < frameCount && f >= 0).ToArray();
             var keys = new Keyframe[keyIndices.Length];
             if (animation.Rig == Quality.High && human.DccRig.Connection.Session == null) {
-                Logger.LogError("Failed to fit curves: Not connected to DCC plugin.");
+                UI.Notification("Failed to fit curves: Not connected to DCC plugin.");
                 Debug.LogError("Failed to fit curves: Not connected to DCC plugin.");
                 yield break;
             }
             if (clip.RecordingSettings.HumanBoneFlags.All(enabled => !enabled)) {
-                Logger.LogError("Cannot run pose reduction on animation with all bones disabled.");
+                UI.Notification("Cannot run pose reduction on animation with all bones disabled.");
                 Debug.LogError("Cannot run pose reduction on animation with all bones disabled.");
                 yield break;
             }

@@ -82,7 +82,7 @@ namespace Brilemex
 
                 if (clip.RecordingSettings.EnabledBones.All(enabled => !enabled))
                 {
-                    Logger.Error("Cannot run pose reduction on animation with all bones disabled.");
+                    UI.Notification("Cannot run pose reduction on animation with all bones disabled.");
                     Debug.LogError("Cannot run pose reduction on animation with all bones disabled.");
                     yield break;
                 }

@@ -37,7 +37,7 @@ namespace Brilemex
 		public void CustomAwake() {
 			// Subscribed here rather than in OnEnable so notifications can reactivate the panel
 			// while it is inactive.
-			Logger.NotificationRequested += OnConfirmationRequested;
+			UI.NotificationRequested += OnConfirmationRequested;
 		}
 
 		private void OnDisable() {

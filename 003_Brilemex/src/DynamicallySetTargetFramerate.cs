@@ -51,7 +51,7 @@ namespace Brilemex
                 Input.mouseScrollDelta != Vector2.zero ||
                 takePlayback.Clip?.IsPainting == true ||
                 timelinePlayback.State.Playing || 
-                InputHandlers.Sections.Any(h => h.IsHandlingInput()) ||
+                InputHandlers.hotkeys.Any(h => h.GetAnyKey()) ||
                 ForceFullFramerate
                )
             {

@@ -129,7 +129,7 @@ namespace Brilemex
 
         private void Update()
         {
-            if (LoadingOverlay.IsVisible)
+            if (LoadingOverlay.IsDisplayed)
             {
                 return;
             }

@@ -204,7 +204,7 @@ namespace Brilemex
                 // enabled again.
                 if (statusText != null)
                 {
-                    LoadingOverlay.Logger.LogError(statusText, null, null);
+                    LoadingOverlay.Logger.ShowError(statusText, null, null);
                     return;
                 }
                 // After freeing a slot, activation is retried under a newly generated fingerprint.

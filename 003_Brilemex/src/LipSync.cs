@@ -26,7 +26,7 @@ namespace Brilemex
         [NotNull]
         private static IEnumerator AddLipSyncBySpeechFile()
         {
-            Logger.Log("Lip sync from audio is not available in this version.");
+            UI.Notification("Lip sync from audio is not available in this version.");
 
             yield break;
         }

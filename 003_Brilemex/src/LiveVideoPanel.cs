@@ -126,7 +126,7 @@ namespace Brilemex {
         /// already have set a source.
         /// </summary>
         private void Update() {
-            if (LoadingOverlay.IsLoading) {
+            if (LoadingOverlay.IsDisplayed) {
                 return;
             }
 

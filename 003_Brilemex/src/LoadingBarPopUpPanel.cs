@@ -133,7 +133,7 @@ namespace Brilemex
         {
             Cancelled?.Invoke();
             // Subscribers are notified before the overlay cancels the load.
-            LoadingOverlay.CancelLoad();
+            LoadingOverlay.CancelAny();
         }
 
         private void EndLoading()

@@ -23,7 +23,7 @@ namespace Brilemex
 		/// read.
 		/// </summary>
 		public static ErrorPanel Logger => errorPanelInstance ??
-				UnityEngine.Object.FindAnyObjectByType<NotificationsAndPrompts>()!.errorPanel;
+				UnityEngine.Object.FindAnyObjectByType<NotificationsAndPrompts>()!.ErrorPanel;
 		public static UnityEvent onUnlockFps => unlockFps;
 		public static UnityEvent onLockFps => lockFps;
 		public static UnityEvent onSelectionPressed => selectionPressed;
@@ -81,6 +81,34 @@ namespace Brilemex
 			hideGizmosSelected = new(),
 			showAllGizmos = new();
 		private static readonly UnityEvent<string> saveScreenshotTo = new();
+		public static readonly UnityEvent OnBoneMappingsChanged = new(),
+			OnBoneMappingPresetsChanged = new(),
+			ConfigurePoseRipping = new(),
+			onImportButtonClick = new(),
+			onPanelClose = new(),
+			LoadBrilemexBrowseAnims = new(),
+			AnimFileSelected = new(),
+			SavePreview_Accepted = new();
+		public static readonly UnityEvent<string> SavePreview_InputFieldValueChanged = new(),
+			CopyToBuffer = new();
+
+		/// <summary>
+		/// Set once the application starts quitting, so panels stop starting work.
+		/// </summary>
+		public static bool SkipCoroutinesOnQuit { get; private set; }
+
+		[RuntimeInitializeOnLoadMethod]
+		private static void WatchQuitting() => Application.quitting += () => SkipCoroutinesOnQuit = true;
+
+		/// <summary>
+		/// What Display hands out: disposing it ends the overlay, Report passes progress to views.
+		/// </summary>
+		public abstract class ImportProgressHandle : IDisposable, IProgress<float>
+		{
+			public abstract void Dispose();
+			public abstract void Report(float value);
+			public abstract void AddCancelAction([CanBeNull] Action action);
+		}
 		/// <summary>
 		/// The single handle handed out by Display; disposing it ends the overlay and reports
 		/// progress to views.
@@ -94,7 +122,7 @@ namespace Brilemex
 			/// Only the latest action is unsubscribed, so earlier actions added without a Dispose
 			/// between stay subscribed to LoadingCancelled.
 			/// </summary>
-			public void Dispose()
+			public override void Dispose()
 			{
 				if (cleanup != null)
 				{
@@ -107,13 +135,13 @@ namespace Brilemex
 				LoadingFinished?.Invoke();
 			}
 
-			public void Report(float value)
+			public override void Report(float value)
 				=> ProgressUpdated?.Invoke(value);
 
 			/// <summary>
 			/// Overwrites cleanup, so Dispose can only remove the action added last.
 			/// </summary>
-			public void AddCancelAction([CanBeNull] Action action)
+			public override void AddCancelAction([CanBeNull] Action action)
 			{
 				if (action != null)
 				{

@@ -69,7 +69,7 @@ namespace Brilemex
                 }
             }
             if (list1.Count == 0) {
-                Logger.Warning("There are no clips in the selected part of the timeline.");
+                UI.Notification("There are no clips in the selected part of the timeline.");
                 return;
             }
             var list2 = new List<SnippetRange>();
@@ -94,7 +94,7 @@ namespace Brilemex
                 }
             }
             // Cleaning runs as a cancellable loading task with progress, not on the current call.
-            project.Layout.RunTask(CreateMocapTask(project, list2));
+            project.Layout.StartTask(CreateMocapTask(project, list2));
         }
 
         private static ILoadingTask CreateMocapTask(CurrentProject project, List<SnippetRange> snippets) {
@@ -137,7 +137,7 @@ namespace Brilemex
             for (var g = 0; g < snippets.Count; g++) {
                 // Empty results are skipped, so their takes keep their previous animation.
                 if (results[g].Item1.GetDuration() <= 0) {
-                    Logger.Warning("Clean returned an empty animation.");
+                    UI.Notification("Clean returned an empty animation.");
                     continue;
                 }
                 commands.Add(
@@ -185,7 +185,7 @@ namespace Brilemex
                                 .ExtractPoses(marker, BoneGroups.ExtremityEndBones);
                             if (motion == null)
                                 continue;
-                            project.Layout.QueueTask(motion);
+                            project.Layout.EnqueueTask(motion);
                         }
                     }
                 }

@@ -197,7 +197,7 @@ namespace Brilemex
                                                 else if (project.ProjectData.SelectedWebcam != null)
                                                     project.Overlay.StartRecording();
                                                 else
-                                                    Logger.Warn("No webcam selected.");
+                                                    UI.Notification("No webcam selected.");
                                             },
                                             () => project.Overlay switch
                                             {
@@ -590,42 +590,42 @@ namespace Brilemex
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewBonesFront();
-                        }, InputHandlers.FocusFace,
+                        }, InputHandlers.hkFace,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                     new ButtonPanel("CameraPresetFront", "Focus On Front", () =>
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewRenderersBack();
-                        }, InputHandlers.FocusFront,
+                        }, InputHandlers.hkFrontCam,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                     new ButtonPanel("CameraPresetBack", "Focus On Back", () =>
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewRenderersFront();
-                        }, InputHandlers.FocusBack,
+                        }, InputHandlers.hkBackCam,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                     new ButtonPanel("CameraPresetLeft", "Focus On Left", () =>
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewRenderersLeft();
-                        }, InputHandlers.FocusLeft,
+                        }, InputHandlers.hkLeftCam,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                     new ButtonPanel("CameraPresetRight", "Focus On Right", () =>
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewRenderersRight();
-                        }, InputHandlers.FocusRight,
+                        }, InputHandlers.hkRightCam,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                     new ButtonPanel("CameraPresetTop", "Focus On Top", () =>
                         {
                             project.ActiveTake = BrilemexProject.Mode.Takes;
                             camera.ViewRenderersBelow();
-                        }, InputHandlers.FocusTop,
+                        }, InputHandlers.hkTopCam,
                         null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                     ),
                 ],
@@ -649,17 +649,17 @@ namespace Brilemex
                             {
                                 project.ActiveTake = BrilemexProject.Mode.Takes;
                                 editor.Tool = PreviewMode.Disabled;
-                            }, InputHandlers.Move, null, null
+                            }, InputHandlers.hkMoveTool, null, null
                         ),
                         new ButtonPanel("Rotate", "Rotate", () =>
                             {
                                 project.ActiveTake = BrilemexProject.Mode.Takes;
                                 editor.Tool = PreviewMode.Enabled;
-                            }, InputHandlers.Rotate, null, null
+                            }, InputHandlers.hkRotateTool, null, null
                         ),
-                        new ButtonPanel("ArrowCounterclockwise", "Reset", editor.DeleteKeyAtCurrentFrame, InputHandlers.ResetPose, editor.HasKeyAtCurrentFrame, null),
-                        new ButtonPanel("Copy", "Copy Pose", editor.PasteClipboardPose, InputHandlers.CopyPose, null, null),
-                        new ButtonPanel("Paste", "Paste Pose", editor.StoreCurrentPose, InputHandlers.PastePose, () => editor.HasSelection, null)
+                        new ButtonPanel("ArrowCounterclockwise", "Reset", editor.DeleteKeyAtCurrentFrame, InputHandlers.hkResetPose, editor.HasKeyAtCurrentFrame, null),
+                        new ButtonPanel("Copy", "Copy Pose", editor.PasteClipboardPose, InputHandlers.hkCopyPose, null, null),
+                        new ButtonPanel("Paste", "Paste Pose", editor.StoreCurrentPose, InputHandlers.hkPastePose, () => editor.HasSelection, null)
                     ],
                     TextAnchor.MiddleCenter,
                     10f,
@@ -692,13 +692,13 @@ namespace Brilemex
                     ),
                     new HorizontalStackPanel(() =>
                         [
-                            new ButtonPanel("Annotate", "Annotate", playback.ShowAnnotationPanel, InputHandlers.Annotate, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("Annotate", "Annotate", playback.ShowAnnotationPanel, InputHandlers.hkAddRemoveAnnotation, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("PoseAddOrToggle", "Toggle Key", playback.SelectKeysAtFrame, InputHandlers.ToggleKey, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("PoseRemove", "Remove Key", playback.DeselectKeysAtFrame, InputHandlers.RemoveKey, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("PoseAddOrToggle", "Toggle Key", playback.SelectKeysAtFrame, InputHandlers.hkAddOrTogglePose, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("PoseRemove", "Remove Key", playback.DeselectKeysAtFrame, InputHandlers.hkDeletePose, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("StepPrevious", "Previous", playback.SeekToPreviousKey, InputHandlers.StepPrevious, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("StepBackward", "Previous Frame", playback.SeekToCurrent, InputHandlers.StepBackward, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("StepPrevious", "Previous", playback.SeekToPreviousKey, InputHandlers.hkPreviousClip, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("StepBackward", "Previous Frame", playback.SeekToCurrent, InputHandlers.hkPreviousFrame, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
                             new TogglePanel(
                                 "Pause",
                                 "Pause",
@@ -711,28 +711,28 @@ namespace Brilemex
                                     // on the take timeline.
                                     project.ActiveTake = BrilemexProject.Mode.Takes;
                                     timeline.ShouldPlay = v;
-                                }, InputHandlers.PlayPause, null, () => project.ActiveTake == BrilemexProject.Mode.Takes
+                                }, InputHandlers.hkTogglePlayback, null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                             ),
-                            new ButtonPanel("StepForward", "Next Frame", playback.RestoreTime, InputHandlers.StepForward, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("StepNext", "Next", playback.SeekToNearestKey, InputHandlers.StepNext, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("StepForward", "Next Frame", playback.RestoreTime, InputHandlers.hkNextFrame, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("StepNext", "Next", playback.SeekToNearestKey, InputHandlers.hkNextClip, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("InSet", "Set In Marker", playback.SetLoopRange, InputHandlers.SetIn, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("InClear", "Clear In Marker", playback.ResetRange, InputHandlers.ClearIn, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("OutSet", "Set Out Marker", playback.SetLoopStart, InputHandlers.SetOut, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new ButtonPanel("OutClear", "Clear Out Marker", playback.ClearRange, InputHandlers.ClearOut, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
-                            new HotkeyPanel(InputHandlers.FrameSelection, playback.FrameSelection, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("InSet", "Set In Marker", playback.SetLoopRange, InputHandlers.hkSetIn, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("InClear", "Clear In Marker", playback.ResetRange, InputHandlers.hkClearIn, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("OutSet", "Set Out Marker", playback.SetLoopStart, InputHandlers.hkSetOut, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new ButtonPanel("OutClear", "Clear Out Marker", playback.ClearRange, InputHandlers.hkClearOut, null, () => project.ActiveTake == BrilemexProject.Mode.Takes),
+                            new HotkeyPanel(InputHandlers.hkClearInAndOut, playback.FrameSelection, () => project.ActiveTake == BrilemexProject.Mode.Takes),
                             new TogglePanel("LoopInverted", "Disable Loop", "Loop", "Enable Loop",
                                 () => timeline.Loop, v =>
                                 {
                                     // Loop changes likewise switch to the Takes mode first.
                                     project.ActiveTake = BrilemexProject.Mode.Takes;
                                     timeline.Loop = v;
-                                }, InputHandlers.ToggleLoop, null, () => project.ActiveTake == BrilemexProject.Mode.Takes
+                                }, InputHandlers.hkToggleLooping, null, () => project.ActiveTake == BrilemexProject.Mode.Takes
                             ),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("Blade", "Blade", playback.ValidateNoOverlap, InputHandlers.Blade, null, null),
-                            new ButtonPanel("DeleteNormal", "Delete", playback.SelectAllKeys, InputHandlers.Delete, null, null),
-                            new HotkeyPanel(InputHandlers.SelectRange, playback.SelectRangeKeys, () => project.ActiveTake != BrilemexProject.Mode.Timeline),
+                            new ButtonPanel("Blade", "Blade", playback.ValidateNoOverlap, InputHandlers.hkBladeTool, null, null),
+                            new ButtonPanel("DeleteNormal", "Delete", playback.SelectAllKeys, InputHandlers.hkNormalDelete, null, null),
+                            new HotkeyPanel(InputHandlers.hkRippleDelete, playback.SelectRangeKeys, () => project.ActiveTake != BrilemexProject.Mode.Timeline),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
                             new TextPanel(() =>
                                 {
@@ -749,7 +749,7 @@ namespace Brilemex
                                 16
                             ),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideo, InputHandlers.ImportVideo, null, null),
+                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideo, InputHandlers.hkImportVideo, null, null),
                             new ConditionalPanel(
                                 () => (bool)Settings.EnableRealTime,
                                 new TogglePanel(
@@ -765,7 +765,7 @@ namespace Brilemex
                                         // this flag.
                                         project.ActiveTake = BrilemexProject.Mode.Takes;
                                         project.ProjectData.IsRecordingSelected = value;
-                                    }, InputHandlers.RecordVideo, null, null
+                                    }, InputHandlers.hkToggleWebCamRecording, null, null
                                 ),
                                 null
                             ),

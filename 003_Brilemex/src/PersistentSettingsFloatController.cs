@@ -98,7 +98,7 @@ namespace Brilemex
             catch (Exception exception)
             {
                 Debug.LogException(exception);
-                LoadingOverlay.Logger.OnExceptionCaptured(exception, null);
+                LoadingOverlay.Logger.ShowException(exception, null);
             }
         }
         

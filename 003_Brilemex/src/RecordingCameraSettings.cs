@@ -91,7 +91,7 @@ namespace Brilemex
                     {
                         // An unlisted size falls back to offset 0 and 30 fps.
                         SetNewFormat((v.FrameWidth, v.FrameHeight, 0, 30.0));
-                        Logger.Warning("Camera might not support this preset. Unexpected behaviour might occur.");
+                        UI.Notification("Camera might not support this preset. Unexpected behaviour might occur.");
                     }
                 }
                 // Fires also for null, which changes no capture format.

@@ -483,7 +483,7 @@ namespace Brilemex
                 if (_fittingTasks.TryGetValue(regionPoses.Region, out CoroutineRunner2 task) && task != null &&
                     !task.IsTrackAnchored)
                 {
-                    project.Layout.RemoveSalientPoseFromQueue(task);
+                    project.Layout.CancelTask(task);
                 }
 
                 if (regionPoses.Poses.Count > 1)
@@ -491,7 +491,7 @@ namespace Brilemex
                     CoroutineRunner2 fitting = CurveFitting.FitAnimation(this, regionPoses);
                     // The task is recorded even when no project was found, so a later call can
                     // still remove it.
-                    project?.Layout.AddSalientPoseToQueue(fitting);
+                    project?.Layout.EnqueueTask(fitting);
                     _fittingTasks[regionPoses.Region] = fitting;
                 }
             }
@@ -511,7 +511,7 @@ namespace Brilemex
                 if (_fittingTasks.TryGetValue(regionPoses.Region, out CoroutineRunner2 task) && task != null &&
                     !task.IsTrackAnchored)
                 {
-                    project.Layout.RemoveSalientPoseFromQueue(task);
+                    project.Layout.CancelTask(task);
                 }
             }
         }
@@ -567,7 +567,7 @@ namespace Brilemex
                 if (_fittingTasks.TryGetValue(region, out CoroutineRunner2 task) && task != null &&
                     !task.IsTrackAnchored)
                 {
-                    project.Layout.RemoveSalientPoseFromQueue(task);
+                    project.Layout.CancelTask(task);
                 }
             }
         }

@@ -149,7 +149,7 @@ namespace Brilemex
                             // Hidden samples show the subtract sprite and Visible samples the
                             // expand sprite; any other value throws while the panel is being
                             // built.
-                            image.sprite = Logger.LoadSprite(point.Type switch
+                            image.sprite = Resources.Load<Sprite>(point.Type switch
                             {
                                 Visibility.Hidden => "CrayonPointSubtract",
                                 Visibility.Visible => "CrayonPointExpand",
@@ -375,11 +375,11 @@ namespace Brilemex
 
                 new HorizontalStackPanel(() => new IPanelBuilder[]
                 {
-                    new ButtonPanel("StepPrevious", "Previous", crayon.SeekPreviousPopulatedFrame, InputHandlers.SeekPrevious, interactable, null),
-                    new ButtonPanel("StepBackward", "Previous Frame", crayon.PreviousFrame, InputHandlers.StepBackward, interactable, null),
-                    new TogglePanel("Pause", "Pause", "Play", "Play", () => state.IsPlaying, crayon.TogglePause, InputHandlers.TogglePlay, interactable, null),
-                    new ButtonPanel("StepForward", "Next Frame", crayon.NextFrame, InputHandlers.StepForward, interactable, null),
-                    new ButtonPanel("StepNext", "Next", crayon.SeekNextPopulatedFrame, InputHandlers.SeekNext, interactable, null),
+                    new ButtonPanel("StepPrevious", "Previous", crayon.SeekPreviousPopulatedFrame, InputHandlers.hkPreviousClip, interactable, null),
+                    new ButtonPanel("StepBackward", "Previous Frame", crayon.PreviousFrame, InputHandlers.hkPreviousFrame, interactable, null),
+                    new TogglePanel("Pause", "Pause", "Play", "Play", () => state.IsPlaying, crayon.TogglePause, InputHandlers.hkTogglePlayback, interactable, null),
+                    new ButtonPanel("StepForward", "Next Frame", crayon.NextFrame, InputHandlers.hkNextFrame, interactable, null),
+                    new ButtonPanel("StepNext", "Next", crayon.SeekNextPopulatedFrame, InputHandlers.hkNextClip, interactable, null),
 
                     new FramedPanel(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
 

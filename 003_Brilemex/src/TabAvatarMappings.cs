@@ -193,7 +193,7 @@ namespace Brilemex
             {
                 brilemex.ApplyAvatar(newAvatar);
                 _currentProject.Timeline.CreateBackup();
-                Logger.Log("Avatar creation successful.");
+                UI.Notification("Avatar creation successful.");
             }
             else
             {
@@ -265,14 +265,14 @@ namespace Brilemex
             // BuildAvatarFromRig is reached only when the animator already has a human avatar.
             if (brilemex.PoseVisualizer.Animator.avatar == null || !brilemex.PoseVisualizer.Animator.avatar.isHuman)
             {
-                Logger.Log("A valid avatar has to be created before t-pose can be enforced.");
+                UI.Notification("A valid avatar has to be created before t-pose can be enforced.");
                 return;
             }
             
             brilemex.BuildAvatarFromRig();
             _currentProject.Timeline.CreateBackup();
             
-            Logger.Log("Enforced t-pose.");
+            UI.Notification("Enforced t-pose.");
         }
 
         /// <summary>
@@ -436,13 +436,13 @@ namespace Brilemex
             AvatarPresets.BestPresetMapper.Presets.Add(customPreset);
             AvatarPresets.PresetDropdown.PresetNames.Add(customPreset.RootBoneName);
             CustomPresetStore.AddPreset(customPreset);
-            LoadingOverlay.PresetsChanged.Invoke();
-            Logger.Log("Saved custom preset.");
+            LoadingOverlay.OnBoneMappingPresetsChanged.Invoke();
+            UI.Notification("Saved custom preset.");
         }
 
         private void OnHelpButtonClicked()
         {
-            LoadingOverlay.HelpRequested.Invoke();
+            LoadingOverlay.OnBoneMappingsChanged.Invoke();
         }
 
         private void OnBrilemexChanged()
@@ -523,7 +523,7 @@ namespace Brilemex
                 _currentProject.Timeline.CreateBackup();
             }
             
-            Logger.Log("Reverted changes.");
+            UI.Notification("Reverted changes.");
         }
         
         [Availability]

@@ -130,7 +130,7 @@ namespace Brilemex
                 // Revert the toggle at once so it shows on only once the lip sync operation has
                 // actually set a target; the next refresh reads LipSyncTarget again.
                 mouthShape.SetIsOnWithoutNotify(false);
-                CurrentProject.Layout.StartOperation(LipSync.CreateLipSyncOperation(Clip.Take));
+                CurrentProject.Layout.StartTask(LipSync.CreateLipSyncOperation(Clip.Take));
                 return;
             }
             // Turning the toggle off clears the target through the undo history, so the removal
@@ -148,7 +148,7 @@ namespace Brilemex
             var anim = Clip.Take.Animation.Face;
             if (anim == null)
             {
-                Logger.Info("Selected clip has no facial animation.");
+                UI.Notification("Selected clip has no facial animation.");
                 return;
             }
             var timelinePlayback = FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include).Timeline;
@@ -160,7 +160,7 @@ namespace Brilemex
                 var t = timelinePlayback.CurrentTime - Clip.StartTime;
                 Clip.RestingFaceBlendShapes[(int)shape] = curve.Evaluate(t);
             }
-            Logger.Info("Resting face has been calibrated to the current pose.");
+            UI.Notification("Resting face has been calibrated to the current pose.");
             // Re-seek without advancing so the new resting face is applied to the current frame.
             timelinePlayback.SeekCurrentNoAdvance();
         }

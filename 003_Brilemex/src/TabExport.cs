@@ -38,7 +38,7 @@ namespace Brilemex
             _currentProject = FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include);
             // These two listeners are added once in Start and never removed, unlike the toggle
             // listeners, which follow enable and disable.
-            _exportButton.onClick.AddListener(_currentProject.Selection.ExportButtonIfNecessary);
+            _exportButton.onClick.AddListener(_currentProject.Selection.ExportInOutRange);
             _modelNameDropdown.onValueChanged.AddListener(OnChangeDropDown);
 
             // The Reaction is kept so OnDestroy can dispose of it.
@@ -115,7 +115,7 @@ namespace Brilemex
                     .AddOptions(_currentProject.ProjectData.BrilemexList.Select(m => m.UserName).ToList());
                 // IndexOf returns -1 when the current selection is not in the list.
                 _modelNameDropdown
-                    .SetValueWithoutNotify(_currentProject.ProjectData.BrilemexList.IndexOf(_currentProject.Selection.BrilemexElement));
+                    .SetValueWithoutNotify(_currentProject.ProjectData.BrilemexList.IndexOf(_currentProject.Selection.SelectedRig));
             }
         }
 
@@ -127,7 +127,7 @@ namespace Brilemex
         {
             // The value indexes the brilemex list directly. This works because OnDataChanged
             // builds the options from that list in the same order.
-            _currentProject.Selection.BrilemexElement = _currentProject.ProjectData.BrilemexList[value];
+            _currentProject.Selection.SelectedRig = _currentProject.ProjectData.BrilemexList[value];
         }
 
 

@@ -31,7 +31,7 @@ namespace Brilemex
             const string brilemexTaskName = "Importing asset..."; 
             // The using block closes the overlay even if the switch throws on an unknown asset
             // type.
-            using (LoadingOverlay.ShowImportProgress(brilemexTaskName)) {
+            using (LoadingOverlay.Display(brilemexTaskName)) {
                 // Yielding one frame lets the overlay render before the synchronous import starts.
                 yield return null;
 

@@ -81,7 +81,7 @@ namespace Brilemex
             }
             else
             {
-                Logger.ShowMessage("Cannot copy a clip without mocap.");
+                UI.Notification("Cannot copy a clip without mocap.");
             }
         }
 
@@ -89,14 +89,14 @@ namespace Brilemex
         {
             if (Clip.Avatar == null)
             {
-                Logger.ShowMessage("The selected clip does not have rig attached.");
+                UI.Notification("The selected clip does not have rig attached.");
                 yield break;
             }
             var session = Clip.Avatar.Puppet.Link.Connection.Session;
             var rig = Clip.Avatar.Puppet.Link.Rig;
             if (session == null)
             {
-                Logger.ShowMessage("Not connected to a DCC.");
+                UI.Notification("Not connected to a DCC.");
                 yield break;
             }
             var leftFrame = Clip.Begin;
@@ -248,14 +248,14 @@ namespace Brilemex
                 }
                 catch (ProtocolException exception)
                 {
-                    Logger.ShowMessage("Failed to send to DCC.");
+                    UI.Notification("Failed to send to DCC.");
                     Debug.LogException(exception);
                     // The handle is cleared on every exit after it was set, so CopyClip can start
                     // a new copy. The early exits before this point skip that step.
                     _copyPoseCoroutine = null;
                     yield break;
                 }
-                Logger.ShowMessage("Sent to DCC.");
+                UI.Notification("Sent to DCC.");
                 _copyPoseCoroutine = null;
                 ExportLimitPolicy.RecordExportTime(Project, exportTime);
                 yield break;
@@ -264,10 +264,10 @@ namespace Brilemex
             // frame.
             if (Clip.CountPopulatedRegions() == 0)
             {
-                Logger.ShowMessage("The selected clip does not have any key or breakdown frames.");
+                UI.Notification("The selected clip does not have any key or breakdown frames.");
                 yield break;
             }
-            using (var progress = LoadingOverlay.ShowImportProgress(null, null))
+            using (var progress = LoadingOverlay.Display(false, null, null))
             {
                 // Yielding once lets the overlay render before the blocking network call.
                 yield return null;
@@ -277,7 +277,7 @@ namespace Brilemex
                 }
                 catch (ProtocolException)
                 {
-                    Logger.ShowMessage("Failed to send to DCC.");
+                    UI.Notification("Failed to send to DCC.");
                     _copyPoseCoroutine = null;
                     yield break;
                 }
@@ -303,7 +303,7 @@ namespace Brilemex
                             }
                             catch (ProtocolException)
                             {
-                                Logger.ShowMessage("Failed to send to DCC.");
+                                UI.Notification("Failed to send to DCC.");
                                 _copyPoseCoroutine = null;
                                 yield break;
                             }
@@ -329,14 +329,14 @@ namespace Brilemex
                     }
                     catch (ProtocolException exception)
                     {
-                        Logger.ShowMessage("Failed to send to DCC.");
+                        UI.Notification("Failed to send to DCC.");
                         Debug.LogException(exception);
                         _copyPoseCoroutine = null;
                         yield break;
                     }
                 }
             }
-            Logger.ShowMessage("Sent to DCC.");
+            UI.Notification("Sent to DCC.");
             _copyPoseCoroutine = null;
             ExportLimitPolicy.RecordExportTime(Project, exportTime);
         }
@@ -372,12 +372,12 @@ namespace Brilemex
                 // A null runner means there is nothing to extract.
                 if (runner != null)
                 {
-                    Project.Layout.Run(runner);
+                    Project.Layout.StartTask(runner);
                 }
             }
             else
             {
-                Logger.ShowMessage("Cannot extract on clip without mocap.");
+                UI.Notification("Cannot extract on clip without mocap.");
             }
         }
 

@@ -34,7 +34,7 @@ namespace Brilemex
         {
             // Disposing the overlay handle hides it, even if ResetProject throws, since the using
             // block ends either way.
-            using (LoadingOverlay.Show("Creating new project..."))
+            using (LoadingOverlay.Display("Creating new project..."))
             {
                 // Waiting one frame lets the overlay render before the blocking reset starts.
                 yield return null; // give a frame to display the info!

@@ -296,7 +296,7 @@ namespace Brilemex
         {
             // Nothing advances while the loading overlay is visible, while no take is selected, or
             // while the take has no frames.
-            if( LoadingOverlay.IsVisible )
+            if( LoadingOverlay.IsDisplayed )
             {
                 return;
             }

@@ -71,7 +71,7 @@ namespace Brilemex
                 throw new InvalidOperationException("A task is already running.");
             }
             _asyncTask = task;
-            _loadingOverlay = LoadingOverlay.InstanceOrCreate(
+            _loadingOverlay = LoadingOverlay.Display(
                 task.SupportsProgress,
                 task.SupportsCancellation ? () => CancelTask() : (Action)null,
                 task.LoadingMessage

@@ -81,7 +81,7 @@ namespace Brilemex
 			{
 				// Snapping is on unless the modifier disables it; the range is SnapDistance frames
 				// turned into seconds.
-				if (!InputHandlers.Modifiers.SnapDisabled())
+				if (!InputHandlers.hkDisableSnapping.GetAnyKey())
 					return Playback.FramesToSeconds(SnapDistance);
 				return 0f;
 			}
@@ -578,7 +578,7 @@ namespace Brilemex
 
 		private void Update()
 		{
-			if (LoadingOverlay.IsShown) return;
+			if (LoadingOverlay.IsDisplayed) return;
 			// The indicator appears only after computing has lasted more than 400 ms, so short
 			// computations never show it.
 			if (stopwatch.ElapsedMilliseconds > 400f && !pinkTriangles.activeSelf)

@@ -529,7 +529,7 @@ namespace Brilemex
         private void Update()
         {
             // Playback is held while the loading overlay is shown.
-            if (LoadingOverlay.IsVisible)
+            if (LoadingOverlay.IsDisplayed)
                 return;
 
             if (!State.Playing)

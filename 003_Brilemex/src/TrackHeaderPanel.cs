@@ -150,13 +150,13 @@ namespace Brilemex
             // The offset is one position toward the end of the track list; MoveUp passes -1 to go
             // toward the start.
             Playback.State.MoveTrack(Track.Selection, 1);
-            Logger.Log("Moved track down");
+            UI.Notification("Moved track down");
         }
 
         void MoveUp()
         {
             Playback.State.MoveTrack(Track.Selection, -1);
-            Logger.Log("Moved track up");
+            UI.Notification("Moved track up");
         }
 
         void OnSamplingToggled(bool isOn) { UndoHistory.RunCommand(TrackSamplingCommand.Create(Playback.State, Track.Selection)); }

@@ -122,7 +122,7 @@ namespace Brilemex
         /// </summary>
         private void Update()
         {
-            if (LoadingOverlay.IsVisible)
+            if (LoadingOverlay.IsDisplayed)
                 return;
 
             if (!AutoUpdate)

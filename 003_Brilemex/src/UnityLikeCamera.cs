@@ -233,27 +233,27 @@ namespace Brilemex {
             // Keyboard flying works only while a drag is active and the right mouse button is
             // held, as in a fly-through mode.
             if (IsDragging && Input.GetMouseButton(1)) {
-                var moveForward = InputHandlers.MoveCameraForward.KeyHeld();
+                var moveForward = InputHandlers.hkMoveForward.GetAnyKey();
                 if (moveForward)
                     MoveForward();
 
-                var moveLeft = InputHandlers.MoveCameraLeft.KeyHeld();
+                var moveLeft = InputHandlers.hkMoveLeft.GetAnyKey();
                 if (moveLeft)
                     MoveLeft();
 
-                var moveRight = InputHandlers.MoveCameraRight.KeyHeld();
+                var moveRight = InputHandlers.hkMoveRight.GetAnyKey();
                 if (moveRight)
                     MoveRight();
 
-                var moveBackward = InputHandlers.MoveCameraBackward.KeyHeld();
+                var moveBackward = InputHandlers.hkMoveBack.GetAnyKey();
                 if (moveBackward)
                     MoveBackward();
 
-                var moveDown = InputHandlers.ScrollCameraDown.KeyHeld();
+                var moveDown = InputHandlers.hkMoveDown.GetAnyKey();
                 if (moveDown)
                     MoveDown();
 
-                var moveUp = InputHandlers.ScrollCameraUp.KeyHeld();
+                var moveUp = InputHandlers.hkMoveUp.GetAnyKey();
                 if (moveUp)
                     MoveUp();
             }

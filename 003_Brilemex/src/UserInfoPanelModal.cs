@@ -67,7 +67,7 @@ namespace Brilemex
             else if (fallbackWebUrl != null)
                 Application.OpenURL(fallbackWebUrl);
             else
-                Logger.Notify("Couldn't find " + fileName + " next to Brilemex. Please reinstall.");
+                UI.Notification("Couldn't find " + fileName + " next to Brilemex. Please reinstall.");
         }
 
         public static void OpenEndUserLicenseAgreement() => Application.OpenURL(EndUserLicenseAgreementWebUrl);
@@ -94,14 +94,14 @@ namespace Brilemex
                 // The file is written before the notice is shown, so a failed write shows only the
                 // error message.
                 string savedPath = WriteSupportFile();
-                Logger.Notify("Saved Brilemex diagnostics to your Desktop. Attach it to your email to support.");
+                UI.Notification("Saved Brilemex diagnostics to your Desktop. Attach it to your email to support.");
                 Debug.Log("Saved support diagnostics (personal details removed).");
                 ShowInExplorer(savedPath);
             }
             catch (System.Exception exception)
             {
                 Debug.LogException(exception);
-                Logger.Notify("Couldn't save the diagnostics file: " + exception.Message);
+                UI.Notification("Couldn't save the diagnostics file: " + exception.Message);
             }
         }
 

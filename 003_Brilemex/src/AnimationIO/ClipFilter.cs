@@ -83,7 +83,7 @@ namespace Brilemex.AnimationIO
             // rather than left true.
             if (ConnectionManager.Session == null)
             {
-                Logger.Log("Failed to preview in DCC: Connection lost.");
+                UI.Notification("Failed to preview in DCC: Connection lost.");
                 Previewing = false;
                 return;
             }
@@ -97,7 +97,7 @@ namespace Brilemex.AnimationIO
             }
             catch (ProtocolException)
             {
-                Logger.Log("Failed to preview in DCC: Connection lost.");
+                UI.Notification("Failed to preview in DCC: Connection lost.");
                 Previewing = false;
             }
         }
@@ -122,14 +122,14 @@ namespace Brilemex.AnimationIO
             {
                 if (Rig == null)
                 {
-                    Logger.Log("Failed to preview in DCC: No rig selected.");
+                    UI.Notification("Failed to preview in DCC: No rig selected.");
                     Previewing = false;
                     return;
                 }
 
                 if (ConnectionManager.Session == null || Connection == null)
                 {
-                    Logger.Log("Failed to preview in DCC: Connection lost.");
+                    UI.Notification("Failed to preview in DCC: Connection lost.");
                     Previewing = false;
                     return;
                 }
@@ -143,7 +143,7 @@ namespace Brilemex.AnimationIO
                 }
                 catch (ProtocolException)
                 {
-                    Logger.Log("Failed to preview in DCC: Connection lost.");
+                    UI.Notification("Failed to preview in DCC: Connection lost.");
                     Previewing = false;
                 }
             }

@@ -72,7 +72,7 @@ namespace Brilemex.AnimationIO
                     }
                     catch (Exception exception) {
                         Debug.LogException(exception);
-                        Logger.Error("Lost DCC connection");
+                        UI.Notification("Lost DCC connection");
                     }
                 }
 

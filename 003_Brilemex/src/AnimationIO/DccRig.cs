@@ -162,7 +162,7 @@ namespace Brilemex.AnimationIO
 			// unusable, so this check is the only guard before the pose handler is created.
 			if (!humanAvatar.isHuman)
 			{
-				LoadingOverlay.Logger.Warning("Invalid DCC mapping.", null, null);
+				LoadingOverlay.Logger.ShowError("Invalid DCC mapping.", null, null);
 				throw new MappingException("Invalid DCC mapping.");
 			}
 			RigAnimator.avatar = humanAvatar;

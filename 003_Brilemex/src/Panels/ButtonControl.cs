@@ -50,7 +50,7 @@ public sealed class ButtonControl(Func<string> text, Action action = null, Func<
 
         go.AddComponent<CanvasRenderer>();
         var img = go.AddComponent<Image>();
-        img.sprite = Logger.LoadSprite("ButtonBackgroundWhite");
+        img.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
         img.type = Image.Type.Sliced;
 
         var buttonComponent = go.AddComponent<ButtonComponent>();
@@ -84,7 +84,7 @@ public sealed class ButtonControl(Func<string> text, Action action = null, Func<
                 if (current != null)
                 {
                     iconGo.SetActive(true);
-                    iconImage.sprite = Logger.LoadSprite(current);
+                    iconImage.sprite = Resources.Load<Sprite>(current);
                 }
                 else
                 {

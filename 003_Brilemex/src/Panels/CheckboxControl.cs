@@ -66,7 +66,7 @@ public sealed class CheckboxControl(
         graphicRect.SetParent(rect, false);
         graphic.AddComponent<CanvasRenderer>();
         var bg = graphic.AddComponent<Image>();
-        bg.sprite = Logger.LoadSprite("ButtonBackgroundWhite");
+        bg.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
         bg.type = Image.Type.Sliced;
         // Only the 20 by 20 box reacts to hover and press tints; the label area stays uncoloured.
         toggleButton.targetGraphic = bg;
@@ -88,7 +88,7 @@ public sealed class CheckboxControl(
 
         check.AddComponent<CanvasRenderer>();
         var checkmarkImage = check.AddComponent<Image>();
-        checkmarkImage.sprite = Logger.LoadSprite("CheckboxCheckmark");
+        checkmarkImage.sprite = Resources.Load<Sprite>("CheckboxCheckmark");
 
         // The checkmark is hidden instead of removed, so the box keeps its place in the layout
         // while unchecked.

@@ -41,7 +41,7 @@ namespace Brilemex.Panels
             rect.SetSiblingIndex(index);
             root.AddComponent<CanvasRenderer>();
             Image image = root.AddComponent<Image>();
-            image.sprite = Logger.LoadSprite("ButtonBackgroundWhite");
+            image.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
             image.type = Image.Type.Sliced;
             TMP_Dropdown dropdownComponent = root.AddComponent<TMP_Dropdown>();
 
@@ -128,7 +128,7 @@ namespace Brilemex.Panels
 
             arrow.AddComponent<CanvasRenderer>();
             Image arrowImage = arrow.AddComponent<Image>();
-            arrowImage.sprite = Logger.LoadSprite("LargeDropdownArrow");
+            arrowImage.sprite = Resources.Load<Sprite>("LargeDropdownArrow");
             LayoutElement arrowLayoutElement = arrow.AddComponent<LayoutElement>();
             arrowLayoutElement.preferredWidth = 13;
             arrowLayoutElement.preferredHeight = 8;
@@ -151,7 +151,7 @@ namespace Brilemex.Panels
             templateLayout.ignoreLayout = true;
 
             Image templateImage = template.AddComponent<Image>();
-            templateImage.sprite = Logger.LoadSprite("ButtonBackgroundWhite");
+            templateImage.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
             templateImage.type = Image.Type.Sliced;
             templateImage.color = new Color32(77, 77, 77, 255);
 
@@ -181,7 +181,7 @@ namespace Brilemex.Panels
             Mask viewportMask = viewport.AddComponent<Mask>();
             viewportMask.showMaskGraphic = false;
             Image viewportImage = viewport.AddComponent<Image>();
-            viewportImage.sprite = Logger.LoadSprite("ButtonBackgroundWhiteMask");
+            viewportImage.sprite = Resources.Load<Sprite>("ButtonBackgroundWhiteMask");
             viewportImage.type = Image.Type.Sliced;
 
             scrollRect.viewport = viewportRect;
@@ -226,7 +226,7 @@ namespace Brilemex.Panels
 
             handle.AddComponent<CanvasRenderer>();
             Image handleImage = handle.AddComponent<Image>();
-            handleImage.sprite = Logger.LoadSprite("ButtonBackgroundWhite");
+            handleImage.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
             handleImage.type = Image.Type.Sliced;
             handleImage.color = new Color32(43, 43, 43, 168);
 
@@ -289,7 +289,7 @@ namespace Brilemex.Panels
 
             itemCheckmark.AddComponent<CanvasRenderer>();
             Image itemCheckmarkImage = itemCheckmark.AddComponent<Image>();
-            itemCheckmarkImage.sprite = Logger.LoadSprite("DropdownCheckmark");
+            itemCheckmarkImage.sprite = Resources.Load<Sprite>("DropdownCheckmark");
 
             itemToggle.graphic = itemCheckmarkImage;
 

@@ -152,7 +152,7 @@ namespace Brilemex.Panels
                 bgRect.anchoredPosition = new Vector2(0, 0);
 
                 Image bgImage = bgObj.AddComponent<Image>();
-                bgImage.sprite = Logger.GetSprite("DropdownArrow");
+                bgImage.sprite = Resources.Load<Sprite>("DropdownArrow");
                 bgImage.rectTransform.sizeDelta = new Vector2(18f, 24f);
 
                 // This LayoutElement is added to the button object, not to the icon, so the button

@@ -101,7 +101,7 @@ d.minHeight=24;
 d.preferredWidth=24;
 d.preferredHeight=24;
 var e=b.AddComponent<Image>();
-e.sprite=Logger.LoadSprite(name);
+e.sprite=Resources.Load<Sprite>(name);
 // sizeDelta matches the 24x24 LayoutElement, keeping the size the same when no layout group
 // controls it.
 e.rectTransform.sizeDelta=new Vector2(24,24);
@@ -142,7 +142,7 @@ layoutElement.minHeight=24;
 var onHoverPrefabTooltip=b.AddComponent<OnHoverPrefabTooltip>();
 onHoverPrefabTooltip.tooltipText=tooltip;
 var image=b.AddComponent<Image>();
-image.sprite=Logger.LoadSprite(name);
+image.sprite=Resources.Load<Sprite>(name);
 image.rectTransform.sizeDelta=new Vector2(24,24);
 buttonComponent.targetGraphic=image;
 buttonComponent.EnabledCondition=hotkeyEnabled;
@@ -172,7 +172,7 @@ e.SetSiblingIndex(siblingIndex);
 // A colour gives a plain tinted Image with no sprite. Without a colour, the sprite named by the
 // label is loaded instead.
 if(color is{}value)b.AddComponent<Image>().color=value;
-else{b.AddComponent<Image>().sprite=Logger.LoadSprite(name);}
+else{b.AddComponent<Image>().sprite=Resources.Load<Sprite>(name);}
 return new PanelHandle(e);}}
 public interface IPanelBuilder:IDisposable{PanelHandle Attach(Transform parent,int siblingIndex);
 /// <summary>

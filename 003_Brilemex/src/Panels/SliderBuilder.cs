@@ -92,7 +92,7 @@ public sealed class SliderBuilder : IPanelBuilder, IDisposable
 
         background.AddComponent<CanvasRenderer>();
         var backgroundImage = background.AddComponent<Image>();
-        backgroundImage.sprite = Logger.GetImageSprite("ButtonBackgroundWhite");
+        backgroundImage.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
         backgroundImage.type = Image.Type.Sliced;
         backgroundImage.color = new Color32(10, 10, 10, 255);
 
@@ -118,7 +118,7 @@ public sealed class SliderBuilder : IPanelBuilder, IDisposable
 
         handle.AddComponent<CanvasRenderer>();
         var handleImage = handle.AddComponent<Image>();
-        handleImage.sprite = Logger.GetImageSprite("ButtonBackgroundWhite");
+        handleImage.sprite = Resources.Load<Sprite>("ButtonBackgroundWhite");
         handleImage.type = Image.Type.Sliced;
         handleImage.color = new Color32(37, 37, 40, 255);
 

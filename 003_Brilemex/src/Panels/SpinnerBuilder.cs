@@ -29,7 +29,7 @@ public sealed class SpinnerBuilder : IPanelBuilder, IDisposable
         goRT.SetSiblingIndex(parentIndex);
 
         var goImage = go.AddComponent<Image>();
-        goImage.sprite = Logger.GetImageSprite("Loading");
+        goImage.sprite = Resources.Load<Sprite>("Loading");
         go.AddComponent<SpinnerComponent>();
         // Sizes the rect to the sprite's pixel size, so the sprite has to be assigned first.
         goImage.SetNativeSize();

@@ -37,30 +37,30 @@ public sealed class TransportPanelBuilder
                 ),
                 new HorizontalStackPanel(() => new IPanelBuilder[]
                 {
-                    new ButtonPanel("StepPrevious", "Previous", playback.SelectPreviousClip, InputHandlers.StepPrevious, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("StepBackward", "Previous Frame", playback.SeekToEnd, InputHandlers.StepBackward, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("StepPrevious", "Previous", playback.SelectPreviousClip, InputHandlers.hkPreviousClip, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("StepBackward", "Previous Frame", playback.SeekToEnd, InputHandlers.hkPreviousFrame, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new TogglePanel("Pause", "Pause", "Play", "Play", () => take.ShouldPlay, (v) =>
                     {
                         // Toggling play also forces Timeline mode before the flag changes, the
                         // same as scrubbing.
                         currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
                         take.ShouldPlay = v;
-                    }, InputHandlers.PlayPause, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("StepForward", "Next Frame", playback.SeekToStart, InputHandlers.StepForward, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("StepNext", "Next", playback.SelectNextClip, InputHandlers.StepNext, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    }, InputHandlers.hkTogglePlayback, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("StepForward", "Next Frame", playback.SeekToStart, InputHandlers.hkNextFrame, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("StepNext", "Next", playback.SelectNextClip, InputHandlers.hkNextClip, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new LabelStyle(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
-                    new ButtonPanel("InSet", "Set In Marker", playback.PlayRange, InputHandlers.SetIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("InClear", "Clear In Marker", playback.PlayClip, InputHandlers.ClearIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("OutSet", "Set Out Marker", playback.PlayClipLooping, InputHandlers.SetOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new ButtonPanel("OutClear", "Clear Out Marker", playback.PlayClipOnce, InputHandlers.ClearOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new HotkeyBinding(InputHandlers.PlayFullClip, playback.PlayFullClip, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("InSet", "Set In Marker", playback.PlayRange, InputHandlers.hkSetIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("InClear", "Clear In Marker", playback.PlayClip, InputHandlers.hkClearIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("OutSet", "Set Out Marker", playback.PlayClipLooping, InputHandlers.hkSetOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new ButtonPanel("OutClear", "Clear Out Marker", playback.PlayClipOnce, InputHandlers.hkClearOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new HotkeyBinding(InputHandlers.hkClearInAndOut, playback.PlayFullClip, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new TogglePanel("LoopInverted", "Disable Loop", "Loop", "Enable Loop", () => take.Loop, (v) =>
                     {
                         // The loop toggle forces Timeline mode before changing the flag, the same
                         // as the play toggle.
                         currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
                         take.Loop = v;
-                    }, InputHandlers.Loop, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    }, InputHandlers.hkToggleLooping, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new LabelStyle(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
                     new ButtonPanel("InsertNormal", "Insert", playback.Play, null, null, null),
                     new ButtonPanel("InsertRipple", "Ripple Insert", playback.PlayReversed, null, null, null)

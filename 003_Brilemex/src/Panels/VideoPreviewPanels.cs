@@ -183,7 +183,7 @@ namespace Brilemex.Panels {
 							} else {
 								// Nothing is thrown or shown in the panel, so a bad paste is
 								// visible only in the log.
-								Logger.Warn(
+								UI.Notification(
 									"Clipboard does not contain a valid intrinsic matrix."
 								);
 							}
@@ -219,7 +219,7 @@ namespace Brilemex.Panels {
 								video.Extrinsics = camera;
 							} else {
 								// The existing extrinsics are kept as they are.
-								Logger.Warn(
+								UI.Notification(
 									"Clipboard does not contain a valid extrinsic matrix."
 								);
 							}
