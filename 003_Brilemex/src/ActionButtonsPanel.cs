@@ -45,7 +45,7 @@ namespace Brilemex
       animationButtonsToggle.gameObject.SetActive(true);
       // OnFlyoutClosed is passed so the toggles return to their original state however the flyout
       // gets dismissed.
-      FlyoutContainer.ActivateFlyout(earTaggingListFlyout, null, true, OnFlyoutClosed);
+      FlyoutContainer.Show(earTaggingListFlyout, null, true, OnFlyoutClosed);
     }
 
     void OnFlyoutClosed()

@@ -32,7 +32,7 @@ namespace Brilemex
             // The same FlatUI transform is looked up twice, so both calls fail if that object is
             // missing from the scene.
             FlatUiPanel = PanelService.Attach(GameObject.Find("FlatUI").transform, 0);
-            LayoutUtility2.PrepareAndPopulatePanel(FlatUiPanel.Root, GameObject.Find("FlatUI").transform);
+            LayoutUtility2.StretchToParent(FlatUiPanel.Root, GameObject.Find("FlatUI").transform);
 
             // Create ground contact marker pool (2 flat cylinder markers for ground-lock feet)
             FootLockCircles = new GameObject[2];

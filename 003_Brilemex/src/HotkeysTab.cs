@@ -38,41 +38,41 @@ namespace Brilemex
             foreach (InputHandlers.HotkeyCategory groupId in Enum.GetValues(typeof(InputHandlers.HotkeyCategory)))
             {
                 HotkeyGroup ui = Instantiate(groupPrefab, content);
-                ui.LabelText.text = KeyNameFormatter.UserFriendlyName(groupId);
+                ui.LabelText.text = groupId.ToString();
                 groupUIs.Add(groupId, ui);
             }
             
             //  Create a UI for each hotkey and put them under their respective group.
-            foreach (InputHandlers.IHotkeySection group in InputHandlers.groups)
+            foreach (InputHandlers.IHotkeySection group in InputHandlers.hotkeys)
             {
-                foreach (InputHandlers.HotkeyEntry hotkey in group.hotkeys)
+                foreach (InputHandlers.HotkeyEntry hotkey in group.combos)
                 {
                     HotkeyUI ui = Instantiate(hotkeyPrefab, content);
                     // Each new row goes directly after its group title, so later hotkeys of a
                     // section end up above earlier ones; every section id needs a title from the
                     // enum loop or the lookup throws.
-                    ui.transform.SetSiblingIndex(groupUIs[group.id].transform.GetSiblingIndex() + 1);
+                    ui.transform.SetSiblingIndex(groupUIs[group.category].transform.GetSiblingIndex() + 1);
                     ui.ValueText.text = group.description;
-                    ui.KeyText.text = KeyNameFormatter.UserFriendlyName(group.id);
+                    ui.KeyText.text = group.category.ToString();
                     ui.DescriptionText.text = "";
-                    if (hotkey.requiresControl)
+                    if (hotkey.control)
                     {
                         ui.DescriptionText.text += "CTRL + ";
                     }
 
-                    if (hotkey.requiresShift)
+                    if (hotkey.shift)
                     {
                         ui.DescriptionText.text += "Shift + ";
                     }
 
-                    if (hotkey.requiresAlt)
+                    if (hotkey.alt)
                     {
                         ui.DescriptionText.text += "Alt + ";
                     }
 
-                    if (hotkey.keyCode != 0)
+                    if (hotkey.key != 0)
                     {
-                        string key = hotkey.keyCode.ToString();
+                        string key = hotkey.key.ToString();
                         // Digit keys print as "Alpha1" and so on; stripping the prefix leaves just
                         // the digit.
                         if (key.Contains("Alpha"))
@@ -88,7 +88,7 @@ namespace Brilemex
                         ui.DescriptionText.text = ui.DescriptionText.text.Remove(ui.DescriptionText.text.Length - 3, 3);
                     }
 
-                    ui.TitleText.text = group.tooltip;
+                    ui.TitleText.text = group.name;
                 }
             }
         }

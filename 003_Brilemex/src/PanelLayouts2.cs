@@ -249,7 +249,7 @@ namespace Brilemex
                                                     () => project.Model.Video != null,
                                                     VideoPreviewPanels.BuildVideoPreview(
                                                         project,
-                                                        new PlaybackHost(project.Model),
+                                                        project.Model,
                                                         () => project.Model.Video!
                                                     ),
                                                     null

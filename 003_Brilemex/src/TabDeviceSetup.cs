@@ -447,9 +447,9 @@ namespace Brilemex
                 t.StopProcess();
             }
 
-            UiLayoutUtility.DestroyChildren(uiCameraParent);
-            UiLayoutUtility.DestroyChildren(uiMicrophoneParent);
-            UiLayoutUtility.DestroyChildren(uiRecordingFacialStreamParent);
+            TransformExtensions.DestroyChildren(uiCameraParent);
+            TransformExtensions.DestroyChildren(uiMicrophoneParent);
+            TransformExtensions.DestroyChildren(uiRecordingFacialStreamParent);
             recording.Cameras.Clear();
             foreach (var t in webcams)
             {

@@ -39,10 +39,10 @@ namespace Brilemex
                 // flyout; only the onClosed callback re-enables it, so the button stays locked if
                 // the flyout never reports closing.
                 _infoButton.enabled = false;
-                FlyoutContainer.Open(
+                FlyoutContainer.Show(
                     _infoContainer,
                     topRight,
-                    onClosed: () => _infoButton.enabled = true);
+                    onHide: () => _infoButton.enabled = true);
             });
         }
     }

@@ -4,7 +4,7 @@ using System.Linq;
 using Brilemex.Serialization;
 namespace Brilemex
 {
-    public sealed class TimelineController : IDisposable
+    public sealed class TimelineController : IDisposable, IVideoPlayback
     {
         private readonly StateCell<int?> _in = new StateCell<int?>(default(int?), null, "Timeline.In");
         private readonly StateCell<int?> _out = new StateCell<int?>(default(int?), null, "Timeline.Out");
@@ -68,7 +68,7 @@ namespace Brilemex
             get => _videoTime.Value;
             set => _videoTime.Value = value;
         }
-        public Skeleton? VideoMocapId
+        public Skeleton? VideoMocap
         {
             get => _videoMocapId.Value;
             set => _videoMocapId.Value = value;

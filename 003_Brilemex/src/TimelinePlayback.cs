@@ -66,7 +66,7 @@ namespace Brilemex
                 SyncedClip clip = active.Value;
                 State.Video = clip.Video;
                 State.VideoTime = clip.Time;
-                State.VideoMocapId = clip.Mocap;
+                State.VideoMocap = clip.Mocap;
                 State.VideoMocapTrack = clip.Track;
                 return;
             }

@@ -43,7 +43,7 @@ namespace Brilemex
                     item.ActionButton.onClick.AddListener(() =>
                     {
                         UndoHistory.RunCommand(TrackEnableCommand.CreateForTrack(Playback.State, track));
-                        FlyoutContainer.Close();
+                        FlyoutContainer.Hide();
                     });
                 }
             }
@@ -73,7 +73,7 @@ namespace Brilemex
                 return;
 
             AddHiddenTrack();
-            FlyoutContainer.Open(hiddenTracksListParent);
+            FlyoutContainer.Show(hiddenTracksListParent);
         }
     }
 }

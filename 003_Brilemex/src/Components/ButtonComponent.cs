@@ -44,7 +44,7 @@ public sealed class ButtonComponent : Selectable, IPointerClickHandler, ISubmitH
             return;
 
         // The hotkey is polled every frame while the component is enabled.
-        if (Behavior != null && Behavior.ReadFlags())
+        if (Behavior != null && Behavior.GetAnyKeyDown())
             RunTest();
     }
 }

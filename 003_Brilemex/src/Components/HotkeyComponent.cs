@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Brilemex.InputHandlers;
+using static Brilemex.InputHandlers;
 
 namespace Brilemex.Components
 {
@@ -76,7 +76,7 @@ namespace Brilemex.Components
         private void Update()
         {
             // With no Binding assigned, nothing is polled, so Pressed never fires.
-            if (input != null && input.Pressed())
+            if (input != null && input.GetAnyKeyDown())
             {
                 Press();
             }

@@ -89,7 +89,7 @@ namespace Brilemex.Panels
             /// With a hotkey the tooltip gets its display string in parentheses, e.g. "Menu"
             /// becomes "Menu (" + key text + ")"; without one the tooltip text is used unchanged.
             /// </summary>
-            private readonly string tooltipText = hotkey != null ? string.Concat(tooltip, " (", hotkey.ToDisplayString(), ")") : tooltip;
+            private readonly string tooltipText = hotkey != null ? string.Concat(tooltip, " (", hotkey.GetKeysPrimary(), ")") : tooltip;
             private readonly Action pressedAction = pressed;
             private readonly InputHandlers.IHotkeySection? hotkeySection = hotkey;
             private readonly Func<bool> rotateIcon = rotate;

@@ -119,7 +119,7 @@ private readonly Func<bool>interactable;
 /// The hotkey text is added to the tooltip once, when the panel is built, so later hotkey changes
 /// are not reflected in it.
 /// </summary>
-public ButtonPanel(string name,string tooltip,Action action=null,InputHandlers.IHotkeySection hotkey=null,Func<bool>interactable=null,Func<bool>hotkeyEnabled=null){if(hotkey!=null){tooltip+=@" ("+hotkey.ToDisplayString()+@")";}
+public ButtonPanel(string name,string tooltip,Action action=null,InputHandlers.IHotkeySection hotkey=null,Func<bool>interactable=null,Func<bool>hotkeyEnabled=null){if(hotkey!=null){tooltip+=@" ("+hotkey.GetKeysPrimary()+@")";}
 this.name=name;
 this.tooltip=tooltip;
 this.action=action;

@@ -53,7 +53,7 @@ public sealed class TransportPanelBuilder
                     new ButtonPanel("InClear", "Clear In Marker", playback.PlayClip, InputHandlers.hkClearIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("OutSet", "Set Out Marker", playback.PlayClipLooping, InputHandlers.hkSetOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("OutClear", "Clear Out Marker", playback.PlayClipOnce, InputHandlers.hkClearOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new HotkeyBinding(InputHandlers.hkClearInAndOut, playback.PlayFullClip, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
+                    new HotkeyPanel(InputHandlers.hkClearInAndOut, playback.PlayFullClip, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new TogglePanel("LoopInverted", "Disable Loop", "Loop", "Enable Loop", () => take.Loop, (v) =>
                     {
                         // The loop toggle forces Timeline mode before changing the flag, the same

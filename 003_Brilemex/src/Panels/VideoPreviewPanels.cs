@@ -287,8 +287,8 @@ namespace Brilemex.Panels {
 					videoPath: () => video().Path,
 					playbackTime: () => playback.CurrentTime,
 					playbackIsPlaying: () => playback.Playing,
-					muted: () => playback is PlaybackHost host && host.Timeline?.VideoMocapTrack != null
-						? video().Muted || !host.Timeline.VideoMocapTrack.Enabled
+					muted: () => playback is TimelineController timeline && timeline.VideoMocapTrack != null
+						? video().Muted || !timeline.VideoMocapTrack.Enabled
 						: video().Muted,
 					transformation: () => video().Transformation,
 					setPlaybackBuffering: value => playback.Buffering = value
