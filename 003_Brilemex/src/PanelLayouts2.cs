@@ -461,10 +461,7 @@ namespace Brilemex
             return new ZStackPanel(
                     () =>
                     [
-                        new ViewportPanel(project,
-                            BrilemexProject.Mode.Takes,
-                            project.Session, project.Toolbar, project.PreviewCamera, null
-                        ),
+                        new CameraPanel(project, project.PreviewCamera, null),
                         new FramedPanel(BuildMocapWarningPanel(project, project.PreviewCamera), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(10),
                         new FramedPanel(BuildCameraPresetPanel(project, project.PreviewCamera), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperLeft, null, null),
                         new FramedPanel(BuildPoseToolsPanel(project, project.Session), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.LowerLeft, null, null),

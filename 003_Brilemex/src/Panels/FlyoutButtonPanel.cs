@@ -50,8 +50,8 @@ namespace Brilemex.Panels
                         ),
                         () => FlyoutVisible,
                         value => FlyoutVisible = value,
-                        new LabelStyle(
-                            new LabelStyle(
+                        new FramedPanel(
+                            new FramedPanel(
                                 flyout,
                                 float.PositiveInfinity,
                                 float.PositiveInfinity,

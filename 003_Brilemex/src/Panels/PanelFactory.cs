@@ -19,7 +19,7 @@ namespace Brilemex.Panels
             return new VerticalStackBuilder(() => new IPanelBuilder[]
             {
                 new ConditionalPanel(() => (bool)Settings.VTuberMode, 
-                    new LabelStyle(
+                    new FramedPanel(
                         TextPanel.Create("Video preview disabled.\n\nTo see a preview of your cameras/videos please first disabled this mode in the menu settings."), 
                         float.PositiveInfinity, float.PositiveInfinity, 
                         TextAnchor.MiddleCenter, 
@@ -33,8 +33,8 @@ namespace Brilemex.Panels
                             new SwitchBuilder<(bool, bool)>(
                                 () => (capture.ShouldRecord, capture.IsRecording),
                                 i => 
-                                    i.Item1 && i.Item2 ? new LabelStyle(new CirclePanel(Color.red), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
-                                    i.Item1 || i.Item2 ? new LabelStyle(new SpinnerBuilder(), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
+                                    i.Item1 && i.Item2 ? new FramedPanel(new CirclePanel(Color.red), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
+                                    i.Item1 || i.Item2 ? new FramedPanel(new SpinnerBuilder(), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
                                     new ConditionalPanel.EmptyPanel()
                             ),
                             new ConditionalPanel(() => capture.Countdown >= 0,

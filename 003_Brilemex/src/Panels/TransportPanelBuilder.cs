@@ -17,7 +17,7 @@ public sealed class TransportPanelBuilder
         // 200 and In 50, the in marker sits at 0.25. A null In or Out hides that marker.
         return new VerticalStackBuilder(() => new IPanelBuilder[]
             {
-                new ProgressSlider(
+                new SliderElement(
                     () => take.BundleFrame == 0 ? 0f : playback.Position / take.Playable.ToSecondsD(take.BundleFrame),
                     (v) =>
                     {
@@ -48,7 +48,7 @@ public sealed class TransportPanelBuilder
                     }, InputHandlers.hkTogglePlayback, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("StepForward", "Next Frame", playback.SeekToStart, InputHandlers.hkNextFrame, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("StepNext", "Next", playback.SelectNextClip, InputHandlers.hkNextClip, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new LabelStyle(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
+                    new FramedPanel(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
                     new ButtonPanel("InSet", "Set In Marker", playback.PlayRange, InputHandlers.hkSetIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("InClear", "Clear In Marker", playback.PlayClip, InputHandlers.hkClearIn, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
                     new ButtonPanel("OutSet", "Set Out Marker", playback.PlayClipLooping, InputHandlers.hkSetOut, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
@@ -61,7 +61,7 @@ public sealed class TransportPanelBuilder
                         currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
                         take.Loop = v;
                     }, InputHandlers.hkToggleLooping, null, () => currentProject.ActiveTake == BrilemexProject.Mode.Timeline),
-                    new LabelStyle(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
+                    new FramedPanel(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
                     new ButtonPanel("InsertNormal", "Insert", playback.Play, null, null, null),
                     new ButtonPanel("InsertRipple", "Ripple Insert", playback.PlayReversed, null, null, null)
                 }, TextAnchor.MiddleCenter, 10f, null).WithPadding(0)

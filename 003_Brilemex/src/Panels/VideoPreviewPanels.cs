@@ -40,7 +40,7 @@ namespace Brilemex.Panels {
 						panels: () => new IPanelBuilder[] {
 							new ConditionalPanel(
 								() => !File.Exists(video().Path),
-								new LabelStyle(
+								new FramedPanel(
 									new LabelPanel("20x20 Warning", null),
 									30f,
 									30f,
@@ -90,7 +90,7 @@ namespace Brilemex.Panels {
 													),
 													() => (Boolean)settingsVisible,
 													value => settingsVisible.Value = value,
-													new LabelStyle(
+													new FramedPanel(
 														new VerticalStackBuilder(
 															panels: () => GetSettings(video()),
 															anchor: TextAnchor.UpperCenter,
@@ -128,7 +128,7 @@ namespace Brilemex.Panels {
 					).WithPadding(5),
 					new ConditionalPanel(
 						() => (Boolean)Settings.VTuberMode,
-						new LabelStyle(
+						new FramedPanel(
 							TextPanel.Wrap("Video preview disabled.\n\nVideo preview can be enabled in the menu settings."),
 							Single.PositiveInfinity,
 							Single.PositiveInfinity,
@@ -136,7 +136,7 @@ namespace Brilemex.Panels {
 							new Color32(72, 72, 72, 255),
 							null
 						).WithPadding(10),
-						new LabelStyle(
+						new FramedPanel(
 							new ConditionalPanel(
 								() => File.Exists(video().Path),
 								new VideoPreviewElement(playback, video, take),

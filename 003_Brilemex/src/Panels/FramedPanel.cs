@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Brilemex.Panels
+{
+    /// <summary>
+    /// Holds one child in a frame of at most maxWidth by maxHeight (infinity takes the free room),
+    /// placed by alignment, with an optional background and hover tooltip. With no child it is an
+    /// empty gap of that size.
+    /// </summary>
+    public sealed class FramedPanel(
+        IPanelBuilder content,
+        float maxWidth,
+        float maxHeight,
+        TextAnchor alignment = TextAnchor.MiddleCenter,
+        Color? backgroundColor = null,
+        string tooltip = null
+    ) : IPanelBuilder, IDisposable
+    {
+        private int padding;
+
+        public FramedPanel WithPadding(int paddingAll)
+        {
+            padding = paddingAll;
+            return this;
+        }
+
+        public PanelHandle Attach(Transform parent, int siblingIndex)
+        {
+            var go = new GameObject("Frame");
+            var rect = go.AddComponent<RectTransform>();
+            rect.SetParent(parent, false);
+            rect.SetSiblingIndex(siblingIndex);
+
+            var layoutElement = go.AddComponent<LayoutElement>();
+            if (float.IsPositiveInfinity(maxWidth)) layoutElement.flexibleWidth = 1;
+            else layoutElement.preferredWidth = maxWidth;
+            if (float.IsPositiveInfinity(maxHeight)) layoutElement.flexibleHeight = 1;
+            else layoutElement.preferredHeight = maxHeight;
+
+            var layout = go.AddComponent<HorizontalLayoutGroup>();
+            layout.childAlignment = alignment;
+            layout.childControlWidth = true;
+            layout.childControlHeight = true;
+            layout.childForceExpandWidth = false;
+            layout.childForceExpandHeight = false;
+            layout.padding.left = padding;
+            layout.padding.right = padding;
+            layout.padding.top = padding;
+            layout.padding.bottom = padding;
+
+            if (backgroundColor is { } color) go.AddComponent<Image>().color = color;
+            if (tooltip != null) go.AddComponent<OnHoverPrefabTooltip>().tooltipText = tooltip;
+
+            var child = content?.Attach(rect, 0);
+            return new PanelHandle(rect, () => child?.Dispose());
+        }
+
+        public void Dispose()
+        {
+            content?.Dispose();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Brilemex.Components;
+using UnityEngine;
+
+namespace Brilemex.Panels
+{
+    /// <summary>
+    /// A hotkey without a button: an empty element whose HotkeyComponent runs the action when the
+    /// hotkey is pressed and the condition, if any, holds.
+    /// </summary>
+    public sealed class HotkeyPanel(InputHandlers.IHotkeySection hotkey, Action action, Func<bool> condition = null) : IPanelBuilder, IDisposable
+    {
+        public PanelHandle Attach(Transform parent, int siblingIndex)
+        {
+            var go = new GameObject("Hotkey");
+            var rect = go.AddComponent<RectTransform>();
+            rect.SetParent(parent, false);
+            rect.SetSiblingIndex(siblingIndex);
+            var component = go.AddComponent<HotkeyComponent>();
+            component.Binding = hotkey;
+            component.Condition = condition;
+            component.Pressed += action;
+            return new PanelHandle(rect);
+        }
+    }
+}
