@@ -28,8 +28,8 @@ namespace Brilemex
             this.minMaxSlider = minMaxSlider;
             // The slider's range at construction is the value Execute applies, so the command must
             // be built after the slider has moved.
-            beforeMinValue = minMaxSlider.Range.min;
-            beforeMaxValue = minMaxSlider.Range.max;
+            beforeMinValue = minMaxSlider.Value.Min;
+            beforeMaxValue = minMaxSlider.Value.Max;
             (maybeBeforeMinValue, maybeBeforeMaxValue) = brilemex.PoseVisualizer.faceBlendShapeValues.MaybeGetMaximumValue(appleName);
         }
 
@@ -61,7 +61,7 @@ namespace Brilemex
 
             // Undo also moves the slider back to the restored range, while Execute leaves it where
             // it is.
-            minMaxSlider.UpdateSliders(maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1, propagateToChildren: true);
+            minMaxSlider.SetValues(maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1, true);
             p.Timeline.UpdateTimes();
         }
     }
