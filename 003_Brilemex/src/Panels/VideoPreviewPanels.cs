@@ -33,11 +33,11 @@ namespace Brilemex.Panels {
 			// the getter on every evaluation, so a relinked or swapped asset shows up without
 			// rebuilding.
 			return new VerticalStackBuilder(
-				anchor: TextAnchor.UpperCenter,
+				alignment: TextAnchor.UpperCenter,
 				spacing: 0f,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new HorizontalStackPanel(
-						panels: () => new IPanelBuilder[] {
+						children: () => new IPanelBuilder[] {
 							new ConditionalPanel(
 								() => !File.Exists(video().Path),
 								new FramedPanel(
@@ -61,39 +61,39 @@ namespace Brilemex.Panels {
 								new ConditionalPanel(
 									() => take?.Invoke() != null,
 									new HorizontalStackPanel(
-										panels: () => new IPanelBuilder[] {
+										children: () => new IPanelBuilder[] {
 											new TogglePanel(
-												off: "VolumeOff",
+												offName: "VolumeOff",
 												offTooltip: "Unmute",
-												on: "VolumeOn",
+												onName: "VolumeOn",
 												onTooltip: "Mute",
 												getter: () => video().Muted,
 												setter: value => video().Muted = value
 											),
 											new ButtonPanel(
-												icon: "Flip",
+												name: "Flip",
 												tooltip: "Flip",
-												onClick: () => take?.Invoke()?.NotifyStarted()
+												action: () => take?.Invoke()?.NotifyStarted()
 											),
 											new ButtonPanel(
-												icon: "RotateRight",
+												name: "RotateRight",
 												tooltip: "Rotate",
-												onClick: () => take?.Invoke()?.NotifyStopped()
+												action: () => take?.Invoke()?.NotifyStopped()
 											),
 											new ConditionalPanel(
 												() => (Boolean)Settings.EnableDebugUI,
 												new FlyoutToggle(
 													new ButtonPanel(
-														icon: "Gear",
+														name: "Gear",
 														tooltip: "Settings",
-														onClick: () => settingsVisible.Value = !FlyoutContainer.IsOpen
+														action: () => settingsVisible.Value = !FlyoutContainer.IsOpen
 													),
 													() => (Boolean)settingsVisible,
 													value => settingsVisible.Value = value,
 													new FramedPanel(
 														new VerticalStackBuilder(
-															panels: () => GetSettings(video()),
-															anchor: TextAnchor.UpperCenter,
+															children: () => GetSettings(video()),
+															alignment: TextAnchor.UpperCenter,
 															spacing: 10f,
 															backgroundColor: new Color32(21, 21, 21, 255)
 														),
@@ -107,7 +107,7 @@ namespace Brilemex.Panels {
 												)
 											),
 										},
-										anchor: TextAnchor.MiddleCenter,
+										alignment: TextAnchor.MiddleCenter,
 										spacing: 10f,
 										backgroundColor: null
 									).WithPadding(0)
@@ -122,7 +122,7 @@ namespace Brilemex.Panels {
 								null
 							),
 						},
-						anchor: TextAnchor.MiddleCenter,
+						alignment: TextAnchor.MiddleCenter,
 						spacing: 10f,
 						backgroundColor: Color.black
 					).WithPadding(5),
@@ -161,10 +161,10 @@ namespace Brilemex.Panels {
 			new TextPanel("Intrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
 			TextPanel.Wrap(() => video.Intrinsics.ToString()),
 			new HorizontalStackPanel(
-				anchor: TextAnchor.MiddleCenter,
+				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
 				backgroundColor: null,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new ButtonControl(
 						"Copy",
 						() => GUIUtility.systemCopyBuffer = video.Intrinsics.ToString(),
@@ -198,10 +198,10 @@ namespace Brilemex.Panels {
 			new TextPanel("Extrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
 			TextPanel.Wrap(() => video.Extrinsics.ToString()),
 			new HorizontalStackPanel(
-				anchor: TextAnchor.MiddleCenter,
+				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
 				backgroundColor: null,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new ButtonControl(
 						"Copy",
 						() => GUIUtility.systemCopyBuffer = video.Extrinsics.ToString(),
@@ -284,14 +284,14 @@ namespace Brilemex.Panels {
 				// disabled. It falls back to the asset's own flag when there is no host timeline
 				// or no such track.
 				videoPanel = new VideoPanel(
-					videoPath: () => video().Path,
-					playbackTime: () => playback.CurrentTime,
-					playbackIsPlaying: () => playback.Playing,
+					path: () => video().Path,
+					targetTime: () => playback.CurrentTime,
+					playing: () => playback.Playing,
 					muted: () => playback is TimelineController timeline && timeline.VideoMocapTrack != null
 						? video().Muted || !timeline.VideoMocapTrack.Enabled
 						: video().Muted,
 					transformation: () => video().Transformation,
-					setPlaybackBuffering: value => playback.Buffering = value
+					bufferingChanged: value => playback.Buffering = value
 				);
 				// The spinner follows the video panel's preparing state, so it needs videoPanel to
 				// be assigned first.
