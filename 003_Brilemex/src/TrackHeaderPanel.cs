@@ -46,19 +46,19 @@ namespace Brilemex
         {
             // Setting isOn here fires no command, because the listeners are only added further
             // down.
-            lockToggle.isOn                                        =  Track.Selection.IsLocked;
+            lockToggle.isOn                                        =  Track.Selection.Locked;
             lockGraphic.SetActive(!lockToggle.isOn);
             unlockGraphic.SetActive(lockToggle.isOn);
-            Track.TrackOverlay.SetActive(Track.Selection.IsLocked);
+            Track.TrackOverlay.SetActive(Track.Selection.Locked);
             // Moving the overlay to the last sibling draws it above the track contents.
             Track.TrackOverlay.transform.SetAsLastSibling();
 
             // The toggle is on when the track is disabled, so its sense is opposite to its name.
-            enableDisableToggle.isOn                                         =  Track.Selection.IsDisabled;
-            Track.TrackRoot.SetActive(!Track.Selection.IsDisabled);
+            enableDisableToggle.isOn                                         =  Track.Selection.Sampling;
+            Track.TrackRoot.SetActive(!Track.Selection.Sampling);
             Track.TrackRoot.transform.SetAsLastSibling();
 
-            samplingToggle.isOn                                        =  Track.Selection.IsSampling;
+            samplingToggle.isOn                                        =  Track.Selection.SamplingAudio;
             samplingOnGraphic.SetActive(samplingToggle.isOn);
             samplingOffGraphic.SetActive(!samplingToggle.isOn);
 
@@ -68,23 +68,23 @@ namespace Brilemex
             // SetIsOnWithoutNotify keeps loading stored options from running OnOptionChanged and
             // writing them back.
             option5Toggle
-               .SetIsOnWithoutNotify(Track.Selection.Option5);
+               .SetIsOnWithoutNotify(Track.Selection.SalientRightHandExpanded);
             option5Toggle.onValueChanged.AddListener(OnOptionChanged);
 
             option1Toggle
-               .SetIsOnWithoutNotify(Track.Selection.Option1);
+               .SetIsOnWithoutNotify(Track.Selection.ReachTracksExpanded);
             option1Toggle.onValueChanged.AddListener(OnOptionChanged);
 
             option2Toggle
-               .SetIsOnWithoutNotify(Track.Selection.Option2);
+               .SetIsOnWithoutNotify(Track.Selection.SalientBodyExpanded);
             option2Toggle.onValueChanged.AddListener(OnOptionChanged);
 
             option3Toggle
-               .SetIsOnWithoutNotify(Track.Selection.Option3);
+               .SetIsOnWithoutNotify(Track.Selection.SalientFaceExpanded);
             option3Toggle.onValueChanged.AddListener(OnOptionChanged);
 
             option4Toggle
-               .SetIsOnWithoutNotify(Track.Selection.Option4);
+               .SetIsOnWithoutNotify(Track.Selection.SalientLeftHandExpanded);
             option4Toggle.onValueChanged.AddListener(OnOptionChanged);
 
             enableDisableToggle.onValueChanged.AddListener(OnEnabledToggled);
@@ -132,11 +132,11 @@ namespace Brilemex
         /// </summary>
         void OnOptionChanged(bool isOn)
         {
-            Track.Selection.Option1 = option1Toggle.isOn;
-            Track.Selection.Option2 = option2Toggle.isOn;
-            Track.Selection.Option3 = option3Toggle.isOn;
-            Track.Selection.Option4 = option4Toggle.isOn;
-            Track.Selection.Option5 = option5Toggle.isOn;
+            Track.Selection.ReachTracksExpanded = option1Toggle.isOn;
+            Track.Selection.SalientBodyExpanded = option2Toggle.isOn;
+            Track.Selection.SalientFaceExpanded = option3Toggle.isOn;
+            Track.Selection.SalientLeftHandExpanded = option4Toggle.isOn;
+            Track.Selection.SalientRightHandExpanded = option5Toggle.isOn;
             FlyoutContainer.Refresh();
         }
 
