@@ -44,9 +44,9 @@ namespace Brilemex
             TransformExtensions.DestroyChildren(AddMappingCategory);
 
             // Instantiate new mapping category for each preset.
-            for (int i = 0; i < AvatarPresets.BestPresetMapper.BoneMappingPresets.Count; i++)
+            for (int i = 0; i < AvatarPresets.BestPresetMapper.Presets.Count; i++)
             {
-                var preset = AvatarPresets.BestPresetMapper.BoneMappingPresets[i];
+                var preset = AvatarPresets.BestPresetMapper.Presets[i];
                 // No need to show hidden presets in the list.
                 if (!preset.Visible) continue;
                 var mappingCategory = Instantiate(
@@ -71,7 +71,7 @@ namespace Brilemex
                                     {
                                         // Both lists are removed at the same index, so they must
                                         // stay in the same order and length.
-                                        AvatarPresets.BestPresetMapper.BoneMappingPresets
+                                        AvatarPresets.BestPresetMapper.Presets
                                             .RemoveAt(index);
                                         AvatarPresets.AppStateSerializer.AvatarMappingPreset
                                             .RemoveAt(index);

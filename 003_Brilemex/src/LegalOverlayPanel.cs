@@ -42,7 +42,7 @@ namespace Brilemex
         {
             // A null from the loader falls back to this notice, so the dialog never shows empty
             // text.
-            var text = LegalDocuments.LoadEulaText()
+            var text = LegalDocuments.ReadText()
                 ?? "The End User License Agreement couldn't be found next to Brilemex. Please read it at https://vendor.example/eula before agreeing, or reinstall Brilemex.";
             return text + "\n\nPrivacy Policy: https://vendor.example/privacy\n"
                 + "Third-party notices: THIRD-PARTY-NOTICES.txt next to Brilemex.";

@@ -179,11 +179,11 @@ namespace Brilemex
                     var value = result.Value;
                     // Over-activation without a machine list falls through to the generic branch
                     // and only shows the message.
-                    if (value.Item1 == LicenseActivator.ValidationOutcome.OverActivated && value.Item2 != null)
+                    if (value.Item1 == LicenseActivator.ValidationOutcome.MaxActivationsExceeded && value.Item2 != null)
                     {
                         ShowRemoveActivationsPanel(value.Item2);
                     }
-                    else if (value.Item1 == LicenseActivator.ValidationOutcome.Invalid)
+                    else if (value.Item1 == LicenseActivator.ValidationOutcome.Unauthorized)
                     {
                         statusValue.text = value.Item3;
                     }

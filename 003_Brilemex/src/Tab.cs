@@ -19,7 +19,7 @@ namespace Brilemex
         private void Awake()
         {
             // Only Text tabs may lack an icon; others log an error but still run.
-            if (tabType != ScaleMode.Text && iconSprite == null)
+            if (tabType != ScaleMode.Option0 && iconSprite == null)
                 Debug.LogError($"Tab needs to have Icon, if its type is not Text.");
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Brilemex.Brilemex.Panels;
 using Brilemex.Panels;
 using Brilemex.Serialization;
 using TMPro;

@@ -128,12 +128,12 @@ namespace Brilemex.Components
             _rectTransform.localRotation = _transformation switch
             {
                 VideoTransformation.None           => Quaternion.Euler(0, 0, 0),
-                VideoTransformation.HFlip          => Quaternion.Euler(0, 0, 0),
-                VideoTransformation.VFlip          => Quaternion.Euler(0, 0, 0),
-                VideoTransformation.HVFlip         => Quaternion.Euler(0, 0, 0),
+                VideoTransformation.FlipX          => Quaternion.Euler(0, 0, 0),
+                VideoTransformation.FlipY          => Quaternion.Euler(0, 0, 0),
+                VideoTransformation.FlipXY         => Quaternion.Euler(0, 0, 0),
                 VideoTransformation.Rotate90       => Quaternion.Euler(0, 0, -90),
-                VideoTransformation.Transverse     => Quaternion.Euler(0, 0, -90),
-                VideoTransformation.AntiTransverse => Quaternion.Euler(0, 0, -90),
+                VideoTransformation.Rotate90FlipX     => Quaternion.Euler(0, 0, -90),
+                VideoTransformation.Rotate90FlipY => Quaternion.Euler(0, 0, -90),
                 VideoTransformation.Rotate270      => Quaternion.Euler(0, 0, -90),
                 _ => throw new UnreachableCodeException()
             };
@@ -143,19 +143,19 @@ namespace Brilemex.Components
             _rectTransform.localScale = _transformation switch
             {
                 VideoTransformation.None           => new Vector3(1, -1, 1),
-                VideoTransformation.HFlip          => new Vector3(-1, -1, 1),
-                VideoTransformation.VFlip          => new Vector3(1, 1, 1),
-                VideoTransformation.HVFlip         => new Vector3(-1, 1, 1),
+                VideoTransformation.FlipX          => new Vector3(-1, -1, 1),
+                VideoTransformation.FlipY          => new Vector3(1, 1, 1),
+                VideoTransformation.FlipXY         => new Vector3(-1, 1, 1),
                 VideoTransformation.Rotate90       => new Vector3(1, -1, 1),
-                VideoTransformation.Transverse     => new Vector3(-1, -1, 1),
-                VideoTransformation.AntiTransverse => new Vector3(1, 1, 1),
+                VideoTransformation.Rotate90FlipX     => new Vector3(-1, -1, 1),
+                VideoTransformation.Rotate90FlipY => new Vector3(1, 1, 1),
                 VideoTransformation.Rotate270      => new Vector3(-1, 1, 1),
                 _ => throw new UnreachableCodeException()
             };
 
             // True when the picture is turned a quarter, so its width lies along the parent's
             // height.
-            var _v = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Transverse or VideoTransformation.AntiTransverse or VideoTransformation.Rotate270;
+            var _v = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Rotate90FlipX or VideoTransformation.Rotate90FlipY or VideoTransformation.Rotate270;
 
             _rectTransform.anchorMin = new Vector2(0.5f, 0.5f);
             _rectTransform.anchorMax = new Vector2(0.5f, 0.5f);

@@ -37,11 +37,11 @@ namespace Brilemex.Panels
             var rawImage = go.AddComponent<RawImage>();
             // The resizer owns the texture; the raw image and the camera's target must both point
             // at that same texture.
-            var resizer = CameraRenderTextureResizer.Create(go);
+            var resizer = CameraRenderTextureResizer.Attach(go);
             var preview = go.AddComponent<CameraPreviewComponent>();
-            resizer.UnityCamera = camera.MainCamera;
-            rawImage.texture = resizer.texture;
-            camera.MainCamera.targetTexture = resizer.texture;
+            resizer.TargetCamera = camera.MainCamera;
+            rawImage.texture = resizer.TargetTexture;
+            camera.MainCamera.targetTexture = resizer.TargetTexture;
             // Only the vertical wheel delta zooms; horizontal scrolling is ignored.
             preview.Scroll += ev => camera.Zoom(ev.scrollDelta.y, 10f);
 

@@ -13,7 +13,7 @@ namespace Brilemex.Panels
         readonly IPanelBuilder isFalse;
 
         public ConditionalPanel(Func<bool> predicate, IPanelBuilder isTrue, IPanelBuilder isFalse = null) {
-            this.predicate = new(predicate, label: "Computed (Conditional.predicate)");
+            this.predicate = new(predicate, name: "Computed (Conditional.predicate)");
             this.isTrue = isTrue;
             this.isFalse = isFalse;
         }

@@ -23,7 +23,7 @@ namespace Brilemex.Panels
         /// <summary>
         /// Starts closed; every read and write of FlyoutVisible goes through this cell.
         /// </summary>
-        private readonly StateCell<bool> flyoutVisible = new StateCell<bool>(false, debugName: "WithFlyout.FlyoutVisible");
+        private readonly StateCell<bool> flyoutVisible = new StateCell<bool>(false, name: "WithFlyout.FlyoutVisible");
 
         public FlyoutButtonPanel(
             IPanelBuilder button,
@@ -183,7 +183,7 @@ namespace Brilemex.Panels
                 return new PanelHandle(
                     panelRect,
                     new Reaction(
-                        effect: () =>
+                        action: () =>
                         {
                             bgRect.localRotation = rotateIcon() ? Quaternion.Euler(0, 0, 180) : Quaternion.Euler(0, 0, 0);
                         }

@@ -7,14 +7,23 @@ namespace Brilemex.Panels
     /// A button with a flyout: while visible() is true the flyout is built at the button's side
     /// and shown through FlyoutContainer; when the container hides it, setVisible(false) runs.
     /// </summary>
-    public sealed class FlyoutToggle(
-        IPanelBuilder button,
-        Func<bool> visible,
-        Action<bool> setVisible,
-        IPanelBuilder flyout,
-        TextAnchor side = TextAnchor.LowerCenter
-    ) : IPanelBuilder, IDisposable
+    public sealed class FlyoutToggle : IPanelBuilder, IDisposable
     {
+        private readonly IPanelBuilder button;
+        private readonly Func<bool> visible;
+        private readonly Action<bool> setVisible;
+        private readonly IPanelBuilder flyout;
+        private readonly TextAnchor side;
+
+        public FlyoutToggle(IPanelBuilder button, Func<bool> visible, Action<bool> setVisible, IPanelBuilder flyout, TextAnchor side = TextAnchor.LowerCenter)
+        {
+            this.button = button;
+            this.visible = visible;
+            this.setVisible = setVisible;
+            this.flyout = flyout;
+            this.side = side;
+        }
+
         public PanelHandle Attach(Transform parent, int siblingIndex)
         {
             var buttonHandle = button.Attach(parent, siblingIndex);

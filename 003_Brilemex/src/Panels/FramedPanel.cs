@@ -9,15 +9,25 @@ namespace Brilemex.Panels
     /// placed by alignment, with an optional background and hover tooltip. With no child it is an
     /// empty gap of that size.
     /// </summary>
-    public sealed class FramedPanel(
-        IPanelBuilder content,
-        float maxWidth,
-        float maxHeight,
-        TextAnchor alignment = TextAnchor.MiddleCenter,
-        Color? backgroundColor = null,
-        string tooltip = null
-    ) : IPanelBuilder, IDisposable
+    public sealed class FramedPanel : IPanelBuilder, IDisposable
     {
+        private readonly IPanelBuilder content;
+        private readonly float maxWidth;
+        private readonly float maxHeight;
+        private readonly TextAnchor alignment;
+        private readonly Color? backgroundColor;
+        private readonly string tooltip;
+
+        public FramedPanel(IPanelBuilder content, float maxWidth, float maxHeight, TextAnchor alignment = TextAnchor.MiddleCenter, Color? backgroundColor = null, string tooltip = null)
+        {
+            this.content = content;
+            this.maxWidth = maxWidth;
+            this.maxHeight = maxHeight;
+            this.alignment = alignment;
+            this.backgroundColor = backgroundColor;
+            this.tooltip = tooltip;
+        }
+
         private int padding;
 
         public FramedPanel WithPadding(int paddingAll)

@@ -7,8 +7,23 @@ namespace Brilemex.Panels
     /// <summary>
     /// A tool button: a ButtonPanel whose icon is tinted white while its tool is the selected one.
     /// </summary>
-    public sealed class PointToolButton(string icon, string tooltip, Func<bool> selected, Action action, InputHandlers.IHotkeySection hotkey = null) : IPanelBuilder, IDisposable
+    public sealed class PointToolButton : IPanelBuilder, IDisposable
     {
+        private readonly string icon;
+        private readonly string tooltip;
+        private readonly Func<bool> selected;
+        private readonly Action action;
+        private readonly InputHandlers.IHotkeySection hotkey;
+
+        public PointToolButton(string icon, string tooltip, Func<bool> selected, Action action, InputHandlers.IHotkeySection hotkey = null)
+        {
+            this.icon = icon;
+            this.tooltip = tooltip;
+            this.selected = selected;
+            this.action = action;
+            this.hotkey = hotkey;
+        }
+
         public PanelHandle Attach(Transform parent, int siblingIndex)
         {
             var button = new ButtonPanel(icon, tooltip, action, hotkey, null, null).Attach(parent, siblingIndex);

@@ -98,7 +98,7 @@ namespace Brilemex.Panels
 
             // The reaction reads value() and writes it into the text; disposing it through the
             // handle stops the updates when the panel is removed.
-            var effect = new Reaction(() => text.text = value(), trackers: null, effectName: null)
+            var effect = new Reaction(() => text.text = value(), graph: null, name: null)
             {
                 DebugName = "Effect (Text)"
             };

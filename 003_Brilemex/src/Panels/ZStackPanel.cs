@@ -105,7 +105,7 @@ namespace Brilemex.Panels
 
             // Effect
             Reaction effect = new Reaction(
-                effect: () =>
+                action: () =>
                 {
                     // The children function is called inside the reaction, so its result is
                     // rebuilt whenever state it reads changes.
@@ -118,7 +118,7 @@ namespace Brilemex.Panels
                         // sharing the final value.
                         int index = i;
                         childEffects[index] = new Reaction(
-                            effect: () =>
+                            action: () =>
                             {
                                 PanelHandle childPanel = childBuilders[index].Attach(
                                     panelRect,
@@ -129,7 +129,7 @@ namespace Brilemex.Panels
                                 childPanel.Root.name += $" ({index})";
                                 return childPanel.Dispose;
                             },
-                            debugName: $"Effect (ZStack attach child {i})"
+                            name: $"Effect (ZStack attach child {i})"
                         );
                     }
 
@@ -148,7 +148,7 @@ namespace Brilemex.Panels
                         }
                     };
                 },
-                debugName: "Effect (ZStack create builders)"
+                name: "Effect (ZStack create builders)"
             );
 
             // Dispose → cleanup
