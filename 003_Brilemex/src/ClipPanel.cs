@@ -12,6 +12,7 @@ namespace Brilemex
     public sealed class ClipPanel : MonoBehaviour
     {
         [SerializeField] private TMP_Text nameText;
+        [SerializeField] public UIClipBlendingVisualization visualsGraphic;
 
         private TimelinePanel timeline;
         private TimelinePlayback playback;
@@ -40,6 +41,28 @@ namespace Brilemex
         public void UpdateText()
         {
             if (nameText != null) nameText.text = Clip.Name;
+        }
+
+        /// <summary>
+        /// Keeps the name at the block's left edge after the block was moved or resized.
+        /// </summary>
+        public void UpdateNamePosition()
+        {
+            if (nameText == null) return;
+            var position = nameText.rectTransform.anchoredPosition;
+            position.x = 0;
+            nameText.rectTransform.anchoredPosition = position;
+        }
+
+        /// <summary>
+        /// Sizes the blend graphic to the clip's transition, in frames like the block itself.
+        /// </summary>
+        public void UpdateBlendPosition()
+        {
+            if (visualsGraphic == null) return;
+            var size = visualsGraphic.rectTransform.sizeDelta;
+            size.x = playback.SecondsToFrames(Clip.TransitionDuration);
+            visualsGraphic.rectTransform.sizeDelta = size;
         }
 
         public void OnBeginDrag(PointerEventData eventData)

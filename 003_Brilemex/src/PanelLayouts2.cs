@@ -31,8 +31,8 @@ namespace Brilemex
                     [
                         new FramedPanel(
                             new ConditionalPanel(() => project.ActiveTake == BrilemexProject.Mode.Takes,
-                                TextPanel.Header("Timeline Preview").WithFontStyle(FontStyles.Bold),
-                                TextPanel.Header("Timeline Preview")),
+                                TextPanel.Label("Timeline Preview").Bold(FontStyles.Bold),
+                                TextPanel.Label("Timeline Preview")),
                             float.PositiveInfinity,
                             20f,
                             TextAnchor.MiddleCenter,
@@ -159,7 +159,7 @@ namespace Brilemex
                                                     : project.Overlay.ShouldRecord
                                                         ? "Recording in progress."
                                                         : "",
-                                            ButtonControl.ButtonStyle.Primary,
+                                            ButtonControl.ButtonTheme.Light,
                                             project.Overlay.Countdown < 0 && project.ProjectData.SelectedWebcam is not null && !project.Overlay.ShouldRecord,
                                             (string?)null),
                                         new ConditionalPanel(
@@ -207,7 +207,7 @@ namespace Brilemex
                                                 { Countdown: < 0 } => "",
                                                 { } => "Calibration in progress."
                                             },
-                                            ButtonControl.ButtonStyle.Primary,
+                                            ButtonControl.ButtonTheme.Light,
                                             () => project.Overlay switch
                                             {
                                                 { Countdown: < 0, ShouldRecord: true, IsRecording: true } => true,

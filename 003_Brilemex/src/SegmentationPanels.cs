@@ -272,27 +272,27 @@ namespace Brilemex
                 switch (step)
                 {
                     case ConfidenceLevel.Lowest:
-                        return new ButtonControl("Next", crayon.ExecuteState, "", ButtonControl.ButtonStyle.Primary, true, null);
+                        return new ButtonControl("Next", crayon.ExecuteState, "", ButtonControl.ButtonTheme.Light, true, null);
                     case ConfidenceLevel.Low:
                         // Without any points in the selected frame the button stays visible but
                         // disabled, with a tooltip saying why.
                         return new ConditionalPanel(AnyPersonHasPoints,
-                            new ButtonControl("Segment", crayon.ExecuteState, "", ButtonControl.ButtonStyle.Primary, true, null),
-                            new ButtonControl("Segment", crayon.ExecuteState, "At least one point must be added before segmentation can proceed.", ButtonControl.ButtonStyle.Primary, false, null));
+                            new ButtonControl("Segment", crayon.ExecuteState, "", ButtonControl.ButtonTheme.Light, true, null),
+                            new ButtonControl("Segment", crayon.ExecuteState, "At least one point must be added before segmentation can proceed.", ButtonControl.ButtonTheme.Light, false, null));
                     case ConfidenceLevel.High:
                         // While segmentation runs, Next is disabled and the tooltip points to Back
                         // for cancelling; the other two statuses enable the button.
                         return crayon.State.Status switch
                         {
-                            AxisKind.Axis0 => new ButtonControl("Segment", crayon.ExecuteState, "", ButtonControl.ButtonStyle.Primary, true, null),
-                            AxisKind.Axis1 => new ButtonControl("Running...", crayon.ExecuteState, "Segmentation is currently running. Press the back button to cancel it.", ButtonControl.ButtonStyle.Primary, false, null),
-                            AxisKind.Axis2 => new ButtonControl("Next", crayon.ExecuteState, "", ButtonControl.ButtonStyle.Primary, true, null),
+                            AxisKind.Axis0 => new ButtonControl("Segment", crayon.ExecuteState, "", ButtonControl.ButtonTheme.Light, true, null),
+                            AxisKind.Axis1 => new ButtonControl("Running...", crayon.ExecuteState, "Segmentation is currently running. Press the back button to cancel it.", ButtonControl.ButtonTheme.Light, false, null),
+                            AxisKind.Axis2 => new ButtonControl("Next", crayon.ExecuteState, "", ButtonControl.ButtonTheme.Light, true, null),
                             _ => throw new ArgumentOutOfRangeException("Status", crayon.State.Status, null),
                         };
                     case ConfidenceLevel.Highest:
                         // In the calibration step Next is always disabled here; the calibration
                         // action is started from a person row's button instead.
-                        return new ButtonControl("Next", crayon.ExecuteState, "Select a calibration frame to continue.", ButtonControl.ButtonStyle.Primary, false, null);
+                        return new ButtonControl("Next", crayon.ExecuteState, "Select a calibration frame to continue.", ButtonControl.ButtonTheme.Light, false, null);
                     default:
                         throw new ArgumentOutOfRangeException(nameof(step), step, null);
                 }
@@ -300,7 +300,7 @@ namespace Brilemex
 
             IPanelBuilder[] BuildBackButtons() => new IPanelBuilder[]
             {
-                new ButtonControl("Back", crayon.OnStateFinished, "", ButtonControl.ButtonStyle.Primary, true, null),
+                new ButtonControl("Back", crayon.OnStateFinished, "", ButtonControl.ButtonTheme.Light, true, null),
                 new SwitchBuilder<ConfidenceLevel>(() => state.Step, GetNavigationButton),
             };
 

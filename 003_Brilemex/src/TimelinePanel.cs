@@ -437,7 +437,7 @@ namespace Brilemex
 			{
 				foreach (var panel in trackPanel.Clips)
 				{
-					var clip = panel.clip;
+					var clip = panel.Clip;
 					var clipPosition = ((RectTransform)panel.transform).anchoredPosition;
 					clipPosition.x = Playback.SecondsToFrames(clip.StartTime);
 					((RectTransform)panel.transform).anchoredPosition = clipPosition;

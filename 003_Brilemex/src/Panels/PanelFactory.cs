@@ -20,7 +20,7 @@ namespace Brilemex.Panels
             {
                 new ConditionalPanel(() => (bool)Settings.VTuberMode, 
                     new FramedPanel(
-                        TextPanel.Create("Video preview disabled.\n\nTo see a preview of your cameras/videos please first disabled this mode in the menu settings."), 
+                        TextPanel.Description("Video preview disabled.\n\nTo see a preview of your cameras/videos please first disabled this mode in the menu settings."), 
                         float.PositiveInfinity, float.PositiveInfinity, 
                         TextAnchor.MiddleCenter, 
                         new Color32(72, 72, 72, 255),

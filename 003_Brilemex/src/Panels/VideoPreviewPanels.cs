@@ -54,7 +54,7 @@ namespace Brilemex.Panels {
 								12,
 								TextAlignmentOptions.Capline,
 								TextWrappingModes.NoWrap
-							).WithTooltip(video().FileName),
+							).Tooltip(video().FileName),
 							new SpacerBuilder(10f),
 							new ConditionalPanel(
 								() => File.Exists(video().Path),
@@ -129,7 +129,7 @@ namespace Brilemex.Panels {
 					new ConditionalPanel(
 						() => (Boolean)Settings.VTuberMode,
 						new FramedPanel(
-							TextPanel.Wrap("Video preview disabled.\n\nVideo preview can be enabled in the menu settings."),
+							TextPanel.Description("Video preview disabled.\n\nVideo preview can be enabled in the menu settings."),
 							Single.PositiveInfinity,
 							Single.PositiveInfinity,
 							TextAnchor.MiddleCenter,
@@ -159,7 +159,7 @@ namespace Brilemex.Panels {
 		/// <returns>A new view.</returns>
 		private static IPanelBuilder[] GetSettings(VideoAnimationAsset video) => new IPanelBuilder[] {
 			new TextPanel("Intrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
-			TextPanel.Wrap(() => video.Intrinsics.ToString()),
+			TextPanel.Description(() => video.Intrinsics.ToString()),
 			new HorizontalStackPanel(
 				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
@@ -196,7 +196,7 @@ namespace Brilemex.Panels {
 				}
 			).WithPadding(0),
 			new TextPanel("Extrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
-			TextPanel.Wrap(() => video.Extrinsics.ToString()),
+			TextPanel.Description(() => video.Extrinsics.ToString()),
 			new HorizontalStackPanel(
 				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
