@@ -269,7 +269,7 @@ namespace Brilemex
             }
 
             ImportFiles(files, -1, -1, false);
-            FlatUi.Refresh();
+            FlatUi.LeftSide.Tabs.Refresh();
         }
 
         public Brilemex ImportAndSelectRig(int index,
@@ -383,7 +383,7 @@ namespace Brilemex
             // The chosen project file is passed to ProcessVideoRoutine rather than straight to
             // LoadProject.
             StartCoroutine(ProcessVideoRoutine(extensions[0].Name));
-            FlatUi.Refresh();
+            FlatUi.LeftSide.Tabs.Refresh();
         }
     }
 }

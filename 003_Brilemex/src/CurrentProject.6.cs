@@ -217,7 +217,7 @@ namespace Brilemex
 
             if (InputHandlers.hkToggleSkeletonVis.GetAnyKeyDown())
             {
-                Settings.EnableMocapVisualization.Value = !Settings.EnableMocapVisualization;
+                Settings.EnableMocapVisualization.Value3 = !Settings.EnableMocapVisualization;
             }
 
             // This check runs every frame; an unsupported plugin version shows the message again

@@ -124,7 +124,7 @@ namespace Brilemex
 
             // The saved width is clamped again because the window may be smaller than when it was
             // stored.
-            contextLayout.preferredWidth = ClampContextPanelWidth(Settings.ContextPanelWidth.Value);
+            contextLayout.preferredWidth = ClampContextPanelWidth(Settings.ContextPanelWidth.Value5);
 
             PanelSplitter splitter = PanelSplitter.GetOrAdd(contextPanelDivider.gameObject);
             splitter.Dragged += (PointerEventData eventData) =>
@@ -147,7 +147,7 @@ namespace Brilemex
             splitter.DragEnded += () =>
             {
                 // The width is saved once when the drag ends, not on every drag step.
-                Settings.ContextPanelWidth.Value = contextLayout.preferredWidth;
+                Settings.ContextPanelWidth.Value5 = contextLayout.preferredWidth;
             };
         }
 
@@ -206,11 +206,11 @@ namespace Brilemex
             // Hiding the panels clears the mixer selection, and hiding the context panel clears
             // the selected clip asset, so the viewport does not show a selection whose tab is
             // gone.
-            if (!leftPanel.Tabs.PanelsAreVisible())
+            if (!leftPanel.Tabs.IsFirstTabActive())
             {
                 project.ProjectData.selectedClipMixer = null;
             }
-            if (!leftPanel.Tabs.ContextPanelIsVisible())
+            if (!leftPanel.Tabs.IsSecondTabActive())
             {
                 project.ProjectData.SelectedClipAsset = null;
             }
@@ -292,13 +292,13 @@ namespace Brilemex
             camerasPanel.LeftCamera.gameObject.SetActive(displayMode == PanelMode.Linked);
             if (displayMode == PanelMode.Linked)
             {
-                leftPanel.Tabs.ShowLinkedTab();
+                leftPanel.Tabs.SelectFirstTab();
             }
 
             imageDisplay.SetActive(displayMode == PanelMode.Sequence);
             if (displayMode == PanelMode.Sequence)
             {
-                leftPanel.Tabs.ShowSequenceTab();
+                leftPanel.Tabs.SelectSecondTab();
             }
 
             contextPanel.gameObject.SetActive(displayMode != PanelMode.None);

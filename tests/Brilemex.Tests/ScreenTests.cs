@@ -99,15 +99,15 @@ namespace Brilemex.Tests
             Set(tab, "_keyframeReductionThreshold", new GameObject("Threshold").AddComponent<TMP_InputField>());
             Set(tab, "_keyframeReductionThresholdParent", new GameObject("ThresholdParent"));
             var includeMesh = (Toggle)typeof(TabExport).GetField("_includeMesh", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(tab);
-            Settings.IncludeMeshOnExport.Value = true;
+            Settings.IncludeMeshOnExport.Value3 = true;
 
             tab.gameObject.SetActive(true);
             Assert.True(includeMesh.isOn); // the tab shows the stored value
 
             includeMesh.isOn = false;
-            Assert.False(Settings.IncludeMeshOnExport.Value);
+            Assert.False(Settings.IncludeMeshOnExport.Value3);
             includeMesh.isOn = true;
-            Assert.True(Settings.IncludeMeshOnExport.Value);
+            Assert.True(Settings.IncludeMeshOnExport.Value3);
         }
 
         [Fact]
