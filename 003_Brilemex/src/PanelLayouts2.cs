@@ -165,7 +165,7 @@ namespace Brilemex
                                         new ConditionalPanel(
                                             () => project.Overlay is { } capture &&
                                                   (capture.CalibrationStatus == VideoCalibrationStatus.NotCalibrated ||
-                                                   capture.CalibrationStatus == VideoCalibrationStatus.Calibrated && !capture.UpperBodyMode),
+                                                   capture.CalibrationStatus == VideoCalibrationStatus.UpperBody && !capture.UpperBodyMode),
                                             new TextPanel("Not Calibrated."),
                                             null
                                         ),

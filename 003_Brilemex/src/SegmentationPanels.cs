@@ -213,7 +213,7 @@ namespace Brilemex
 
             IPanelBuilder[] BuildHeaderPanels() => new IPanelBuilder[]
             {
-                TextPanel.Title(GetStepTitle),
+                TextPanel.Label(GetStepTitle),
                 TextPanel.Description(GetStepHint),
             };
 

@@ -22,7 +22,7 @@ namespace Brilemex
 
         private void Load()
         {
-            currentProject.LoadProject();
+            currentProject.OpenProject();
         }
 
         private void New()

@@ -162,7 +162,7 @@ namespace Brilemex
                         // Only other takes whose video is calibrated and has the same display
                         // width and height as this take's video are offered as references.
                         if (other != null &&
-                            other.CalibrationStatus != VideoCalibrationStatus.None &&
+                            other.CalibrationStatus != VideoCalibrationStatus.NotCalibrated &&
                             other.DisplayHeight == video.DisplayHeight &&
                             other.DisplayWidth == video.DisplayWidth)
                         {
@@ -204,7 +204,7 @@ namespace Brilemex
             var video = m_project.ProjectData.SelectedTake.ReferenceTake.AnimationBundle.Video;
             // The calibration panel is shown only while the reference video exists and is not yet
             // calibrated.
-            var shouldEnable = video != null && video.CalibrationStatus == VideoCalibrationStatus.None;
+            var shouldEnable = video != null && video.CalibrationStatus == VideoCalibrationStatus.NotCalibrated;
             calibrationPanel.gameObject.SetActive(shouldEnable);
         }
 

@@ -288,7 +288,7 @@ namespace Brilemex.Panels {
 					targetTime: () => playback.CurrentTime,
 					playing: () => playback.Playing,
 					muted: () => playback is TimelineController timeline && timeline.VideoMocapTrack != null
-						? video().Muted || !timeline.VideoMocapTrack.Enabled
+						? video().Muted || timeline.VideoMocapTrack.Sampling
 						: video().Muted,
 					transformation: () => video().Transformation,
 					bufferingChanged: value => playback.Buffering = value
@@ -353,7 +353,7 @@ namespace Brilemex.Panels {
 
 				// Activate videos when clicked
 				gameObject.AddComponent<ActivateSectionOnClick>().Section =
-					playback is TakePlayback ? BrilemexProject.Mode.TakeVisualization : BrilemexProject.Mode.VideoTimeline;
+					playback is TakePlayback ? BrilemexProject.Mode.Timeline : BrilemexProject.Mode.Takes;
 
 				// Resync video when seeking
 				playback.Sought += SyncPlaybackTime;
