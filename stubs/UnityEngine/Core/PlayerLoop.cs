@@ -11,9 +11,10 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>
-    /// The one entry the host uses to run the engine: <see cref="RunInitializeHooks"/> once at start,
-    /// then <see cref="RunFrame"/> per frame until <see cref="HasQuit"/>. Scene loads requested by the program are handed to
-    /// <see cref="SceneLoader"/>, which the host sets.
+    /// The one entry the host uses to run the engine: set <see cref="SceneLoader"/>, call <see cref="RunInitializeHooks"/> once,
+    /// SceneManager.LoadScene(first scene), then <see cref="RunFrame"/> per frame until <see cref="HasQuit"/>. Each scene load
+    /// (the first one's, then the program's own) is handed to <see cref="SceneLoader"/> at the start of the next frame, after
+    /// the old scene's objects are destroyed; the AfterSceneLoad hooks run after the first.
     /// </summary>
     public static class PlayerLoop
     {
@@ -62,7 +63,7 @@ namespace UnityEngine
             s_AfterSceneLoadHooks.AddRange(hooks.Where(h => h.type == RuntimeInitializeLoadType.AfterSceneLoad).Select(h => h.method));
         }
 
-        /// <summary>Runs the AfterSceneLoad hooks found by <see cref="RunInitializeHooks"/>, once the first scene is built.</summary>
+        /// <summary>Runs the AfterSceneLoad hooks found by <see cref="RunInitializeHooks"/>; the first scene load does it itself.</summary>
         public static void RunAfterSceneLoadHooks()
         {
             var hooks = s_AfterSceneLoadHooks.ToArray();
@@ -71,7 +72,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs one frame: scene load, Start, posted continuations, FixedUpdate, Update, Invoke, coroutines,
-        /// LateUpdate, end-of-frame coroutines, pending destroys and a requested quit.</summary>
+        /// LateUpdate, Canvas.willRenderCanvases, end-of-frame coroutines, pending destroys and a requested quit.</summary>
         public static void RunFrame()
         {
             if (HasQuit) return;
@@ -91,6 +92,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             Message("LateUpdate");
+            Canvas.RaiseWillRenderCanvases();
             RunCoroutines(true);
             RunPendingDestroys();
             if (s_QuitRequested) Quit();
@@ -102,9 +104,26 @@ namespace UnityEngine
                 if (b.m_EnableCalled && b.m_Started && b is MonoBehaviour mb) Send(mb, name);
         }
 
+        static Thread s_LoopThread;
+
+        // True on the thread that runs the frames (or anywhere before the first frame).
+        internal static bool IsLoopThread => s_LoopThread == null || s_LoopThread == Thread.CurrentThread;
+
+        internal static void Post(Action action)
+        {
+            EnsureContextCreated();
+            s_Context.Post(_ => action(), null);
+        }
+
+        static void EnsureContextCreated()
+        {
+            if (s_Context == null) Interlocked.CompareExchange(ref s_Context, new MainThreadContext(), null);
+        }
+
         static void EnsureContext()
         {
-            if (s_Context == null) s_Context = new MainThreadContext();
+            EnsureContextCreated();
+            s_LoopThread = Thread.CurrentThread;
             if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context);
         }
 
@@ -301,6 +320,7 @@ namespace UnityEngine
             if (SceneLoader != null) SceneLoader(name);
             else Debug.LogError($"Scene '{name}' couldn't be loaded: the player has no scene loader.");
             SceneManager.RaiseLoaded(name);
+            RunAfterSceneLoadHooks();
         }
 
         static void Quit()
