@@ -66,6 +66,10 @@ namespace TriLibCore
 				foreach (var node in scene.VisualChildren)
 					AddNode(context, nodes, node, root.transform);
 
+			if (context.Options.ImportMeshes)
+				foreach (var pair in nodes)
+					if (pair.Key.Mesh != null) AddMesh(context, pair.Key, nodes);
+
 			var rootModel = new RootModel(root.name);
 			context.GameObjects[rootModel] = root;
 			foreach (var animation in model.LogicalAnimations)
@@ -90,6 +94,102 @@ namespace TriLibCore
 			context.GameObjects[nodeModel] = gameObject;
 			foreach (var child in node.VisualChildren)
 				AddNode(context, nodes, child, gameObject.transform);
+		}
+
+		/// <summary>
+		/// The node's mesh as data: vertices, triangles, normals, first UVs, blend shapes (named from the mesh
+		/// extras "targetNames") and, for a skinned node, bones, bind poses and weights.
+		/// </summary>
+		private static void AddMesh(AssetLoaderContext context, Node node, Dictionary<Node, NodeModel> nodes)
+		{
+			var options = context.Options;
+			var gameObject = context.GameObjects[nodes[node]];
+			var vertices = new List<Vector3>();
+			var normals = new List<Vector3>();
+			var uvs = new List<Vector2>();
+			var weights = new List<BoneWeight>();
+			var triangles = new List<int>();
+			var targetNames = node.Mesh.Extras is System.Text.Json.Nodes.JsonObject extras && extras["targetNames"] is System.Text.Json.Nodes.JsonArray names
+				? names.GetValues<string>().ToList() : new List<string>();
+			var shapeDeltas = new Dictionary<int, List<Vector3>>();
+			foreach (var primitive in node.Mesh.Primitives)
+			{
+				var positions = primitive.GetVertexAccessor("POSITION")?.AsVector3Array();
+				if (positions == null) continue;
+				var start = vertices.Count;
+				vertices.AddRange(positions.Select(ToUnityPosition));
+				var primitiveNormals = primitive.GetVertexAccessor("NORMAL")?.AsVector3Array();
+				if (options.ImportNormals && primitiveNormals != null) normals.AddRange(primitiveNormals.Select(ToUnityPosition));
+				var texCoords = primitive.GetVertexAccessor("TEXCOORD_0")?.AsVector2Array();
+				if (texCoords != null) uvs.AddRange(texCoords.Select(t => new Vector2(t.X, 1f - t.Y)));
+				var joints = primitive.GetVertexAccessor("JOINTS_0")?.AsVector4Array();
+				var jointWeights = primitive.GetVertexAccessor("WEIGHTS_0")?.AsVector4Array();
+				if (joints != null && jointWeights != null)
+					for (var v = 0; v < joints.Count; v++)
+						weights.Add(new BoneWeight
+						{
+							boneIndex0 = (int)joints[v].X, boneIndex1 = (int)joints[v].Y, boneIndex2 = (int)joints[v].Z, boneIndex3 = (int)joints[v].W,
+							weight0 = jointWeights[v].X, weight1 = jointWeights[v].Y, weight2 = jointWeights[v].Z, weight3 = jointWeights[v].W
+						});
+				// Mirroring X turns the winding around, so each triangle's last two corners swap.
+				foreach (var (a, b, c) in primitive.GetTriangleIndices())
+					triangles.AddRange(new[] { start + a, start + c, start + b });
+				for (var t = 0; options.ImportBlendShapes && t < primitive.MorphTargetsCount; t++)
+				{
+					if (!shapeDeltas.TryGetValue(t, out var deltas)) shapeDeltas[t] = deltas = new List<Vector3>();
+					while (deltas.Count < start) deltas.Add(Vector3.zero);
+					var morph = primitive.GetMorphTargetAccessors(t);
+					if (morph.TryGetValue("POSITION", out var accessor)) deltas.AddRange(accessor.AsVector3Array().Select(ToUnityPosition));
+					else deltas.AddRange(Enumerable.Repeat(Vector3.zero, positions.Count));
+				}
+			}
+			var mesh = new UnityEngine.Mesh { name = node.Mesh.Name ?? gameObject.name };
+			mesh.vertices = vertices.ToArray();
+			if (normals.Count == vertices.Count) mesh.normals = normals.ToArray();
+			if (uvs.Count == vertices.Count) mesh.uv = uvs.ToArray();
+			mesh.triangles = triangles.ToArray();
+			foreach (var pair in shapeDeltas.OrderBy(p => p.Key))
+			{
+				while (pair.Value.Count < vertices.Count) pair.Value.Add(Vector3.zero);
+				mesh.AddBlendShapeFrame(pair.Key < targetNames.Count ? targetNames[pair.Key] : "blendShape" + pair.Key, 100f, pair.Value.ToArray(), null, null);
+			}
+			mesh.RecalculateBounds();
+			if (options.MarkMeshesAsDynamic) mesh.MarkDynamic();
+			if (node.Skin == null)
+			{
+				gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
+				gameObject.AddComponent<MeshRenderer>();
+				return;
+			}
+			var bones = new Transform[node.Skin.JointsCount];
+			var bindposes = new Matrix4x4[bones.Length];
+			for (var j = 0; j < bones.Length; j++)
+			{
+				var (joint, inverseBind) = node.Skin.GetJoint(j);
+				bones[j] = nodes.TryGetValue(joint, out var jointModel) ? context.GameObjects[jointModel].transform : null;
+				bindposes[j] = ToUnityMatrix(inverseBind);
+			}
+			mesh.bindposes = bindposes;
+			if (weights.Count == vertices.Count) mesh.boneWeights = weights.ToArray();
+			var renderer = gameObject.AddComponent<SkinnedMeshRenderer>();
+			renderer.bones = bones;
+			renderer.rootBone = bones.FirstOrDefault();
+			renderer.sharedMesh = mesh;
+		}
+
+		/// <summary>A glTF matrix (row vectors) as a Unity matrix (column vectors), with X mirrored on both sides.</summary>
+		private static Matrix4x4 ToUnityMatrix(System.Numerics.Matrix4x4 m)
+		{
+			float[,] n =
+			{
+				{ m.M11, m.M12, m.M13, m.M14 }, { m.M21, m.M22, m.M23, m.M24 },
+				{ m.M31, m.M32, m.M33, m.M34 }, { m.M41, m.M42, m.M43, m.M44 }
+			};
+			var result = new Matrix4x4();
+			for (var r = 0; r < 4; r++)
+			for (var c = 0; c < 4; c++)
+				result[r, c] = n[c, r] * (r == 0 ? -1 : 1) * (c == 0 ? -1 : 1);
+			return result;
 		}
 
 		private static Vector3 ToUnityPosition(System.Numerics.Vector3 v) => new Vector3(-v.X, v.Y, v.Z);
