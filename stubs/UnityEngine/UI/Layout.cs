@@ -45,6 +45,9 @@ namespace UnityEngine.UI
 		private static readonly List<ICanvasElement> s_Layout = new List<ICanvasElement>();
 		private static bool s_PerformingLayout;
 
+		// Unity runs the layout pass when the canvases are about to render.
+		static CanvasUpdateRegistry() { Canvas.willRenderCanvases += PerformUpdate; }
+
 		public static bool RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
 		{
 			if (element == null || s_PerformingLayout) return false;
@@ -59,7 +62,7 @@ namespace UnityEngine.UI
 
 		public static bool IsRebuildingLayout() => s_PerformingLayout;
 
-		public static void PerformUpdate()
+		private static void PerformUpdate()
 		{
 			s_PerformingLayout = true;
 			try
@@ -572,8 +575,11 @@ namespace UnityEngine.UI
 			if (m_Canvas != null) m_Canvas.scaleFactor = scaleFactor;
 		}
 
-		// The canvas keeps no pixels-per-unit of its own here; nothing is drawn.
-		protected void SetReferencePixelsPerUnit(float referencePixelsPerUnit) { }
+		protected void SetReferencePixelsPerUnit(float referencePixelsPerUnit)
+		{
+			if (m_Canvas == null) m_Canvas = GetComponent<Canvas>();
+			if (m_Canvas != null) m_Canvas.referencePixelsPerUnit = referencePixelsPerUnit;
+		}
 	}
 
 	public class Mask : UIBehaviour
