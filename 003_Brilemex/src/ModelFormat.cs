@@ -8,6 +8,13 @@ using TriLibCore.SFB;
 
 namespace Brilemex
 {
+    /// <summary>
+    /// How a format stores rotations; the export formats below implement it.
+    /// </summary>
+    public interface IRotationConversion
+    {
+    }
+
     public sealed partial class ModelFormat
     {
         /// <summary>
