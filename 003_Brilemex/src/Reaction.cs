@@ -17,6 +17,14 @@ namespace Brilemex {
         public List<ReactiveGraph.INode> Dependencies => _outgoing;
         
         public bool IsDebug { get; set; }
+
+        string ReactiveGraph.INode.Name => DebugName;
+        StackTrace ReactiveGraph.INode.StackTrace => CreationTrace;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Incoming => Dependents;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Outgoing => Dependencies;
+        ReactiveGraph.NodeStatus ReactiveGraph.INode.Status { get => CurrentState; set => CurrentState = value; }
+        bool ReactiveGraph.INode.IsRegistered => IsValid;
+        bool ReactiveGraph.INode.Trace { get => IsDebug; set => IsDebug = value; }
         
         /// <summary>
         /// The plain action is wrapped so that it returns no cleanup.
@@ -35,9 +43,8 @@ namespace Brilemex {
             CreationTrace = new StackTrace(true);
             // Without a name, the label comes from the first stack frame outside Graph.cs, giving
             // the declaring type and method of the calling code.
-            DebugName = name ?? $"Effect ({CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs")
-                .GetMethod().DeclaringType.Name}.{CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs")
-                .GetMethod().Name})";
+            var caller = CreationTrace.GetFrames().First(f => Path.GetFileName(f.GetFileName()) != "Graph.cs").GetMethod();
+            DebugName = name ?? $"Effect ({caller.DeclaringType.Name}.{caller.Name})";
             _graph = graph ?? ReactiveGraph.Instance;
             _action = action;
             // The parent is captured once, from the tracker that is running when this reaction is
