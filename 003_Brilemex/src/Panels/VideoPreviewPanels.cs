@@ -33,14 +33,14 @@ namespace Brilemex.Panels {
 			// the getter on every evaluation, so a relinked or swapped asset shows up without
 			// rebuilding.
 			return new VerticalStackBuilder(
-				anchor: TextAnchor.UpperCenter,
+				alignment: TextAnchor.UpperCenter,
 				spacing: 0f,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new HorizontalStackPanel(
-						panels: () => new IPanelBuilder[] {
+						children: () => new IPanelBuilder[] {
 							new ConditionalPanel(
 								() => !File.Exists(video().Path),
-								new LabelStyle(
+								new FramedPanel(
 									new LabelPanel("20x20 Warning", null),
 									30f,
 									30f,
@@ -61,39 +61,39 @@ namespace Brilemex.Panels {
 								new ConditionalPanel(
 									() => take?.Invoke() != null,
 									new HorizontalStackPanel(
-										panels: () => new IPanelBuilder[] {
+										children: () => new IPanelBuilder[] {
 											new TogglePanel(
-												off: "VolumeOff",
+												offName: "VolumeOff",
 												offTooltip: "Unmute",
-												on: "VolumeOn",
+												onName: "VolumeOn",
 												onTooltip: "Mute",
 												getter: () => video().Muted,
 												setter: value => video().Muted = value
 											),
 											new ButtonPanel(
-												icon: "Flip",
+												name: "Flip",
 												tooltip: "Flip",
-												onClick: () => take?.Invoke()?.NotifyStarted()
+												action: () => take?.Invoke()?.NotifyStarted()
 											),
 											new ButtonPanel(
-												icon: "RotateRight",
+												name: "RotateRight",
 												tooltip: "Rotate",
-												onClick: () => take?.Invoke()?.NotifyStopped()
+												action: () => take?.Invoke()?.NotifyStopped()
 											),
 											new ConditionalPanel(
 												() => (Boolean)Settings.EnableDebugUI,
 												new FlyoutToggle(
 													new ButtonPanel(
-														icon: "Gear",
+														name: "Gear",
 														tooltip: "Settings",
-														onClick: () => settingsVisible.Value = !FlyoutContainer.IsOpen
+														action: () => settingsVisible.Value = !FlyoutContainer.IsOpen
 													),
 													() => (Boolean)settingsVisible,
 													value => settingsVisible.Value = value,
-													new LabelStyle(
+													new FramedPanel(
 														new VerticalStackBuilder(
-															panels: () => GetSettings(video()),
-															anchor: TextAnchor.UpperCenter,
+															children: () => GetSettings(video()),
+															alignment: TextAnchor.UpperCenter,
 															spacing: 10f,
 															backgroundColor: new Color32(21, 21, 21, 255)
 														),
@@ -107,7 +107,7 @@ namespace Brilemex.Panels {
 												)
 											),
 										},
-										anchor: TextAnchor.MiddleCenter,
+										alignment: TextAnchor.MiddleCenter,
 										spacing: 10f,
 										backgroundColor: null
 									).WithPadding(0)
@@ -122,13 +122,13 @@ namespace Brilemex.Panels {
 								null
 							),
 						},
-						anchor: TextAnchor.MiddleCenter,
+						alignment: TextAnchor.MiddleCenter,
 						spacing: 10f,
 						backgroundColor: Color.black
 					).WithPadding(5),
 					new ConditionalPanel(
 						() => (Boolean)Settings.VTuberMode,
-						new LabelStyle(
+						new FramedPanel(
 							TextPanel.Wrap("Video preview disabled.\n\nVideo preview can be enabled in the menu settings."),
 							Single.PositiveInfinity,
 							Single.PositiveInfinity,
@@ -136,7 +136,7 @@ namespace Brilemex.Panels {
 							new Color32(72, 72, 72, 255),
 							null
 						).WithPadding(10),
-						new LabelStyle(
+						new FramedPanel(
 							new ConditionalPanel(
 								() => File.Exists(video().Path),
 								new VideoPreviewElement(playback, video, take),
@@ -161,10 +161,10 @@ namespace Brilemex.Panels {
 			new TextPanel("Intrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
 			TextPanel.Wrap(() => video.Intrinsics.ToString()),
 			new HorizontalStackPanel(
-				anchor: TextAnchor.MiddleCenter,
+				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
 				backgroundColor: null,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new ButtonControl(
 						"Copy",
 						() => GUIUtility.systemCopyBuffer = video.Intrinsics.ToString(),
@@ -183,7 +183,7 @@ namespace Brilemex.Panels {
 							} else {
 								// Nothing is thrown or shown in the panel, so a bad paste is
 								// visible only in the log.
-								Logger.Warn(
+								UI.Notification(
 									"Clipboard does not contain a valid intrinsic matrix."
 								);
 							}
@@ -198,10 +198,10 @@ namespace Brilemex.Panels {
 			new TextPanel("Extrinsics", 12, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap),
 			TextPanel.Wrap(() => video.Extrinsics.ToString()),
 			new HorizontalStackPanel(
-				anchor: TextAnchor.MiddleCenter,
+				alignment: TextAnchor.MiddleCenter,
 				spacing: 10f,
 				backgroundColor: null,
-				panels: () => new IPanelBuilder[] {
+				children: () => new IPanelBuilder[] {
 					new ButtonControl(
 						"Copy",
 						() => GUIUtility.systemCopyBuffer = video.Extrinsics.ToString(),
@@ -219,7 +219,7 @@ namespace Brilemex.Panels {
 								video.Extrinsics = camera;
 							} else {
 								// The existing extrinsics are kept as they are.
-								Logger.Warn(
+								UI.Notification(
 									"Clipboard does not contain a valid extrinsic matrix."
 								);
 							}
@@ -284,14 +284,14 @@ namespace Brilemex.Panels {
 				// disabled. It falls back to the asset's own flag when there is no host timeline
 				// or no such track.
 				videoPanel = new VideoPanel(
-					videoPath: () => video().Path,
-					playbackTime: () => playback.CurrentTime,
-					playbackIsPlaying: () => playback.Playing,
-					muted: () => playback is PlaybackHost host && host.Timeline?.VideoMocapTrack != null
-						? video().Muted || !host.Timeline.VideoMocapTrack.Enabled
+					path: () => video().Path,
+					targetTime: () => playback.CurrentTime,
+					playing: () => playback.Playing,
+					muted: () => playback is TimelineController timeline && timeline.VideoMocapTrack != null
+						? video().Muted || !timeline.VideoMocapTrack.Enabled
 						: video().Muted,
 					transformation: () => video().Transformation,
-					setPlaybackBuffering: value => playback.Buffering = value
+					bufferingChanged: value => playback.Buffering = value
 				);
 				// The spinner follows the video panel's preparing state, so it needs videoPanel to
 				// be assigned first.
