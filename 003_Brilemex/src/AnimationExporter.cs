@@ -29,7 +29,7 @@ namespace Brilemex
 			var tmpPath = Path.GetTempFileName();
 			try
 			{
-				yield return DumpAudio(videoAnimation, 0f, take.Playable.FrameToTime(take.BundleFrame), videoAnimation.Duration, tmpPath);
+				yield return DumpAudio(videoAnimation, 0f, take.Playable.FramesToSeconds(take.BundleFrame), videoAnimation.Duration, tmpPath);
 				yield return WavAudio.LoadClipFromFileAsync(
 					tmpPath,
 					audio => take.AnimationBundle.Audio = new AudioTrack(audio),
@@ -50,7 +50,7 @@ namespace Brilemex
 			if (project.ProjectData.Brilemexs.Count == 0)
 			{
 				UndoHistory.RunCommand(
-					new ImportModelCommand(project.ProjectData.Brilemexs.Count, BrilemexModelType.Prime, Brilemex.PrimePath, false));
+					new ImportModelCommand(project.ProjectData.Brilemexs.Count, BrilemexModelType.Default, Brilemex.PrimePath, false));
 			}
 
 			project.Layout.StartTask(new CoroutineRunner2(
@@ -66,8 +66,8 @@ namespace Brilemex
 		public void ExportInOutRange()
 		{
 			var state = project.Timeline.State;
-			int inFrame = state.InFrame.GetValueOrDefault();
-			int outFrame = state.OutFrame ?? state.LengthInFrames;
+			int inFrame = state.In.GetValueOrDefault();
+			int outFrame = state.Out ?? state.Duration;
 
 			// Half-open overlap with [in, out); out defaults to the timeline length and in to
 			// zero.
@@ -233,8 +233,8 @@ namespace Brilemex
 				{
 					// Overlap test uses >= on EndFrame, so a clip ending exactly at the in point
 					// is still selected; the later window check drops it.
-					if (clip.EndFrame >= timeline.InFrame.GetValueOrDefault()
-						&& clip.Begin < (timeline.OutFrame ?? timeline.LengthInFrames)
+					if (clip.EndFrame >= timeline.In.GetValueOrDefault()
+						&& clip.Begin < (timeline.Out ?? timeline.Duration)
 						&& clip.Take.AnimationBundle.Video != null)
 					{
 						clipsToExport.Add(clip);
@@ -244,8 +244,8 @@ namespace Brilemex
 
 			if (clipsToExport.Count == 0) yield break;
 
-			int min = timeline.InFrame.GetValueOrDefault();
-			int max = timeline.OutFrame ?? timeline.LengthInFrames;
+			int min = timeline.In.GetValueOrDefault();
+			int max = timeline.Out ?? timeline.Duration;
 			UnityEngine.Debug.Log($"Exporting videos inside: [{min}, {max})");
 
 			for (int i = 0; i < clipsToExport.Count; i++)
@@ -284,9 +284,9 @@ namespace Brilemex
 					string.Format("{0}_{1}.wav", name, i)
 				);
 				yield return DumpAudio(v,
-					timeline.FrameConverter.FrameToTime(bInFrames),
-					timeline.FrameConverter.FrameToTime(eInFrames),
-					timeline.FrameConverter.FrameToTime(duration),
+					timeline.FrameRate.FramesToSeconds(bInFrames),
+					timeline.FrameRate.FramesToSeconds(eInFrames),
+					timeline.FrameRate.FramesToSeconds(duration),
 					audioFilePath);
 			}
 		}
@@ -336,10 +336,10 @@ namespace Brilemex
 					if (!track.Sampling) continue;
 					foreach (RuntimeClip clip in track.Clips)
 					{
-						if (clip.EndFrame >= playback.State.InFrame.GetValueOrDefault()
-							&& clip.Begin < (playback.State.OutFrame ?? playback.State.LengthInFrames))
+						if (clip.EndFrame >= playback.State.In.GetValueOrDefault()
+							&& clip.Begin < (playback.State.Out ?? playback.State.Duration))
 						{
-							if (clip.Take.AnimationBundle.Motion != null)
+							if (clip.Take.AnimationBundle.Body != null)
 							{
 								animatedClips.Add(clip);
 							}
@@ -372,7 +372,7 @@ namespace Brilemex
 
 				string modelPath = brilemex.ResolveModelPath();
 
-				if (brilemex.ModelType == BrilemexModelType.BuiltIn && modelPath == null)
+				if (brilemex.ModelType == BrilemexModelType.Builtin && modelPath == null)
 				{
 					UI.Notification("The built-in character " + brilemex.FileName + " is not exportable.");
 					return false;
@@ -388,7 +388,7 @@ namespace Brilemex
 					LoadingOverlay.Logger.ShowError("File not found: " + modelPath + ". Please relink in Rigs>Highlighted path", null, null);
 					return false;
 				}
-				if(playback.State.LengthInFrames <= 0) return false;
+				if(playback.State.Duration <= 0) return false;
 
 				// Usage is measured as the summed length of all samples, including the T-pose.
 				var totalDuration = TimeSpan.FromSeconds(samples.Sum(v => v.Duration));
@@ -416,7 +416,7 @@ namespace Brilemex
 			}
 			// Recording moves the playhead; it is restored afterward, including after a caught
 			// export error.
-			playback.State.Seek(currentTime);
+			playback.State.SetCurrentTime(currentTime);
 			return true;
 		}
 
@@ -425,7 +425,7 @@ namespace Brilemex
 			if (project.ProjectData.Brilemexs.Count == 0)
 			{
 				UndoHistory.RunCommand(
-					new ImportModelCommand(project.ProjectData.Brilemexs.Count, BrilemexModelType.Prime, Brilemex.PrimePath, false));
+					new ImportModelCommand(project.ProjectData.Brilemexs.Count, BrilemexModelType.Default, Brilemex.PrimePath, false));
 			}
 			Brilemex brilemex;
 			if (project.ProjectData.Brilemexs.Count <= 1)

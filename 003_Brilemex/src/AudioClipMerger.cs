@@ -8,7 +8,7 @@ namespace Brilemex
     public static class AudioClipMerger
     {
         /// <summary>
-        /// Each clip is placed at TimeIntoSceneInSeconds in a buffer as long as the whole timeline;
+        /// Each clip is placed at its BeginSeconds in a buffer as long as the whole timeline;
         /// then the In/Out frame range is cut out. All clips must share frequency and channel
         /// count.
         /// </summary>
@@ -35,8 +35,8 @@ namespace Brilemex
                 throw new ArgumentException("No audio clips given to merge");
             }
 
-            int audioClipFrequency = commandAudioClips.First().AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.frequency;
-            int audioClipChannelCount = commandAudioClips.First().AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.channels;
+            int audioClipFrequency = commandAudioClips.First().Take.AnimationBundle.Audio.Clip.frequency;
+            int audioClipChannelCount = commandAudioClips.First().Take.AnimationBundle.Audio.Clip.channels;
 
             float[] mergedData = new float[
                 Mathf.CeilToInt(
@@ -49,32 +49,32 @@ namespace Brilemex
             float[] audioClipData = new float[
                 commandAudioClips.Max(
                     c =>
-                        c.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.samples *
-                        c.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.channels
+                        c.Take.AnimationBundle.Audio.Clip.samples *
+                        c.Take.AnimationBundle.Audio.Clip.channels
                 )
             ];
 
             foreach (var audioClip in commandAudioClips)
             {
-                var clip = audioClip.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip;
+                var clip = audioClip.Take.AnimationBundle.Audio.Clip;
                 clip.GetData(audioClipData, 0);
                 // Indices count interleaved samples, so seconds are multiplied by frequency and
                 // channels; 0.5 s at 48000 Hz stereo is 48000.
                 int audioClipStart = Mathf.RoundToInt(
-                    audioClip.StartTimeInSeconds * clip.frequency * clip.channels
+                    audioClip.CroppedStartSeconds * clip.frequency * clip.channels
                 ); // audioClipStart is the index in a clip at which the desired part of audio starts
                 audioClipStart = Math.Max(audioClipStart, 0);
                 // The end is capped one below the clip's total sample count; the copy length is
                 // end minus start.
                 int audioClipLength = Math.Min(
                                           Mathf.RoundToInt(
-                                              audioClip.EndTimeInSeconds * clip.frequency * clip.channels
+                                              audioClip.CroppedEndSeconds * clip.frequency * clip.channels
                                           ), clip.samples * clip.channels - 1
                                       ) -
                                       audioClipStart; // number of indices to copy
 
                 int indexInMergedSDataForData = Mathf.RoundToInt(
-                    audioClip.TimeIntoSceneInSeconds * audioClipFrequency * audioClipChannelCount
+                    audioClip.BeginSeconds * audioClipFrequency * audioClipChannelCount
                 ); // the index in mergedData at which the clip should start
                 // Overlapping clips are not mixed; a later clip in the list overwrites an earlier
                 // one.
@@ -144,11 +144,11 @@ namespace Brilemex
             {
                 if (!channels.HasValue)
                 {
-                    channels = e.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.channels;
+                    channels = e.Take.AnimationBundle.Audio.Clip.channels;
                     continue;
                 }
 
-                if (e.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.channels != channels)
+                if (e.Take.AnimationBundle.Audio.Clip.channels != channels)
                 {
                     return false;
                 }
@@ -168,11 +168,11 @@ namespace Brilemex
             {
                 if (!frequency.HasValue)
                 {
-                    frequency = e.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.frequency;
+                    frequency = e.Take.AnimationBundle.Audio.Clip.frequency;
                     continue;
                 }
 
-                if (e.AudioClip.FMODBrilemexAudioClip.Resource.AudioClip.frequency != frequency)
+                if (e.Take.AnimationBundle.Audio.Clip.frequency != frequency)
                 {
                     return false;
                 }

@@ -235,7 +235,7 @@ namespace Brilemex
             var metadataTask = VideoReader.ProbeVideoAsync(videoPath, default);
             while (!metadataTask.IsCompleted) yield return null;
             if (metadataTask.IsFaulted) { Debug.LogError("[CLI] Failed to read video metadata: " + metadataTask.Exception?.InnerException?.Message); yield break; }
-            var (frameCount, fps, aspectRatio, orientation) = metadataTask.Result;
+            var (width, height, fps, frameCount) = metadataTask.Result;
             var player = VideoPlayerPool.Rent();
             string? loadError = null;
             player.renderMode = VideoRenderMode.APIOnly;
@@ -261,12 +261,12 @@ namespace Brilemex
                 // aspect ratio may differ from the source.
                 metadataTask = VideoReader.ProbeVideoAsync(convertedVideoPath, default);
                 while (!metadataTask.IsCompleted) yield return null;
-                (frameCount, fps, aspectRatio, orientation) = metadataTask.Result;
+                (width, height, fps, frameCount) = metadataTask.Result;
             }
             // The selected brilemex is used if there is one, otherwise the first one. If the
             // project has none, this is null.
             var brilemex = currentProject.ProjectData.SelectedBrilemex ?? currentProject.ProjectData.Brilemexs.FirstOrDefault();
-            var imported = currentProject.ProjectData.AddTake(convertedVideoPath, frameCount, fps, new Timebase(aspectRatio), orientation, brilemex);
+            var imported = currentProject.ProjectData.AddTake(convertedVideoPath, width, height, new Timebase(fps), frameCount, brilemex);
             // The new take is selected before the insert, and the insert is given a null take. The
             // take added to the timeline is expected to come from this selection.
             currentProject.ProjectData.SelectedTake = imported;
@@ -289,7 +289,7 @@ namespace Brilemex
             // a clip from 480 to 520 counts, but one that begins at 500 does not.
             foreach (var track in timeline.Tracks) { foreach (var clip in track.Clips) { if (clip.Begin < outFrame && inFrame < clip.EndFrame) { hasRange = true; break; } } if (hasRange) break; }
             if (!hasRange) { Debug.LogError("[CLI] No clips within in/out range to export."); yield break; }
-            currentProject.Selection.Export(exportPath);
+            currentProject.Selection.ExportAnimation(exportPath);
             Debug.Log("[CLI] Exporting project to '" + exportPath + "'");
             // The export runs in the background, so the file is only checked after the busy state
             // clears.

@@ -40,11 +40,11 @@ namespace Brilemex
 			var end = FbxTime.FromSecondDouble(sample.Timing.SnapSeconds(sample.Duration));
 			animStack.SetLocalTimeSpan(new FbxTimeSpan(start, end));
 			// Bake each object with the extracted animation data.
-			for (var index = 0; index < sample.Poses.Transforms.Count; index++)
+			for (var index = 0; index < sample.Poses.Bones.Count; index++)
 			{
-				if (sample.Poses.Enabled[index])
+				if (sample.Poses.BoneUpdatedFlags[index])
 				{
-					var transform = sample.Poses.Transforms[index];
+					var transform = sample.Poses.Bones[index];
 					// Indices 1 and 2 are passed as the auxiliary flag to the rotation export and
 					// index 0 as the root flag to the position export.
 					var isAuxiliary = index == 1 || index == 2;
@@ -57,8 +57,8 @@ namespace Brilemex
 					}
 					else
 					{
-						ExportPositionCurves(animLayer, node, sample.Timing, sample.Poses.Positions[index], isRoot);
-						ExportRotationCurves(animLayer, node, sample.Timing, sample.Poses.Rotations[index], isAuxiliary);
+						ExportPositionCurves(animLayer, node, sample.Timing, sample.Poses.PositionChannels[index], isRoot);
+						ExportRotationCurves(animLayer, node, sample.Timing, sample.Poses.RotationChannels[index], isAuxiliary);
 					}
 				}
 			}

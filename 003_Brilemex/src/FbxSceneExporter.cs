@@ -56,16 +56,16 @@ namespace Brilemex
                     // find the fbx node for each exported gameObject
                     var nodeForGameObjectMap = new Dictionary<GameObject, FbxNode>();
 
-                    for (var i = 0; i < clip.Poses.Paths.Count; i++)
+                    for (var i = 0; i < clip.Poses.Bones.Count; i++)
                     {
-                        // Only paths that reference the root GameObject get an FBX node. Other
-                        // entries stay out of the map and so are not animated.
-                        if (!clip.Poses.ReferencesRootGameObject[i])
+                        // Only bones the avatar maps get an FBX node. Missing bones stay out of
+                        // the map and so are not animated.
+                        if (clip.Poses.Bones[i] == null)
                         {
                             continue;
                         }
 
-                        var exportGameObject = clip.Poses.Paths[i];
+                        var exportGameObject = clip.Poses.Bones[i];
                         var exportFbxName = exportGameObject.name;
 
                         // find fbx export node
@@ -194,9 +194,9 @@ namespace Brilemex
                     fbxAnimCurve.KeyModifyBegin();
                     foreach (var keyframe in curve.keys)
                     {
-                        // Keyframe times are converted through the clip's timing into seconds
-                        // before they become FbxTime values.
-                        var seconds = clip.Timing.ToSeconds(keyframe.time);
+                        // Keyframe times are snapped to the clip's frame grid before they become
+                        // FbxTime values.
+                        var seconds = clip.Timing.SnapSeconds(keyframe.time);
                         var fbxTime = FbxTime.FromSecondDouble(seconds);
                         var keyIndex = fbxAnimCurve.KeyAdd(fbxTime);
 

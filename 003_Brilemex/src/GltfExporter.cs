@@ -89,9 +89,9 @@ namespace Brilemex
                 if (sample.Poses.PositionChannels[e].X.length > 0
                     || sample.Poses.PositionChannels[e].Y.length > 0
                     || sample.Poses.PositionChannels[e].Z.length > 0
-                    || sample.Poses.RotationChannels[e].X.length > 0
-                    || sample.Poses.RotationChannels[e].Y.length > 0
-                    || sample.Poses.RotationChannels[e].Z.length > 0
+                    || sample.Poses.RotationChannels[e].CurveX.length > 0
+                    || sample.Poses.RotationChannels[e].CurveY.length > 0
+                    || sample.Poses.RotationChannels[e].CurveZ.length > 0
                    )
                 {
                     var (positions, rotations) = BuildBoneKeyframes(sample.Poses, e);
@@ -147,9 +147,9 @@ namespace Brilemex
                 if (sample.Poses.PositionChannels[e].X.length > 0
                     || sample.Poses.PositionChannels[e].Y.length > 0
                     || sample.Poses.PositionChannels[e].Z.length > 0
-                    || sample.Poses.RotationChannels[e].X.length > 0
-                    || sample.Poses.RotationChannels[e].Y.length > 0
-                    || sample.Poses.RotationChannels[e].Z.length > 0
+                    || sample.Poses.RotationChannels[e].CurveX.length > 0
+                    || sample.Poses.RotationChannels[e].CurveY.length > 0
+                    || sample.Poses.RotationChannels[e].CurveZ.length > 0
                    )
                 {
                     return true;
@@ -216,13 +216,13 @@ namespace Brilemex
             // GetMaxChannelLength keys. A repeated time makes Add throw.
             for (var i = 0; i < sampler.GetMaxChannelLength(); i++)
             {
-                var time = sampler.RotationChannels[e].X[i].time;
+                var time = sampler.RotationChannels[e].CurveX[i].time;
                 dictionary.Add(time,
-                        ToNumerics(sampler.PositionChannels[e].GetPosition(i).
-                                ToVector3(PositionUnit.Meters, CoordinateSystem.RightHanded)));
+                        ToNumerics(sampler.PositionChannels[e].GetSample(i).
+                                ToVector3Converted(PositionUnit.Meter, CoordinateSystem.Gltf)));
                 dictionary2.Add(time,
-                        ToNumerics(sampler.RotationChannels[e].GetRotation(i)
-                                .ChangeCoordinateSystem(CoordinateSystem.RightHanded).ToQuaternion()));
+                        ToNumerics(sampler.RotationChannels[e].GetSampleAtKey(i)
+                                .ChangeCoordinateSystem(CoordinateSystem.Gltf).ToQuaternion()));
             }
 
             return (dictionary, dictionary2);

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Brilemex.Packets;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Brilemex
 {
@@ -18,21 +19,21 @@ namespace Brilemex
     {
         public static IEnumerator CreateImportRoutine(MocapTools.SnippetRange snippet, (HumanMotionClip, FootContactSchedule, FacePose) output, IProgress<float> progressCallback = null, CancellationToken cancellationToken = default)
         {
-            AnimationSet animations = snippet.Track.Animations;
+            AnimationSet animations = snippet.Track.AnimationBundle;
             VideoAnimationAsset video = animations.Video;
-            Matrix3x4 intrinsics = snippet.Track.Source.Animations.Video.Camera.Intrinsics;
-            int videoFrom = animations.FrameRate.ConvertStartFrame(snippet.StartFrame, video.FrameRate);
-            int durationInVideoFrames = animations.FrameRate.ConvertEndFrame(snippet.EndFrame, video.FrameRate) - videoFrom;
+            Matrix3x4 intrinsics = snippet.Track.AnimationBundle.Video.Intrinsics;
+            int videoFrom = animations.FrameRate.RebaseFloor(snippet.StartFrame, video.FrameRate);
+            int durationInVideoFrames = animations.FrameRate.RebaseCeiling(snippet.EndFrame, video.FrameRate) - videoFrom;
             // Microseconds of the snippet start in the video. At 30 fps, videoFrom 90 gives 3 s,
             // or 3000000. Going through decimal keeps the rounding exact.
-            long offsetMicroseconds = (long)Math.Round((decimal)video.FrameRate.ToSeconds(videoFrom) * 1000000);
+            long offsetMicroseconds = (long)Math.Round((decimal)video.FrameRate.FramesToSeconds(videoFrom) * 1000000);
 
             MonotonicProgress reportProgress = progressCallback is null ? null : new MonotonicProgress(progressCallback);
 
-            bool motionOnly = Settings.MotionOnly.Value;
+            bool motionOnly = (bool)Settings.MotionOnly;
             bool harmony = !motionOnly && (bool)Settings.HarmonyCleanup && HarmonyRepairer.IsAvailable;
             Debug.Log(motionOnly ? "Mocap model: Motion Only (every frame, no Harmony clean-up)."
-                : "Mocap model: " + (Settings.DraftTracking.Value ? "Fast Clean" : "Deep Clean") + (harmony ? "." : " (Harmony is switched off or not installed)."));
+                : "Mocap model: " + ((bool)Settings.DraftTracking ? "Fast Clean" : "Deep Clean") + (harmony ? "." : " (Harmony is switched off or not installed)."));
 
             // The face is tracked in the background while the body is being tracked. Its keys
             // are collected and applied on the main thread once both are done.
@@ -101,7 +102,7 @@ namespace Brilemex
             {
                 // Each contact time is the snippet start plus the frame index in video seconds.
                 // This matches the offset given to the baker.
-                float t = (float)(timeBase + (decimal)video.FrameRate.ToSeconds(index));
+                float t = (float)(timeBase + (decimal)video.FrameRate.FramesToSeconds(index));
                 // The left foot is keyed under Off and the right foot under On. Planted values are
                 // clamped to the range 0 to 1.
                 output.Item2.AddContact(ToggleState.Off, new FootContactSample(t, Mathf.Clamp01(clean[index].PlantedLeft), 0f));
@@ -134,14 +135,14 @@ namespace Brilemex
                         Height = reader.Width2,
                         Width = reader.Height2,
                         Pixels = pixels,
-                        Index = Mathf.RoundToInt(reader.FrameRate2.ToSeconds(index) * 1000f)
+                        Index = Mathf.RoundToInt(reader.FrameRate2.FramesToSeconds(index) * 1000f)
                     };
                     BlendShapeWeights weights = session.Exchange(chunk);
                     // The frame is a local copy for each pass, so each deferred key keeps its own
                     // absolute video frame.
                     int frame = videoFrom + index;
                     if (weights != null)
-                        faceKeys.Add(() => face.ApplyWeights(video.FrameRate.ToSeconds(frame), weights));
+                        faceKeys.Add(() => face.ApplyWeights(video.FrameRate.FramesToSeconds(frame), weights));
                 }
             }
         }

@@ -78,8 +78,8 @@ namespace Brilemex {
         }
 
         private static Vector3 GetPosition(Vector3 v) {
-            var position = new PositionVector(v, Serialization.PositionUnit.Meters, Serialization.CoordinateSystem.GeppettoRightHanded);
-            position = position.ChangeCoordinateSystem(Serialization.CoordinateSystem.UnityLeftHanded);
+            var position = new PositionVector(v, Serialization.PositionUnit.Meter, Serialization.CoordinateSystem.MayaY);
+            position = position.ChangeCoordinateSystem(Serialization.CoordinateSystem.Unity);
             // The same half turn is applied to the hips rotation, so position and rotation stay in
             // one facing.
             return Change * position.ToVector3();
@@ -93,8 +93,8 @@ namespace Brilemex {
             float radius = v.magnitude * Mathf.Rad2Deg;
             // Near-zero vectors map to identity, since normalizing them would give no usable axis.
             Quaternion rotation = radius < 1E-6f ? Quaternion.identity : Quaternion.AngleAxis(radius, v.normalized);
-            Rotation converted = Rotation.FromQuaternion(rotation, Serialization.RotationOrder.XYZ, Serialization.RotationUnit.Degrees, Serialization.CoordinateSystem.UnityLeftHanded);
-            converted = converted.ChangeCoordinateSystem(Serialization.CoordinateSystem.GeppettoRightHanded);
+            Rotation converted = Rotation.FromQuaternion(rotation, Serialization.RotationOrder.XYZ, Serialization.RotationUnit.Degrees, Serialization.CoordinateSystem.Unity);
+            converted = converted.ChangeCoordinateSystem(Serialization.CoordinateSystem.MayaY);
             rotation = converted.ToQuaternion();
             // Only the hips take the half turn; child bones are local to it and inherit it.
             return changeView ? Change * rotation : rotation;

@@ -111,7 +111,7 @@ namespace Brilemex
         {
             // FBX Euler values are treated as degrees in ZYX order in the FBX coordinate system,
             // then changed to Unity order and then to Unity axes before becoming a quaternion.
-            var trans = new Rotation(euler, RotationOrder.ZYX, RotationUnit.Degrees, CoordinateSystem.Fbx)
+            var trans = new Rotation(euler, RotationOrder.ZYX, RotationUnit.Degrees, CoordinateSystem.Blender)
                         .ChangeOrder(RotationOrder.Unity)
                         .ChangeCoordinateSystem(CoordinateSystem.Unity);
             return trans.ToQuaternion();
@@ -126,7 +126,7 @@ namespace Brilemex
             // in the file.
             var trans = Rotation.FromQuaternion(quaternion, RotationOrder.Unity, RotationUnit.Degrees, CoordinateSystem.Unity)
                            .ChangeOrder(RotationOrder.ZYX)
-                           .ChangeCoordinateSystem(CoordinateSystem.Fbx);
+                           .ChangeCoordinateSystem(CoordinateSystem.Blender);
             return trans;
         }
 
