@@ -14,13 +14,13 @@ namespace Brilemex {
         /// Index is the position the model is inserted at.
         /// </summary>
         public void Execute(CurrentProject ctx) {
-            ctx.AddModel(m_index, m_modelType, m_path, m_enforceTPoseOnImport);
+            ctx.ImportAndSelectRig(m_index, m_modelType, m_path, m_enforceTPoseOnImport);
         }
 
         public void Undo(CurrentProject ctx) {
             // Undo looks the model up by the insert index, so models added or removed before it
             // since Execute shift which model is removed.
-            ctx.RemoveModel(ctx.ProjectData.Models[m_index]);
+            ctx.RemoveModel(ctx.ProjectData.Brilemexs[m_index]);
         }
 
         readonly int m_index;

@@ -80,7 +80,7 @@ namespace Brilemex
         /// </summary>
         private void TryAutoMappingBones()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
@@ -180,19 +180,19 @@ namespace Brilemex
 
         private void OnAvatarCreateButtonPressed()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
 
             // An invalid avatar is not applied; the error shown is the last log message caught by
             // CatchRagdollCreationErrors, so it can belong to an unrelated log call.
-            Avatar newAvatar = brilemex.Rig.CreateAvatar();
+            Avatar newAvatar = brilemex.Rig.BuildAvatar();
 
             if (newAvatar.isValid)
             {
                 brilemex.ApplyAvatar(newAvatar);
-                _currentProject.Timeline.CreateBackup();
+                _currentProject.Timeline.SeekCurrentNoAdvance();
                 UI.Notification("Avatar creation successful.");
             }
             else
@@ -244,10 +244,10 @@ namespace Brilemex
             // Leaving the tab drops unsaved edits: the skeleton and human bone list are restored
             // from the original skeleton and the current avatar.
             UpdateCachedBoneNameValues();
-            if (_currentProject.ProjectData.BrilemexInstance != null)
+            if (_currentProject.ProjectData.SelectedBrilemex != null)
             {
-                _currentProject.ProjectData.BrilemexInstance.LandmarkRoot.SetActive(false);
-                _currentProject.ProjectData.BrilemexInstance.Rig.ScaleChanged -= OnAnimatorScaleChanged;
+                _currentProject.ProjectData.SelectedBrilemex.LandmarkRoot.SetActive(false);
+                _currentProject.ProjectData.SelectedBrilemex.Rig.ScaleChanged -= OnAnimatorScaleChanged;
             }
 
             // Cleared so the next OnBrilemexChanged does not unsubscribe or hide a brilemex
@@ -257,7 +257,7 @@ namespace Brilemex
         
         private void OnEnforceTButtonClicked()
         {
-           Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+           Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             
            if (brilemex is null)
                return;
@@ -270,7 +270,7 @@ namespace Brilemex
             }
             
             brilemex.BuildAvatarFromRig();
-            _currentProject.Timeline.CreateBackup();
+            _currentProject.Timeline.SeekCurrentNoAdvance();
             
             UI.Notification("Enforced t-pose.");
         }
@@ -280,7 +280,7 @@ namespace Brilemex
         /// </summary>
         private void AnimatorUpdate()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
            if (brilemex is null)
                return;
             
@@ -300,7 +300,7 @@ namespace Brilemex
         /// <param name="boneName">The new bone name getting selected via the dropdown</param>
         private void OnDropdownValueChanged(BoneMappingButton boneMappingButton, string boneName)
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
            if (brilemex is null)
                return;
 
@@ -361,7 +361,7 @@ namespace Brilemex
                        if (button.SelectedOption == boneName)
                        {
                            button.dropdown.SetValueWithoutNotify(0);
-                           button.dropHandler.UpdateState(false, "");
+                           button.dropHandler.SetToggleAndTooltip(false, "");
                            button.UpdateBoneColors();
                            UpdateCodeDebugBoneOverview(button);
                        }
@@ -377,7 +377,7 @@ namespace Brilemex
                {
                    humanName = humanName,
                    boneName = boneName,
-                   limit = new HumanLimit{useDefaultValues = true}
+                   limit = new UnityEngine.HumanLimit{useDefaultValues = true}
                });
            }
 
@@ -420,7 +420,7 @@ namespace Brilemex
 
         private void OnSaveMappingButtonClicked()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is null)
                 return;
             
@@ -431,10 +431,10 @@ namespace Brilemex
                         ((HumanBodyBones)HumanTrait.BoneName.IndexOf(humanBone.humanName), humanBone.boneName)).ToArray(),
                     true
                 );
-            // The preset is added to the auto-mapping candidates, the dropdown names and the
+            // The preset is added to the auto-mapping candidates, the root bone names and the
             // store, so it appears in all three at once.
             AvatarPresets.BestPresetMapper.Presets.Add(customPreset);
-            AvatarPresets.PresetDropdown.PresetNames.Add(customPreset.RootBoneName);
+            AvatarPresets.RootBoneMapper.BoneNames.Add(customPreset.RootBoneName);
             CustomPresetStore.AddPreset(customPreset);
             LoadingOverlay.OnBoneMappingPresetsChanged.Invoke();
             UI.Notification("Saved custom preset.");
@@ -456,7 +456,7 @@ namespace Brilemex
                 _lastBrilemexInstance.Rig.ScaleChanged -= OnAnimatorScaleChanged;
             }
 
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is not null)
             {
                 brilemex.LandmarkRoot.SetActive(true);
@@ -464,7 +464,7 @@ namespace Brilemex
             }
 
             // Stored even when null, so the next change does not try to unsubscribe again.
-            _lastBrilemexInstance = _currentProject.ProjectData.BrilemexInstance;
+            _lastBrilemexInstance = _currentProject.ProjectData.SelectedBrilemex;
             
             OnAnimatorScaleChanged();
             AnimatorUpdate();
@@ -474,7 +474,7 @@ namespace Brilemex
         {
             // Rig scale 1.0 shows as 100 on the slider; RoundToInt gives whole percent, so 1.234
             // shows as 123. Assumes a brilemex is loaded.
-            m_BoneMappingGenerateAvatar.progressSlider.SetValueWithoutNotify(Mathf.RoundToInt(_currentProject.ProjectData.BrilemexInstance.Rig.Scale * 100.0f));
+            m_BoneMappingGenerateAvatar.progressSlider.SetValueWithoutNotify(Mathf.RoundToInt(_currentProject.ProjectData.SelectedBrilemex.Rig.Scale * 100.0f));
         }
 
         /// <summary>
@@ -483,15 +483,15 @@ namespace Brilemex
         /// </summary>
         private void UpdateCachedBoneNameValues()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is not null && brilemex.PoseVisualizer.Animator)
             {
-                // Copies by index, so SkeletonBones must hold at least as many entries as
-                // OriginalSkeletonBones.
-                for (int i = 0; i < brilemex.Rig.OriginalSkeletonBones.Count; i++)
+                // Copies by index, so RigBones must hold at least as many entries as
+                // SkeletonBones, the copy kept at construction.
+                for (int i = 0; i < brilemex.Rig.SkeletonBones.Count; i++)
                 {
-                    brilemex.Rig.SkeletonBones[i] =
-                        brilemex.Rig.OriginalSkeletonBones[i];
+                    brilemex.Rig.RigBones[i] =
+                        brilemex.Rig.SkeletonBones[i];
                 }
 
                 brilemex.Rig.HumanBones.Clear();
@@ -506,7 +506,7 @@ namespace Brilemex
 
         private void ResetChangesMade()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
@@ -516,11 +516,11 @@ namespace Brilemex
             UpdateCachedBoneNameValues();
             UpdateAllDropdownOptions();
             
-            Avatar avatar = brilemex.Rig.CreateAvatar();
+            Avatar avatar = brilemex.Rig.BuildAvatar();
             if (avatar.isValid)
             {
                 brilemex.ApplyAvatar(avatar);
-                _currentProject.Timeline.CreateBackup();
+                _currentProject.Timeline.SeekCurrentNoAdvance();
             }
             
             UI.Notification("Reverted changes.");
@@ -529,7 +529,7 @@ namespace Brilemex
         [Availability]
         private void UpdateAllDropdownOptions()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is null) return;
 
             List<string> names = new List<string>() { };
@@ -558,7 +558,7 @@ namespace Brilemex
                 if (theAutomappedBone == null)
                 {
                     bone.dropdown.SetValueWithoutNotify(0);
-                    bone.dropHandler.UpdateState(false, "");
+                    bone.dropHandler.SetToggleAndTooltip(false, "");
                 }
                 else
                 {
@@ -567,7 +567,7 @@ namespace Brilemex
                         .FindIndex(option => option.text == theAutomappedBone);
                     
                     bone.dropdown.SetValueWithoutNotify(index);
-                    bone.dropHandler.UpdateState(true, theAutomappedBone);
+                    bone.dropHandler.SetToggleAndTooltip(true, theAutomappedBone);
                 }
 
                 UpdateCodeDebugBoneOverview(bone);
@@ -585,7 +585,7 @@ namespace Brilemex
 
         private void OnScaleSliderChanged(float sliderValue)
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             foreach (Transform child in brilemex.PoseVisualizer.Animator.transform)
             {
                 // Scales each direct child from the rig's stored skeleton values, not the current
@@ -609,7 +609,7 @@ namespace Brilemex
         {
             // The undoable command is recorded once when dragging ends; changes during the drag
             // only preview the scale.
-            UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(_currentProject.ProjectData.BrilemexInstance, m_BoneMappingGenerateAvatar.progressSlider.value / 100f));
+            UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(_currentProject.ProjectData.SelectedBrilemex, m_BoneMappingGenerateAvatar.progressSlider.value / 100f));
         }
     }
 }
