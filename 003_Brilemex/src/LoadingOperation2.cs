@@ -9,7 +9,7 @@ namespace Brilemex
       public LoadingOperation2(Action action, string loadingMessage)
       {
          this.action = action;
-         LoadingMessage3 = loadingMessage;
+         LoadingMessage = loadingMessage;
       }
       private readonly Action action;
 
@@ -18,9 +18,9 @@ namespace Brilemex
       /// </summary>
       public void Dispose() => Finished?.Invoke();
 
-      public string LoadingMessage3 { get; }
+      public string LoadingMessage { get; }
 
-      public bool IsFinished { get; private set; }
+      public bool HasFinished { get; private set; }
 
       /// <summary>
       /// Runs the whole action synchronously. Nothing here stops a second call from running it
@@ -29,7 +29,7 @@ namespace Brilemex
       public void Update()
       {
          action();
-         IsFinished = true;
+         HasFinished = true;
       }
    }
 }
