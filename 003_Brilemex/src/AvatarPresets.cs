@@ -92,7 +92,7 @@ namespace Brilemex
                 // "Hand.L" compare equal under this mapper.
                 mapper.CaseInsensitive = IsEnabled;
                 mapper.BonesMapping = _mappings
-                    .Select(mapping => new BoneMapping(mapping.HumanBone, new TriLibCore.General.HumanLimit { useDefaultValues = true }, new[] { mapping.BoneName })).ToList();
+                    .Select(mapping => new BoneMapping(mapping.HumanBone, new HumanLimit { useDefaultValues = true }, new[] { mapping.BoneName })).ToList();
                 return mapper;
             }
         }

@@ -33,7 +33,7 @@ namespace Brilemex
                     if (BoneGroups.FingerBones.Contains(bone) == false || transform.name.Contains("toe") == false)
                     {
                         output.Add(
-                            new BoneMapping(bone, new TriLibCore.General.HumanLimit { useDefaultValues = true }, new[] { boneName }),
+                            new BoneMapping(bone, new HumanLimit { useDefaultValues = true }, new[] { boneName }),
                             transform);
                         continue;
                     }

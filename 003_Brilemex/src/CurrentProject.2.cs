@@ -17,10 +17,10 @@ namespace Brilemex
                 // is used instead. Demo paths are resolved under StreamingAssets.
                 var resolvedPath = type switch
                 {
-                    BrilemexModelType.Prime => Brilemex.PrimePath,
-                    BrilemexModelType.RBX => Brilemex.R15Path,
+                    BrilemexModelType.Default => Brilemex.PrimePath,
+                    BrilemexModelType.Roblox => Brilemex.R15Path,
                     BrilemexModelType.Motorica => Brilemex.MotoricaPath,
-                    BrilemexModelType.Demo => Path.Combine(
+                    BrilemexModelType.DemoAsset => Path.Combine(
                         Application.streamingAssetsPath, "DemoAssets", "Characters", path
                     ),
                     _ => path
@@ -30,11 +30,11 @@ namespace Brilemex
 
                 // A Mash model with a video path is instantiated from the raw path and skips the
                 // existence check below, because instance is no longer null.
-                if (type == BrilemexModelType.Mash && HasVideoPath(path))
+                if (type == BrilemexModelType.Builtin && HasVideoPath(path))
                 {
                     instance = InstantiateModel(path);
                 }
-                else if (type == BrilemexModelType.Prime)
+                else if (type == BrilemexModelType.Default)
                 {
                     instance = Instantiate(PrimePrefab);
                     // Prime always records PrimePath, whatever path the caller passed in.
@@ -47,7 +47,7 @@ namespace Brilemex
                     // below.
                     if (ModelImporter.IsDefaultFbxModel(resolvedPath))
                     {
-                        type = BrilemexModelType.Prime;
+                        type = BrilemexModelType.Default;
                         instance = Instantiate(PrimePrefab);
                     }
                 }
@@ -67,7 +67,7 @@ namespace Brilemex
                         //Path no longer exists, use prime as a failsafe measure and just define the original path for relinking purposes
                         relativePath = path;
                         path = Brilemex.PrimePath;
-                        type = BrilemexModelType.Prime;
+                        type = BrilemexModelType.Default;
                         instance = Instantiate(PrimePrefab);
                     }
                     else
@@ -82,8 +82,8 @@ namespace Brilemex
                 brilemex.ModelType = type;
                 brilemex.UserName = type switch
                 {
-                    BrilemexModelType.Prime => "Prime",
-                    BrilemexModelType.RBX => "Roblox-style",
+                    BrilemexModelType.Default => "Prime",
+                    BrilemexModelType.Roblox => "Roblox-style",
                     _ => brilemex.UserName
                 };
 
@@ -115,7 +115,7 @@ namespace Brilemex
                 }
 
                 //Assign this brilemex an incrementing color
-                if (brilemex.ModelType != BrilemexModelType.Custom && ProjectData.Brilemexs.Count > 1)
+                if (brilemex.ModelType != BrilemexModelType.Imported && ProjectData.Brilemexs.Count > 1)
                 {
                     // The loop breaks after the first uncoloured match, so at most one earlier
                     // brilemex is coloured per import.
@@ -164,7 +164,7 @@ namespace Brilemex
             }
 
             // The count is used as the index so the character is appended at the end of the list.
-            StartCoroutine(ImportModelRoutine(ProjectData.Brilemexs.Count, BrilemexModelType.Custom,
+            StartCoroutine(ImportCharacter(ProjectData.Brilemexs.Count, BrilemexModelType.Imported,
                 extensions[0].Name, IsBusy));
         }
 
@@ -194,7 +194,7 @@ namespace Brilemex
 
             v2 = extensions[0].Name;
 
-            StartCoroutine(LoadTextureAndDepthRoutine(v, v2));
+            StartCoroutine(ImportSkyboxTexture(v, v2));
         }
 
         public void ImportSkyboxTexture()
@@ -207,7 +207,7 @@ namespace Brilemex
                 return;
             }
 
-            StartCoroutine(LoadImageRoutine(extensions[0].Name));
+            StartCoroutine(ImportSkybox(extensions[0].Name));
         }
 
         public void ImportProcessedSkyboxWithDepth()
@@ -234,7 +234,7 @@ namespace Brilemex
 
             v2 = extensions[0].Name;
 
-            StartCoroutine(ProcessTextureAndDepthRoutine(v, v2));
+            StartCoroutine(ImportSkybox(v, v2));
         }
 
         public void ImportFiles(IReadOnlyList<string> paths,
@@ -244,7 +244,7 @@ namespace Brilemex
             // caption, instead of starting on this component.
             Layout.StartTask(
                 new CoroutineRunner2(
-                    CalibrateVideosRoutine(paths, index, colorIndex, disablePreview),
+                    ImportVideos(paths, disablePreview, index, colorIndex),
                     "Importing...", null, null, false));
         }
 
@@ -287,7 +287,7 @@ namespace Brilemex
                     brilemex.UserName, null, null);
             }
 
-            Timeline.Refresh();
+            Timeline.SeekCurrentNoAdvance();
             return brilemex;
         }
 
@@ -367,7 +367,7 @@ namespace Brilemex
                 }
             }
 
-            Timeline.Refresh();
+            Timeline.SeekCurrentNoAdvance();
         }
 
         public void OpenProject()
@@ -380,9 +380,7 @@ namespace Brilemex
                 return;
             }
 
-            // The chosen project file is passed to ProcessVideoRoutine rather than straight to
-            // LoadProject.
-            StartCoroutine(ProcessVideoRoutine(extensions[0].Name));
+            LoadProject(extensions[0].Name);
             FlatUi.Refresh();
         }
     }

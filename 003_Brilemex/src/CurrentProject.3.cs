@@ -49,7 +49,7 @@ namespace Brilemex
                 return;
             }
 
-            StartCoroutine(LoadBrilemexRoutine(brilemex, paths[0].Name));
+            StartCoroutine(RelinkRig(brilemex, paths[0].Name));
         }
 
         public void RelinkVideo(VideoAnimationAsset video)

@@ -1,10 +1,7 @@
 using Brilemex.AnimationIO;
 using static Brilemex.CameraCalibration;
-using Brilemex.Gvhmr;
-using Brilemex.Hmr2;
 using Brilemex.Panels;
 using Brilemex.Serialization;
-using Brilemex.VideoManagement;
 using SimpleFileBrowser;
 using System;
 using System.Collections;
@@ -143,126 +140,6 @@ namespace Brilemex
             return new PlayableTake(ProjectData.SelectedBrilemex, animation.Name, animationSet, null, true);
         }
 
-        private IEnumerator LoadProjectRoutine(string path)
-        {
-            // Waits until the file structure exists, because the export job is queued on it.
-            yield return new WaitWhile(() => projectFileStructure == null);
-            UI.Notification(path);
-            yield return projectFileStructure.Enqueue(new FFmpegExportAudioVideoJob(ffmpegPath: FFmpeg.path,
-                                                                                    inputPath: path,
-                                                                                    outputPath: AssetsPath.PlatformSpecific(Path.Combine(ProjectPath, Path.GetFileName(path))),
-                                                                                    null,
-                                                                                    ffmpegQuery: $"-i \"{path}\" -vf \"scale=1280:-2\" -crf 30 -tune film -preset veryfast \"{AssetsPath.PlatformSpecific(Path.Combine(ProjectPath, Path.GetFileNameWithoutExtension(path)))}.mp4\""));
-        }
-
-        private IEnumerator ImportModelRoutine(int index, BrilemexModelType modelType, string path, bool enforceTPoseOnImport)
-        {
-            yield return 0;
-
-            string importPath = Path.Combine(ProjectPath, Path.GetFileName(path));
-
-            var model = new Brilemex(123, modelType)
-                        {
-                            path = AssetsPath.PlatformSpecific(importPath),
-                            FPS = 30,
-                            name = Path.GetFileName(importPath)
-                        };
-            // Assigned before loading so the entry already points at the model while loaders run;
-            // it is assigned again once loading is finished.
-            VideoEntries[index].modelData = model;
-
-            foreach (var ass in fbxModel.assetLoaders)
-            {
-                ass.LoadModelFromURI(path, model.path, null, null, fbxModel.assetPostProcessors, model, null);
-            }
-
-            UI.Notification($"adding model {path}");
-            // Only when the model has no animation of its own are sibling files searched for
-            // motion to import.
-            if (!CheckAnimationAvailability.Animation(model))
-            {
-                string[] files = Array.Empty<string>();
-                try
-                {
-                    var metaPath = AssetsPath.PlatformSpecific(path);
-                    var goUpAndScan = Path.GetDirectoryName(metaPath);
-                    // Scans the source folder for files with the same extension as the model; a
-                    // path with no dot makes Substring throw, which the catch logs and leaves the
-                    // list empty.
-                    files = Directory.GetFiles(goUpAndScan, "*" + path.Substring(path.LastIndexOf('.')));
-                }
-                catch (Exception e)
-                {
-                    UI.Notification(e.Message);
-                }
-
-                foreach (var file in files)
-                {
-                    if (CheckIfTextureOrAvatar.Animation(file) == true)
-                    {
-                        yield return ModelBoneStructure.ImportAnimationIntoBrilemex(file, model, enforceTPoseOnImport,  () => { });
-                        UI.Notification($"add motion only: {file}");
-                    }
-                }
-            }
-
-            foreach (var brilemex in fbxModel.brilemexs)
-            {
-                VideoManagement.Project.AddNewModel(brilemex);
-            }
-
-            VideoEntries[index].modelData = model;
-            makeModelVisible(model);
-            // Marked calibrated only after the model is visible and registered, just before ground
-            // alignment.
-            model.Calibrated = true;
-
-            {
-                // The operator is disposed when this block ends, and it shadows the field of the
-                // same name only inside the block.
-                using var fbxModel = new GVHMR.GvhmrModelOperator(model);
-                if (fbxModel.TryCalcGroundAlign(out var groundAlign))
-                    fbxModel.ApplyGroundAlign(groundAlign);
-            }
-
-            UI.Notification($"Model imported");
-        }
-
-        private IEnumerator CalibrateVideosRoutine(IReadOnlyList<string> paths, int calibrationFrame = -1, int calibrationVideoIndex = -1, bool createRigs = false)
-        {
-            ProjectFileStructure = new ProjectFileStructure(rootPath: ProjectPath, generateFolders: true);
-            yield return 0;
-
-            ConvertVideos(paths, list =>
-                                 {
-                                     foreach (string videoPath in list)
-                                     {
-                                         StartCoroutine(LoadProjectRoutine(videoPath));
-                                     }
-
-                                     // Multi-video calibration and rig creation run only with two
-                                     // or more converted videos; a single video is just loaded.
-                                     if (list.Count > 1 && (createRigs || calibrationFrame != -1))
-                                     {
-                                         if (!this.progressBar.isDisplayed)
-                                         {
-                                             this.progressBar.SetUp("Please wait (1/1)");
-                                         }
-
-                                         if (calibrationFrame != -1)
-                                         {
-                                             // Calibration takes the video count and the chosen
-                                             // video index, not the calibration frame.
-                                             Mode.Calibration(list.Count, calibrationVideoIndex);
-                                         }
-
-                                         if (createRigs)
-                                         {
-                                             CreateRigs(list.Count);
-                                         }
-                                     }
-                                 });
-        }
         #region Import and Save project
         private GameObject InstantiateModel(string path)
         {
@@ -315,23 +192,6 @@ namespace Brilemex
             }
         }
 
-        private IEnumerator ProcessVideoRoutine(string path)
-        {
-            yield return null;
-            void FinalizeLoadedBrilemexs(Brilemex[] md)
-            {
-                foreach (var brilemex in md)
-                {
-                    brilemex.Initialize();
-                }
-            }
-
-            // The current project is released before the new one loads so that the two never
-            // coexist.
-            this.DisposeCurrentProject();
-            yield return Importer.LoadProject(path, progressBar, FinalizeLoadedBrilemexs);
-        }
-
         private void OnDestroy()
         {
             try
@@ -367,33 +227,9 @@ namespace Brilemex
             PanelService.Dispose();
         }
 
-        private IEnumerator LoadBrilemexRoutine(Brilemex a, string path)
-        {
-            Directory.CreateDirectory(path);
-            yield return 0;
-            // The brilemex is written to the new folder before the current project is disposed,
-            // so the saved data does not depend on the old project.
-            new Serializer(() => a.ToJson(false)).Save(path);
-
-            DisposeCurrentProject();
-            ProjectFileStructure = new ProjectFileStructure(rootPath: path, generateFolders: true);
-            yield return ProjectFileStructure.Enqueue(null);
-
-            yield return Importer.LoadProject(path, progressBar, md =>
-                                                                 {
-                                                                     foreach (Brilemex marion in md)
-                                                                     {
-                                                                         marion.Initialize();
-                                                                     }
-                                                                 });
-            // The path and name are updated only after loading has finished.
-            ProjectPath = path;
-            this.name = PathFacts.GetDirectoryName(path);
-        }
-
         private void RunVideoImport(VideoAnimationAsset videoAnimation, string path)
         {
-            StartCoroutine(VideoImportRoutine(videoAnimation, path));
+            StartCoroutine(RelinkVideoFile(path, videoAnimation));
         }
 
         private void SwitchProject(BrilemexProject project, string path)

@@ -295,7 +295,7 @@ namespace Brilemex
             ReactiveGraph.Instance.FlushRecompute();
         }
 
-        private Brilemex LoadModel(global::Brilemex.Serialization.BrilemexModelType loadType, string assetUri, bool select) => Open(0, loadType, assetUri, select);
+        private Brilemex LoadModel(global::Brilemex.Serialization.BrilemexModelType loadType, string assetUri, bool select) => ImportRig(0, loadType, assetUri, select);
 
         private void SaveProjectAs(string path) {
             void Save()

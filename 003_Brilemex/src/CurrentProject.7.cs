@@ -116,7 +116,7 @@ namespace Brilemex
 			yield return null;
 			try {
 				var takes = ProjectData.Takes;
-				var target = ProjectData.RetargetTarget;
+				var target = ProjectData.SelectedBrilemex;
 				var name = Path.GetFileName(path);
 				var animationSet = new AnimationSet(Avatar, null, null, null, null, null, null, null);
 				animationSet.Audio = new AudioTrack(WavAudio.LoadClipFromFile(path, "", false));
@@ -133,7 +133,7 @@ namespace Brilemex
 			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
-				AssetImporter.ImportSkybox(path, null);
+				AssetImporter.LoadSkybox(path, null);
 			} catch (Exception exception) {
 				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null
@@ -146,7 +146,7 @@ namespace Brilemex
 			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
-				AssetImporter.ImportSkybox(pathToTexture, pathToDepth);
+				AssetImporter.LoadSkybox(pathToTexture, pathToDepth);
 			} catch (Exception exception) {
 				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null

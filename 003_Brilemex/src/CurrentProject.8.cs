@@ -30,7 +30,7 @@ namespace Brilemex
                 // the using block.
                 try
                 {
-                    Importer2D.LoadSkybox(pathToTexture, pathToDepth);
+                    Importer2D.LoadTextures(pathToTexture, pathToDepth);
                 }
                 catch (Exception ex)
                 {
@@ -142,7 +142,7 @@ namespace Brilemex
                         avatar = null;
                         foreach (Brilemex existing in ProjectData.Brilemexs)
                         {
-                            if (existing.ModelType == BrilemexModelType.Rig)
+                            if (existing.ModelType == BrilemexModelType.Default)
                             {
                                 if (rigIndex == i)
                                 {
@@ -155,20 +155,20 @@ namespace Brilemex
 
                         if (avatar == null)
                         {
-                            avatar = AddModel(ProjectData.Brilemexs.Count, BrilemexModelType.Rig, Brilemex.PrimePath, false);
+                            avatar = ImportRig(ProjectData.Brilemexs.Count, BrilemexModelType.Default, Brilemex.PrimePath, false);
                         }
                     }
                     else
                     {
                         // This is null when the project has no brilemexs and no selection, and
                         // the take is then added with no avatar.
-                        avatar = ProjectData.SelectedModel ?? ProjectData.Brilemexs.FirstOrDefault();
+                        avatar = ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
                     }
 
-                    takes[i] = ProjectData.AddVideoTake(paths[i], width, height, new Timebase(frameRate), frameCount, avatar);
+                    takes[i] = ProjectData.AddTake(paths[i], width, height, new Timebase(frameRate), frameCount, avatar);
                     // Each successful import becomes the current take in turn, so the last
                     // successful path ends up current.
-                    ProjectData.CurrentTake = takes[i];
+                    ProjectData.SelectedTake = takes[i];
                 }
             }
 
@@ -203,7 +203,7 @@ namespace Brilemex
                 {
                     try
                     {
-                        StartCoroutine(TranscodeVideosAndImport(failedPaths));
+                        StartCoroutine(ConvertModels(failedPaths, new Progress<float>(), CancellationToken.None, converted => StartCoroutine(ImportVideos(converted, createRigs, calibrationFrame, calibrationVideoIndex))));
                     }
                     catch (Exception ex)
                     {
@@ -219,13 +219,13 @@ namespace Brilemex
                 ILoadingTask calibrationTask = Mode.CalibrateFrame(takes[calibrationVideoIndex], calibrationFrame);
                 // The take is synced to the timeline only after the calibration task raises
                 // Finished.
-                calibrationTask.Finished += () => Timeline.SyncTakeCalibration(takes[calibrationVideoIndex]);
+                calibrationTask.Finished += () => Timeline.SeekCurrentNoAdvance();
                 Layout.StartTask(calibrationTask);
             }
 
             if (createRigs)
             {
-                Timeline.Refresh();
+                Timeline.SeekCurrentNoAdvance();
             }
         }
 
@@ -241,8 +241,8 @@ namespace Brilemex
                 int index = ProjectData.Brilemexs.IndexOf(brilemex);
 
                 RemoveModel(brilemex);
-                // Note that the replacement is loaded as a Character model, not a Rig.
-                Brilemex newBrilemex = LoadModelAt(index, BrilemexModelType.Character, path, brilemex.EnforceTPoseOnImport);
+                // Note that the replacement is loaded as an imported model, not the default rig.
+                Brilemex newBrilemex = ImportRig(index, BrilemexModelType.Imported, path, brilemex.EnforceTPoseOnImport);
 
                 foreach (var track in Model.Tracks)
                 {

@@ -1,14 +1,5 @@
 using Brilemex;
-using Brilemex.Editor.CommandLine;
-using Brilemex.Editor.ProjectStructure;
-using Brilemex.ImportExport;
-using Brilemex.ImportExport.IFCs;
-using Brilemex.BrilemexScene;
-using Brilemex.MotionTransfer;
-using Brilemex.MotionTransfer.Animation;
-using Brilemex.ProxyList;
 using Brilemex.Serialization;
-using Brilemex.SMPL;
 using RootMotion.FinalIK;
 using System;
 using System.Collections;
@@ -86,12 +77,12 @@ public sealed partial class CurrentProject : MonoBehaviour
                 }
                 // Frame rates count as equal within 0.01. For example, 29.97 against 30 differs by
                 // 0.03 and is reported.
-                if (Math.Abs(videoAnimation.FrameRate.ToDouble() - (double)frame_rate) > 0.01)
+                if (Math.Abs(videoAnimation.FrameRate.AsDouble() - (double)frame_rate) > 0.01)
                 {
                     issues +=
                         $"\n" +
                         $" - Original video had frame rate " +
-                        $"{videoAnimation.FrameRate.ToDouble()}" +
+                        $"{videoAnimation.FrameRate.AsDouble()}" +
                         $", but this video has {(double)frame_rate}.";
                 }
                 // Any mismatch leaves videoAnimation.Path unchanged. The user is only told what

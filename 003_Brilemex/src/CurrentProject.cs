@@ -333,16 +333,16 @@ namespace Brilemex
             // silently.
             var paths = StandaloneFileBrowser.OpenFilePanel("Import Animations", "", CharacterFileFilters, false);
             if (paths.Count == 0 || !paths[0].HasData) return;
-            StartCoroutine(LoadProjectRoutine(paths[0].Name));
+            StartCoroutine(ImportAnimation(paths[0].Name));
         }
 
         public void ImportAudio()
         {
             // Same single-file selection as ImportAnimations, but the chosen file goes to
-            // LoadVideoRoutine.
+            // ImportAudio(string).
             var paths = StandaloneFileBrowser.OpenFilePanel("Import Audio", "", WavFilters, false);
             if (paths.Count == 0 || !paths[0].HasData) return;
-            StartCoroutine(LoadVideoRoutine(paths[0].Name));
+            StartCoroutine(ImportAudio(paths[0].Name));
         }
     }
 }

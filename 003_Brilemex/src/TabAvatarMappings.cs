@@ -378,7 +378,7 @@ namespace Brilemex
                {
                    humanName = humanName,
                    boneName = boneName,
-                   limit = new UnityEngine.HumanLimit{useDefaultValues = true}
+                   limit = new HumanLimit{useDefaultValues = true}
                });
            }
 
