@@ -20,7 +20,7 @@ namespace Brilemex
 		{
 			var (length, channels, frequency, data) = ParseWavData(bytes);
 
-			var clip = AudioClip.Create(name, length, channels, frequency, stream);
+			var clip = AudioClip.Create(name, length / channels, channels, frequency, stream);
 			clip.SetData(data, 0);
 			return clip;
 		}
@@ -107,7 +107,7 @@ namespace Brilemex
 						data[i] = value;
 					}
 					// length is the count of interleaved values across all channels, not frames
-					// per channel.
+					// per channel, so clips are created with length / channels frames.
 					return (numSamples, numChannels, sampleRate, data);
 				}
 				else
@@ -146,7 +146,7 @@ namespace Brilemex
 
 			var (length, channels, frequency, data) = parseTask.Result;
 
-			var clip = AudioClip.Create(name, length, channels, frequency, stream);
+			var clip = AudioClip.Create(name, length / channels, channels, frequency, stream);
 			// Yields between steps so create, fill and callback land on separate frames.
 			yield return null;
 			clip.SetData(data, 0);
