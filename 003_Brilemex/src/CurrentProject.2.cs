@@ -269,7 +269,7 @@ namespace Brilemex
             }
 
             ImportFiles(files, -1, -1, false);
-            FlatUi.Refresh();
+            FlatUi.LeftSide.Tabs.Refresh();
         }
 
         public Brilemex ImportAndSelectRig(int index,
@@ -381,7 +381,7 @@ namespace Brilemex
             }
 
             LoadProject(extensions[0].Name);
-            FlatUi.Refresh();
+            FlatUi.LeftSide.Tabs.Refresh();
         }
     }
 }

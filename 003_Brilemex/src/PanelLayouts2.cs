@@ -31,8 +31,8 @@ namespace Brilemex
                     [
                         new FramedPanel(
                             new ConditionalPanel(() => project.ActiveTake == BrilemexProject.Mode.Takes,
-                                TextPanel.Header("Timeline Preview").WithFontStyle(FontStyles.Bold),
-                                TextPanel.Header("Timeline Preview")),
+                                TextPanel.Label("Timeline Preview").Bold(FontStyles.Bold),
+                                TextPanel.Label("Timeline Preview")),
                             float.PositiveInfinity,
                             20f,
                             TextAnchor.MiddleCenter,
@@ -159,13 +159,13 @@ namespace Brilemex
                                                     : project.Overlay.ShouldRecord
                                                         ? "Recording in progress."
                                                         : "",
-                                            ButtonControl.ButtonStyle.Primary,
+                                            ButtonControl.ButtonTheme.Light,
                                             project.Overlay.Countdown < 0 && project.ProjectData.SelectedWebcam is not null && !project.Overlay.ShouldRecord,
                                             (string?)null),
                                         new ConditionalPanel(
                                             () => project.Overlay is { } capture &&
                                                   (capture.CalibrationStatus == VideoCalibrationStatus.NotCalibrated ||
-                                                   capture.CalibrationStatus == VideoCalibrationStatus.Calibrated && !capture.UpperBodyMode),
+                                                   capture.CalibrationStatus == VideoCalibrationStatus.UpperBody && !capture.UpperBodyMode),
                                             new TextPanel("Not Calibrated."),
                                             null
                                         ),
@@ -207,7 +207,7 @@ namespace Brilemex
                                                 { Countdown: < 0 } => "",
                                                 { } => "Calibration in progress."
                                             },
-                                            ButtonControl.ButtonStyle.Primary,
+                                            ButtonControl.ButtonTheme.Light,
                                             () => project.Overlay switch
                                             {
                                                 { Countdown: < 0, ShouldRecord: true, IsRecording: true } => true,
@@ -305,7 +305,7 @@ namespace Brilemex
                 get
                 {
                     var dragSplit = _dragSplit;
-                    return Mathf.Clamp(dragSplit ?? Settings.TimelinePreviewSplit.Value, MinSplit, MaxSplit);
+                    return Mathf.Clamp(dragSplit ?? Settings.TimelinePreviewSplit.Value5, MinSplit, MaxSplit);
                 }
             }
 
@@ -367,7 +367,7 @@ namespace Brilemex
                     // Saves the last dragged value once. Clearing the drag value makes Split read
                     // the saved setting again.
                     if (_dragSplit is { } value)
-                        Settings.TimelinePreviewSplit.Value = value;
+                        Settings.TimelinePreviewSplit.Value5 = value;
                     _dragSplit = null;
                 };
             }
@@ -490,7 +490,7 @@ namespace Brilemex
                         {
                             // The setting is written first, and each visualizer then reads it
                             // back, so all of them match the stored value.
-                            Settings.ShowMeshes.Value = v;
+                            Settings.ShowMeshes.Value3 = v;
                             foreach (var model in project.ProjectData.Brilemexs)
                             {
                                 model.TakeVisualizer.ShowMesh = (bool)Settings.ShowMeshes;
