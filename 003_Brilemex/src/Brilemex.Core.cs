@@ -202,7 +202,7 @@ namespace Brilemex {
         }
 
         /// <summary>Callback (native shim).</summary>
-        [AOT.MonoPInvokeCallback(typeof(DroidcamReceiverPlugin.Callback))]
+        [AOT.MonoPInvokeCallback(typeof(DroidCamNative.FrameCallback))]
         static void _Callback(nint instance, int stride, int width, int height, nint frame, ulong ts) {
             ((DroidcamReceiver) GCHandle.FromIntPtr(instance).Target).Callback(stride, width, height, frame, ts);
         }

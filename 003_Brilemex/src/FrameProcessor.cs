@@ -20,7 +20,7 @@ namespace Brilemex
             Large,
         }
 
-        public static Task<Matrix3x4> ExtractFrameAsync(string videoPath, int frame = 0, FrameSize size = FrameSize.Large, VideoTransformation transformation = VideoTransformation.Unspecified, IProgress<float>? progress = null, CancellationToken cancellation = default)
+        public static Task<Matrix3x4> ExtractFrameAsync(string videoPath, int frame = 0, FrameSize size = FrameSize.Large, VideoTransformation transformation = VideoTransformation.None, IProgress<float>? progress = null, CancellationToken cancellation = default)
         {
             // The process I/O blocks, so it runs on the thread pool. If the token is already
             // cancelled, the task is cancelled before it starts.

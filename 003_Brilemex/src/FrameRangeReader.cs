@@ -47,6 +47,12 @@ namespace Brilemex
 
         public int Height3 => reader.Width2;
 
+        Timebase IVideoReader.FrameRate => FrameRate3;
+
+        int IVideoReader.Width => Width3;
+
+        int IVideoReader.Height => Height3;
+
         private int framesRead;
         /// <summary>
         /// The number of frames this reader has read successfully.

@@ -35,6 +35,14 @@ namespace Brilemex {
         NativeContext(IntPtr pointer) => ptr = pointer;
 
         public IntPtr Handle => ptr;
+
+        public IntPtr header => ptr;
+
+        public Exception takeException() => GetErrors();
+
+        public Exception GetLastError() => GetErrors();
+
+        public Exception GetLastException() => GetErrors();
         
         public void Reset()
         {

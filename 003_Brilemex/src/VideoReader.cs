@@ -191,6 +191,12 @@ namespace Brilemex
         /// </summary>
         public int Height2 => width;
 
+        Timebase IVideoReader.FrameRate => FrameRate2;
+
+        int IVideoReader.Width => Width2;
+
+        int IVideoReader.Height => Height2;
+
         /// <summary>
         /// Probes the width, height, frame rate and frame count of the video
         /// </summary>
