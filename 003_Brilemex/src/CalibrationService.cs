@@ -167,7 +167,7 @@ namespace Brilemex
 
             CameraCapture capture = currentProject.Overlay;
             VideoCalibrationStatus status = fullBody ? VideoCalibrationStatus.FullBody : VideoCalibrationStatus.UpperBody;
-            CameraCapture.WebcamProfileList? profiles = currentProject.ProjectData.WebcamProfiles;
+            CameraCapture.WebcamProfileList? profiles = currentProject.ProjectData.SelectedWebcam;
             // Profile key bytes are passed only when the project has webcam profiles, otherwise
             // null.
             capture.ApplyCalibration(status, intrinsics, extrinsics, profiles.HasValue ? profiles.GetValueOrDefault().keyBytes : null);

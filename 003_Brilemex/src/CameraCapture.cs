@@ -152,7 +152,7 @@ public sealed unsafe class CameraCapture : IDisposable {
 
   private FullHumanPose _fullCapturePose;
 
-  private readonly ScalarOneEuroFilter[] _cameraSmoothingFilters;
+  private readonly OneEuroFilter[] _cameraSmoothingFilters;
 
   private readonly StateCell<bool> _shouldRecord = new StateCell<bool>(false, null, "Capture.ShouldRecord");
 
@@ -289,7 +289,7 @@ public sealed unsafe class CameraCapture : IDisposable {
         this._projectionMatrix[y * 3 + x] = cameraMatrix[y, x];
       }
     }
-    for(int i = 0; i < distortion.Count; i++) {
+    for(int i = 0; i < distortion.Length; i++) {
       this._poseMatrix[i] = distortion[i];
     }
     this.CameraMatrix = cameraMatrix;
@@ -320,9 +320,9 @@ public sealed unsafe class CameraCapture : IDisposable {
 
     this._visualizationReaction = new Reaction(this.updateTrackingVisualization, null, null);
 
-    this._cameraSmoothingFilters = new ScalarOneEuroFilter[42];
+    this._cameraSmoothingFilters = new OneEuroFilter[42];
     for(int i = 0; i < this._cameraSmoothingFilters.Length; i++) {
-      this._cameraSmoothingFilters[i] = new ScalarOneEuroFilter(30f, 0.9f, 0.6f, 1f);
+      this._cameraSmoothingFilters[i] = new OneEuroFilter(30f, 0.9f, 0.6f, 1f);
     }
   }
 
@@ -395,7 +395,7 @@ public sealed unsafe class CameraCapture : IDisposable {
           this._projectionMatrix[i * 3 + j] = cameraMatrix[i, j];
         }
       }
-      for(int i = 0; i < distortion.Count; i++) {
+      for(int i = 0; i < distortion.Length; i++) {
         this._poseMatrix[i] = distortion[i];
       }
       this.CameraMatrix = cameraMatrix;
@@ -588,7 +588,7 @@ public sealed unsafe class CameraCapture : IDisposable {
           // One filter per landmark index, created for 42 entries, so skeleton.Count3 must not
           // exceed 42.
           for(int i = 0; i < skeleton.Count3; i++) {
-            skeleton[i] = this._cameraSmoothingFilters[i].filter(skeleton[i], bodyScale, Time.unscaledTime);
+            skeleton[i] = this._cameraSmoothingFilters[i].Filter(skeleton[i], bodyScale, Time.unscaledTime);
           }
         }
 
@@ -627,7 +627,7 @@ public sealed unsafe class CameraCapture : IDisposable {
         this._projectionMatrix[i * 3 + j] = camera[i, j];
       }
     }
-    for (int i = 0; i < distortion.Count; i++) {
+    for (int i = 0; i < distortion.Length; i++) {
       this._poseMatrix[i] = distortion[i];
     }
 
@@ -738,7 +738,7 @@ public sealed unsafe class CameraCapture : IDisposable {
     }
     frameCount = convertedProbe.Result.Item4;
 
-    var take = project.ProjectData.CreateTake(
+    var take = project.ProjectData.AddTake(
       conversion.Result,
       width,
       height,
@@ -753,7 +753,7 @@ public sealed unsafe class CameraCapture : IDisposable {
       take.AnimationBundle.Calibration.CameraMatrix = project.Overlay.CameraMatrix;
       take.AnimationBundle.Calibration.Distortion = project.Overlay.Distortion;
     }
-    project.ProjectData.CurrentTake = take;
+    project.ProjectData.SelectedTake = take;
     // The raw file is deleted only after the take references the converted output; any exception
     // earlier leaves it on disk.
     File.Delete(path);

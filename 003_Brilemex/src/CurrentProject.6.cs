@@ -224,7 +224,7 @@ namespace Brilemex
             // each time it throws.
             try
             {
-                Filter.Connection.EnsureSupport();
+                Filter.ConnectionManager.Update();
             }
             catch(ConnectionFatalException)
             {

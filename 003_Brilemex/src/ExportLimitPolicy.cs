@@ -61,7 +61,7 @@ namespace Brilemex
             // from UTC now.
             DateTime now = (project.AppSettings.License != null
                 ? project.AppSettings.License.LastValidated
-                : DateTime.UtcNow) ?? DateTime.UtcNow;
+                : DateTime.UtcNow);
             // The stored total only carries over when year and month match the last export. For
             // example, 25s stored plus 7.6s gives 32s, which exceeds 30s; in a new month the same
             // export counts as 7s.
@@ -113,7 +113,7 @@ namespace Brilemex
             DateTimeOffset lastExportedDate = DateTimeOffset.ParseExact(PlayerPrefs.GetString("Permissions/LastExportedDate", "0001-01-01T00:00:00.0000000+00:00"), "O", System.Globalization.CultureInfo.InvariantCulture);
             DateTime now = (project.AppSettings.License != null
                 ? project.AppSettings.License.LastValidated
-                : DateTime.UtcNow) ?? DateTime.UtcNow;
+                : DateTime.UtcNow);
             TimeSpan total = lastExportedDate.Year == now.Year && lastExportedDate.Month == now.Month ? exportedThisMonth + duration : duration;
             PlayerPrefs.SetString("Permissions/SecondsExportedThisMonth", total.ToString("c", System.Globalization.DateTimeFormatInfo.InvariantInfo));
             PlayerPrefs.SetString("Permissions/LastExportedDate", now.ToString("O", System.Globalization.DateTimeFormatInfo.InvariantInfo));

@@ -61,19 +61,19 @@ namespace Brilemex
                     depth = originalWidth;
                     trasnformationArg = "";
                     break;
-                case VideoTransformation.Rotate90Clock:
+                case VideoTransformation.Rotate90:
                     depth = originalHeight;
                     trasnformationArg = "transpose=clock";
                     break;
-                case VideoTransformation.Rotate90CounterClock:
+                case VideoTransformation.Rotate270:
                     depth = originalHeight;
                     trasnformationArg = "transpose=cclock";
                     break;
-                case VideoTransformation.HorizontalFlip:
+                case VideoTransformation.FlipX:
                     depth = originalWidth;
                     trasnformationArg = "hflip";
                     break;
-                case VideoTransformation.VerticalFlip:
+                case VideoTransformation.FlipY:
                     depth = originalWidth;
                     trasnformationArg = "vflip";
                     break;
@@ -81,11 +81,11 @@ namespace Brilemex
                     depth = originalWidth;
                     trasnformationArg = "hflip,vflip";
                     break;
-                case VideoTransformation.Rotate90ClockFlip:
+                case VideoTransformation.Rotate90FlipY:
                     depth = originalHeight;
                     trasnformationArg = "transpose=clock_flip";
                     break;
-                case VideoTransformation.Rotate90CounterClockFlip:
+                case VideoTransformation.Rotate90FlipX:
                     depth = originalHeight;
                     trasnformationArg = "transpose=cclock_flip";
                     break;
@@ -100,25 +100,25 @@ namespace Brilemex
                 case VideoTransformation.None:
                     width = originalHeight;
                     break;
-                case VideoTransformation.Rotate90Clock:
+                case VideoTransformation.Rotate90:
                     width = originalWidth;
                     break;
-                case VideoTransformation.Rotate90CounterClock:
+                case VideoTransformation.Rotate270:
                     width = originalWidth;
                     break;
-                case VideoTransformation.HorizontalFlip:
+                case VideoTransformation.FlipX:
                     width = originalHeight;
                     break;
-                case VideoTransformation.VerticalFlip:
+                case VideoTransformation.FlipY:
                     width = originalHeight;
                     break;
                 case VideoTransformation.Rotate180:
                     width = originalHeight;
                     break;
-                case VideoTransformation.Rotate90ClockFlip:
+                case VideoTransformation.Rotate90FlipY:
                     width = originalWidth;
                     break;
-                case VideoTransformation.Rotate90CounterClockFlip:
+                case VideoTransformation.Rotate90FlipX:
                     width = originalWidth;
                     break;
                 default:

@@ -139,7 +139,7 @@ namespace Brilemex.AnimationIO
 
                 try
                 {
-                    ConnectionManager.Session.SetPreview(Connection, a);
+                    ConnectionManager.Session.SendFlaggedRigPose(Connection, a);
                 }
                 catch (ProtocolException)
                 {

@@ -66,9 +66,9 @@ namespace Brilemex.AnimationIO
             // Service connection data.
             if (Session != null) {
                 // Process incoming data while the connection is alive.
-                if (Session.IsConnected) {
+                if (Session.Connected) {
                     try {
-                        Session.Service();
+                        Session.MaybeSendKeepAlive();
                     }
                     catch (Exception exception) {
                         Debug.LogException(exception);
@@ -77,7 +77,7 @@ namespace Brilemex.AnimationIO
                 }
 
                 // Drop the connection if it is no longer alive.
-                if (!Session.IsConnected) {
+                if (!Session.Connected) {
                     DropConnection();
                     return;
                 }

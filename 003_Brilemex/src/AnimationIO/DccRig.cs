@@ -218,7 +218,7 @@ namespace Brilemex.AnimationIO
 			// PoseHandler is marked nullable but used without a check; the constructor always
 			// assigns it before returning.
 			PoseHandler.SetHumanPose(ref pose);
-			if (Settings.EnableFootIk)
+			if (Settings.RunFootIKPass)
 			{
 				var leftIkPose = AvatarIKPoseUtility.GetIKGoalPose(AvatarIKGoal.LeftFoot, RigAnimator, pose, leftFootReference);
 				var rightIkPose = AvatarIKPoseUtility.GetIKGoalPose(AvatarIKGoal.RightFoot, RigAnimator, pose, rightFootReference);
