@@ -159,7 +159,7 @@ namespace Brilemex
                 // The divisor is clamped at 1e-6 so that a zero frame duration cannot produce
                 // infinity.
                 double framesPerSecond =
-                    1.0 / Math.Max(1e-6, (double)videoReader.FrameRate2.GetTimeAtFrame(1));
+                    1.0 / Math.Max(1e-6, (double)videoReader.FrameRate2.FramesToSeconds(1));
                 // The stride is how many source frames fall on each tracked frame at 15 fps. At 30
                 // fps it is floor(2.01) = 2, and at 29.97 it is floor(1.998 + 0.01) = 2. The 0.01
                 // keeps rates slightly under a multiple from being rounded down.
@@ -366,7 +366,7 @@ namespace Brilemex
         /// The result is the frame's time in whole milliseconds. At 30 fps, frame 3 comes to 100.
         /// </summary>
         static int GetClipElapsedTime(int frameIndex, ref VideoReader videoFrameReader)
-            => Mathf.RoundToInt((float)(videoFrameReader.FrameRate2.GetTimeAtFrame(frameIndex) * 1000));
+            => Mathf.RoundToInt((float)(videoFrameReader.FrameRate2.FramesToSeconds(frameIndex) * 1000));
 
         static void SendMissingFrames(int frameIndex, ref int nextIndex, BinaryStreamCodec stream, ref VideoReader videoReader)
         {

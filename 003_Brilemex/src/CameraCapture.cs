@@ -749,9 +749,9 @@ public sealed unsafe class CameraCapture : IDisposable {
     // Calibration is copied into the take only when one was applied; otherwise the take keeps its
     // own defaults.
     if(project.Overlay.CalibrationStatus != VideoCalibrationStatus.NotCalibrated) {
-      take.AnimationBundle.Calibration.Status = project.Overlay.CalibrationStatus;
-      take.AnimationBundle.Calibration.CameraMatrix = project.Overlay.CameraMatrix;
-      take.AnimationBundle.Calibration.Distortion = project.Overlay.Distortion;
+      take.AnimationBundle.Video.CalibrationStatus = project.Overlay.CalibrationStatus;
+      take.AnimationBundle.Video.Intrinsics = project.Overlay.CameraMatrix;
+      take.AnimationBundle.Video.Extrinsics = project.Overlay.Distortion;
     }
     project.ProjectData.SelectedTake = take;
     // The raw file is deleted only after the take references the converted output; any exception

@@ -284,9 +284,9 @@ namespace Brilemex
             {
                 Overlay.ProcessFrame(ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault());
 
-                if (Filter.IsConnected)
+                if (Filter.Connected)
                 {
-                    Filter.SendFrame();
+                    Filter.TriggerPreview();
                 }
             }
 
@@ -323,7 +323,7 @@ namespace Brilemex
             var brilemexCount = ProjectData.Brilemexs.Count;
             // With several brilemexs the first selected clip's avatar is used, falling back to
             // the first brilemex; with none the target is null.
-            filterToSet.TargetBrilemex = brilemexCount switch
+            filterToSet.Rig = brilemexCount switch
             {
                 > 1 => ProjectData.SelectedClips.Count > 0
                     ? ProjectData.SelectedClips[0].Avatar?.PoseVisualizer ?? ProjectData.Brilemexs[0].PoseVisualizer

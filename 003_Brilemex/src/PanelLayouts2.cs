@@ -177,7 +177,7 @@ namespace Brilemex
                                             () => "Improved support for being partially out of frame.",
                                             () => project.Overlay is { ShouldRecord: false, IsRecording: false, Countdown: < 0 }),
                                         new CheckboxControl(() => "Preview in DCC", () => project.Filter.IsPreviewEnabled, project.Filter.SetPreviewEnabled, null,
-                                            () => project.Filter.IsConnected ? "" : "Not connected.", () => project.Filter.IsConnected),
+                                            () => project.Filter.Connected ? "" : "Not connected.", () => project.Filter.Connected),
                                         new ButtonControl(
                                             () => project.Overlay switch
                                             {

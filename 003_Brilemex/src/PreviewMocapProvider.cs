@@ -57,16 +57,16 @@ namespace Brilemex
                 throw new ObjectDisposedException("PreviewMocap");
             }
 
-            VideoAnimationAsset? asset = take.AnimationBundle.VideoAsset;
+            VideoAnimationAsset? asset = take.AnimationBundle.Video;
             if (asset == null)
             {
                 return;
             }
 
-            int frame = asset.FrameRate.ToFrame(time);
+            int frame = asset.FrameRate.FloorToFrames(time);
             // The time is snapped to its frame's start so preview keys match exactly, e.g. 30 fps
             // and 0.05 s gives frame 1 and 0.0333 s.
-            time = asset.FrameRate.ToTime(frame);
+            time = asset.FrameRate.FramesToSeconds(frame);
             if (asset.Preview.Has(time))
             {
                 return;
@@ -116,7 +116,7 @@ namespace Brilemex
 
             Output.ApplyTargets(result.Item2);
             Output.ReadPose(ref LastPose);
-            asset.Preview.Add(time, LastPose);
+            asset.Preview.Sample(time, LastPose);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Brilemex
         /// </summary>
         private (Skeleton, Skeleton) Track(VideoAnimationAsset asset, int frame)
         {
-            float time = asset.FrameRate.ToTime(frame);
+            float time = asset.FrameRate.FramesToSeconds(frame);
             (Skeleton, Skeleton) result = Estimator.TrackPoseAtTime(_reader!.Width2, _reader.Height2, _frame!, time, _needsReset);
             if (_needsReset)
             {
