@@ -98,7 +98,7 @@ namespace Brilemex
             for (int i = 0; i < rotations.Length; i++)
                 rotations[i] = new RotationCurves(RotationOrder.ZXY, RotationUnit.Radians, CoordinateSystem.Blender);
             for (int i = 0; i < positions.Length; i++)
-                positions[i] = new PositionCurves(PositionUnit.Centimeters, CoordinateSystem.Blender);
+                positions[i] = new PositionCurves(PositionUnit.Centimeter, CoordinateSystem.Blender);
 
             var boneTransforms = new Transform[55];
             for (int i = 0; i < boneTransforms.Length; i++)
@@ -154,10 +154,10 @@ namespace Brilemex
 
                 if (transform == null) continue;
 
-                positions[(int)bone].AddSample(time, new PositionVector(transform.localPosition, PositionUnit.Meters, CoordinateSystem.UnityLeftHanded));
+                positions[(int)bone].AddSample(time, new PositionVector(transform.localPosition, PositionUnit.Meter, CoordinateSystem.Unity));
                 // SetSample rather than AddSample is used for rotations, while positions are
                 // appended.
-                rotations[(int)bone].SetSample(time, rig.AvatarRoot.ConvertLocalRotation(transform.localRotation, bone));
+                rotations[(int)bone].SetSample(time, RotationOffsetTable.QuaternionToEuler(rig.RotationMapper?.RemoveBoneOffset(transform.localRotation, bone) ?? transform.localRotation).ChangeOrder(RotationOrder.ZXY).ChangeUnit(RotationUnit.Radians));
                 hasChanged[(int)bone] = true;
             }
         }

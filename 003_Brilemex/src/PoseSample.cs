@@ -20,8 +20,8 @@ public sealed class PoseSample {
     public static PoseSample RecordClip(Brilemex ik, TimelinePlayback playback, RuntimeClip clip) {
         var timebase = playback.Converter;
 
-        var rangeStart = playback.State.RangeStart;
-        var rangeEnd   = playback.State.RangeEnd;
+        var rangeStart = playback.State.In;
+        var rangeEnd   = playback.State.Out;
         // The clip span is clamped to the playback range when one is set.
         var start      = rangeStart.HasValue && clip.Begin < rangeStart.Value ? rangeStart.Value : clip.Begin;
         var end        = rangeEnd.HasValue && clip.EndFrame > rangeEnd.Value ? rangeEnd.Value : clip.EndFrame;
@@ -62,7 +62,7 @@ public sealed class PoseSample {
         // end.
         for (var frame = start; frame < end + 1; frame++) {
             var time = timebase.FramesToSeconds(frame - start);
-            playback.State.SetFrame(frame);
+            playback.State.SetCurrentFrame(frame);
             playback.TrySeekFrame(frame, false);
 
             // With fitting, body data comes from the retargeter, so only face weights are keyed
@@ -97,8 +97,8 @@ public sealed class PoseSample {
     public static PoseSample RecordRelative(Brilemex ik, TimelinePlayback playback) {
         var timebase = playback.Converter;
         // Without a set range the whole timeline is taken, from frame 0 to the frame count.
-        var start    = playback.State.RangeStart.GetValueOrDefault();
-        var end      = playback.State.RangeEnd ?? playback.State.FrameCount;
+        var start    = playback.State.In.GetValueOrDefault();
+        var end      = playback.State.Out ?? playback.State.Duration;
 
         var visualizer = ik.PoseVisualizer;
         var animator   = visualizer.Animator;
@@ -158,7 +158,7 @@ public sealed class PoseSample {
             // With a leading T-pose every take frame shifts one frame later; for start 10 with the
             // T-pose, frame 10 lands at the time of one frame and the T-pose owns time 0.
             var time = timebase.FramesToSeconds(frame - start + (Settings.ExportStartWithTPose ? 1 : 0));
-            playback.State.SetFrame(frame);
+            playback.State.SetCurrentFrame(frame);
             // A frame that cannot be seeked gets no body or face key at all.
             if (!playback.TrySeekFrame(frame, false)) {
                 continue;
@@ -175,7 +175,7 @@ public sealed class PoseSample {
                 var mix = track.GetSampleAtTime(timebase.FramesToSeconds(frame));
                 // The last track whose first clip records any bone wins; earlier matches are
                 // overwritten.
-                if (mix.FirstClip.HasValue && mix.FirstClip.Value.Clip.RecordingSettings.BoneMask.Exists(b => b)) {
+                if (mix.FirstClip.HasValue && mix.FirstClip.Value.Clip.RecordingSettings.HumanBoneFlags.Exists(b => b)) {
                     recordedMix = mix;
                 }
             }
@@ -333,8 +333,8 @@ public sealed class PoseSample {
             if (!track.Sampling) continue;
 
             foreach (var clip in track.Clips) {
-                if (clip.Avatar == ik && clip.EndFrame > start && clip.Begin < end && clip.Take.Capture.Face != null) {
-                    return clip.RecordingSettings.RecordBlendShapes;
+                if (clip.Avatar == ik && clip.EndFrame > start && clip.Begin < end && clip.Take.AnimationBundle.Face != null) {
+                    return clip.RecordingSettings.Face2;
                 }
             }
         }
@@ -350,8 +350,8 @@ public sealed class PoseSample {
             if (!track.Sampling) continue;
 
             foreach (var clip in track.Clips) {
-                if (clip.Avatar == ik && clip.EndFrame > start && clip.Begin < end && clip.Take.Capture.Body != null) {
-                    return clip.RecordingSettings.BoneMask.Exists(b => b);
+                if (clip.Avatar == ik && clip.EndFrame > start && clip.Begin < end && clip.Take.AnimationBundle.Body != null) {
+                    return clip.RecordingSettings.HumanBoneFlags.Exists(b => b);
                 }
             }
         }

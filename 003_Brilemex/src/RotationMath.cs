@@ -13,7 +13,7 @@ namespace Brilemex
             Rotation a,
             Rotation b)
             => NearestFromMatrix(
-                a.ChangeUnit(RotationUnit.Radian),
+                a.ChangeUnit(RotationUnit.Radians),
                 b.ToMatrix().transpose).ChangeUnit(b.Unit);
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Brilemex
             Matrix4x4 matrix)
         {
             var (b, c) = Rotation.FromMatrix(matrix.transpose,
-                reference.Order, RotationUnit.Radian, reference.CoordinateSystem);
+                reference.Order, RotationUnit.Radians, reference.System);
 
             b = WrapToNearest(b, reference);
             c = WrapToNearest(c, reference);
