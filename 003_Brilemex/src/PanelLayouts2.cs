@@ -746,7 +746,7 @@ namespace Brilemex
                                 16
                             ),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideo, InputHandlers.hkImportVideo, null, null),
+                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideos, InputHandlers.hkImportVideo, null, null),
                             new ConditionalPanel(
                                 () => (bool)Settings.EnableRealTime,
                                 new TogglePanel(

@@ -63,7 +63,7 @@ namespace Brilemex
         void HandleFbxAnimFileSelected()
         {
             LoadingOverlay.AnimFileSelected.RemoveListener(HandleFbxAnimFileSelected);
-            _project.LoadBrilemexMainAnimFromFbx();
+            _project.ImportAnimations();
             // Subscribed only after the load call, so the camera reset waits for the
             // LoadingFinished raised by this load.
             LoadingOverlay.LoadingFinished += OnLipSyncLoad;
@@ -98,7 +98,7 @@ namespace Brilemex
 
         void HandleLoadModelFilesButtonClicked()
         {
-            _project.LoadModelFilesFromButton();
+            _project.ImportCharacter();
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Brilemex
 
         private void Awake()
         {
-            modelsButton.onClick.AddListener(() => currentProject.ImportModels());
+            modelsButton.onClick.AddListener(() => currentProject.ImportCharacter());
             animationsButton.onClick.AddListener(() => currentProject.ImportAnimations());
             audioButton.onClick.AddListener(() => currentProject.ImportAudio());
         }
