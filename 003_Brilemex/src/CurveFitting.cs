@@ -80,7 +80,7 @@ namespace Brilemex
                     .Where(f => f >= fromFrame && f < toFrame)
                     .ToArray();
 
-                if (clip.RecordingSettings.EnabledBones.All(enabled => !enabled))
+                if (clip.RecordingSettings.HumanBoneFlags.All(enabled => !enabled))
                 {
                     UI.Notification("Cannot run pose reduction on animation with all bones disabled.");
                     Debug.LogError("Cannot run pose reduction on animation with all bones disabled.");
@@ -116,7 +116,7 @@ namespace Brilemex
                             buffer.EnabledBones[(int)boneIndex] = true;
                             buffer.PositionKeys[(int)boneIndex] = new PositionVector(
                                 pose.Positions[(int)boneIndex] ?? Vector3.zero,
-                                PositionUnit.Meters,
+                                PositionUnit.Meter,
                                 CoordinateSystem.Unity);
                             buffer.RotationKeys[(int)boneIndex] = Rotation.FromQuaternion(
                                 pose.Rotations[(int)boneIndex] ?? Quaternion.identity,
@@ -151,9 +151,9 @@ namespace Brilemex
 
                             retargeter.RotationTracks[(int)boneIndex].Order = rotation.Order;
                             retargeter.RotationTracks[(int)boneIndex].Unit = rotation.Unit;
-                            retargeter.RotationTracks[(int)boneIndex].CoordinateSystem = rotation.CoordinateSystem;
+                            retargeter.RotationTracks[(int)boneIndex].Space = rotation.System;
                             retargeter.BoneTracks[(int)boneIndex].Unit = position.Unit;
-                            retargeter.BoneTracks[(int)boneIndex].CoordinateFrame = position.CoordinateFrame;
+                            retargeter.BoneTracks[(int)boneIndex].System = position.CoordinateFrame;
 
                             var previous = previousRotations[(int)boneIndex];
                             if (previous.HasValue)
@@ -333,7 +333,7 @@ namespace Brilemex
         {
             // Bones in the humanoid range are rejected when disabled in the recording settings;
             // extra bones past that range skip this check.
-            if ((int)boneIndex < (int)HumanBodyBones.LastBone && !clip.RecordingSettings.EnabledBones[(int)boneIndex])
+            if ((int)boneIndex < (int)HumanBodyBones.LastBone && !clip.RecordingSettings.HumanBoneFlags[(int)boneIndex])
             {
                 return false;
             }
@@ -350,7 +350,7 @@ namespace Brilemex
                 // High quality fits any bone present on the character rig, including non-humanoid
                 // bones.
                 case Quality.High:
-                    return clip.Avatar.PoseVisualizer.Character.Rig.Bones.Any(b => b.DccName == boneIndex);
+                    return clip.Avatar.PoseVisualizer.DccRig.Connection.Bones.Any(b => b.DccName == boneIndex);
                 default:
                     throw new UnreachableCodeException();
             }

@@ -82,7 +82,7 @@ namespace Brilemex.AnimationIO {
                         readWriter.ReadFloat(),
                         positionUnit,
                         coordinateSystem
-                    ).ConvertUnit(PositionUnit.Meter).ChangeCoordinateSystem(CoordinateSystem.LeftHandedZUpXRight)
+                    ).ConvertUnit(PositionUnit.Meter).ChangeCoordinateSystem(CoordinateSystem.Unity)
                 );
 
                 // The rotation order is upper-cased first, so "xyz" and "XYZ" both parse.
@@ -97,7 +97,7 @@ namespace Brilemex.AnimationIO {
                         order,
                         rotationUnit,
                         coordinateSystem
-                    ).ChangeUnit(RotationUnit.Degree).ChangeCoordinateSystem(CoordinateSystem.LeftHandedZUpXRight)
+                    ).ChangeUnit(RotationUnit.Degrees).ChangeCoordinateSystem(CoordinateSystem.Unity)
                 );
             }
 
@@ -299,7 +299,7 @@ namespace Brilemex.AnimationIO {
                 PositionVector myPosition = new PositionVector(
                         boneData.BoneObject.transform.position,
                         PositionUnit.Meter,
-                        CoordinateSystem.LeftHandedZUpXRight
+                        CoordinateSystem.Unity
                 )
                     .ConvertUnit(rig.CoordinateConfig.PositionUnit)
                     .ChangeCoordinateSystem(rig.CoordinateConfig.CoordinateSystem);
@@ -314,8 +314,8 @@ namespace Brilemex.AnimationIO {
                 .FromQuaternion(
                     boneData.BoneObject.transform.rotation,
                     RotationOrder.XYZ,
-                    RotationUnit.Degree,
-                    CoordinateSystem.LeftHandedZUpXRight
+                    RotationUnit.Degrees,
+                    CoordinateSystem.Unity
                 )
                 .ChangeOrder(boneData.EulerOrder)
                 .ChangeUnit(rig.CoordinateConfig.RotationUnit)
