@@ -152,7 +152,7 @@ public sealed unsafe class CameraCapture : IDisposable {
 
   private FullHumanPose _fullCapturePose;
 
-  private readonly OneEuroFilter[] _cameraSmoothingFilters;
+  private readonly LandmarkOneEuroFilter[] _cameraSmoothingFilters;
 
   private readonly StateCell<bool> _shouldRecord = new StateCell<bool>(false, null, "Capture.ShouldRecord");
 
@@ -320,9 +320,9 @@ public sealed unsafe class CameraCapture : IDisposable {
 
     this._visualizationReaction = new Reaction(this.updateTrackingVisualization, null, null);
 
-    this._cameraSmoothingFilters = new OneEuroFilter[42];
+    this._cameraSmoothingFilters = new LandmarkOneEuroFilter[42];
     for(int i = 0; i < this._cameraSmoothingFilters.Length; i++) {
-      this._cameraSmoothingFilters[i] = new OneEuroFilter(30f, 0.9f, 0.6f, 1f);
+      this._cameraSmoothingFilters[i] = new LandmarkOneEuroFilter(30f, 0.9f, 0.6f, 1f);
     }
   }
 

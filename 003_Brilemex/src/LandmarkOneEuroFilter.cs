@@ -6,13 +6,13 @@ namespace Brilemex
     /// One-euro filter for a tracked landmark: X, Y and Z are each smoothed by their own
     /// <see cref="ScalarOneEuroFilter"/>, and the visibility passes through unchanged.
     /// </summary>
-    public sealed class OneEuroFilter : IOneEuroFilter<Landmark>
+    public sealed class LandmarkOneEuroFilter : IOneEuroFilter<Landmark>
     {
         private readonly ScalarOneEuroFilter x;
         private readonly ScalarOneEuroFilter y;
         private readonly ScalarOneEuroFilter z;
 
-        public OneEuroFilter(float freq, float mincutoff = 1.0f, float beta = 0.0f, float dcutoff = 1.0f)
+        public LandmarkOneEuroFilter(float freq, float mincutoff = 1.0f, float beta = 0.0f, float dcutoff = 1.0f)
         {
             x = new ScalarOneEuroFilter(freq, mincutoff, beta, dcutoff);
             y = new ScalarOneEuroFilter(freq, mincutoff, beta, dcutoff);
