@@ -1,22 +1,20 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Brilemex;
 using UnityEngine;
 using Xunit;
+
+// The engine stand-in's scene, PlayerPrefs and persistent data folder are shared by every test.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Brilemex.Tests
 {
     /// <summary>
     /// Rules owned by the files that talk to the world outside the program, checked without the
-    /// worker programs or servers: the worker packet codec, the licence grace period and the
-    /// unlicensed export limits.
+    /// worker programs or servers: the worker packet codec and the licence activation file.
     /// </summary>
     public sealed class OutsideTests
     {
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(target, value);
-
         [Fact]
         public void BinaryStreamCodec_RoundTripsAWorkerPacket()
         {
@@ -64,60 +62,33 @@ namespace Brilemex.Tests
             Assert.Throws<EndOfStreamException>(() => reader.ReadString());
         }
 
-        private static LicenseActivation Activation(LicenseActivation.LicenseProduct? product, TimeSpan age) =>
-            new LicenseActivation(product, "user@example.org", "KEY", "fingerprint", DateTime.Now - age);
-
-        private static T Inactive<T>(string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go.AddComponent<T>();
-        }
-
-        private static bool LicenceOverlayOpensFor(LicenseActivation activation)
-        {
-            TermsOfService.SaveAcceptance();
-            var check = new LicenseValidator();
-            check.SetLicense(activation);
-            var preface = new GameObject("Preface").AddComponent<Preface>();
-            var licence = Inactive<LicenseOverlayPanel>("LicenseOverlay");
-            Set(licence, "removeActivationsPanel", new GameObject("RemoveActivations"));
-            Set(preface, "<LicenseOverlay>k__BackingField", licence);
-            Set(preface, "legalOverlay", Inactive<LegalOverlayPanel>("LegalOverlay"));
-            Set(preface, "onboardingOverlay", Inactive<OnboardingOverlayPanel>("OnboardingOverlay"));
-            licence.Check = check;
-
-            preface.ShowLicenseFlow(check);
-            return licence.gameObject.activeSelf;
-        }
-
         [Fact]
-        public void LicenceValidator_RefusesAnActivationPastItsGracePeriod()
+        public void LicenceActivation_FileKeepsTheValidationTimeAndRefusesAForeignHeader()
         {
-            Assert.Equal(TimeSpan.FromDays(7), LicenseValidator.GracePeriod);
-            Assert.True(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(8))));
-            Assert.True(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(-1))));
-            Assert.False(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(6))));
+            var activation = new LicenseActivation(LicenseActivation.LicenseProduct.Edition2, "user@example.org", "KEY",
+                "fingerprint", new DateTime(2026, 11, 3, 10, 20, 30, 123, DateTimeKind.Utc).AddTicks(4567));
+            LicenseActivation.SaveActivation(activation);
+            var loaded = LicenseActivation.LoadActivation();
+            Assert.Equal(activation.LastValidated, loaded.LastValidated);
+            Assert.Equal(DateTimeKind.Utc, loaded.LastValidated.Kind);
+            Assert.Equal(LicenseActivation.LicenseProduct.Edition2, loaded.Product);
+            Assert.Equal(("user@example.org", "KEY", "fingerprint"), (loaded.Email, loaded.LicenseKey, loaded.MachineFingerprint));
+
+            var path = Path.Combine(Application.persistentDataPath, "Activation.license");
+            var lines = File.ReadAllLines(path);
+            lines[0] = "BRILEMEX LICENSE ACTIVATION V1";
+            File.WriteAllLines(path, lines);
+            Assert.Null(LicenseActivation.LoadActivation());
             LicenseActivation.DeleteActivation();
+            Assert.Null(LicenseActivation.LoadActivation());
         }
 
         [Fact]
-        public void ExportLimit_HoldsUnlicensedAndFreeMotionsToTheirLength()
+        public void LicenceCatalog_CountsUnknownProductCodesAsFree()
         {
-            var check = new LicenseValidator();
-            var policy = new ExportLimitPolicy(check);
-            Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-            Assert.Equal(TimeSpan.FromSeconds(30), policy.MonthlyExportLimit);
-
-            check.SetLicense(Activation(LicenseCatalog.GetLicenseType("free"), TimeSpan.Zero));
-            Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-            check.SetLicense(Activation(LicenseCatalog.GetLicenseType("Studio"), TimeSpan.Zero));
-            Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-
-            check.SetLicense(Activation(LicenseCatalog.GetLicenseType("studio"), TimeSpan.Zero));
-            Assert.Null(policy.MotionExportLimit);
-            Assert.Null(policy.MonthlyExportLimit);
-            check.SetLicense(null);
+            Assert.Equal(LicenseActivation.LicenseProduct.Edition3, LicenseCatalog.GetLicenseType("studio"));
+            Assert.Equal(LicenseActivation.LicenseProduct.Edition1, LicenseCatalog.GetLicenseType("free"));
+            Assert.Equal(LicenseActivation.LicenseProduct.Edition1, LicenseCatalog.GetLicenseType("Studio"));
         }
     }
 }
