@@ -16,7 +16,7 @@ namespace Brilemex
 
 		private float z;
 
-		public PositionVector(float x, float y, float z, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.RIGHT_X | CoordinateSystem.UP_Y)
+		public PositionVector(float x, float y, float z, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.Unity)
 		{
 			// Every field must be assigned before the property setters can be called on this
 			// struct, hence the defaults first.
@@ -31,7 +31,7 @@ namespace Brilemex
 			Unit = unit;
 			CoordinateFrame = system;
 		}
-		public PositionVector(Vector3 position, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.RIGHT_X | CoordinateSystem.UP_Y) : this(position.x, position.y, position.z, unit, system)
+		public PositionVector(Vector3 position, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.Unity) : this(position.x, position.y, position.z, unit, system)
 		{
 		}
 		public CoordinateSystem CoordinateFrame
