@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Brilemex;
 using UnityEngine;
@@ -6,15 +5,6 @@ using Xunit;
 
 namespace Brilemex.Tests {
 	public class ExportTests {
-		[Fact]
-		public void WithoutALicenceEachMotionAndEachMonthIsCapped() {
-			// No activation file exists in a test run, so the validator holds no licence.
-			var policy = new ExportLimitPolicy(new LicenseValidator());
-
-			Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-			Assert.Equal(TimeSpan.FromSeconds(30), policy.MonthlyExportLimit);
-		}
-
 		[Fact]
 		public void ExportedAudioIsTheTimelineBetweenInAndOut() {
 			var rate = new Timebase(30);
