@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using TriLibCore.General;
 using TriLibCore.Mappers;
 using UnityEngine;
-using HumanLimit = TriLibCore.General.HumanLimit;
 
 namespace Brilemex
 {

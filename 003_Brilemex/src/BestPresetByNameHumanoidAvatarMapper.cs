@@ -5,7 +5,6 @@ using TriLibCore.Extensions;
 using TriLibCore.General;
 using TriLibCore.Mappers;
 using UnityEngine;
-using HumanLimit = TriLibCore.General.HumanLimit;
 
 namespace Brilemex
 {
