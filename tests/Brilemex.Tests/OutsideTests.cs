@@ -45,10 +45,10 @@ namespace Brilemex.Tests
             var stream = new MemoryStream();
             using (var writer = new BinaryStreamCodec(stream, 4, 8))
             {
-                Assert.ThrowsAny<Exception>(() => writer.WriteString("more than eight bytes"));
+                Assert.Throws<FormatException>(() => writer.WriteString("more than eight bytes"));
                 writer.Flush();
             }
-            Assert.Equal(0, stream.Length);
+            Assert.Empty(stream.ToArray());
 
             // A string whose prefix promises more bytes than the stream holds ends the read.
             var cut = new MemoryStream();
