@@ -177,7 +177,7 @@ namespace Brilemex
                                             () => "Improved support for being partially out of frame.",
                                             () => project.Overlay is { ShouldRecord: false, IsRecording: false, Countdown: < 0 }),
                                         new CheckboxControl(() => "Preview in DCC", () => project.Filter.IsPreviewEnabled, project.Filter.SetPreviewEnabled, null,
-                                            () => project.Filter.IsConnected ? "" : "Not connected.", () => project.Filter.IsConnected),
+                                            () => project.Filter.Connected ? "" : "Not connected.", () => project.Filter.Connected),
                                         new ButtonControl(
                                             () => project.Overlay switch
                                             {
@@ -746,7 +746,7 @@ namespace Brilemex
                                 16
                             ),
                             new FramedPanel(null, 10, 0f, TextAnchor.MiddleCenter, null, null),
-                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideo, InputHandlers.hkImportVideo, null, null),
+                            new ButtonPanel("VideoImport", "Import Video", project.ImportVideos, InputHandlers.hkImportVideo, null, null),
                             new ConditionalPanel(
                                 () => (bool)Settings.EnableRealTime,
                                 new TogglePanel(
