@@ -407,10 +407,10 @@ namespace Brilemex
             // the change comes from the UI.
             if (ToggleDccConnection.isOn)
             {
-                _filter.Enable();
+                _filter.CommitSettings();
                 return;
             }
-            _filter.Disable();
+            _filter.UndoSettings();
         }
 
         private void ToggleCurveFittingOnValueChanged(bool value)
@@ -429,7 +429,7 @@ namespace Brilemex
         {
             if (_filter != null)
             {
-                ToggleDccConnection.SetIsOnWithoutNotify(_filter.IsEnabled);
+                ToggleDccConnection.SetIsOnWithoutNotify(_filter.Previewing);
             }
         }
 
@@ -437,15 +437,15 @@ namespace Brilemex
         {
             if (_filter != null)
             {
-                BtnCopyClip.interactable = _filter.IsConnected;
-                ToggleDccConnection.interactable = _filter.IsConnected;
+                BtnCopyClip.interactable = _filter.Connected;
+                ToggleDccConnection.interactable = _filter.Connected;
                 DccIntegrationLabel.GetComponent<TextMeshProUGUI>().text =
-                    _filter.IsConnected ? "DCC Integration" : "DCC Integration (Not Connected)"
+                    _filter.Connected ? "DCC Integration" : "DCC Integration (Not Connected)"
                     ;
                 foreach (var tooltip in OnHoverTooltips)
                 {
                     // The tooltips explain the disabled controls only while disconnected.
-                    tooltip.enabled = !_filter.IsConnected;
+                    tooltip.enabled = !_filter.Connected;
                     tooltip.tooltipText = "Not Connected";
                 }
             }
