@@ -83,13 +83,13 @@ namespace Brilemex
 
 		private Action SubscribeTimeline() {
 			var timeline = ProjectData.Timeline;
-			timeline.Sought += Filter.Refresh;
-			timeline.Playback += Filter.Refresh;
+			timeline.Sought += Filter.TriggerPreview;
+			timeline.Playback += Filter.TriggerPreview;
 			// The returned action detaches the same handlers from the timeline captured here, even
 			// if the project's timeline is later replaced.
 			return () => {
-				timeline.Sought -= Filter.Refresh;
-				timeline.Playback -= Filter.Refresh;
+				timeline.Sought -= Filter.TriggerPreview;
+				timeline.Playback -= Filter.TriggerPreview;
 			};
 		}
 

@@ -176,7 +176,7 @@ namespace Brilemex
                                             null,
                                             () => "Improved support for being partially out of frame.",
                                             () => project.Overlay is { ShouldRecord: false, IsRecording: false, Countdown: < 0 }),
-                                        new CheckboxControl(() => "Preview in DCC", () => project.Filter.IsPreviewEnabled, project.Filter.SetPreviewEnabled, null,
+                                        new CheckboxControl(() => "Preview in DCC", () => project.Filter.Previewing, project.Filter.UpdateSettings, null,
                                             () => project.Filter.Connected ? "" : "Not connected.", () => project.Filter.Connected),
                                         new ButtonControl(
                                             () => project.Overlay switch
