@@ -66,7 +66,7 @@ namespace Brilemex
                 SyncedClip clip = active.Value;
                 State.Video = clip.Video;
                 State.VideoTime = clip.Time;
-                State.VideoMocapId = clip.Mocap;
+                State.VideoMocap = clip.Mocap;
                 State.VideoMocapTrack = clip.Track;
                 return;
             }
@@ -529,7 +529,7 @@ namespace Brilemex
         private void Update()
         {
             // Playback is held while the loading overlay is shown.
-            if (LoadingOverlay.IsVisible)
+            if (LoadingOverlay.IsDisplayed)
                 return;
 
             if (!State.Playing)

@@ -66,18 +66,18 @@ namespace Brilemex.AnimationIO
             // Service connection data.
             if (Session != null) {
                 // Process incoming data while the connection is alive.
-                if (Session.IsConnected) {
+                if (Session.Connected) {
                     try {
-                        Session.Service();
+                        Session.MaybeSendKeepAlive();
                     }
                     catch (Exception exception) {
                         Debug.LogException(exception);
-                        Logger.Error("Lost DCC connection");
+                        UI.Notification("Lost DCC connection");
                     }
                 }
 
                 // Drop the connection if it is no longer alive.
-                if (!Session.IsConnected) {
+                if (!Session.Connected) {
                     DropConnection();
                     return;
                 }

@@ -23,7 +23,7 @@ namespace Brilemex.Panels
         /// <summary>
         /// Starts closed; every read and write of FlyoutVisible goes through this cell.
         /// </summary>
-        private readonly StateCell<bool> flyoutVisible = new StateCell<bool>(false, debugName: "WithFlyout.FlyoutVisible");
+        private readonly StateCell<bool> flyoutVisible = new StateCell<bool>(false, name: "WithFlyout.FlyoutVisible");
 
         public FlyoutButtonPanel(
             IPanelBuilder button,
@@ -50,8 +50,8 @@ namespace Brilemex.Panels
                         ),
                         () => FlyoutVisible,
                         value => FlyoutVisible = value,
-                        new LabelStyle(
-                            new LabelStyle(
+                        new FramedPanel(
+                            new FramedPanel(
                                 flyout,
                                 float.PositiveInfinity,
                                 float.PositiveInfinity,
@@ -89,7 +89,7 @@ namespace Brilemex.Panels
             /// With a hotkey the tooltip gets its display string in parentheses, e.g. "Menu"
             /// becomes "Menu (" + key text + ")"; without one the tooltip text is used unchanged.
             /// </summary>
-            private readonly string tooltipText = hotkey != null ? string.Concat(tooltip, " (", hotkey.ToDisplayString(), ")") : tooltip;
+            private readonly string tooltipText = hotkey != null ? string.Concat(tooltip, " (", hotkey.GetKeysPrimary(), ")") : tooltip;
             private readonly Action pressedAction = pressed;
             private readonly InputHandlers.IHotkeySection? hotkeySection = hotkey;
             private readonly Func<bool> rotateIcon = rotate;
@@ -152,7 +152,7 @@ namespace Brilemex.Panels
                 bgRect.anchoredPosition = new Vector2(0, 0);
 
                 Image bgImage = bgObj.AddComponent<Image>();
-                bgImage.sprite = Logger.GetSprite("DropdownArrow");
+                bgImage.sprite = Resources.Load<Sprite>("DropdownArrow");
                 bgImage.rectTransform.sizeDelta = new Vector2(18f, 24f);
 
                 // This LayoutElement is added to the button object, not to the icon, so the button
@@ -183,7 +183,7 @@ namespace Brilemex.Panels
                 return new PanelHandle(
                     panelRect,
                     new Reaction(
-                        effect: () =>
+                        action: () =>
                         {
                             bgRect.localRotation = rotateIcon() ? Quaternion.Euler(0, 0, 180) : Quaternion.Euler(0, 0, 0);
                         }

@@ -19,8 +19,8 @@ namespace Brilemex.Panels
             return new VerticalStackBuilder(() => new IPanelBuilder[]
             {
                 new ConditionalPanel(() => (bool)Settings.VTuberMode, 
-                    new LabelStyle(
-                        TextPanel.Create("Video preview disabled.\n\nTo see a preview of your cameras/videos please first disabled this mode in the menu settings."), 
+                    new FramedPanel(
+                        TextPanel.Description("Video preview disabled.\n\nTo see a preview of your cameras/videos please first disabled this mode in the menu settings."), 
                         float.PositiveInfinity, float.PositiveInfinity, 
                         TextAnchor.MiddleCenter, 
                         new Color32(72, 72, 72, 255),
@@ -33,8 +33,8 @@ namespace Brilemex.Panels
                             new SwitchBuilder<(bool, bool)>(
                                 () => (capture.ShouldRecord, capture.IsRecording),
                                 i => 
-                                    i.Item1 && i.Item2 ? new LabelStyle(new CirclePanel(Color.red), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
-                                    i.Item1 || i.Item2 ? new LabelStyle(new SpinnerBuilder(), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
+                                    i.Item1 && i.Item2 ? new FramedPanel(new CirclePanel(Color.red), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
+                                    i.Item1 || i.Item2 ? new FramedPanel(new SpinnerBuilder(), float.PositiveInfinity, float.PositiveInfinity, TextAnchor.UpperRight, null, null).WithPadding(5) : 
                                     new ConditionalPanel.EmptyPanel()
                             ),
                             new ConditionalPanel(() => capture.Countdown >= 0,
