@@ -105,7 +105,7 @@ namespace Brilemex
             brilemex.UserName = data.UserName;
             // A prime model always overrides the saved name. SetColorIndex below may then rename
             // it again to "Prime " plus a colour name.
-            if (brilemex.ModelType == Serialization.BrilemexModelType.prime)
+            if (brilemex.ModelType == Serialization.BrilemexModelType.Default)
             {
                 brilemex.UserName = "Prime";
             }
@@ -271,9 +271,9 @@ namespace Brilemex
 
             animator2.transform.SetParent(takeObject.transform, false);
 
-            modelSubjectSkeletonVisualizationSetup.ActiveFullBodyIk = ik;
+            modelSubjectSkeletonVisualizationSetup.FullBodyIk = ik;
             modelSubjectSkeletonVisualizationSetup.OverrideAnimator = animator2;
-            takeSubjectSkeletonVisualizationSetup.ActiveFullBodyIk = ik;
+            takeSubjectSkeletonVisualizationSetup.FullBodyIk = ik;
             takeSubjectSkeletonVisualizationSetup.OverrideAnimator = animator2;
 
             // The pose rig is reset using the sibling count, while the take rig always uses 0.
@@ -303,18 +303,18 @@ namespace Brilemex
         }
 
         /// <summary>
-        /// Returns null for dictorCollection file names outside the fixed list. Any unlisted model
+        /// Returns null for Builtin file names outside the fixed list. Any unlisted model
         /// type returns FileName unchanged.
         /// </summary>
         public string ResolveModelPath()
         {
             switch (ModelType)
             {
-                case Serialization.BrilemexModelType.prime:
+                case Serialization.BrilemexModelType.Default:
                     return PrimePath;
-                case Serialization.BrilemexModelType.inMemory:
+                case Serialization.BrilemexModelType.DemoAsset:
                     return Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", FileName);
-                case Serialization.BrilemexModelType.dictorCollection:
+                case Serialization.BrilemexModelType.Builtin:
                     if (new[]{"Dictor.fbx", "Aruna.fbx", "Borro.fbx", "General.fbx", "Ira.fbx"}.Contains(FileName))
                     {
                         return Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", FileName);
@@ -433,7 +433,7 @@ namespace Brilemex
             {
                 var boneMapping = new BoneMapping(
                     (HumanBodyBones) ReadOnlyListExtensions.IndexOf(HumanTrait.BoneName, humanbone.humanName),
-                    new TriLibCore.General.HumanLimit() { useDefaultValues = true },
+                    new HumanLimit() { useDefaultValues = true },
                     new[] { humanbone.boneName }
                 );
 
@@ -542,7 +542,7 @@ namespace Brilemex
                 var avatar = Rig.BuildAvatar();
                 ApplyAvatar(avatar);
 
-                UnityEngine.Object.FindAnyObjectByType<CurrentProject>().Timeline.Refresh();
+                UnityEngine.Object.FindAnyObjectByType<CurrentProject>().Timeline.SeekCurrentNoAdvance();
             }
             else
             {

@@ -26,18 +26,18 @@ namespace Brilemex
         /// </summary>
         public static CoordinateConvention Default()
             => new CoordinateConvention(
-                CoordinateSystem.FirstAxisX | CoordinateSystem.SecondAxisY,
+                CoordinateSystem.RIGHT_X | CoordinateSystem.UP_Y,
                 PositionUnit.Meter,
-                RotationUnit.Degree);
+                RotationUnit.Degrees);
 
         /// <summary>
         /// Same axis order as Default but with the first axis negated, and positions in
-        /// millimeters.
+        /// centimeters.
         /// </summary>
         public static CoordinateConvention Alternate()
             => new CoordinateConvention(
-                CoordinateSystem.FirstAxisX | CoordinateSystem.FirstAxisNegative | CoordinateSystem.SecondAxisY,
-                PositionUnit.Millimeter,
-                RotationUnit.Degree);
+                CoordinateSystem.RIGHT_X | CoordinateSystem.RIGHT_NEG | CoordinateSystem.UP_Y,
+                PositionUnit.Centimeter,
+                RotationUnit.Degrees);
     }
 }

@@ -10,12 +10,12 @@ namespace Brilemex
         /// </summary>
         public static int GetFirstAxisIndex(this CoordinateSystem coordinateSystem)
         {
-            return coordinateSystem.HasFlag(CoordinateSystem.FirstAxisZ) ? 2 : coordinateSystem.HasFlag(CoordinateSystem.FirstAxisY) ? 1 : 0;
+            return coordinateSystem.HasFlag(CoordinateSystem.RIGHT_Z) ? 2 : coordinateSystem.HasFlag(CoordinateSystem.RIGHT_Y) ? 1 : 0;
         }
 
         public static int GetSecondAxisIndex(this CoordinateSystem coordinateSystem)
         {
-            return coordinateSystem.HasFlag(CoordinateSystem.SecondAxisZ) ? 2 : coordinateSystem.HasFlag(CoordinateSystem.SecondAxisY) ? 1 : 0;
+            return coordinateSystem.HasFlag(CoordinateSystem.UP_Z) ? 2 : coordinateSystem.HasFlag(CoordinateSystem.UP_Y) ? 1 : 0;
         }
 
         public static int GetThirdAxisIndex(this CoordinateSystem coordinateSystem)
@@ -30,17 +30,17 @@ namespace Brilemex
         /// </summary>
         public static int GetFirstAxisSign(this CoordinateSystem coordinateSystem)
         {
-            return coordinateSystem.HasFlag(CoordinateSystem.FirstAxisNegative) ? -1 : 1;
+            return coordinateSystem.HasFlag(CoordinateSystem.RIGHT_NEG) ? -1 : 1;
         }
 
         public static int GetSecondAxisSign(this CoordinateSystem coordinateSystem)
         {
-            return coordinateSystem.HasFlag(CoordinateSystem.SecondAxisNegative) ? -1 : 1;
+            return coordinateSystem.HasFlag(CoordinateSystem.UP_NEG) ? -1 : 1;
         }
 
         public static int GetThirdAxisSign(this CoordinateSystem coordinateSystem)
         {
-            return coordinateSystem.HasFlag(CoordinateSystem.ThirdAxisNegative) ? -1 : 1;
+            return coordinateSystem.HasFlag(CoordinateSystem.FORWARD_NEG) ? -1 : 1;
         }
     }
 }

@@ -56,7 +56,10 @@ namespace Brilemex
 
         [CanBeNull] public HumanPoseHandler HumanPoseHandler => PoseHandler;
 
-        [CanBeNull] public FullBodyBipedIK FullBodyIk { get; private set; }
+        [CanBeNull] public FullBodyBipedIK FullBodyIk { get; set; }
+
+        /// <summary>The animator of the rig's IK copy, which the IK solver poses.</summary>
+        [CanBeNull] public Animator OverrideAnimator { get; set; }
 
         [NotNull] public FaceRigBlendController FaceRig { get; }
 
@@ -128,7 +131,7 @@ namespace Brilemex
 
         public void DisableOutlines()
         {
-            foreach (var outline in Animator.GetComponentsInChildren<NicerOutline>(true))
+            foreach (var outline in Animator.GetComponentsInChildren<Outline>(true))
                 outline.enabled = false;
         }
 
@@ -193,6 +196,26 @@ namespace Brilemex
         public void ShowPose(FullHumanPose pose) => ApplyFullPose(pose);
 
         /// <summary>
+        /// The human bone a muscle moves: the bone whose name begins the muscle's name, with arm,
+        /// forearm and finger-joint words spelled as the bone names spell them.
+        /// </summary>
+        private static int BoneFromMuscle(int muscle)
+        {
+            string name = HumanTrait.MuscleName[muscle].Replace("Forearm", "LowerArm").Replace(" Arm ", " UpperArm ")
+                .Replace(" 1 ", " Proximal ").Replace(" 2 ", " Intermediate ").Replace(" 3 ", " Distal ")
+                .Replace(" Spread", " Proximal Spread").Replace(" ", "");
+            string[] bones = HumanTrait.BoneName;
+            int best = -1;
+            for (int b = 0; b < bones.Length; b++)
+            {
+                string bone = bones[b].Replace(" ", "");
+                if (name.StartsWith(bone, StringComparison.Ordinal) && (best < 0 || bone.Length > bones[best].Replace(" ", "").Length))
+                    best = b;
+            }
+            return best;
+        }
+
+        /// <summary>
         /// Poses the rig from a track and keeps, of the frame's bones, only those the frame records.
         /// </summary>
         public void ApplyPoseFrame([NotNull] IAnimationTrack track, float time, [NotNull] IPoseFrame frame)
@@ -205,7 +228,7 @@ namespace Brilemex
             {
                 for (int m = 0; m < pose.body.muscles.Length && m < before.Length; m++)
                 {
-                    int bone = HumanTrait.BoneFromMuscle(m);
+                    int bone = BoneFromMuscle(m);
                     if (bone >= 0 && bone < frame.HumanBones.Count && !frame.HumanBones[bone])
                         pose.body.muscles[m] = before[m];
                 }

@@ -16,7 +16,7 @@ namespace Brilemex
 
 		private float z;
 
-		public PositionVector(float x, float y, float z, PositionUnit unit = PositionUnit.Variant0, CoordinateSystem system = CoordinateSystem.X_Right | CoordinateSystem.Y_Up | CoordinateSystem.Z_Forward)
+		public PositionVector(float x, float y, float z, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.Unity)
 		{
 			// Every field must be assigned before the property setters can be called on this
 			// struct, hence the defaults first.
@@ -31,7 +31,7 @@ namespace Brilemex
 			Unit = unit;
 			CoordinateFrame = system;
 		}
-		public PositionVector(Vector3 position, PositionUnit unit = PositionUnit.Variant0, CoordinateSystem system = CoordinateSystem.X_Right | CoordinateSystem.Y_Up | CoordinateSystem.Z_Forward) : this(position.x, position.y, position.z, unit, system)
+		public PositionVector(Vector3 position, PositionUnit unit = PositionUnit.Meter, CoordinateSystem system = CoordinateSystem.Unity) : this(position.x, position.y, position.z, unit, system)
 		{
 		}
 		public CoordinateSystem CoordinateFrame
@@ -265,20 +265,20 @@ namespace Brilemex
 		{
 			switch (Unit)
 			{
-				case PositionUnit.Variant0:
+				case PositionUnit.Meter:
 					{
-						if (targetUnit == PositionUnit.Variant1)
+						if (targetUnit == PositionUnit.Centimeter)
 						{
-							// Variant0 to Variant1 multiplies by 100, so 1.5 becomes 150; the
+							// Meters to centimeters multiplies by 100, so 1.5 becomes 150; the
 							// reverse branch below multiplies by 0.01.
 							return new PositionVector(X * 100f, Y * 100f, Z * 100f, targetUnit, CoordinateFrame);
 						}
 						break;
 					}
 
-				case PositionUnit.Variant1:
+				case PositionUnit.Centimeter:
 					{
-						if (targetUnit == PositionUnit.Variant0)
+						if (targetUnit == PositionUnit.Meter)
 						{
 							return new PositionVector(X * 0.01f, Y * 0.01f, Z * 0.01f, targetUnit, CoordinateFrame);
 						}
@@ -309,7 +309,7 @@ namespace Brilemex
 		public override string ToString()
 		{
 			// Output reads like a constructor call, for example "(1f, 2f, 3f,
-			// PositionUnit.Variant0, CoordinateSystem.X_Right, Y_Up, Z_Forward)" depending on the
+			// PositionUnit.Meter, CoordinateSystem.X_Right, Y_Up, Z_Forward)" depending on the
 			// enum's formatting.
 			return string.Format("({0}f, {1}f, {2}f, {3}.{4}, {5}.{6})", X, Y, Z, "PositionUnit", Unit, "CoordinateSystem", CoordinateFrame);
 		}

@@ -51,18 +51,18 @@ namespace Brilemex {
 		private float this[ChannelKind axis] {
 			get {
 				return axis switch {
-					ChannelKind.X => this.X,
-					ChannelKind.Y => this.Y,
-					ChannelKind.Z => this.Z,
+					ChannelKind.Channel0 => this.X,
+					ChannelKind.Channel1 => this.Y,
+					ChannelKind.Channel2 => this.Z,
 					_ => throw new ArgumentOutOfRangeException(nameof(axis), axis, null),
 				};
 			}
 
 			set {
 				switch (axis) {
-					case ChannelKind.X: this.X = value; break;
-					case ChannelKind.Y: this.Y = value; break;
-					case ChannelKind.Z: this.Z = value; break;
+					case ChannelKind.Channel0: this.X = value; break;
+					case ChannelKind.Channel1: this.Y = value; break;
+					case ChannelKind.Channel2: this.Z = value; break;
 					default: throw new ArgumentOutOfRangeException(nameof(axis), axis, null);
 				}
 			}

@@ -451,10 +451,10 @@ namespace Brilemex
 
             ReachTargetGroup[] animations =
             {
-                new ReachTargetGroup(ReachTarget.Left,
+                new ReachTargetGroup(ReachTarget.LeftFoot,
                     EnvelopeBuilder.CreateEnvelopes(contacts.LeftContacts, farThreshold, nearThreshold,
                         samplingProportion, TakeDurationSeconds, 0.5f)),
-                new ReachTargetGroup(ReachTarget.Right,
+                new ReachTargetGroup(ReachTarget.RightFoot,
                     EnvelopeBuilder.CreateEnvelopes(contacts.RightContacts, farThreshold, nearThreshold,
                         samplingProportion, TakeDurationSeconds, 0.5f))
             };
@@ -481,7 +481,7 @@ namespace Brilemex
                 SalientRegionPoses regionPoses = enumerator.Current;
                 CurrentProject project = Object.FindAnyObjectByType<CurrentProject>();
                 if (_fittingTasks.TryGetValue(regionPoses.Region, out CoroutineRunner2 task) && task != null &&
-                    !task.IsTrackAnchored)
+                    !task.HasFinished)
                 {
                     project.Layout.CancelTask(task);
                 }
@@ -509,7 +509,7 @@ namespace Brilemex
                 SalientRegionPoses regionPoses = enumerator.Current;
                 CurrentProject project = Object.FindAnyObjectByType<CurrentProject>();
                 if (_fittingTasks.TryGetValue(regionPoses.Region, out CoroutineRunner2 task) && task != null &&
-                    !task.IsTrackAnchored)
+                    !task.HasFinished)
                 {
                     project.Layout.CancelTask(task);
                 }
@@ -565,7 +565,7 @@ namespace Brilemex
             for (SalientRegion region = SalientRegion.Body; region <= SalientRegion.Face; region++)
             {
                 if (_fittingTasks.TryGetValue(region, out CoroutineRunner2 task) && task != null &&
-                    !task.IsTrackAnchored)
+                    !task.HasFinished)
                 {
                     project.Layout.CancelTask(task);
                 }
@@ -593,8 +593,8 @@ namespace Brilemex
                 return false;
             }
 
-            return _reachAnimations.Exists(static a => a.Target == ReachTarget.Left) &&
-                   _reachAnimations.Exists(static a => a.Target == ReachTarget.Right);
+            return _reachAnimations.Exists(static a => a.Target == ReachTarget.LeftFoot) &&
+                   _reachAnimations.Exists(static a => a.Target == ReachTarget.RightFoot);
         }
 
         /// <summary>
