@@ -9,7 +9,7 @@ namespace Brilemex {
 
             // Both interval arrays are snapshots taken at construction, so Execute and Undo replay
             // fixed states rather than diffing the live list.
-            m_oldIntervals = clip.ReachTargets[(int)trackIndex].blendIntervals.ToArray();
+            m_oldIntervals = clip.ReachTargets[(int)trackIndex].Intervals.ToArray();
             m_newIntervals = m_oldIntervals.Append(interval).ToArray();
             // The new interval is appended, then overlaps are resolved against the clip duration
             // before it is ever applied.
@@ -20,8 +20,8 @@ namespace Brilemex {
             // Expands the reach tracks so the change is visible after both Execute and Undo.
             m_clip.Track.ReachTracksExpanded = true;
 
-            m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.Clear();
-            m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.AddRange(m_newIntervals);
+            m_clip.ReachTargets[(int)m_reachTarget].Intervals.Clear();
+            m_clip.ReachTargets[(int)m_reachTarget].Intervals.AddRange(m_newIntervals);
 
             // Re-adds the clip if absent, so this command also works for a clip not yet in the
             // project.
@@ -36,8 +36,8 @@ namespace Brilemex {
         public void Undo(CurrentProject ctx) {
             m_clip.Track.ReachTracksExpanded = true;
 
-            m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.Clear();
-            m_clip.ReachTargets[(int)m_reachTarget].blendIntervals.AddRange(m_oldIntervals);
+            m_clip.ReachTargets[(int)m_reachTarget].Intervals.Clear();
+            m_clip.ReachTargets[(int)m_reachTarget].Intervals.AddRange(m_oldIntervals);
 
             if (!ctx.ProjectData.SelectedClips.Contains(m_clip)) {
                 ctx.ProjectData.AddClip(m_clip);

@@ -44,7 +44,7 @@ namespace Brilemex
       _clip.UpdateSalientStates();
       _clip.Track.SetSalientRegion(_region);
 
-      project.Timeline.Refresh();
+      project.Timeline.SeekCurrentNoAdvance();
     }
   }
 }

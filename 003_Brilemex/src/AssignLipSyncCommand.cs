@@ -13,11 +13,11 @@ namespace Brilemex {
         /// Overwrites any asset already on the take; undo sets null, not the earlier asset.
         /// </summary>
         public void Execute(CurrentProject ctx) {
-            m_take.AnimationBundle.Asset = m_lipSyncAnimation;
+            m_take.AnimationBundle.LipSync = m_lipSyncAnimation;
         }
 
         public void Undo(CurrentProject ctx) {
-            m_take.AnimationBundle.Asset = null;
+            m_take.AnimationBundle.LipSync = null;
         }
 
         [NotNull] readonly BlendShapeCurves m_lipSyncAnimation;

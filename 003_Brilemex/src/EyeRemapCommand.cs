@@ -129,7 +129,7 @@ namespace Brilemex
 
             // The refresh comes after all limit writes so the timeline redraws once with the final
             // values.
-            project.Timeline.Refresh();
+            project.Timeline.SeekCurrentNoAdvance();
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace Brilemex
             // The slider must be reset explicitly here. Unlike Execute, an undo is not started
             // from the slider, so the slider would otherwise keep showing the values being undone.
             slider.SetValues(oldMin, oldMax, true);
-            project.Timeline.Refresh();
+            project.Timeline.SeekCurrentNoAdvance();
         }
     }
 }

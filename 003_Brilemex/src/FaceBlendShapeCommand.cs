@@ -30,7 +30,7 @@ namespace Brilemex
             // be built after the slider has moved.
             beforeMinValue = minMaxSlider.Value.Min;
             beforeMaxValue = minMaxSlider.Value.Max;
-            (maybeBeforeMinValue, maybeBeforeMaxValue) = brilemex.PoseVisualizer.faceBlendShapeValues.MaybeGetMaximumValue(appleName);
+            (maybeBeforeMinValue, maybeBeforeMaxValue) = brilemex.PoseVisualizer.faceBlendShapeValues.GetRemapRange(appleName);
         }
 
         public void Execute(CurrentProject store)
@@ -44,7 +44,7 @@ namespace Brilemex
                 brilemex.TakeVisualizer.faceBlendShapeValues.SetRemapRange(blendShapeTwo, beforeMinValue, beforeMaxValue);
             }
 
-            store.Timeline.UpdateTimes();
+            store.Timeline.SeekCurrentNoAdvance();
         }
 
         public void Undo(CurrentProject p)
@@ -62,7 +62,7 @@ namespace Brilemex
             // Undo also moves the slider back to the restored range, while Execute leaves it where
             // it is.
             minMaxSlider.SetValues(maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1, true);
-            p.Timeline.UpdateTimes();
+            p.Timeline.SeekCurrentNoAdvance();
         }
     }
 }

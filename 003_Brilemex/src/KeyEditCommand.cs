@@ -48,9 +48,9 @@ namespace Brilemex
             HumanPoseOffset? currentOffset = null;
             // An old offset is recorded only when an offset is supplied and both a key and a curve
             // already exist. Otherwise Undo restores no prior offset sample.
-            if (offset.HasValue && keyframe != null && clip.PoseOffsetClip != null)
+            if (offset.HasValue && keyframe != null && clip.PoseOffsetMotion != null)
             {
-                currentOffset = clip.PoseOffsetClip.Sample(clip.FrameRate.FrameToTime(frame));
+                currentOffset = clip.PoseOffsetMotion.Sample(clip.FrameRate.FramesToSeconds(frame));
             }
             return new KeyEditCommand(
                 clip.Track, clip, clipTrack,
@@ -129,11 +129,11 @@ namespace Brilemex
                     HumanPoseOffset poseOffset = HumanPoseOffset.Identity;
                     // The offset curve is created lazily, with one sample per existing key time in
                     // the default region.
-                    if (currentClip.PoseOffsetClip == null)
+                    if (currentClip.PoseOffsetMotion == null)
                     {
-                        currentClip.PoseOffsetClip = MotionClip.FromSamples(
+                        currentClip.PoseOffsetMotion = MotionClip.FromSamples(
                             currentClip.SalientBundle[default(SalientRegion)].Poses
-                                .Select(i => currentClip.FrameRate.FrameToTime(i.Frame))
+                                .Select(i => currentClip.FrameRate.FramesToSeconds(i.Frame))
                                 .ToArray()
                         );
                     }
@@ -153,7 +153,7 @@ namespace Brilemex
                                 // The clip's own pose at this frame is captured before the edited
                                 // pose is applied to the rig, so the offset is the difference
                                 // between the two.
-                                HumanPoseSnapshot capturedPose = rig.CapturePose(currentClip, currentClip.FrameRate.FrameToTime(frame), false);
+                                HumanPoseSnapshot capturedPose = rig.CapturePose(currentClip, currentClip.FrameRate.FramesToSeconds(frame), false);
                                 rig.ApplyFullPose(editedPose);
                                 // The scratch snapshot is reused, so it is cleared first to avoid
                                 // carrying data over from an earlier edit.
@@ -163,7 +163,7 @@ namespace Brilemex
                             }
                         }
                     }
-                    currentClip.PoseOffsetClip.ApplyPose(currentClip.FrameRate.FrameToTime(frame), poseOffset);
+                    currentClip.PoseOffsetMotion.ApplyPose(currentClip.FrameRate.FramesToSeconds(frame), poseOffset);
                     currentClip.UpdateSalientStates();
                 }
             }
@@ -174,7 +174,7 @@ namespace Brilemex
                     currentClipTrack.RemovePose(keyframe);
                     if (currentClipTrack.Region == default(SalientRegion))
                     {
-                        currentClip.PoseOffsetClip?.SetTime(currentClip.FrameRate.FrameToTime(frame));
+                        currentClip.PoseOffsetMotion?.SetTime(currentClip.FrameRate.FramesToSeconds(frame));
                         currentClip.UpdateSalientStates();
                     }
                 }
@@ -189,7 +189,7 @@ namespace Brilemex
             // Converts the clip-local frame to a timeline frame. For example, frame 10 in a clip
             // beginning at 100 and cropped from 4 puts the cursor at 106.
             int frameValue = frame + currentClip.Begin - currentClip.CroppedStart;
-            currentProject.Timeline.Playhead.SetCursorAndTime(frameValue);
+            currentProject.Model.SetCurrentFrame(frameValue);
         }
     }
 }

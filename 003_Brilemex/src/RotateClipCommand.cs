@@ -30,7 +30,7 @@ namespace Brilemex
 		this.swapTakeCommand = SwapTakeCommand.CreateFromTake(take);
 	}
 	/// <summary>
-	/// Each transformation maps to one other; applying this twice from None gives MirrorX then None
+	/// Each transformation maps to one other; applying this twice from None gives FlipX then None
 	/// again.
 	/// </summary>
 	public static RotateClipCommand RotateClockwise(PlayableTake playableTake){
@@ -40,22 +40,22 @@ namespace Brilemex
 		// Any value not listed throws, so a new VideoTransformation member needs a case here and
 		// in RotateCounterClockwise.
 		global::Brilemex.Serialization.VideoTransformation newTransformation = playableTake.AnimationBundle.Video.Transformation switch {
-			global::Brilemex.Serialization.VideoTransformation.None => global::Brilemex.Serialization.VideoTransformation.MirrorX,
-			global::Brilemex.Serialization.VideoTransformation.MirrorX => global::Brilemex.Serialization.VideoTransformation.None,
-			global::Brilemex.Serialization.VideoTransformation.MirrorY => global::Brilemex.Serialization.VideoTransformation.Rotate180,
-			global::Brilemex.Serialization.VideoTransformation.Rotate180 => global::Brilemex.Serialization.VideoTransformation.MirrorY,
-			global::Brilemex.Serialization.VideoTransformation.RotateLeft90 => global::Brilemex.Serialization.VideoTransformation.Transposed,
-			global::Brilemex.Serialization.VideoTransformation.Transverse => global::Brilemex.Serialization.VideoTransformation.RotateRight90,
-			global::Brilemex.Serialization.VideoTransformation.Transposed => global::Brilemex.Serialization.VideoTransformation.RotateLeft90,
-			global::Brilemex.Serialization.VideoTransformation.RotateRight90 => global::Brilemex.Serialization.VideoTransformation.Transverse,
+			global::Brilemex.Serialization.VideoTransformation.None => global::Brilemex.Serialization.VideoTransformation.FlipX,
+			global::Brilemex.Serialization.VideoTransformation.FlipX => global::Brilemex.Serialization.VideoTransformation.None,
+			global::Brilemex.Serialization.VideoTransformation.FlipY => global::Brilemex.Serialization.VideoTransformation.Rotate180,
+			global::Brilemex.Serialization.VideoTransformation.Rotate180 => global::Brilemex.Serialization.VideoTransformation.FlipY,
+			global::Brilemex.Serialization.VideoTransformation.Rotate270 => global::Brilemex.Serialization.VideoTransformation.Rotate90FlipX,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90FlipY => global::Brilemex.Serialization.VideoTransformation.Rotate90,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90FlipX => global::Brilemex.Serialization.VideoTransformation.Rotate270,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90 => global::Brilemex.Serialization.VideoTransformation.Rotate90FlipY,
 			_ => throw new UnreachableCodeException()
 		};
-		// Calibration is always reset to None, because a calibration made for the old orientation
+		// Calibration is always reset to NotCalibrated, because a calibration made for the old orientation
 		// no longer fits the new one.
-		return new RotateClipCommand(take, oldTransformation, oldCalibrationStatus, newTransformation, global::Brilemex.Serialization.VideoCalibrationStatus.None);
+		return new RotateClipCommand(take, oldTransformation, oldCalibrationStatus, newTransformation, global::Brilemex.Serialization.VideoCalibrationStatus.NotCalibrated);
 	}
 	/// <summary>
-	/// Starting from None, four calls pass through RotateLeft90, Rotate180 and RotateRight90 and
+	/// Starting from None, four calls pass through Rotate270, Rotate180 and Rotate90 and
 	/// return to None.
 	/// </summary>
 	public static RotateClipCommand RotateCounterClockwise(PlayableTake playableTake){
@@ -63,17 +63,17 @@ namespace Brilemex
 		global::Brilemex.Serialization.VideoTransformation oldTransformation = playableTake.AnimationBundle.Video.Transformation;
 		global::Brilemex.Serialization.VideoCalibrationStatus oldCalibrationStatus = playableTake.AnimationBundle.Video.CalibrationStatus;
 		global::Brilemex.Serialization.VideoTransformation newTransformation = playableTake.AnimationBundle.Video.Transformation switch {
-			global::Brilemex.Serialization.VideoTransformation.None => global::Brilemex.Serialization.VideoTransformation.RotateLeft90,
-			global::Brilemex.Serialization.VideoTransformation.MirrorX => global::Brilemex.Serialization.VideoTransformation.Transverse,
-			global::Brilemex.Serialization.VideoTransformation.MirrorY => global::Brilemex.Serialization.VideoTransformation.Transposed,
-			global::Brilemex.Serialization.VideoTransformation.Rotate180 => global::Brilemex.Serialization.VideoTransformation.RotateRight90,
-			global::Brilemex.Serialization.VideoTransformation.RotateLeft90 => global::Brilemex.Serialization.VideoTransformation.Rotate180,
-			global::Brilemex.Serialization.VideoTransformation.Transverse => global::Brilemex.Serialization.VideoTransformation.MirrorY,
-			global::Brilemex.Serialization.VideoTransformation.Transposed => global::Brilemex.Serialization.VideoTransformation.MirrorX,
-			global::Brilemex.Serialization.VideoTransformation.RotateRight90 => global::Brilemex.Serialization.VideoTransformation.None,
+			global::Brilemex.Serialization.VideoTransformation.None => global::Brilemex.Serialization.VideoTransformation.Rotate270,
+			global::Brilemex.Serialization.VideoTransformation.FlipX => global::Brilemex.Serialization.VideoTransformation.Rotate90FlipY,
+			global::Brilemex.Serialization.VideoTransformation.FlipY => global::Brilemex.Serialization.VideoTransformation.Rotate90FlipX,
+			global::Brilemex.Serialization.VideoTransformation.Rotate180 => global::Brilemex.Serialization.VideoTransformation.Rotate90,
+			global::Brilemex.Serialization.VideoTransformation.Rotate270 => global::Brilemex.Serialization.VideoTransformation.Rotate180,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90FlipY => global::Brilemex.Serialization.VideoTransformation.FlipY,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90FlipX => global::Brilemex.Serialization.VideoTransformation.FlipX,
+			global::Brilemex.Serialization.VideoTransformation.Rotate90 => global::Brilemex.Serialization.VideoTransformation.None,
 			_ => throw new UnreachableCodeException()
 		};
-		return new RotateClipCommand(take, oldTransformation, oldCalibrationStatus, newTransformation, global::Brilemex.Serialization.VideoCalibrationStatus.None);
+		return new RotateClipCommand(take, oldTransformation, oldCalibrationStatus, newTransformation, global::Brilemex.Serialization.VideoCalibrationStatus.NotCalibrated);
 	}
 
 	/// <summary>
