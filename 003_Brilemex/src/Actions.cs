@@ -22,7 +22,7 @@ namespace Brilemex
         {
             // Removes annotations by frame index alone; Undo re-adds only the single annotation
             // built from this command's message and lines.
-            project.Model.RemoveAnnotations(frameIndex);
+            project.Model.RemoveAnnotationAtFrame(frameIndex);
         }
 
         public void Undo(CurrentProject project)
@@ -42,16 +42,16 @@ namespace Brilemex
             this.take = take;
             // The curves are captured at construction, so Undo restores the ones present when the
             // command was built, even if they were replaced later.
-            curves = take.AnimationBundle.BlendShapes;
+            curves = take.AnimationBundle.LipSync;
         }
         public void Execute(CurrentProject project)
         {
-            take.AnimationBundle.BlendShapes = null;
+            take.AnimationBundle.LipSync = null;
         }
 
         public void Undo(CurrentProject project)
         {
-            take.AnimationBundle.BlendShapes = curves;
+            take.AnimationBundle.LipSync = curves;
         }
     }
     
@@ -74,12 +74,12 @@ namespace Brilemex
         {
             // Execute removes the model at index; Undo reloads it into the same slot from the
             // stored path and import settings.
-            project.RemoveModel(project.ProjectData.Models[index]);
+            project.RemoveModel(project.ProjectData.Brilemexs[index]);
         }
 
         public void Undo(CurrentProject project)
         {
-            project.LoadBrilemexModel(index, modelType, path, enforceTPoseOnImport);
+            project.ImportAndSelectRig(index, modelType, path, enforceTPoseOnImport);
         }
     }
     
@@ -102,12 +102,12 @@ namespace Brilemex
 
         public void Execute(CurrentProject project)
         {
-            // Marks the track dirty before the interval list changes, in both directions.
-            selectedClip.Track.EnforceDirty = true;
+            // Expands the reach tracks before the interval list changes, in both directions.
+            selectedClip.Track.ReachTracksExpanded = true;
             selectedClip.ReachTargets[(int)selectedTrack].Intervals.RemoveAt(clickedIndex);
             // Both Execute and Undo re-add the clip when it is no longer in the project, so either
             // direction leaves it registered.
-            if (!project.ProjectData.BrilemexClips.Contains(selectedClip))
+            if (!project.ProjectData.SelectedClips.Contains(selectedClip))
             {
                 project.ProjectData.AddClip(selectedClip);
             }
@@ -116,11 +116,11 @@ namespace Brilemex
 
         public void Undo(CurrentProject project)
         {
-            selectedClip.Track.EnforceDirty = true;
+            selectedClip.Track.ReachTracksExpanded = true;
             // Inserting at clickedIndex restores the original order only if the list has been
             // unchanged since Execute removed it.
             selectedClip.ReachTargets[(int)selectedTrack].Intervals.Insert(clickedIndex, addedInterval);
-            if (!project.ProjectData.BrilemexClips.Contains(selectedClip))
+            if (!project.ProjectData.SelectedClips.Contains(selectedClip))
             {
                 project.ProjectData.AddClip(selectedClip);
             }

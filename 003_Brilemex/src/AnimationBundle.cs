@@ -139,7 +139,7 @@ namespace Brilemex
             var video = bundle.Video != null ? VideoAnimationAsset.FromAnimation(bundle.Video) : null;
             var audio = bundle.Audio != null ? AudioTrack.FromAnimation(bundle.Audio) : null;
             var face = bundle.Face != null ? FacePose.FromAnimation(bundle.Face) : null;
-            var lipSync = bundle.LipSync != null ? BlendShapeCurves.FromAnimation(bundle.LipSync) : null;
+            var lipSync = bundle.LipSync != null ? BlendShapeCurves.FromLipSyncAnimation(bundle.LipSync) : null;
             var body = bundle.Body != null ? HumanMotionClip.FromBodyAnimation(bundle.Body, registry.Timing) : null;
             var footContacts = bundle.FootContacts != null ? FootContactSchedule.FromAnimation(bundle.FootContacts) : null;
             // A channel missing from the bundle is passed as null; the constructor then fills
@@ -169,7 +169,7 @@ namespace Brilemex
                 Video = Video?.ToAnimation(),
                 Audio = Audio?.ToAnimation(),
                 Face = Face.ToFaceAnimation(),
-                LipSync = LipSync?.ToAnimation(),
+                LipSync = LipSync?.ToLipSyncAnimation(),
                 Body = Body.ToBodyAnimation(),
                 FootContacts = FootContacts.ToAnimation(),
             };

@@ -212,17 +212,17 @@ namespace Brilemex
             {
                 for (int j = 0; j < pose.Count; j++)
                 {
-                    // Segments with zero confidence keep their last position.
-                    if (pose[j].confidence > 0f)
-                        capsules[j].transform.localPosition = pose[j].position;
+                    // Segments with zero visibility keep their last position.
+                    if (pose[j].Visibility > 0f)
+                        capsules[j].transform.localPosition = pose[j].Position;
                 }
             }
             else
             {
                 for (int k = 0; k < pose.Count; k++)
                 {
-                    if (pose[k].confidence > 0f)
-                        capsules[k].transform.localPosition = Vector3.Lerp(capsules[k].transform.localPosition, pose[k].position, interpolation);
+                    if (pose[k].Visibility > 0f)
+                        capsules[k].transform.localPosition = Vector3.Lerp(capsules[k].transform.localPosition, pose[k].Position, interpolation);
                 }
             }
         }

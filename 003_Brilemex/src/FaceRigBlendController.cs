@@ -197,7 +197,7 @@ namespace Brilemex
             {
                 // Maps the incoming weight from the stored remap range onto the target range, the
                 // reverse direction of SetShapeWeight.
-                var value = WeightInterpolator.Remap(weight, binding.MinRemapping, binding.MaxRemapping, targetMin, targetMax);
+                var value = (float)DoubleExtensions.Remap(weight, binding.MinRemapping, binding.MaxRemapping, targetMin, targetMax);
                 // Blend 1 writes the new value only, blend 0 keeps the current weight; the current
                 // weight is also scaled by GlobalWeight, so with blend 0 and GlobalWeight 0.5 a
                 // weight of 80 becomes 40 on each call.
@@ -219,7 +219,7 @@ namespace Brilemex
             {
                 // Input is taken as 0..100 and spread over this shape's remap range; with range
                 // 20..60 an input of 50 gives 40 before intensity and blending.
-                var value = WeightInterpolator.Remap(weight, 0f, 100f, blendShape.MinRemapping, blendShape.MaxRemapping);
+                var value = (float)DoubleExtensions.Remap(weight, 0f, 100f, blendShape.MinRemapping, blendShape.MaxRemapping);
                 item.Item2.SetBlendShapeWeight(item.Item1, value * GlobalWeight * blend + item.Item2.GetBlendShapeWeight(item.Item1) * GlobalWeight * (1 - blend));
             }
         }

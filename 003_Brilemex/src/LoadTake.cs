@@ -39,7 +39,7 @@ namespace Brilemex {
             PlayableTake track = range.Track;
             // Duration comes from the frame count, so the range is treated as half-open: frames 10
             // to 40 cover 30 frames of time starting at frame 10.
-            float duration = track.Timeline.FrameToTime(range.EndFrame - range.StartFrame);
+            float duration = track.Playable.FramesToSeconds(range.EndFrame - range.StartFrame);
 
             HumanMotionClip body = track.AnimationBundle.Body;
             FootContactSchedule footContacts = track.AnimationBundle.FootContacts;
@@ -47,7 +47,7 @@ namespace Brilemex {
             PoseTrack2? videoMocap = track.AnimationBundle.Video?.Mocap;
             HumanMotionClip? videoPreview = track.AnimationBundle.Video?.Preview;
 
-            float start = track.Timeline.FrameToTime(range.StartFrame);
+            float start = track.Playable.FramesToSeconds(range.StartFrame);
 
             // Body, contacts and face are all spliced over the same window from start to start +
             // duration, so the three stay aligned in time.

@@ -100,7 +100,7 @@ namespace Brilemex
             {
                 foreach (RuntimeClip clip in (IEnumerable<RuntimeClip>)track.Clips)
                 {
-                    if (clip.StartTime < CurrentTime && clip.EndTime > CurrentTime)
+                    if (clip.BeginSeconds < CurrentTime && clip.EndSeconds > CurrentTime)
                     {
                         isFree = false;
                         break;
@@ -218,9 +218,9 @@ namespace Brilemex
 
         private static void ApplyPose(Brilemex brilemex, RuntimeClip clip, float time, float weight)
         {
-            // A dirty pose tracker or disabled curve fitting forces the raw pose, so any fitted
+            // An empty pose tracker or disabled curve fitting forces the raw pose, so any fitted
             // data is not used.
-            if (clip.PoseTracker.IsDirty() || !clip.IsCurveFittingEnabled)
+            if (clip.PoseTracker.IsEmpty() || !clip.IsCurveFittingEnabled)
                 brilemex.PoseVisualizer.ApplyRawPose(clip, time, weight, true);
             else
                 brilemex.PoseVisualizer.ApplyFittedPose(clip, time, weight);
@@ -278,7 +278,7 @@ namespace Brilemex
         private static Skeleton? TryGetSkeleton(VideoAnimationAsset video, float time)
         {
             Skeleton skeleton = default;
-            if (video.Mocap?.TryGetSkeleton(video.Mocap.Timebase.RoundToFrames(time), out skeleton) ?? false)
+            if (video.Mocap?.TryGetPose(video.Mocap.Rate.RoundToFrames(time), out skeleton) ?? false)
                 return skeleton;
 
             return null;
@@ -330,8 +330,8 @@ namespace Brilemex
             {
                 foreach (RuntimeClip clip in (IEnumerable<RuntimeClip>)track.Clips)
                 {
-                    Consider(clip.StartTime);
-                    Consider(clip.EndTime);
+                    Consider(clip.BeginSeconds);
+                    Consider(clip.EndSeconds);
 
                     var regions = clip.SalientBundle.GetRegionEnumerator();
                     while (regions.MoveNext())
@@ -344,8 +344,8 @@ namespace Brilemex
                         {
                             // Key frames are relative to the clip, so the clip's time offset is
                             // added to get timeline seconds.
-                            float keyTime = clip.TimeOffset + Converter.FramesToSeconds(key.Frame);
-                            if (keyTime >= clip.StartTime && keyTime <= clip.EndTime)
+                            float keyTime = clip.ClipStartOffsetSeconds + Converter.FramesToSeconds(key.Frame);
+                            if (keyTime >= clip.BeginSeconds && keyTime <= clip.EndSeconds)
                                 Consider(keyTime);
                         }
                     }

@@ -204,21 +204,21 @@ public sealed class TimelineTrack : IDisposable {
   }
 
   /// <summary>
-  /// Returns at most two clips covering the time. A clip covers TimeMin inclusive up to TimeMax
+  /// Returns at most two clips covering the time. A clip covers BeginSeconds inclusive up to EndSeconds
   /// exclusive. Returns default when no clip covers the time.
   /// </summary>
   public ClipMix GetSampleAtTime(float time) {
     RuntimeClip before = null;
     RuntimeClip after = null;
     foreach (var clip in Clips) {
-      if (time < clip.TimeMin || time >= clip.TimeMax)
+      if (time < clip.BeginSeconds || time >= clip.EndSeconds)
         continue;
       // The loop stops at the second covering clip, so any third overlapping clip is ignored. If
       // the second one starts earlier, the two are swapped so that "before" is always the one that
       // starts first.
       if (before == null) {
         before = clip;
-      } else if (clip.TimeMin < before.TimeMin) {
+      } else if (clip.BeginSeconds < before.BeginSeconds) {
         after = before;
         before = clip;
         break;
@@ -265,23 +265,23 @@ public sealed class TimelineTrack : IDisposable {
   }
 
   /// <summary>
-  /// Local clip time is the offset into the clip plus WeightInSecs. Example: TimeMin 1,
-  /// WeightInSecs 0.5, time 2 gives 1.5.
+  /// Local clip time is the offset into the clip plus CroppedStartSeconds. Example: BeginSeconds 1,
+  /// CroppedStartSeconds 0.5, time 2 gives 1.5.
   /// </summary>
   static ClipMix MixSingle(float time, RuntimeClip clip) {
-    float g = time - clip.TimeMin + clip.WeightInSecs;
+    float g = time - clip.BeginSeconds + clip.CroppedStartSeconds;
     return new ClipMix(clip, g);
   }
 
   /// <summary>
   /// The blend weight runs from 0 where "after" begins to 1 where "before" ends. InverseLerp clamps
-  /// it to 0..1. Example: after.TimeMin 2, before.TimeMax 4, time 3 gives w = 0.5.
+  /// it to 0..1. Example: after.BeginSeconds 2, before.EndSeconds 4, time 3 gives w = 0.5.
   /// </summary>
   static ClipMix MixBlend(float time, RuntimeClip before, RuntimeClip after) {
-    float g = time - before.TimeMin + before.WeightInSecs;
-    float b = time - after.TimeMin + after.WeightInSecs;
-    float p = after.TimeMin;
-    float d = before.TimeMax;
+    float g = time - before.BeginSeconds + before.CroppedStartSeconds;
+    float b = time - after.BeginSeconds + after.CroppedStartSeconds;
+    float p = after.BeginSeconds;
+    float d = before.EndSeconds;
     float w = Mathf.InverseLerp(p, d, time);
     return new ClipMix(before, g, after, b, w);
   }

@@ -211,9 +211,9 @@ namespace Brilemex
         }
         public void SamplePose(float time, HumanPoseSnapshot pose)
         {
-            // Only logs the error and still samples, so callers get a pose even for a non-Preview
+            // Only logs the error and still samples, so callers get a pose even for a non-Low
             // rig.
-            if (Rig != Quality.Preview)
+            if (Rig != Quality.Low)
             {
                 Debug.LogError("This function only supports Preview animations");
             }

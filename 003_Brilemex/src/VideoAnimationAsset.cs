@@ -14,7 +14,7 @@ namespace Brilemex
         /// </summary>
         private static bool _suppressPrewarm;
 
-        private readonly StateCell<VideoCalibrationStatus> _calibrationStatus = new StateCell<VideoCalibrationStatus>(VideoCalibrationStatus.Uncalibrated, null, "CalibrationStatus");
+        private readonly StateCell<VideoCalibrationStatus> _calibrationStatus = new StateCell<VideoCalibrationStatus>(VideoCalibrationStatus.NotCalibrated, null, "CalibrationStatus");
         private readonly StateCell<CameraExtrinsics> _extrinsics = new StateCell<CameraExtrinsics>(default(CameraExtrinsics), null, "VideoAnimation.Extrinsics");
         private readonly StateCell<Matrix3x4> _intrinsics = new StateCell<Matrix3x4>(default(Matrix3x4), null, "VideoAnimation.Intrinsics");
         private readonly StateCell<bool> _muted = new StateCell<bool>(false, null, null);
@@ -120,7 +120,7 @@ namespace Brilemex
             string path, int duration, int originalWidth, int originalHeight, Timebase frameRate, bool muted = false,
             Matrix3x4? intrinsics = null, CameraExtrinsics? extrinsics = null, [CanBeNull] PoseTrack2 mocap = null,
             VideoTransformation transformation = VideoTransformation.None,
-            VideoCalibrationStatus calibrationStatus = VideoCalibrationStatus.Uncalibrated, [CanBeNull] HumanMotionClip preview = null)
+            VideoCalibrationStatus calibrationStatus = VideoCalibrationStatus.NotCalibrated, [CanBeNull] HumanMotionClip preview = null)
         {
             // When no intrinsics are given, they are derived from the stored frame size, not from
             // the display size after transformation.
@@ -174,14 +174,14 @@ namespace Brilemex
         public int DisplayWidth { get {
             switch (Transformation) {
                 case VideoTransformation.None:
-                case VideoTransformation.R180:
-                case VideoTransformation.F:
-                case VideoTransformation.R180F:
+                case VideoTransformation.Rotate180:
+                case VideoTransformation.FlipX:
+                case VideoTransformation.Rotate180FlipX:
                      return OriginalHeight;
-                case VideoTransformation.R270:
-                case VideoTransformation.R90F:
-                case VideoTransformation.TF:
-                case VideoTransformation.R90:
+                case VideoTransformation.Rotate270:
+                case VideoTransformation.Rotate90FlipX:
+                case VideoTransformation.Rotate270FlipX:
+                case VideoTransformation.Rotate90:
                      return OriginalWidth;
                 default:
                      throw new UnreachableCodeException();
@@ -191,14 +191,14 @@ namespace Brilemex
         public int DisplayHeight { get {
             switch (Transformation) {
                 case VideoTransformation.None:
-                case VideoTransformation.R180:
-                case VideoTransformation.F:
-                case VideoTransformation.R180F:
+                case VideoTransformation.Rotate180:
+                case VideoTransformation.FlipX:
+                case VideoTransformation.Rotate180FlipX:
                     return OriginalWidth;
-                case VideoTransformation.R270:
-                case VideoTransformation.R90F:
-                case VideoTransformation.TF:
-                case VideoTransformation.R90:
+                case VideoTransformation.Rotate270:
+                case VideoTransformation.Rotate90FlipX:
+                case VideoTransformation.Rotate270FlipX:
+                case VideoTransformation.Rotate90:
                     return OriginalHeight;
                 default:
                     throw new UnreachableCodeException();
@@ -250,32 +250,33 @@ namespace Brilemex
 
         public void Mirror()
         {
-            // Mirror swaps states in pairs: None and F, R180 and R180F, R90 and TF, R90F and R270.
+            // Mirror swaps states in pairs: None and FlipX, Rotate180 and Rotate180FlipX, Rotate90 and
+            // Rotate270FlipX, Rotate90FlipX and Rotate270.
             // Calling it twice restores the original state.
             switch (Transformation) {
                 case VideoTransformation.None:
-                    Transformation = VideoTransformation.F;
+                    Transformation = VideoTransformation.FlipX;
                     break;
-                case VideoTransformation.F:
+                case VideoTransformation.FlipX:
                     Transformation = VideoTransformation.None;
                     break;
-                case VideoTransformation.R180F:
-                    Transformation = VideoTransformation.R180;
+                case VideoTransformation.Rotate180FlipX:
+                    Transformation = VideoTransformation.Rotate180;
                     break;
-                case VideoTransformation.R180:
-                    Transformation = VideoTransformation.R180F;
+                case VideoTransformation.Rotate180:
+                    Transformation = VideoTransformation.Rotate180FlipX;
                     break;
-                case VideoTransformation.R90:
-                    Transformation = VideoTransformation.TF;
+                case VideoTransformation.Rotate90:
+                    Transformation = VideoTransformation.Rotate270FlipX;
                     break;
-                case VideoTransformation.R90F:
-                    Transformation = VideoTransformation.R270;
+                case VideoTransformation.Rotate90FlipX:
+                    Transformation = VideoTransformation.Rotate270;
                     break;
-                case VideoTransformation.TF:
-                    Transformation = VideoTransformation.R90;
+                case VideoTransformation.Rotate270FlipX:
+                    Transformation = VideoTransformation.Rotate90;
                     break;
-                case VideoTransformation.R270:
-                    Transformation = VideoTransformation.R90F;
+                case VideoTransformation.Rotate270:
+                    Transformation = VideoTransformation.Rotate90FlipX;
                     break;
                 default:
                     throw new UnreachableCodeException();
@@ -289,27 +290,27 @@ namespace Brilemex
             // to the starting state.
             switch (Transformation) {
                 case VideoTransformation.None:
-                    Transformation = VideoTransformation.R90;
+                    Transformation = VideoTransformation.Rotate90;
                     break;
-                case VideoTransformation.F:
-                    Transformation = VideoTransformation.R90F;
+                case VideoTransformation.FlipX:
+                    Transformation = VideoTransformation.Rotate90FlipX;
                     break;
-                case VideoTransformation.R180F:
-                    Transformation = VideoTransformation.TF;
+                case VideoTransformation.Rotate180FlipX:
+                    Transformation = VideoTransformation.Rotate270FlipX;
                     break;
-                case VideoTransformation.R180:
-                    Transformation = VideoTransformation.R270;
+                case VideoTransformation.Rotate180:
+                    Transformation = VideoTransformation.Rotate270;
                     break;
-                case VideoTransformation.R90:
-                    Transformation = VideoTransformation.R180;
+                case VideoTransformation.Rotate90:
+                    Transformation = VideoTransformation.Rotate180;
                     break;
-                case VideoTransformation.R90F:
-                    Transformation = VideoTransformation.R180F;
+                case VideoTransformation.Rotate90FlipX:
+                    Transformation = VideoTransformation.Rotate180FlipX;
                     break;
-                case VideoTransformation.TF:
-                    Transformation = VideoTransformation.F;
+                case VideoTransformation.Rotate270FlipX:
+                    Transformation = VideoTransformation.FlipX;
                     break;
-                case VideoTransformation.R270:
+                case VideoTransformation.Rotate270:
                     Transformation = VideoTransformation.None;
                     break;
                 default:
