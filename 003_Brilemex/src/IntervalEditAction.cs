@@ -27,7 +27,7 @@ namespace Brilemex
 		{
 			Clip.Track.ReachTracksExpanded = true;
 			Clip.ReachTargets[(int)Track].Intervals[Index] = NewInterval;
-			if (!project.ProjectData.Clips.Contains(Clip))
+			if (!project.ProjectData.SelectedClips.Contains(Clip))
 			{
 				project.ProjectData.AddClip(Clip); // If edited, always push the clip to the project data
 			}
@@ -39,7 +39,7 @@ namespace Brilemex
 		{
 			Clip.Track.ReachTracksExpanded = true;
 			Clip.ReachTargets[(int)Track].Intervals[Index] = OriginalInterval;
-			if (!project.ProjectData.Clips.Contains(Clip))
+			if (!project.ProjectData.SelectedClips.Contains(Clip))
 			{
 				project.ProjectData.AddClip(Clip);
 			}

@@ -59,7 +59,7 @@ namespace Brilemex
                 Face = new FacePose(curves, headPoseTrack, cameraPoseTrack, leftEyeTrack, rightEyeTrack)
             };
             // The take is named from the project's next take index, e.g. "Facial Animation 3".
-            var take = new PlayableTake(project.ProjectData.CurrentBrilemex, $"Facial Animation {project.GetNextTakeIndex()}", animationSet, null, true);
+            var take = new PlayableTake(project.ProjectData.SelectedBrilemex, $"Facial Animation {project.GetNextTakeIndex()}", animationSet, null, true);
 
             project.ProjectData.Takes.Add(take);
         }
@@ -83,7 +83,7 @@ namespace Brilemex
 
             // Frames arriving with no current character are dropped, leaving a gap in the curves
             // rather than stopping the recording.
-            var brilemex = project.ProjectData.CurrentBrilemex;
+            var brilemex = project.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
             {

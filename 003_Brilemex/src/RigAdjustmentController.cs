@@ -52,7 +52,7 @@ namespace Brilemex
         /// Only the first clip in the project is ever edited. When there are no clips, this is
         /// null.
         /// </summary>
-        public RuntimeClip? Target => _currentProject.ProjectData.Clips.FirstOrDefault();
+        public RuntimeClip? Target => _currentProject.ProjectData.SelectedClips.FirstOrDefault();
         public Brilemex? Puppet => Target?.Avatar;
 
         public HumanBodyBones? SelectedBone
