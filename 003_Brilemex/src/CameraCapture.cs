@@ -289,7 +289,7 @@ public sealed unsafe class CameraCapture : IDisposable {
         this._projectionMatrix[y * 3 + x] = cameraMatrix[y, x];
       }
     }
-    for(int i = 0; i < distortion.Count; i++) {
+    for(int i = 0; i < distortion.Length; i++) {
       this._poseMatrix[i] = distortion[i];
     }
     this.CameraMatrix = cameraMatrix;
@@ -395,7 +395,7 @@ public sealed unsafe class CameraCapture : IDisposable {
           this._projectionMatrix[i * 3 + j] = cameraMatrix[i, j];
         }
       }
-      for(int i = 0; i < distortion.Count; i++) {
+      for(int i = 0; i < distortion.Length; i++) {
         this._poseMatrix[i] = distortion[i];
       }
       this.CameraMatrix = cameraMatrix;
@@ -455,13 +455,13 @@ public sealed unsafe class CameraCapture : IDisposable {
     var path = Marshal.PtrToStringUTF8(output);
 
     if(path == null) {
-      Logger.Error("No video produced.");
+      UI.Notification("No video produced.");
       return;
     }
 
     var cancellation = new CancellationTokenSource();
     var progress = new Progress<float>();
-    project.Layout.block(new CoroutineRunner2(SaveVideo(project, path, progress, cancellation.Token), "Saving video...", progress, cancellation, false));
+    project.Layout.StartTask(new CoroutineRunner2(SaveVideo(project, path, progress, cancellation.Token), "Saving video...", progress, cancellation, false));
   }
 
   public bool PollRecordingComplete() {
@@ -588,7 +588,7 @@ public sealed unsafe class CameraCapture : IDisposable {
           // One filter per landmark index, created for 42 entries, so skeleton.Count3 must not
           // exceed 42.
           for(int i = 0; i < skeleton.Count3; i++) {
-            skeleton[i] = this._cameraSmoothingFilters[i].filter(skeleton[i], bodyScale, Time.unscaledTime);
+            skeleton[i] = this._cameraSmoothingFilters[i].Filter(skeleton[i], bodyScale, Time.unscaledTime);
           }
         }
 
@@ -627,7 +627,7 @@ public sealed unsafe class CameraCapture : IDisposable {
         this._projectionMatrix[i * 3 + j] = camera[i, j];
       }
     }
-    for (int i = 0; i < distortion.Count; i++) {
+    for (int i = 0; i < distortion.Length; i++) {
       this._poseMatrix[i] = distortion[i];
     }
 
@@ -738,7 +738,7 @@ public sealed unsafe class CameraCapture : IDisposable {
     }
     frameCount = convertedProbe.Result.Item4;
 
-    var take = project.ProjectData.CreateTake(
+    var take = project.ProjectData.AddTake(
       conversion.Result,
       width,
       height,
@@ -749,11 +749,11 @@ public sealed unsafe class CameraCapture : IDisposable {
     // Calibration is copied into the take only when one was applied; otherwise the take keeps its
     // own defaults.
     if(project.Overlay.CalibrationStatus != VideoCalibrationStatus.NotCalibrated) {
-      take.AnimationBundle.Calibration.Status = project.Overlay.CalibrationStatus;
-      take.AnimationBundle.Calibration.CameraMatrix = project.Overlay.CameraMatrix;
-      take.AnimationBundle.Calibration.Distortion = project.Overlay.Distortion;
+      take.AnimationBundle.Video.CalibrationStatus = project.Overlay.CalibrationStatus;
+      take.AnimationBundle.Video.Intrinsics = project.Overlay.CameraMatrix;
+      take.AnimationBundle.Video.Extrinsics = project.Overlay.Distortion;
     }
-    project.ProjectData.CurrentTake = take;
+    project.ProjectData.SelectedTake = take;
     // The raw file is deleted only after the take references the converted output; any exception
     // earlier leaves it on disk.
     File.Delete(path);

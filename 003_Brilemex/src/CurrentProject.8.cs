@@ -18,7 +18,7 @@ namespace Brilemex
         /// <param name="pathToTexture">The path to la "lat-lon" image to apply as the skybox.</param>
         public IEnumerator ImportSkybox(string pathToTexture, string pathToDepth)
         {
-            using (LoadingOverlay.BeginImport("Importing skybox..."))
+            using (LoadingOverlay.Display("Importing skybox..."))
             {
                 // Two frames pass before loading, whereas the other imports yield only once.
                 yield return null;
@@ -30,11 +30,11 @@ namespace Brilemex
                 // the using block.
                 try
                 {
-                    Importer2D.LoadSkybox(pathToTexture, pathToDepth);
+                    Importer2D.LoadTextures(pathToTexture, pathToDepth);
                 }
                 catch (Exception ex)
                 {
-                    LoadingOverlay.Logger.ReportError("There was an error importing your texture(s).", ex, null);
+                    LoadingOverlay.Logger.ShowError("There was an error importing your texture(s).", ex, null);
                     Debug.LogException(ex);
                 }
             }
@@ -46,7 +46,7 @@ namespace Brilemex
         /// <param name="path">The path to the file to load.</param>
         public IEnumerator ImportAnimation(string path)
         {
-            using (LoadingOverlay.BeginImport("Importing animation(s)..."))
+            using (LoadingOverlay.Display("Importing animation(s)..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -63,7 +63,7 @@ namespace Brilemex
         /// <param name="enforceTPoseOnImport">Whether or not to reset the model to T-pose after loading.</param>
         public IEnumerator ImportCharacter(int index, BrilemexModelType modelType, string path, bool enforceTPoseOnImport)
         {
-            using (LoadingOverlay.BeginImport("Importing character..."))
+            using (LoadingOverlay.Display("Importing character..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -142,7 +142,7 @@ namespace Brilemex
                         avatar = null;
                         foreach (Brilemex existing in ProjectData.Brilemexs)
                         {
-                            if (existing.ModelType == BrilemexModelType.Rig)
+                            if (existing.ModelType == BrilemexModelType.Default)
                             {
                                 if (rigIndex == i)
                                 {
@@ -155,20 +155,20 @@ namespace Brilemex
 
                         if (avatar == null)
                         {
-                            avatar = AddModel(ProjectData.Brilemexs.Count, BrilemexModelType.Rig, Brilemex.PrimePath, false);
+                            avatar = ImportRig(ProjectData.Brilemexs.Count, BrilemexModelType.Default, Brilemex.PrimePath, false);
                         }
                     }
                     else
                     {
                         // This is null when the project has no brilemexs and no selection, and
                         // the take is then added with no avatar.
-                        avatar = ProjectData.SelectedModel ?? ProjectData.Brilemexs.FirstOrDefault();
+                        avatar = ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
                     }
 
-                    takes[i] = ProjectData.AddVideoTake(paths[i], width, height, new Timebase(frameRate), frameCount, avatar);
+                    takes[i] = ProjectData.AddTake(paths[i], width, height, new Timebase(frameRate), frameCount, avatar);
                     // Each successful import becomes the current take in turn, so the last
                     // successful path ends up current.
-                    ProjectData.CurrentTake = takes[i];
+                    ProjectData.SelectedTake = takes[i];
                 }
             }
 
@@ -203,11 +203,11 @@ namespace Brilemex
                 {
                     try
                     {
-                        StartCoroutine(TranscodeVideosAndImport(failedPaths));
+                        StartCoroutine(ConvertModels(failedPaths, new Progress<float>(), CancellationToken.None, converted => StartCoroutine(ImportVideos(converted, createRigs, calibrationFrame, calibrationVideoIndex))));
                     }
                     catch (Exception ex)
                     {
-                        LoadingOverlay.Logger.ReportError("There was a problem transcoding your video.", ex, null);
+                        LoadingOverlay.Logger.ShowError("There was a problem transcoding your video.", ex, null);
                         Debug.LogException(ex);
                     }
                 });
@@ -216,22 +216,22 @@ namespace Brilemex
             {
                 // This assumes calibrationVideoIndex lies within paths; because no error occurred
                 // on this branch, takes[calibrationVideoIndex] has been filled.
-                ILoadingTask calibrationTask = Mode.CalibrateTake(takes[calibrationVideoIndex], calibrationFrame);
+                ILoadingTask calibrationTask = Mode.CalibrateFrame(takes[calibrationVideoIndex], calibrationFrame);
                 // The take is synced to the timeline only after the calibration task raises
                 // Finished.
-                calibrationTask.Finished += () => Timeline.SyncTakeCalibration(takes[calibrationVideoIndex]);
-                Layout.ShowLoadingTask(calibrationTask);
+                calibrationTask.Finished += () => Timeline.SeekCurrentNoAdvance();
+                Layout.StartTask(calibrationTask);
             }
 
             if (createRigs)
             {
-                Timeline.Refresh();
+                Timeline.SeekCurrentNoAdvance();
             }
         }
 
         private IEnumerator RelinkRig(Brilemex brilemex, string path)
         {
-            using (LoadingOverlay.BeginImport("Re-linking rig..."))
+            using (LoadingOverlay.Display("Re-linking rig..."))
             {
                 // Wait one frame to allow for UI update
                 yield return null;
@@ -241,8 +241,8 @@ namespace Brilemex
                 int index = ProjectData.Brilemexs.IndexOf(brilemex);
 
                 RemoveModel(brilemex);
-                // Note that the replacement is loaded as a Character model, not a Rig.
-                Brilemex newBrilemex = LoadModelAt(index, BrilemexModelType.Character, path, brilemex.EnforceTPoseOnImport);
+                // Note that the replacement is loaded as an imported model, not the default rig.
+                Brilemex newBrilemex = ImportRig(index, BrilemexModelType.Imported, path, brilemex.EnforceTPoseOnImport);
 
                 foreach (var track in Model.Tracks)
                 {

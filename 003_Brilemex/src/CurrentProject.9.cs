@@ -1,14 +1,5 @@
 using Brilemex;
-using Brilemex.Editor.CommandLine;
-using Brilemex.Editor.ProjectStructure;
-using Brilemex.ImportExport;
-using Brilemex.ImportExport.IFCs;
-using Brilemex.BrilemexScene;
-using Brilemex.MotionTransfer;
-using Brilemex.MotionTransfer.Animation;
-using Brilemex.ProxyList;
 using Brilemex.Serialization;
-using Brilemex.SMPL;
 using RootMotion.FinalIK;
 using System;
 using System.Collections;
@@ -32,7 +23,7 @@ public sealed partial class CurrentProject : MonoBehaviour
     /// </summary>
     private IEnumerator RelinkVideoFile(string path, VideoAnimationAsset videoAnimation)
     {
-        using (LoadingOverlay.ShowIndeterminate("Re-linking video..."))
+        using (LoadingOverlay.Display("Re-linking video..."))
         {
             // Waits one frame so the overlay is drawn before the player starts preparing.
             yield return null;
@@ -86,19 +77,19 @@ public sealed partial class CurrentProject : MonoBehaviour
                 }
                 // Frame rates count as equal within 0.01. For example, 29.97 against 30 differs by
                 // 0.03 and is reported.
-                if (Math.Abs(videoAnimation.FrameRate.ToDouble() - (double)frame_rate) > 0.01)
+                if (Math.Abs(videoAnimation.FrameRate.AsDouble() - (double)frame_rate) > 0.01)
                 {
                     issues +=
                         $"\n" +
                         $" - Original video had frame rate " +
-                        $"{videoAnimation.FrameRate.ToDouble()}" +
+                        $"{videoAnimation.FrameRate.AsDouble()}" +
                         $", but this video has {(double)frame_rate}.";
                 }
                 // Any mismatch leaves videoAnimation.Path unchanged. The user is only told what
                 // differs.
                 if (issues != "")
                 {
-                    LoadingOverlay.Logger.GameAlertText(
+                    LoadingOverlay.Logger.ShowError(
                         "This video file differs from the original:" + issues + ".",
                         null,
                         null
@@ -108,7 +99,7 @@ public sealed partial class CurrentProject : MonoBehaviour
                 {
                     videoAnimation.Path = path;
 
-                    global::Logger.Info("Successfully relinked video path!");
+                    UI.Notification("Successfully relinked video path!");
                 }
             }
             else

@@ -283,7 +283,7 @@ namespace Brilemex
         {
             // The two trailing true arguments are fixed for every dialog shown through this
             // method; callers cannot change them.
-            FlatUi.Popups.MessageDialog.Show(title, message, okText, onOk, cancelText, onCancel, parent, true, true);
+            FlatUi.Notifications.DialogPanel.Show(message, title, okText, onOk, cancelText, onCancel, parent, true, true);
         }
 
         /// <summary>
@@ -333,16 +333,16 @@ namespace Brilemex
             // silently.
             var paths = StandaloneFileBrowser.OpenFilePanel("Import Animations", "", CharacterFileFilters, false);
             if (paths.Count == 0 || !paths[0].HasData) return;
-            StartCoroutine(LoadProjectRoutine(paths[0].Name));
+            StartCoroutine(ImportAnimation(paths[0].Name));
         }
 
         public void ImportAudio()
         {
             // Same single-file selection as ImportAnimations, but the chosen file goes to
-            // LoadVideoRoutine.
+            // ImportAudio(string).
             var paths = StandaloneFileBrowser.OpenFilePanel("Import Audio", "", WavFilters, false);
             if (paths.Count == 0 || !paths[0].HasData) return;
-            StartCoroutine(LoadVideoRoutine(paths[0].Name));
+            StartCoroutine(ImportAudio(paths[0].Name));
         }
     }
 }

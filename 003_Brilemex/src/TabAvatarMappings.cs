@@ -81,7 +81,7 @@ namespace Brilemex
         /// </summary>
         private void TryAutoMappingBones()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
@@ -181,20 +181,20 @@ namespace Brilemex
 
         private void OnAvatarCreateButtonPressed()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
 
             // An invalid avatar is not applied; the error shown is the last log message caught by
             // CatchRagdollCreationErrors, so it can belong to an unrelated log call.
-            Avatar newAvatar = brilemex.Rig.CreateAvatar();
+            Avatar newAvatar = brilemex.Rig.BuildAvatar();
 
             if (newAvatar.isValid)
             {
                 brilemex.ApplyAvatar(newAvatar);
-                _currentProject.Timeline.CreateBackup();
-                Logger.Log("Avatar creation successful.");
+                _currentProject.Timeline.SeekCurrentNoAdvance();
+                UI.Notification("Avatar creation successful.");
             }
             else
             {
@@ -245,10 +245,10 @@ namespace Brilemex
             // Leaving the tab drops unsaved edits: the skeleton and human bone list are restored
             // from the original skeleton and the current avatar.
             UpdateCachedBoneNameValues();
-            if (_currentProject.ProjectData.BrilemexInstance != null)
+            if (_currentProject.ProjectData.SelectedBrilemex != null)
             {
-                _currentProject.ProjectData.BrilemexInstance.LandmarkRoot.SetActive(false);
-                _currentProject.ProjectData.BrilemexInstance.Rig.ScaleChanged -= OnAnimatorScaleChanged;
+                _currentProject.ProjectData.SelectedBrilemex.LandmarkRoot.SetActive(false);
+                _currentProject.ProjectData.SelectedBrilemex.Rig.ScaleChanged -= OnAnimatorScaleChanged;
             }
 
             // Cleared so the next OnBrilemexChanged does not unsubscribe or hide a brilemex
@@ -258,7 +258,7 @@ namespace Brilemex
         
         private void OnEnforceTButtonClicked()
         {
-           Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+           Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             
            if (brilemex is null)
                return;
@@ -266,14 +266,14 @@ namespace Brilemex
             // BuildAvatarFromRig is reached only when the animator already has a human avatar.
             if (brilemex.PoseVisualizer.Animator.avatar == null || !brilemex.PoseVisualizer.Animator.avatar.isHuman)
             {
-                Logger.Log("A valid avatar has to be created before t-pose can be enforced.");
+                UI.Notification("A valid avatar has to be created before t-pose can be enforced.");
                 return;
             }
             
             brilemex.BuildAvatarFromRig();
-            _currentProject.Timeline.CreateBackup();
+            _currentProject.Timeline.SeekCurrentNoAdvance();
             
-            Logger.Log("Enforced t-pose.");
+            UI.Notification("Enforced t-pose.");
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace Brilemex
         /// </summary>
         private void AnimatorUpdate()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
            if (brilemex is null)
                return;
             
@@ -301,7 +301,7 @@ namespace Brilemex
         /// <param name="boneName">The new bone name getting selected via the dropdown</param>
         private void OnDropdownValueChanged(BoneMappingButton boneMappingButton, string boneName)
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
            if (brilemex is null)
                return;
 
@@ -362,7 +362,7 @@ namespace Brilemex
                        if (button.SelectedOption == boneName)
                        {
                            button.dropdown.SetValueWithoutNotify(0);
-                           button.dropHandler.UpdateState(false, "");
+                           button.dropHandler.SetToggleAndTooltip(false, "");
                            button.UpdateBoneColors();
                            UpdateCodeDebugBoneOverview(button);
                        }
@@ -421,7 +421,7 @@ namespace Brilemex
 
         private void OnSaveMappingButtonClicked()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is null)
                 return;
             
@@ -432,18 +432,18 @@ namespace Brilemex
                         ((HumanBodyBones)HumanTrait.BoneName.IndexOf(humanBone.humanName), humanBone.boneName)).ToArray(),
                     true
                 );
-            // The preset is added to the auto-mapping candidates, the dropdown names and the
+            // The preset is added to the auto-mapping candidates, the root bone names and the
             // store, so it appears in all three at once.
             AvatarPresets.BestPresetMapper.Presets.Add(customPreset);
-            AvatarPresets.PresetDropdown.PresetNames.Add(customPreset.RootBoneName);
+            AvatarPresets.RootBoneMapper.BoneNames.Add(customPreset.RootBoneName);
             CustomPresetStore.AddPreset(customPreset);
-            LoadingOverlay.PresetsChanged.Invoke();
-            Logger.Log("Saved custom preset.");
+            LoadingOverlay.OnBoneMappingPresetsChanged.Invoke();
+            UI.Notification("Saved custom preset.");
         }
 
         private void OnHelpButtonClicked()
         {
-            LoadingOverlay.HelpRequested.Invoke();
+            LoadingOverlay.OnBoneMappingsChanged.Invoke();
         }
 
         private void OnBrilemexChanged()
@@ -457,7 +457,7 @@ namespace Brilemex
                 _lastBrilemexInstance.Rig.ScaleChanged -= OnAnimatorScaleChanged;
             }
 
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is not null)
             {
                 brilemex.LandmarkRoot.SetActive(true);
@@ -465,7 +465,7 @@ namespace Brilemex
             }
 
             // Stored even when null, so the next change does not try to unsubscribe again.
-            _lastBrilemexInstance = _currentProject.ProjectData.BrilemexInstance;
+            _lastBrilemexInstance = _currentProject.ProjectData.SelectedBrilemex;
             
             OnAnimatorScaleChanged();
             AnimatorUpdate();
@@ -475,7 +475,7 @@ namespace Brilemex
         {
             // Rig scale 1.0 shows as 100 on the slider; RoundToInt gives whole percent, so 1.234
             // shows as 123. Assumes a brilemex is loaded.
-            m_BoneMappingGenerateAvatar.progressSlider.SetValueWithoutNotify(Mathf.RoundToInt(_currentProject.ProjectData.BrilemexInstance.Rig.Scale * 100.0f));
+            m_BoneMappingGenerateAvatar.progressSlider.SetValueWithoutNotify(Mathf.RoundToInt(_currentProject.ProjectData.SelectedBrilemex.Rig.Scale * 100.0f));
         }
 
         /// <summary>
@@ -484,15 +484,15 @@ namespace Brilemex
         /// </summary>
         private void UpdateCachedBoneNameValues()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is not null && brilemex.PoseVisualizer.Animator)
             {
-                // Copies by index, so SkeletonBones must hold at least as many entries as
-                // OriginalSkeletonBones.
-                for (int i = 0; i < brilemex.Rig.OriginalSkeletonBones.Count; i++)
+                // Copies by index, so RigBones must hold at least as many entries as
+                // SkeletonBones, the copy kept at construction.
+                for (int i = 0; i < brilemex.Rig.SkeletonBones.Count; i++)
                 {
-                    brilemex.Rig.SkeletonBones[i] =
-                        brilemex.Rig.OriginalSkeletonBones[i];
+                    brilemex.Rig.RigBones[i] =
+                        brilemex.Rig.SkeletonBones[i];
                 }
 
                 brilemex.Rig.HumanBones.Clear();
@@ -507,7 +507,7 @@ namespace Brilemex
 
         private void ResetChangesMade()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
 
             if (brilemex is null)
                 return;
@@ -517,20 +517,20 @@ namespace Brilemex
             UpdateCachedBoneNameValues();
             UpdateAllDropdownOptions();
             
-            Avatar avatar = brilemex.Rig.CreateAvatar();
+            Avatar avatar = brilemex.Rig.BuildAvatar();
             if (avatar.isValid)
             {
                 brilemex.ApplyAvatar(avatar);
-                _currentProject.Timeline.CreateBackup();
+                _currentProject.Timeline.SeekCurrentNoAdvance();
             }
             
-            Logger.Log("Reverted changes.");
+            UI.Notification("Reverted changes.");
         }
         
         [Availability]
         private void UpdateAllDropdownOptions()
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (brilemex is null) return;
 
             List<string> names = new List<string>() { };
@@ -559,7 +559,7 @@ namespace Brilemex
                 if (theAutomappedBone == null)
                 {
                     bone.dropdown.SetValueWithoutNotify(0);
-                    bone.dropHandler.UpdateState(false, "");
+                    bone.dropHandler.SetToggleAndTooltip(false, "");
                 }
                 else
                 {
@@ -568,7 +568,7 @@ namespace Brilemex
                         .FindIndex(option => option.text == theAutomappedBone);
                     
                     bone.dropdown.SetValueWithoutNotify(index);
-                    bone.dropHandler.UpdateState(true, theAutomappedBone);
+                    bone.dropHandler.SetToggleAndTooltip(true, theAutomappedBone);
                 }
 
                 UpdateCodeDebugBoneOverview(bone);
@@ -586,7 +586,7 @@ namespace Brilemex
 
         private void OnScaleSliderChanged(float sliderValue)
         {
-            Brilemex brilemex = _currentProject.ProjectData.BrilemexInstance;
+            Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
             foreach (Transform child in brilemex.PoseVisualizer.Animator.transform)
             {
                 // Scales each direct child from the rig's stored skeleton values, not the current
@@ -610,7 +610,7 @@ namespace Brilemex
         {
             // The undoable command is recorded once when dragging ends; changes during the drag
             // only preview the scale.
-            UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(_currentProject.ProjectData.BrilemexInstance, m_BoneMappingGenerateAvatar.progressSlider.value / 100f));
+            UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(_currentProject.ProjectData.SelectedBrilemex, m_BoneMappingGenerateAvatar.progressSlider.value / 100f));
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Brilemex.Components
         private void Update()
         {
             // With no Binding assigned, nothing is polled, so Pressed never fires.
-            if (input != null && input.Pressed())
+            if (input != null && input.GetAnyKeyDown())
             {
                 Press();
             }
