@@ -46,6 +46,7 @@ namespace Brilemex
 
         public static string PrimePath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Prime.fbx");
         public static string R15Path => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "R15.fbx");
+        public static string MotoricaPath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Motorica.fbx");
         public static string VelberiaPath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Velberia.fbx");
 
         /// <summary>

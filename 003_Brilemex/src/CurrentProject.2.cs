@@ -317,7 +317,7 @@ namespace Brilemex
 
                 foreach (var take in ProjectData.Takes)
                 {
-                    take.AnimationBundle.Playback?.Initialize();
+                    take.AnimationBundle.Video?.GeneratePreviewSprite();
                 }
 
                 foreach (var texture in ProjectData.SkyboxTextures)
@@ -335,7 +335,7 @@ namespace Brilemex
                 if (ProjectData.DirectionalLight != null)
                 {
                     ModelRoot.SetActive(
-                        ProjectData.DirectionalLight.IsActive);
+                        ProjectData.DirectionalLight.Active);
                     ModelRoot.transform.position =
                         ProjectData.DirectionalLight.Position;
                     ModelRoot.transform.rotation =

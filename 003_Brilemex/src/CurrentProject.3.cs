@@ -24,7 +24,7 @@ namespace Brilemex
             ProjectData.Timeline.Tracks.Add(new TimelineTrack("Track 2", ProjectData.FrameRate, null, true, false, true, true, false, false, false, false, false));
             ProjectData.Timeline.Tracks.Add(new TimelineTrack("Track 3", ProjectData.FrameRate, null, true, false, true, true, false, false, false, false, false));
 
-            SetupBrilemexs(ProjectData.Brilemexs.Count, BrilemexModelType.Procedural, Brilemex.PrimePath, false);
+            ImportRig(ProjectData.Brilemexs.Count, BrilemexModelType.Default, Brilemex.PrimePath, false);
 
             Items.Clear();
             // Undo and redo are cleared so no entry can act on the disposed project.
@@ -289,7 +289,7 @@ namespace Brilemex
 
                     // The import runs only after the UI is restored, so it works against the
                     // normal layout.
-                    ImportSegmentation(paths, frameIndex, videoIndex, true);
+                    StartCoroutine(ImportVideos(paths, true, frameIndex, videoIndex));
                 };
 
                 return;

@@ -78,7 +78,7 @@ namespace Brilemex
         {
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             Progress<float> progress = new Progress<float>();
-            Layout.StartTask(new CoroutineRunner2(ConvertModelsAsync(videoPaths, onConverted, progress, cancellationTokenSource.Token), "Converting video(s)...", progress, cancellationTokenSource, false));
+            Layout.StartTask(new CoroutineRunner2(ConvertModels(videoPaths, progress, cancellationTokenSource.Token, onConverted), "Converting video(s)...", progress, cancellationTokenSource, false));
         }
 
         private bool HasVideoPath(string path)
@@ -155,12 +155,12 @@ namespace Brilemex
                 {
                     // With no selection start the range begins at frame 0, and with no end it runs
                     // to the last frame, so an empty selection flattens the whole track.
-                    int selectionStart = Model.SelectionStart.GetValueOrDefault();
-                    int selectionEnd = Model.SelectionEnd ?? Model.LastFrame;
+                    int selectionStart = Model.In.GetValueOrDefault();
+                    int selectionEnd = Model.Out ?? Model.Duration;
                     // Selection frames are timeline frames; subtracting the clip's start offset
                     // converts them into the clip's local time before comparing against key times.
-                    float startTime = clip.FrameRate.FrameToTime(selectionStart - clip.ClipStartOffset);
-                    float endTime = clip.FrameRate.FrameToTime(selectionEnd - clip.ClipStartOffset);
+                    float startTime = clip.FrameRate.FramesToSeconds(selectionStart - clip.ClipStartOffset);
+                    float endTime = clip.FrameRate.FramesToSeconds(selectionEnd - clip.ClipStartOffset);
                     bool interpolated = false;
 
                     HumanMotionClip motion = clip.Take.AnimationBundle.Body;

@@ -125,7 +125,6 @@ namespace Brilemex
             preface.ShowLicenseFlow(AppSettings);
 
             StartCoroutine(UpdateChecker.CheckForUpdates(FlatUi.Notifications.UpdateAvailablePanel.ShowUpdateInfo, Debug.LogException));
-            StartCoroutine(PollRoutine());
 
             // Each reaction is kept in Disposables so it can be released together with this
             // component.

@@ -333,6 +333,8 @@ namespace Brilemex
             };
         }
 
+        // Another version's model conversion: nothing calls it and its converter (BrilemexConversion) is not in this program.
+#if BRILEMEX_MODEL_CONVERSION
         /// <summary>
         /// Groups the input paths by folder and file name so that model files sharing a name map to
         /// one .Brilemex output. Conversions run on worker tasks while this coroutine yields once
@@ -436,5 +438,6 @@ namespace Brilemex
             // whatever each task returned.
             convertedCallback(paths);
         }
+#endif
     }
 }

@@ -43,7 +43,7 @@ namespace Brilemex
 			// Both foot-lock circles show only when the project holds exactly one clip and that
 			// clip has foot lock.
 			for (var i = 0; i < 2; ++i)
-				FootLockCircles[i].gameObject.SetActive(ProjectData.Clips.Count == 1 && ProjectData.Clips[0].HasFootLock);
+				FootLockCircles[i].gameObject.SetActive(ProjectData.SelectedClips.Count == 1 && ProjectData.SelectedClips[0].HasFootLock);
 		}
 
 		private void ToggleCameraBackground() {
@@ -61,10 +61,10 @@ namespace Brilemex
 		}
 
 		private void RefreshBrilemexVisibility() {
-			foreach(var brilemex in ProjectData.RetargetedAnimes) {
+			foreach(var brilemex in ProjectData.Brilemexs) {
 				// Only the retarget target shows its pose visualizer, and never while the green
 				// screen is on.
-				if (ProjectData.RetargetTarget == brilemex && !(bool)Settings.EnableGreenScreen)
+				if (ProjectData.SelectedBrilemex == brilemex && !(bool)Settings.EnableGreenScreen)
 					brilemex.PoseVisualizer.Enable();
 				else
 					brilemex.PoseVisualizer.Disable();
@@ -72,24 +72,24 @@ namespace Brilemex
 		}
 
 		private void ActivateSelectedBrilemex() {
-			var lastSelectedMario = ProjectData.PlaybackTargetTake?.Brilemex;
+			var lastSelectedMario = ProjectData.SelectedTake?.Brilemex;
 			// Falls back from the playback take's brilemex to the retarget target, then the
 			// first instance; with no instances nothing is activated.
-			lastSelectedMario ??= ProjectData.RetargetTarget ?? ProjectData.RetargetedAnimes.FirstOrDefault();
-			foreach (var animeInstance in ProjectData.RetargetedAnimes) {
+			lastSelectedMario ??= ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
+			foreach (var animeInstance in ProjectData.Brilemexs) {
 				animeInstance.TakeVisualizer.Visuals.gameObject.SetActive(animeInstance == lastSelectedMario);
 			}
 		}
 
 		private Action SubscribeTimeline() {
 			var timeline = ProjectData.Timeline;
-			timeline.Sought += Filter.Refresh;
-			timeline.Playback += Filter.Refresh;
+			timeline.Sought += Filter.TriggerPreview;
+			timeline.Playback += Filter.TriggerPreview;
 			// The returned action detaches the same handlers from the timeline captured here, even
 			// if the project's timeline is later replaced.
 			return () => {
-				timeline.Sought -= Filter.Refresh;
-				timeline.Playback -= Filter.Refresh;
+				timeline.Sought -= Filter.TriggerPreview;
+				timeline.Playback -= Filter.TriggerPreview;
 			};
 		}
 

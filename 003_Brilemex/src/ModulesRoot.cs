@@ -37,7 +37,7 @@ namespace Brilemex
 			// No compute capability means no supported GPU; dismissing this panel quits through
 			// Close.
 			if (!CudaVersionResolver.QueryComputeCapability().HasValue) {
-				_ErrorPanel.ShowMessage("Unable to find a supported NVIDIA GPU. Please make sure that your computer has an NVIDIA GPU installed, and that the latest driver version is installed. The latest NVIDIA driver version can be found at: http://www.nvidia.com/Download/index.aspx",
+				_ErrorPanel.Show("Unable to find a supported NVIDIA GPU. Please make sure that your computer has an NVIDIA GPU installed, and that the latest driver version is installed. The latest NVIDIA driver version can be found at: http://www.nvidia.com/Download/index.aspx",
 					"",
 					"Unsupported GPU",
 					Close);
@@ -66,7 +66,7 @@ namespace Brilemex
 			}
 			catch (Exception e) {
 				Debug.LogException(e);
-				_ErrorPanel.ShowMessage(e, Close);
+				_ErrorPanel.ShowException(e, Close);
 
 				return;
 			}
@@ -75,7 +75,7 @@ namespace Brilemex
 			// panel's detail text.
 			if (!success || !string.IsNullOrWhiteSpace(output)) {
 				Debug.LogWarning((success, output));
-				_ErrorPanel.ShowMessage("Unable to find a supported NVIDIA GPU. Please make sure that your computer has an NVIDIA GPU installed, and that the latest driver version is installed. The latest NVIDIA driver version can be found at: http://www.nvidia.com/Download/index.aspx",
+				_ErrorPanel.Show("Unable to find a supported NVIDIA GPU. Please make sure that your computer has an NVIDIA GPU installed, and that the latest driver version is installed. The latest NVIDIA driver version can be found at: http://www.nvidia.com/Download/index.aspx",
 					output,
 					"Unsupported GPU",
 					Close);
@@ -129,14 +129,14 @@ namespace Brilemex
 				// message.
 				if (task.IsCanceled || HadNoInternet(task.Exception)) {
 					Debug.LogWarning($"Modules: couldn't reach the download server. {task.Exception}");
-					_ErrorPanel.ShowMessage(kPleaseCheckYouInternetConnection,
+					_ErrorPanel.Show(kPleaseCheckYouInternetConnection,
 						task.Exception?.ToString() ?? "The download timed out.",
 						kNoInternetConnectionTitle,
 						null);
 				}
 				else {
 					Debug.LogException(task.Exception);
-					_ErrorPanel.ShowMessage(task.Exception, null);
+					_ErrorPanel.ShowException(task.Exception, null);
 				}
 
 				while (_ErrorPanel.gameObject.activeSelf) {

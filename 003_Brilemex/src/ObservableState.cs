@@ -43,10 +43,24 @@ namespace Brilemex
             set { isModified = value; Changed?.Invoke(); }
         }
 
+        public bool RunningSegmentation
+        {
+            get => runningSegmentation;
+            set { runningSegmentation = value; Changed?.Invoke(); }
+        }
+
+        public int CurrentFrame
+        {
+            get => currentFrame;
+            set { currentFrame = value; Changed?.Invoke(); }
+        }
+
         private string label = "";
         private bool isEnabled = true;
         private int level;
         private bool isVisible = true;
         private bool isModified;
+        private bool runningSegmentation;
+        private int currentFrame;
     }
 }
