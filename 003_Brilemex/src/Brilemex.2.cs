@@ -48,7 +48,6 @@ namespace Brilemex
         public static string R15Path => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "R15.fbx");
         public static string MotoricaPath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Motorica.fbx");
         public static string VelberiaPath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Velberia.fbx");
-        public static string MotoricaPath => System.IO.Path.Combine(Application.streamingAssetsPath, "DemoAssets", "Characters", "Motorica.fbx");
 
         /// <summary>
         /// Distance between the feet of the take visualization.

@@ -243,7 +243,7 @@ namespace Brilemex
                 var currentProject = UnityEngine.Object.FindAnyObjectByType<CurrentProject>();
                 if (currentProject?.ProjectData != null)
                 {
-                    UnityEngine.Object.FindAnyObjectByType<CurrentProject>().Timeline.Refresh();
+                    UnityEngine.Object.FindAnyObjectByType<CurrentProject>().Timeline.SeekCurrentNoAdvance();
                 }
             }
             finally

@@ -159,7 +159,7 @@ namespace Brilemex
 
         void RefreshTimeline()
         {
-            currentProject.Timeline.Refresh();
+            currentProject.Timeline.SeekCurrentNoAdvance();
         }
 
         Action UpdateSlidersToProject()

@@ -27,13 +27,13 @@ namespace Brilemex
 			// The track is found again by its stored index, so the track order must not change
 			// between Execute and Undo.
 			p.Model.Tracks[TargetTrack].Sampling = Enabled;
-			p.Timeline.UpdateScene();
+			p.Timeline.SeekCurrentNoAdvance();
 		}
 		
 		public void Undo(CurrentProject p)
 		{
 			p.Model.Tracks[TargetTrack].Sampling = !Enabled;
-			p.Timeline.UpdateScene();
+			p.Timeline.SeekCurrentNoAdvance();
 		}
 	}
 }
