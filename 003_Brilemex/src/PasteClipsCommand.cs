@@ -27,12 +27,12 @@ namespace Brilemex
             {
                 if (clip.Track != null && !clip.Track.Locked && clip.Track.Visible)
                 {
-                    if (minX > clip.BeginTime) minX = clip.BeginTime;
-                    if (maxX < clip.EndTime) maxX = clip.EndTime;
+                    if (minX > clip.BeginSeconds) minX = clip.BeginSeconds;
+                    if (maxX < clip.EndSeconds) maxX = clip.EndSeconds;
 
                     foreach (var clipOnTrack in clip.Track.Clips)
                     {
-                        if (maxTrackEndX < clipOnTrack.EndTime) maxTrackEndX = clipOnTrack.EndTime;
+                        if (maxTrackEndX < clipOnTrack.EndSeconds) maxTrackEndX = clipOnTrack.EndSeconds;
                     }
                 }
             }
@@ -40,7 +40,7 @@ namespace Brilemex
             // Span of the pasted group, e.g. clips over 2..5 and 4..9 give minX 2, length 7.
             var length = maxX - minX;
 
-            var startX = currentProject.Session.Selection.Start;
+            var startX = currentProject.Model.FrameRate.FramesToSeconds(currentProject.Model.In.GetValueOrDefault());
 
             // Pasting at the selection start is used only if no clip on any involved track begins
             // within the target span, inclusive at both ends.
@@ -51,7 +51,7 @@ namespace Brilemex
                 {
                     foreach (var clipOnTrack in clip.Track.Clips)
                     {
-                        if (clipOnTrack.BeginTime >= startX && clipOnTrack.BeginTime <= startX + length)
+                        if (clipOnTrack.BeginSeconds >= startX && clipOnTrack.BeginSeconds <= startX + length)
                         {
                             replace = false;
                             break;
@@ -76,17 +76,17 @@ namespace Brilemex
                 if (replace)
                 {
                     // With selection start 10, a clip beginning at 4 with minX 2 lands at 12.
-                    newX = startX + (clip.BeginTime - minX);
+                    newX = startX + (clip.BeginSeconds - minX);
                 }
                 else
                 {
                     // Otherwise the group is placed after the latest clip end on the involved
                     // tracks.
-                    newX = maxTrackEndX + (clip.BeginTime - minX);
+                    newX = maxTrackEndX + (clip.BeginSeconds - minX);
                 }
 
                 clipsActions.Add(ClipMoveCommand.CreateMoveAt(newClip, clip.Track,
-                    newClip.FrameRate.ToFrame(newX)));
+                    newClip.FrameRate.RoundToFrames(newX)));
             }
 
             // The playhead moves to the position of the last clip pasted, not the earliest one;
