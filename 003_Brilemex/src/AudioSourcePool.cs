@@ -36,13 +36,13 @@ namespace Brilemex
                 if (pose.FirstClip is { } start)
                 {
                     var node = start.Clip;
-                    var clipNode = node.Take.Media;
+                    var clipNode = node.Take.AnimationBundle;
                     if (clipNode.Audio is { } clip)
                     {
                         if (pose.SecondBlend is { } end)
                         {
                             var nextNode = end.Clip;
-                            var nextClipNode = nextNode.Take.Media;
+                            var nextClipNode = nextNode.Take.AnimationBundle;
                             if (nextClipNode.Audio is { } nextClip)
                             {
                                 // Crossfade by blend weight: with a blend of 0.3, the outgoing
@@ -63,7 +63,7 @@ namespace Brilemex
                 if (pose.FirstClip is { } startOnly)
                 {
                     var node = startOnly.Clip;
-                    var clipNode = node.Take.Media;
+                    var clipNode = node.Take.AnimationBundle;
                     if (clipNode.Audio is { } clip)
                     {
                         Play(_clipSources, node, clip.Clip, startOnly.Time, 1);
@@ -73,7 +73,7 @@ namespace Brilemex
                 if (pose.SecondBlend is { } endOnly)
                 {
                     var nextNode = endOnly.Clip;
-                    var nextClipNode = nextNode.Take.Media;
+                    var nextClipNode = nextNode.Take.AnimationBundle;
                     if (nextClipNode.Audio is { } nextClip)
                     {
                         Play(_clipSources, nextNode, nextClip.Clip, endOnly.Time, endOnly.Blend);
@@ -86,10 +86,10 @@ namespace Brilemex
             {
                 var node = pair.Key;
                 var source = pair.Value;
-                // A clip's source is freed once the time leaves its [StartTime, EndTime] span; a
+                // A clip's source is freed once the time leaves its [BeginSeconds, EndSeconds] span; a
                 // source still inside the span is kept even if the clip was not sampled this
                 // frame.
-                if (node.StartTime > time || node.EndTime < time)
+                if (node.BeginSeconds > time || node.EndSeconds < time)
                 {
                     source.Stop();
                     _freeSources.Enqueue(source);
@@ -129,11 +129,11 @@ namespace Brilemex
             if (key is RuntimeClip clipNode)
             {
                 var motionNode = clipNode.RecordingSettings;
-                if (!motionNode.PlayAudio)
+                if (!motionNode.Audio2)
                     return;
                 // Takes with video media are skipped, as are takes whose recording settings turn
                 // audio off.
-                if (clipNode.Take.Media.Video != null)
+                if (clipNode.Take.AnimationBundle.Video != null)
                     return;
             }
 

@@ -61,7 +61,7 @@ namespace Brilemex
         {
             // Captures the take's current calibration as the old state, so this factory must be
             // called before the take is changed.
-            var tt = take.AnimationBundle.VideoAnimation;
+            var tt = take.AnimationBundle.Video;
 
             return new CalibrationUpdateCommand(take, tt.Intrinsics,
                 tt.Extrinsics,
@@ -70,7 +70,7 @@ namespace Brilemex
 
         public static CalibrationUpdateCommand FromCameraAndReference(PlayableTake take, PlayableTake newCalibrationReference)
         {
-            var tt = take.AnimationBundle.VideoAnimation;
+            var tt = take.AnimationBundle.Video;
 
             // Old and new lens, position and status are the same values, so only the calibration
             // reference changes and Undo restores just that.
@@ -84,13 +84,13 @@ namespace Brilemex
 
         public void Execute(CurrentProject project)
         {
-            _take.AnimationBundle.VideoAnimation.Intrinsics =
+            _take.AnimationBundle.Video.Intrinsics =
                 _newIntrinsics;
 
-            _take.AnimationBundle.VideoAnimation.Extrinsics =
+            _take.AnimationBundle.Video.Extrinsics =
                 _newExtrinsics;
 
-            _take.AnimationBundle.VideoAnimation.CalibrationStatus =
+            _take.AnimationBundle.Video.CalibrationStatus =
                 _newCalibrationStatus;
 
 
@@ -107,13 +107,13 @@ namespace Brilemex
             // swap is undone while the take still holds the values that were current when it ran.
             _swapTakeCommand.Undo(project);
 
-            _take.AnimationBundle.VideoAnimation.Intrinsics =
+            _take.AnimationBundle.Video.Intrinsics =
                 _oldIntrinsics;
 
-            _take.AnimationBundle.VideoAnimation.Extrinsics =
+            _take.AnimationBundle.Video.Extrinsics =
                 _oldExtrinsics;
 
-            _take.AnimationBundle.VideoAnimation.CalibrationStatus =
+            _take.AnimationBundle.Video.CalibrationStatus =
                 _oldCalibrationStatus;
 
             _take.CalibrationReference = _oldCalibrationReference;
