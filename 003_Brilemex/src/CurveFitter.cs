@@ -93,9 +93,9 @@ namespace Brilemex {
                         if (CurveFitting.IsBoneEnabled(animation.Rig, clip, bone)) {
                             var b = clip.Avatar.PoseVisualizer.Animator.GetBoneTransform((HumanBodyBones) bone);
                             pose.EnabledBones[(int) bone] = true;
-                            pose.PositionKeys[(int) bone] = new PositionVector(b.localPosition, PositionUnit.Meters, CoordinateSystem.Unity)
-                                .ConvertUnit(PositionUnit.Centimeters)
-                                .ChangeCoordinateSystem(CoordinateSystem.Dcc);
+                            pose.PositionKeys[(int) bone] = new PositionVector(b.localPosition, PositionUnit.Meter, CoordinateSystem.Unity)
+                                .ConvertUnit(PositionUnit.Centimeter)
+                                .ChangeCoordinateSystem(CoordinateSystem.Blender);
                             pose.RotationKeys[(int) bone] =
                                 clip.Avatar.PoseVisualizer.RotationMapper.ToDccRotation(b.localRotation, (HumanBodyBones) bone);
                         }
@@ -171,9 +171,9 @@ namespace Brilemex {
                     var pos = localPoses[index].PositionKeys[(int) bone];
                     animation.RotationTracks[(int) bone].Order = rot.Order;
                     animation.RotationTracks[(int) bone].Unit = rot.Unit;
-                    animation.RotationTracks[(int) bone].CoordinateFrame = rot.CoordinateFrame;
+                    animation.RotationTracks[(int) bone].Space = rot.System;
                     animation.BoneTracks[(int) bone].Unit = pos.Unit;
-                    animation.BoneTracks[(int) bone].CoordinateFrame = pos.CoordinateFrame;
+                    animation.BoneTracks[(int) bone].System = pos.CoordinateFrame;
 
                     var existing = previousRotations[(int) bone];
                     if (existing is { } v) {
