@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Brilemex;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -23,11 +22,11 @@ namespace Player
         public static int Main(string[] args)
         {
             PlayerLoop.SceneLoader = Scenes.Load;
-            PlayerLoop.RunInitializeHooks(new[] { typeof(ModulesRoot).Assembly });
+            PlayerLoop.RunInitializeHooks(new[] { Scenes.Program });
             var first = Environment.GetEnvironmentVariable(FirstSceneVariable);
             SceneManager.LoadScene(string.IsNullOrEmpty(first) ? Scenes.First : first);
             new Thread(ReadConsole) { IsBackground = true }.Start();
-            ErrorPanel shown = null;
+            Component shown = null;
             while (!PlayerLoop.HasQuit)
             {
                 PlayerLoop.RunFrame();
@@ -39,9 +38,9 @@ namespace Player
 
         // The console is the player's screen for the program's message panel: its text is printed, and a line of input
         // (or the end of input) presses its OK button.
-        static ErrorPanel ShowMessages(ErrorPanel shown)
+        static Component ShowMessages(Component shown)
         {
-            var panel = Object.FindObjectsByType<ErrorPanel>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).FirstOrDefault();
+            var panel = Scenes.Find("ErrorPanel") is Type type ? (Component)Object.FindAnyObjectByType(type) : null;
             if (panel == null) return null;
             var texts = panel.GetComponentsInChildren<TMP_Text>(true);
             if (panel != shown) Console.WriteLine($"[{Text(texts, "titleText")}] {Text(texts, "messageText")}");
@@ -67,12 +66,28 @@ namespace Player
     {
         public const string First = "ModulesRoot";
 
+        /// <summary>The program (Unity's Assembly-CSharp). Scenes name its classes, as Unity's scene files do.</summary>
+        public static readonly Assembly Program = Assembly.Load("Brilemex");
+
+        public static Type Find(string name) => Program.GetType("Brilemex." + name);
+
+        static Type Class(string name) => Find(name) ?? throw new InvalidOperationException($"The program's class {name} is not in the build.");
+
         public static void Load(string name)
         {
-            switch (name)
+            try
             {
-                case First: ModulesScene(); break;
-                default: Debug.LogError($"Scene '{name}' couldn't be loaded: the player doesn't know it."); break;
+                switch (name)
+                {
+                    case First: ModulesScene(); break;
+                    case "Main": MainScene(); break;
+                    default: throw new InvalidOperationException("The player doesn't know it.");
+                }
+            }
+            catch (InvalidOperationException e)
+            {
+                Debug.LogError($"Scene '{name}' couldn't be loaded: {e.Message}");
+                Application.Quit(1);
             }
         }
 
@@ -80,9 +95,37 @@ namespace Player
         static void ModulesScene()
         {
             var root = Root("ModulesRoot");
-            root.AddComponent<ModulesRoot>();
-            Child<ErrorPanel>(root, "ErrorPanel", false);
-            Child<LoadingBarPopUpPanel>(root, "LoadingBarPopUpPanel", false);
+            root.AddComponent(Class("ModulesRoot"));
+            Child(root, "ErrorPanel", false);
+            Child(root, "LoadingBarPopUpPanel", false);
+            root.SetActive(true);
+        }
+
+        // "Main": the project and its screens. CurrentProject's Awake finds "FlatUI" (with "Top" and "Timeline") and the
+        // timeline's 2D camera by path; its serialized references and those of FlatUI and Preface are set before activation.
+        static void MainScene()
+        {
+            s_Shared.Clear();
+            var flatUi = Root("FlatUI");
+            Blank(flatUi.transform, "Top");
+            Blank(flatUi.transform, "Timeline");
+            var cameras = Root("UI Cameras");
+            var holder = Blank(Blank(cameras.transform, "Edit cameras 2D").transform, "Timeline Camera Holder 2D");
+            holder.AddComponent<Camera>();
+            var timelineCamera = holder.AddComponent(Class("UnityLikeCamera"));
+            Wire(timelineCamera, 0);
+            var root = Root("CurrentProject");
+            var project = root.AddComponent(Class("CurrentProject"));
+            s_Shared[project.GetType()] = project;
+            var ui = flatUi.AddComponent(Class("FlatUI"));
+            s_Shared[ui.GetType()] = ui;
+            Wire(ui, 3);
+            Wire(project, 3);
+            // The quit prompt for unsaved changes; its window starts hidden.
+            var askToSave = Child(flatUi, "AskToSaveOnQuit");
+            askToSave.transform.Find("exitGO").gameObject.SetActive(false);
+            cameras.SetActive(true);
+            flatUi.SetActive(true);
             root.SetActive(true);
         }
 
@@ -95,15 +138,18 @@ namespace Player
         }
 
         /// <summary>A child object with the component, its serialized references filled with blank objects.</summary>
-        static T Child<T>(GameObject parent, string name, bool active = true) where T : Component
+        static Component Child(GameObject parent, string className, bool active = true)
         {
-            var go = new GameObject(name, typeof(RectTransform));
+            var go = new GameObject(className, typeof(RectTransform));
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
-            var c = go.AddComponent<T>();
+            var c = go.AddComponent(Class(className));
             Wire(c, 1);
             return c;
         }
+
+        // The scene's one instance of these classes: a reference of that type points at it instead of a new object.
+        static readonly Dictionary<Type, Component> s_Shared = new Dictionary<Type, Component>();
 
         static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> { [typeof(TMP_Text)] = typeof(TextMeshProUGUI) };
 
@@ -116,22 +162,26 @@ namespace Player
                 {
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (f.GetValue(c) is Object o && o != null) continue;
+                    if (f.FieldType.IsArray && f.GetValue(c) == null && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                        f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    if (s_Shared.TryGetValue(f.FieldType, out var shared)) { f.SetValue(c, shared); continue; }
                     var type = Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
                     if (type == typeof(GameObject))
-                        f.SetValue(c, Blank(c, f.Name));
+                        f.SetValue(c, Blank(c.transform, f.Name));
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
                     {
-                        var made = type == typeof(RectTransform) ? Blank(c, f.Name).transform : Blank(c, f.Name).AddComponent(type);
+                        var go = Blank(c.transform, f.Name);
+                        var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
                         f.SetValue(c, made);
-                        if (depth > 0 && type.Assembly == typeof(ModulesRoot).Assembly) Wire(made, depth - 1);
+                        if (depth > 0 && type.Assembly == Program) Wire(made, depth - 1);
                     }
                 }
         }
 
-        static GameObject Blank(Component owner, string name)
+        static GameObject Blank(Transform parent, string name)
         {
             var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(owner.transform, false);
+            go.transform.SetParent(parent, false);
             return go;
         }
     }
