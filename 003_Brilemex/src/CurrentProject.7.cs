@@ -40,7 +40,7 @@ namespace Brilemex
 		}
 
 		private void UpdateToggleObjects() {
-			// Both foot-lock circles show only when the project holds exactly one clip and that
+			// Both foot-lock circles show only when exactly one clip is selected and that
 			// clip has foot lock.
 			for (var i = 0; i < 2; ++i)
 				FootLockCircles[i].gameObject.SetActive(ProjectData.SelectedClips.Count == 1 && ProjectData.SelectedClips[0].HasFootLock);

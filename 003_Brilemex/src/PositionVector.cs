@@ -269,7 +269,7 @@ namespace Brilemex
 					{
 						if (targetUnit == PositionUnit.Centimeter)
 						{
-							// Meters to centimeters multiplies by 100, so 1.5 becomes 150; the
+							// Meter to Centimeter multiplies by 100, so 1.5 becomes 150; the
 							// reverse branch below multiplies by 0.01.
 							return new PositionVector(X * 100f, Y * 100f, Z * 100f, targetUnit, CoordinateFrame);
 						}
@@ -309,7 +309,7 @@ namespace Brilemex
 		public override string ToString()
 		{
 			// Output reads like a constructor call, for example "(1f, 2f, 3f,
-			// PositionUnit.Meter, CoordinateSystem.X_Right, Y_Up, Z_Forward)" depending on the
+			// PositionUnit.Meter, CoordinateSystem.Unity)" depending on the
 			// enum's formatting.
 			return string.Format("({0}f, {1}f, {2}f, {3}.{4}, {5}.{6})", X, Y, Z, "PositionUnit", Unit, "CoordinateSystem", CoordinateFrame);
 		}
