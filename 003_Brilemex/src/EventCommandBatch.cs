@@ -5,8 +5,8 @@ namespace Brilemex {
     public sealed class EventCommandBatch : IUndoableAction {
 
         public EventCommandBatch([NotNull] CurrentProject currentProject) {
-            var animationFrame = currentProject.TimelinePanel.Controller.CurrentAnimationFrameIndex;
-            foreach (var track in currentProject.TimelinePanel.Controller.Tracks) {
+            var animationFrame = currentProject.Model.CurrentFrame;
+            foreach (var track in currentProject.Model.Tracks) {
                 if (track.Locked) {
                     continue;
                 }
