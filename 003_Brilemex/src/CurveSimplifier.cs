@@ -55,7 +55,7 @@ namespace Brilemex
                         j--;
                     }
 
-                    positions[j] = track.Rate.FrameToSeconds(keyframe.Item1);
+                    positions[j] = track.Rate.FramesToSeconds(keyframe.Item1);
                     values[j] = keyframe.Item2[i];
                     // Stores the keyframe's list index, not its frame number, because
                     // SetJointConfidence is called with this value.

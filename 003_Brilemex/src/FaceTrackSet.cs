@@ -21,7 +21,7 @@ namespace Brilemex
         public FaceTrackSet()
         {
             positionCurves = new PositionCurves[LandmarkCount];
-            for (Int32 index = 0; index < LandmarkCount; index++) { positionCurves[index] = new PositionCurves(PositionUnit.Meters, CoordinateSystem.Default); }
+            for (Int32 index = 0; index < LandmarkCount; index++) { positionCurves[index] = new PositionCurves(PositionUnit.Meter, CoordinateSystem.Unity); }
         }
 
         /// <summary>

@@ -79,19 +79,19 @@ namespace Brilemex
             {
                 case VideoTransformation.None:
                     return position;
-                case VideoTransformation.Rotate90CW:
+                case VideoTransformation.Rotate90:
                     return new Vector3(position.y, 1 - position.x, position.z);
-                case VideoTransformation.Rotate90CCW:
+                case VideoTransformation.Rotate270:
                     return new Vector3(1 - position.y, position.x, position.z);
                 case VideoTransformation.Rotate180:
                     return new Vector3(1 - position.x, position.y, position.z);
-                case VideoTransformation.FlipHorizontally:
+                case VideoTransformation.FlipX:
                     return new Vector3(position.x, 1 - position.y, position.z);
-                case VideoTransformation.FlipVertically:
+                case VideoTransformation.FlipY:
                     return new Vector3(1 - position.x, 1 - position.y, position.z);
-                case VideoTransformation.Transpose:
+                case VideoTransformation.Rotate90FlipX:
                     return new Vector3(1 - position.y, 1 - position.x, position.z);
-                case VideoTransformation.Transverse:
+                case VideoTransformation.Rotate270FlipX:
                     return new Vector3(position.y, position.x, position.z);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(transformation), transformation, null);

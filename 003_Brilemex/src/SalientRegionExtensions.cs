@@ -11,11 +11,11 @@ namespace Brilemex {
             switch (region) {
                 case SalientRegion.Body:
                     return BoneGroups.CoreBodyBones;
-                case SalientRegion.Hands:
+                case SalientRegion.Face:
                     return Array.Empty<HumanBodyBones>();
-                case SalientRegion.LeftArm:
+                case SalientRegion.LeftFingers:
                     return BoneGroups.LeftFingerBones;
-                case SalientRegion.RightArm:
+                case SalientRegion.RightFingers:
                     return BoneGroups.RightFingerBones;
                 default:
                     // A region value outside the listed cases throws rather than returning an
