@@ -124,6 +124,11 @@ namespace Player
             // The quit prompt for unsaved changes; its window starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
             askToSave.transform.Find("exitGO").gameObject.SetActive(false);
+            // Each viewport camera renders through the Camera on its gizmo transform (UnityLikeCamera.MainCamera).
+            var cameraType = Class("UnityLikeCamera");
+            var gizmo = cameraType.GetField("_gizmoTransformToRotate", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var camera in Object.FindObjectsByType(cameraType, FindObjectsInactive.Include, FindObjectsSortMode.None))
+                if (gizmo?.GetValue(camera) is Transform t && t.GetComponent<Camera>() == null) t.gameObject.AddComponent<Camera>();
             cameras.SetActive(true);
             flatUi.SetActive(true);
             root.SetActive(true);
@@ -168,7 +173,9 @@ namespace Player
                     var type = Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
                     if (type == typeof(GameObject))
                         f.SetValue(c, Blank(c.transform, f.Name));
-                    else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+                    else if (type == typeof(Transform))
+                        f.SetValue(c, Blank(c.transform, f.Name).transform);
+                    else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                     {
                         var go = Blank(c.transform, f.Name);
                         var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
