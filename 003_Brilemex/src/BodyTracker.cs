@@ -164,8 +164,8 @@ namespace Brilemex
                 // fps it is floor(2.01) = 2, and at 29.97 it is floor(1.998 + 0.01) = 2. The 0.01
                 // keeps rates slightly under a multiple from being rounded down.
                 int detectStride = Math.Max(1, (int)Math.Floor(framesPerSecond / V3_DETECTION_FPS + 0.01));
-                bool detectStrideOverridden = Settings.DraftTracking.Value3
-                    && !Settings.MotionOnly.Value3;
+                bool detectStrideOverridden = Settings.DraftTracking.Value
+                    && !Settings.MotionOnly.Value;
                 // TRACK_EVERY takes priority. Without it, the computed stride is only used when
                 // draft tracking is on and motion-only is off; otherwise every frame is tracked.
                 // Any value below 1 is raised to 1.

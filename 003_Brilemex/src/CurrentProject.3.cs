@@ -252,6 +252,7 @@ namespace Brilemex
                 return;
             }
 
+#if BRILEMEX_SEGMENTATION // VideoSegmentationSession is out of the build (see README)
             if (Mode.Cache.RunningSegmentation)
             {
                 // The main flat UI stays hidden while the segmentation panel is up. Both the
@@ -295,6 +296,7 @@ namespace Brilemex
                 return;
             }
 
+#endif
             // Calibration without segmentation works on the frame currently shown in the cache,
             // not on the whole take.
             Layout.StartTask(Mode.CalibrateFrame(takeToCalibrate, Mode.Cache.CurrentFrame));

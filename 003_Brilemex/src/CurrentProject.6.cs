@@ -165,7 +165,9 @@ namespace Brilemex
                 }
             }
 
+#if BRILEMEX_SEGMENTATION
             PendingJob?.ProcessTick();
+#endif
 
             // Licence validation runs every frame while the licence overlay is hidden and stops
             // while it is shown.
@@ -217,7 +219,7 @@ namespace Brilemex
 
             if (InputHandlers.hkToggleSkeletonVis.GetAnyKeyDown())
             {
-                Settings.EnableMocapVisualization.Value3 = !Settings.EnableMocapVisualization;
+                Settings.EnableMocapVisualization.Value = !Settings.EnableMocapVisualization;
             }
 
             // This check runs every frame; an unsupported plugin version shows the message again

@@ -30,7 +30,9 @@ namespace Brilemex
         RigAdjustmentController toolState;
         [SerializeField, FormerlySerializedAs("takePlayback")] TakePlayback takePlayback;
         [SerializeField, FormerlySerializedAs("timelinePlayback")] TimelinePlayback timelinePlayback;
+#if BRILEMEX_SEGMENTATION // VideoSegmentationSession is out of the build (see README)
         VideoSegmentationSession PendingJob;
+#endif
         CalibrationService importMode;
         ClipFilter clipFilter;
         bool isBusy;

@@ -124,7 +124,7 @@ namespace Brilemex
 
             // The saved width is clamped again because the window may be smaller than when it was
             // stored.
-            contextLayout.preferredWidth = ClampContextPanelWidth(Settings.ContextPanelWidth.Value5);
+            contextLayout.preferredWidth = ClampContextPanelWidth(Settings.ContextPanelWidth.Value);
 
             PanelSplitter splitter = PanelSplitter.GetOrAdd(contextPanelDivider.gameObject);
             splitter.Dragged += (PointerEventData eventData) =>
@@ -147,7 +147,7 @@ namespace Brilemex
             splitter.DragEnded += () =>
             {
                 // The width is saved once when the drag ends, not on every drag step.
-                Settings.ContextPanelWidth.Value5 = contextLayout.preferredWidth;
+                Settings.ContextPanelWidth.Value = contextLayout.preferredWidth;
             };
         }
 

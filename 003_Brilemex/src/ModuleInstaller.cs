@@ -382,7 +382,7 @@ namespace Brilemex
 
         public static Task InstallModulesAsync(IProgress<(string, float)> progress = null, CancellationToken cancel = default)
         {
-            var deleteAfterInstallation = Settings.DeleteModulesAfterInstallation.Value3;
+            var deleteAfterInstallation = Settings.DeleteModulesAfterInstallation.Value;
 
             return Task.Run(async () =>
             {

@@ -305,7 +305,7 @@ namespace Brilemex
                 get
                 {
                     var dragSplit = _dragSplit;
-                    return Mathf.Clamp(dragSplit ?? Settings.TimelinePreviewSplit.Value5, MinSplit, MaxSplit);
+                    return Mathf.Clamp(dragSplit ?? Settings.TimelinePreviewSplit.Value, MinSplit, MaxSplit);
                 }
             }
 
@@ -367,7 +367,7 @@ namespace Brilemex
                     // Saves the last dragged value once. Clearing the drag value makes Split read
                     // the saved setting again.
                     if (_dragSplit is { } value)
-                        Settings.TimelinePreviewSplit.Value5 = value;
+                        Settings.TimelinePreviewSplit.Value = value;
                     _dragSplit = null;
                 };
             }
@@ -490,7 +490,7 @@ namespace Brilemex
                         {
                             // The setting is written first, and each visualizer then reads it
                             // back, so all of them match the stored value.
-                            Settings.ShowMeshes.Value3 = v;
+                            Settings.ShowMeshes.Value = v;
                             foreach (var model in project.ProjectData.Brilemexs)
                             {
                                 model.TakeVisualizer.ShowMesh = (bool)Settings.ShowMeshes;

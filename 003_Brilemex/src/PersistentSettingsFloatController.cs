@@ -64,7 +64,7 @@ namespace Brilemex
         
         private void UpdatedSettings()
         {
-            inputField.text = FloatSetting.Value5.ToString(CultureInfo.CurrentUICulture);
+            inputField.text = FloatSetting.Value.ToString(CultureInfo.CurrentUICulture);
             inputField.interactable = !FloatSetting.IsLocked6;
         }
         
@@ -89,7 +89,7 @@ namespace Brilemex
                 }
                 else
                 {
-                    FloatSetting.Value5 = newValue;
+                    FloatSetting.Value = newValue;
                 }
                 // The field is rewritten with the clamped value; for example, 12 with a max of 10
                 // shows 10.

@@ -62,14 +62,14 @@ namespace Brilemex
         private void HandleValueChanged(bool value)
         {
             // Runs only on user input, because HandleChanged updates the toggle without notifying.
-            this.PersistentSettingsEntry.Value3 = this.Toggle.isOn;
+            this.PersistentSettingsEntry.Value = this.Toggle.isOn;
         }
 
         private void HandleChanged()
         {
             // Setting without notify keeps this handler from writing the value straight back into
             // the setting.
-            this.Toggle.SetIsOnWithoutNotify(this.PersistentSettingsEntry.Value3);
+            this.Toggle.SetIsOnWithoutNotify(this.PersistentSettingsEntry.Value);
             this.Toggle.interactable = !this.PersistentSettingsEntry.IsLocked4;
         }
 

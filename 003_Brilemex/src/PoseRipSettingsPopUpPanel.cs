@@ -88,7 +88,7 @@ namespace Brilemex
         {
             // Reads the toggle's current state rather than the argument; both hold the same value
             // at this point.
-            Settings.InterpolatePoses.Value3 = highlightMismatchedReferenceFrames_Toggle.isOn;
+            Settings.InterpolatePoses.Value = highlightMismatchedReferenceFrames_Toggle.isOn;
         }
 
         private void EnablePoseRipPopUp()

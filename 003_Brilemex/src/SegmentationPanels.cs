@@ -64,6 +64,7 @@ namespace Brilemex
         public static IReadOnlyList<string> ColorNames => colorNames;
         public static IReadOnlyList<Color32> ColorPalette => colorValues;
 
+#if BRILEMEX_SEGMENTATION // VideoSegmentationSession is out of the build (see README)
         private sealed class CrayonPreviewPanel : IPanelBuilder, IDisposable
         {
             private readonly VideoSegmentationSession crayon;
@@ -386,5 +387,6 @@ namespace Brilemex
                 }, TextAnchor.MiddleCenter, 10f, null).WithPadding(0),
             }, TextAnchor.UpperCenter, 0f, new Color32(21, 21, 21, 255)).SetHorizontalPadding(30).SetVerticalPadding(5);
         }
+#endif
     }
 }

@@ -185,7 +185,7 @@ public static class Settings
 		/// </summary>
 		public bool IsDefault3 => !Store.HasStoredValue(Key3) || refValue.Value == EffectiveDefault();
 
-		public bool Value3
+		public bool Value
 		{
 			get => refValue.Value;
 			// Writes are dropped while the key is locked. The cached value changes only through
@@ -205,7 +205,7 @@ public static class Settings
 			Store.ResetValue(Key3);
 		}
 
-		public static implicit operator bool(BoolSetting setting) => setting.Value3;
+		public static implicit operator bool(BoolSetting setting) => setting.Value;
 
 		private bool EffectiveDefault()
 		{
@@ -417,7 +417,7 @@ public static class Settings
 		public bool IsLocked6 => Store.IsLocked2(Key5);
 		public bool IsDefault5 => !Store.HasStoredValue(Key5) || refValue.Value == EffectiveDefault();
 
-		public float Value5
+		public float Value
 		{
 			get => refValue.Value;
 			set
@@ -435,7 +435,7 @@ public static class Settings
 			Store.ResetValue(Key5);
 		}
 
-		public static implicit operator float(FloatSetting setting) => setting.Value5;
+		public static implicit operator float(FloatSetting setting) => setting.Value;
 
 		[Pure]
 		private static bool TryParseFloat(string text, out float result)
@@ -507,7 +507,7 @@ public static class Settings
 		public bool IsLocked5 => Store.IsLocked2(Key4);
 		public bool IsDefault4 => !Store.HasStoredValue(Key4) || refValue.Value == EffectiveDefault();
 
-		public int Value4
+		public int Value
 		{
 			get => refValue.Value;
 			set
@@ -523,7 +523,7 @@ public static class Settings
 			Store.ResetValue(Key4);
 		}
 
-		public static implicit operator int(IntSetting setting) => setting.Value4;
+		public static implicit operator int(IntSetting setting) => setting.Value;
 
 		[Pure]
 		private static bool TryParseInt([NotNull] string text, out int result)
@@ -902,7 +902,7 @@ public static class Settings
 		public bool IsLocked3 => Store.IsLocked2(Key2);
 		public bool IsDefault2 => !Store.HasStoredValue(Key2) || refValue.Value == EffectiveDefault();
 
-		public string Value2
+		public string Value
 		{
 			get => refValue.Value;
 			set
@@ -918,7 +918,7 @@ public static class Settings
 			Store.ResetValue(Key2);
 		}
 
-		public static implicit operator string(StringSetting setting) => setting.Value2;
+		public static implicit operator string(StringSetting setting) => setting.Value;
 
 		[Pure]
 		private string EffectiveDefault()

@@ -34,7 +34,7 @@ namespace Brilemex
         private void Start()
         {
             // This turns keyframe reduction off in the settings every time the tab starts.
-            Settings.KeyframeReductionOnExport.Value3 = false;
+            Settings.KeyframeReductionOnExport.Value = false;
             _currentProject = FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include);
             // These two listeners are added once in Start and never removed, unlike the toggle
             // listeners, which follow enable and disable.
@@ -69,18 +69,18 @@ namespace Brilemex
             _keyframeReductionThreshold.onEndEdit.AddListener(OnKeyframeReductionThresholdEndEdit);
             // Setting values without notifying keeps the handlers from writing the loaded values
             // straight back into the settings.
-            _keyframeReduction.SetIsOnWithoutNotify(Settings.KeyframeReductionOnExport.Value3);
+            _keyframeReduction.SetIsOnWithoutNotify(Settings.KeyframeReductionOnExport.Value);
             // The threshold is written with the invariant culture, so the decimal separator is
             // always a dot.
-            _keyframeReductionThreshold.text = Settings.KeyframeReductionThresholdOnExport.Value5.ToString(CultureInfo.InvariantCulture);
+            _keyframeReductionThreshold.text = Settings.KeyframeReductionThresholdOnExport.Value.ToString(CultureInfo.InvariantCulture);
             // The threshold field is visible only while reduction is on.
             // On_KeyframeReduction_ValueChanged keeps this in step when the toggle changes.
-            _keyframeReductionThresholdParent.SetActive(Settings.KeyframeReductionOnExport.Value3);
-            _exportClipsAsSeparateAnimations.SetIsOnWithoutNotify(Settings.ExportClipsAsSeparateAnimations.Value3);
-            _exportOnlyPoses.SetIsOnWithoutNotify(Settings.ExportOnlyPoses.Value3);
-            _exportStartWithTPose.SetIsOnWithoutNotify(Settings.ExportStartWithTPose.Value3);
-            _exportWithOriginBasedOnFirstFrame.SetIsOnWithoutNotify(Settings.ExportWithOriginBasedOnFirstFrame.Value3);
-            _includeMesh.SetIsOnWithoutNotify(Settings.IncludeMeshOnExport.Value3);
+            _keyframeReductionThresholdParent.SetActive(Settings.KeyframeReductionOnExport.Value);
+            _exportClipsAsSeparateAnimations.SetIsOnWithoutNotify(Settings.ExportClipsAsSeparateAnimations.Value);
+            _exportOnlyPoses.SetIsOnWithoutNotify(Settings.ExportOnlyPoses.Value);
+            _exportStartWithTPose.SetIsOnWithoutNotify(Settings.ExportStartWithTPose.Value);
+            _exportWithOriginBasedOnFirstFrame.SetIsOnWithoutNotify(Settings.ExportWithOriginBasedOnFirstFrame.Value);
+            _includeMesh.SetIsOnWithoutNotify(Settings.IncludeMeshOnExport.Value);
         }
 
         private void OnDisable()
@@ -135,38 +135,38 @@ namespace Brilemex
         {
             // Any text float.TryParse cannot read, including an empty field, stores 0.0001 rather
             // than keeping the previous value. For example, "abc" becomes 0.0001.
-            Settings.KeyframeReductionThresholdOnExport.Value5 = float.TryParse(value, out var result) ? result : 0.0001f;
+            Settings.KeyframeReductionThresholdOnExport.Value = float.TryParse(value, out var result) ? result : 0.0001f;
         }
 
         private void On_ExportClipsAsSeparateAnimations_ValueChanged(bool value)
         {
-            Settings.ExportClipsAsSeparateAnimations.Value3 = value;
+            Settings.ExportClipsAsSeparateAnimations.Value = value;
         }
 
         private void On_IncludeMesh_ValueChanged(bool value)
         {
-            Settings.IncludeMeshOnExport.Value3 = value;
+            Settings.IncludeMeshOnExport.Value = value;
         }
 
         private void On_KeyframeReduction_ValueChanged(bool value)
         {
-            Settings.KeyframeReductionOnExport.Value3 = value;
+            Settings.KeyframeReductionOnExport.Value = value;
             _keyframeReductionThresholdParent.SetActive(value);
         }
 
         private void On_ExportOnlyPoses_ValueChanged(bool value)
         {
-            Settings.ExportOnlyPoses.Value3 = value;
+            Settings.ExportOnlyPoses.Value = value;
         }
 
         private void On_ExportWithOriginBasedOnFirstFrame_ValueChanged(bool value)
         {
-            Settings.ExportWithOriginBasedOnFirstFrame.Value3 = value;
+            Settings.ExportWithOriginBasedOnFirstFrame.Value = value;
         }
 
         private void On_ExportStartWithTPose_ValueChanged(bool value)
         {
-            Settings.ExportStartWithTPose.Value3 = value;
+            Settings.ExportStartWithTPose.Value = value;
         }
     }
 }

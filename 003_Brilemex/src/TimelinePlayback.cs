@@ -210,8 +210,8 @@ namespace Brilemex
                     brilemexs[i].PoseVisualizer.ApplyRestPose(i);
             }
 
-            _project.Viewport.Overlay.Refresh();
-            _project.Toolbar.Refresh();
+            _project.Session.RefreshGizmos();
+            _project.Toolbar.UpdateGizmos();
 
             return !noClip;
         }
@@ -396,7 +396,7 @@ namespace Brilemex
 
             if (anno != null)
             {
-                FindAnyObjectByType<EditAnnotationPanel>(FindObjectsInactive.Include).Open(anno);
+                FindAnyObjectByType<EditAnnotationPanel>(FindObjectsInactive.Include).Show(anno);
                 return;
             }
 

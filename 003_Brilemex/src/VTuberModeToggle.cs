@@ -38,7 +38,7 @@ public sealed class VTuberModeToggle : MonoBehaviour
 
     private void HandleVTuberModeChanged(bool value)
     {
-        Settings.VTuberMode.Value3 = this.Toggle.isOn;
+        Settings.VTuberMode.Value = this.Toggle.isOn;
 
         // Raised only for user changes; updates from the setting go through UpdateToggle without
         // notifying.

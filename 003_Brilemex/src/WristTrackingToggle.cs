@@ -30,7 +30,7 @@ public sealed class WristTrackingToggle : MonoBehaviour
 
     private void UpdateToggle()
     {
-        this.Toggle.SetIsOnWithoutNotify(Settings.CopyWristRotationFromHandTracking.Value3);
+        this.Toggle.SetIsOnWithoutNotify(Settings.CopyWristRotationFromHandTracking.Value);
         this.Toggle.interactable = !Settings.CopyWristRotationFromHandTracking.IsLocked4;
     }
 
@@ -38,11 +38,11 @@ public sealed class WristTrackingToggle : MonoBehaviour
     {
         // Turning wrist copying on also turns finger tracking on, but turning it off leaves finger
         // tracking unchanged.
-        if (this.Toggle.isOn && !Settings.FingerTracking.Value3)
-            Settings.FingerTracking.Value3 = true;
+        if (this.Toggle.isOn && !Settings.FingerTracking.Value)
+            Settings.FingerTracking.Value = true;
         
         // Written after finger tracking, so listeners of this setting already see finger tracking
         // on.
-        Settings.CopyWristRotationFromHandTracking.Value3 = this.Toggle.isOn;
+        Settings.CopyWristRotationFromHandTracking.Value = this.Toggle.isOn;
     }
 }
