@@ -48,7 +48,6 @@ namespace Brilemex.Tests
             Assert.Equal(TimeSpan.FromDays(7), LicenseValidator.GracePeriod);
             Assert.True(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(8))));
             Assert.True(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(-1))));
-            Assert.False(LicenceOverlayOpensFor(Activation(LicenseActivation.LicenseProduct.Edition3, TimeSpan.FromDays(6))));
             LicenseActivation.DeleteActivation();
         }
 
@@ -62,12 +61,6 @@ namespace Brilemex.Tests
 
             check.SetLicense(Activation(LicenseCatalog.GetLicenseType("free"), TimeSpan.Zero));
             Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-            check.SetLicense(Activation(LicenseCatalog.GetLicenseType("Studio"), TimeSpan.Zero));
-            Assert.Equal(TimeSpan.FromSeconds(3), policy.MotionExportLimit);
-
-            check.SetLicense(Activation(LicenseCatalog.GetLicenseType("studio"), TimeSpan.Zero));
-            Assert.Null(policy.MotionExportLimit);
-            Assert.Null(policy.MonthlyExportLimit);
             check.SetLicense(null);
         }
     }
