@@ -224,7 +224,7 @@ namespace Brilemex
             // each time it throws.
             try
             {
-                Filter.Connection.EnsureSupport();
+                Filter.ConnectionManager.Update();
             }
             catch(ConnectionFatalException)
             {
@@ -284,9 +284,9 @@ namespace Brilemex
             {
                 Overlay.ProcessFrame(ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault());
 
-                if (Filter.IsConnected)
+                if (Filter.Connected)
                 {
-                    Filter.SendFrame();
+                    Filter.TriggerPreview();
                 }
             }
 
@@ -295,7 +295,7 @@ namespace Brilemex
             ReactiveGraph.Instance.FlushRecompute();
         }
 
-        private Brilemex LoadModel(global::Brilemex.Serialization.BrilemexModelType loadType, string assetUri, bool select) => Open(0, loadType, assetUri, select);
+        private Brilemex LoadModel(global::Brilemex.Serialization.BrilemexModelType loadType, string assetUri, bool select) => ImportRig(0, loadType, assetUri, select);
 
         private void SaveProjectAs(string path) {
             void Save()
@@ -323,7 +323,7 @@ namespace Brilemex
             var brilemexCount = ProjectData.Brilemexs.Count;
             // With several brilemexs the first selected clip's avatar is used, falling back to
             // the first brilemex; with none the target is null.
-            filterToSet.TargetBrilemex = brilemexCount switch
+            filterToSet.Rig = brilemexCount switch
             {
                 > 1 => ProjectData.SelectedClips.Count > 0
                     ? ProjectData.SelectedClips[0].Avatar?.PoseVisualizer ?? ProjectData.Brilemexs[0].PoseVisualizer
@@ -333,6 +333,8 @@ namespace Brilemex
             };
         }
 
+        // Another version's model conversion: nothing calls it and its converter (BrilemexConversion) is not in this program.
+#if BRILEMEX_MODEL_CONVERSION
         /// <summary>
         /// Groups the input paths by folder and file name so that model files sharing a name map to
         /// one .Brilemex output. Conversions run on worker tasks while this coroutine yields once
@@ -436,5 +438,6 @@ namespace Brilemex
             // whatever each task returned.
             convertedCallback(paths);
         }
+#endif
     }
 }

@@ -40,10 +40,10 @@ namespace Brilemex
 		}
 
 		private void UpdateToggleObjects() {
-			// Both foot-lock circles show only when the project holds exactly one clip and that
+			// Both foot-lock circles show only when exactly one clip is selected and that
 			// clip has foot lock.
 			for (var i = 0; i < 2; ++i)
-				FootLockCircles[i].gameObject.SetActive(ProjectData.Clips.Count == 1 && ProjectData.Clips[0].HasFootLock);
+				FootLockCircles[i].gameObject.SetActive(ProjectData.SelectedClips.Count == 1 && ProjectData.SelectedClips[0].HasFootLock);
 		}
 
 		private void ToggleCameraBackground() {
@@ -61,10 +61,10 @@ namespace Brilemex
 		}
 
 		private void RefreshBrilemexVisibility() {
-			foreach(var brilemex in ProjectData.RetargetedAnimes) {
+			foreach(var brilemex in ProjectData.Brilemexs) {
 				// Only the retarget target shows its pose visualizer, and never while the green
 				// screen is on.
-				if (ProjectData.RetargetTarget == brilemex && !(bool)Settings.EnableGreenScreen)
+				if (ProjectData.SelectedBrilemex == brilemex && !(bool)Settings.EnableGreenScreen)
 					brilemex.PoseVisualizer.Enable();
 				else
 					brilemex.PoseVisualizer.Disable();
@@ -72,24 +72,24 @@ namespace Brilemex
 		}
 
 		private void ActivateSelectedBrilemex() {
-			var lastSelectedMario = ProjectData.PlaybackTargetTake?.Brilemex;
+			var lastSelectedMario = ProjectData.SelectedTake?.Brilemex;
 			// Falls back from the playback take's brilemex to the retarget target, then the
 			// first instance; with no instances nothing is activated.
-			lastSelectedMario ??= ProjectData.RetargetTarget ?? ProjectData.RetargetedAnimes.FirstOrDefault();
-			foreach (var animeInstance in ProjectData.RetargetedAnimes) {
+			lastSelectedMario ??= ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
+			foreach (var animeInstance in ProjectData.Brilemexs) {
 				animeInstance.TakeVisualizer.Visuals.gameObject.SetActive(animeInstance == lastSelectedMario);
 			}
 		}
 
 		private Action SubscribeTimeline() {
 			var timeline = ProjectData.Timeline;
-			timeline.Sought += Filter.Refresh;
-			timeline.Playback += Filter.Refresh;
+			timeline.Sought += Filter.TriggerPreview;
+			timeline.Playback += Filter.TriggerPreview;
 			// The returned action detaches the same handlers from the timeline captured here, even
 			// if the project's timeline is later replaced.
 			return () => {
-				timeline.Sought -= Filter.Refresh;
-				timeline.Playback -= Filter.Refresh;
+				timeline.Sought -= Filter.TriggerPreview;
+				timeline.Playback -= Filter.TriggerPreview;
 			};
 		}
 
@@ -116,7 +116,7 @@ namespace Brilemex
 			yield return null;
 			try {
 				var takes = ProjectData.Takes;
-				var target = ProjectData.RetargetTarget;
+				var target = ProjectData.SelectedBrilemex;
 				var name = Path.GetFileName(path);
 				var animationSet = new AnimationSet(Avatar, null, null, null, null, null, null, null);
 				animationSet.Audio = new AudioTrack(WavAudio.LoadClipFromFile(path, "", false));
@@ -133,7 +133,7 @@ namespace Brilemex
 			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
-				AssetImporter.ImportSkybox(path, null);
+				AssetImporter.LoadSkybox(path, null);
 			} catch (Exception exception) {
 				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null
@@ -146,7 +146,7 @@ namespace Brilemex
 			using var progressHandle = LoadingOverlay.Display("Importing skybox...");
 			yield return null;
 			try {
-				AssetImporter.ImportSkybox(pathToTexture, pathToDepth);
+				AssetImporter.LoadSkybox(pathToTexture, pathToDepth);
 			} catch (Exception exception) {
 				LoadingOverlay.Logger.ShowError(
 					"There was an error importing your skybox texture.", exception, null
