@@ -49,7 +49,7 @@ public sealed class ClipContextPanel : MonoBehaviour {
 	/// still reported.
 	/// </summary>
 	private void OnClipNameChanged(string newName){
-		var clip0 = project.ProjectData.Clips
+		var clip0 = project.ProjectData.SelectedClips
 			.FirstOrDefault();
 		if (clip0 != null) {
 			clip0.Name = newName;
@@ -59,13 +59,13 @@ public sealed class ClipContextPanel : MonoBehaviour {
 
 	private void OnProjectMetadataChanged() {
 		// With no clips, or a clip with a null name, the field shows an empty string.
-		tmpClipName.text = project.ProjectData.Clips
+		tmpClipName.text = project.ProjectData.SelectedClips
 			.FirstOrDefault()?.Name ?? "";
 	}
 
 
 	private void OnClipTransformationChanged() {
-		var clip1 = project.ProjectData.Clips
+		var clip1 = project.ProjectData.SelectedClips
 			.FirstOrDefault();
 		if (clip1 != null) {
 			menuNavigator.Initialize(tabClipSettings);

@@ -208,11 +208,11 @@ namespace Brilemex
             // gone.
             if (!leftPanel.Tabs.IsFirstTabActive())
             {
-                project.ProjectData.selectedClipMixer = null;
+                project.ProjectData.SelectedTrack = null;
             }
             if (!leftPanel.Tabs.IsSecondTabActive())
             {
-                project.ProjectData.SelectedClipAsset = null;
+                project.ProjectData.SelectedTake = null;
             }
         }
 
@@ -242,12 +242,12 @@ namespace Brilemex
 
         private void HandleContextButtonClicked()
         {
-            project.ProjectData.ShowContextForNewFromTemplateButton = true;
+            project.ProjectData.IsContextPanelCollapsed = true;
         }
 
         private void HandleContextCloseClicked()
         {
-            project.ProjectData.ShowContextForNewFromTemplateButton = false;
+            project.ProjectData.IsContextPanelCollapsed = false;
         }
 
         private void RefreshViewportDisplayState()
@@ -259,11 +259,11 @@ namespace Brilemex
             {
                 displayMode = PanelMode.Single;
             }
-            else if (project.ProjectData.selectedClipMixer != null)
+            else if (project.ProjectData.SelectedTrack != null)
             {
                 displayMode = PanelMode.Linked;
             }
-            else if (project.ProjectData.SelectedClipAsset != null)
+            else if (project.ProjectData.SelectedTake != null)
             {
                 displayMode = PanelMode.Sequence;
             }
@@ -275,7 +275,7 @@ namespace Brilemex
             // While the new-from-template context is shown, the context panel and left camera are
             // hidden and only the close button stays on the divider; the divider is shown only if
             // something is selected.
-            if (project.ProjectData.ShowContextForNewFromTemplateButton)
+            if (project.ProjectData.IsContextPanelCollapsed)
             {
                 contextPanel.gameObject.SetActive(false);
                 camerasPanel.LeftCamera.gameObject.SetActive(false);

@@ -176,7 +176,7 @@ namespace Brilemex
                                             null,
                                             () => "Improved support for being partially out of frame.",
                                             () => project.Overlay is { ShouldRecord: false, IsRecording: false, Countdown: < 0 }),
-                                        new CheckboxControl(() => "Preview in DCC", () => project.Filter.IsPreviewEnabled, project.Filter.SetPreviewEnabled, null,
+                                        new CheckboxControl(() => "Preview in DCC", () => project.Filter.Previewing, v => { project.Filter.Previewing = v; project.Filter.TriggerPreview(); }, null,
                                             () => project.Filter.Connected ? "" : "Not connected.", () => project.Filter.Connected),
                                         new ButtonControl(
                                             () => project.Overlay switch
@@ -535,10 +535,10 @@ namespace Brilemex
                                             // Only clips owned by this brilemex count. A null
                                             // flag means that side of the sample has no clip for
                                             // it.
-                                            if (sample.FirstClip is { } left && left.Clip.Owner == model)
-                                                isLeftMissing = !left.Clip.Asset.Mocap.ValidFrames.Has(left.Time);
-                                            if (sample.SecondBlend is { } right && right.Clip.Owner == model)
-                                                isRightMissing = !right.Clip.Asset.Mocap.ValidFrames.Has(right.Time);
+                                            if (sample.FirstClip is { } left && left.Clip.Avatar == model)
+                                                isLeftMissing = !left.Clip.Take.AnimationBundle.Body.Has(left.Time);
+                                            if (sample.SecondBlend is { } right && right.Clip.Avatar == model)
+                                                isRightMissing = !right.Clip.Take.AnimationBundle.Body.Has(right.Time);
 
                                             // A missing frame on either side flags the brilemex.
                                             // The continue skips the clearing check for that

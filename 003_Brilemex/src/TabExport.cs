@@ -106,16 +106,16 @@ namespace Brilemex
         {
             // The model picker and its label show only when more than one model is loaded. With
             // zero or one model, both are hidden and the options are left unchanged.
-            _modelNameDropdown.gameObject.SetActive(_currentProject.ProjectData.BrilemexList.Count > 1);
-            _modelIndexText.gameObject.SetActive(_currentProject.ProjectData.BrilemexList.Count > 1);
-            if (_currentProject.ProjectData.BrilemexList.Count > 1)
+            _modelNameDropdown.gameObject.SetActive(_currentProject.ProjectData.Brilemexs.Count > 1);
+            _modelIndexText.gameObject.SetActive(_currentProject.ProjectData.Brilemexs.Count > 1);
+            if (_currentProject.ProjectData.Brilemexs.Count > 1)
             {
                 _modelNameDropdown.ClearOptions();
                 _modelNameDropdown
-                    .AddOptions(_currentProject.ProjectData.BrilemexList.Select(m => m.UserName).ToList());
+                    .AddOptions(_currentProject.ProjectData.Brilemexs.Select(m => m.UserName).ToList());
                 // IndexOf returns -1 when the current selection is not in the list.
                 _modelNameDropdown
-                    .SetValueWithoutNotify(_currentProject.ProjectData.BrilemexList.IndexOf(_currentProject.Selection.SelectedRig));
+                    .SetValueWithoutNotify(_currentProject.ProjectData.Brilemexs.IndexOf(_currentProject.Selection.SelectedRig));
             }
         }
 
@@ -127,7 +127,7 @@ namespace Brilemex
         {
             // The value indexes the brilemex list directly. This works because OnDataChanged
             // builds the options from that list in the same order.
-            _currentProject.Selection.SelectedRig = _currentProject.ProjectData.BrilemexList[value];
+            _currentProject.Selection.SelectedRig = _currentProject.ProjectData.Brilemexs[value];
         }
 
 

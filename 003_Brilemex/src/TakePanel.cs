@@ -23,7 +23,7 @@ namespace Brilemex
 			watchTokens.Add(new Reaction(() =>
 			{
 				NameText.text = take.Name;
-				var videoAsset = take.AnimationBundle.VideoAsset;
+				var videoAsset = take.AnimationBundle.Video;
 				// The background shows only when the take has a video asset whose calibration
 				// status is nonzero.
 				takeBackground.gameObject.SetActive(videoAsset != null && videoAsset.CalibrationStatus != 0);

@@ -24,14 +24,14 @@ namespace Brilemex
         public TimelineTrack Selection { get; set; }
         public void OnPointerClick(PointerEventData eventData)
         {
-            ActiveProject.ProjectData.ClickNoteDeselect();
+            ActiveProject.ProjectData.ClearSelectedClips();
 
             // Highlights are refreshed here, before the gesture selection below is set to null.
             foreach (var track in salientGestureTracks)
                 track.RefreshHighlight();
 
-            ActiveProject.ProjectData.SelectedSalientGesture = null;
-            ActiveProject.ProjectData.SelectedLabel = null;
+            ActiveProject.ProjectData.SelectedSalientRegion = null;
+            ActiveProject.ProjectData.SelectedTrack = null;
         }
     }
 }

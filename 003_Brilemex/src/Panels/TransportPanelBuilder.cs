@@ -18,7 +18,7 @@ public sealed class TransportPanelBuilder
         return new VerticalStackBuilder(() => new IPanelBuilder[]
             {
                 new SliderElement(
-                    () => take.BundleFrame == 0 ? 0f : playback.Position / take.Playable.ToSecondsD(take.BundleFrame),
+                    () => take.BundleFrame == 0 ? 0f : playback.Position / take.Playable.FramesToSeconds(take.BundleFrame),
                     (v) =>
                     {
                         // Any scrub switches the project to Timeline mode first. The row's
@@ -27,7 +27,7 @@ public sealed class TransportPanelBuilder
                         currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
                         // The slider fraction is scaled back to seconds. For example, 0.5 on a
                         // take whose ToSecondsD length is 8 seeks to 4.
-                        playback.SetPosition(v * take.Playable.ToSecondsD(take.BundleFrame));
+                        playback.SetPosition(v * take.Playable.FramesToSeconds(take.BundleFrame));
                     },
                     null,
                     highlightGetter,
