@@ -38,7 +38,7 @@ namespace Brilemex
 
         private void ModelInfoChanged()
         {
-            var instance = currentProject.ProjectData.SelectedCharacter;
+            var instance = currentProject.ProjectData.SelectedBrilemex;
             // With no character selected the fields keep whatever they last showed.
             if (instance is null) return;
             var valueDisplay = Path.GetFileName(instance.FileName);
@@ -80,23 +80,23 @@ namespace Brilemex
 
         private void RelinkClicked()
         {
-            var instance = currentProject.ProjectData.SelectedCharacter;
+            var instance = currentProject.ProjectData.SelectedBrilemex;
             if (instance is null) return;
             currentProject.RelinkCharacter(instance);
         }
 
         private void ReimportClicked()
         {
-            var instance = currentProject.ProjectData.SelectedCharacter;
+            var instance = currentProject.ProjectData.SelectedBrilemex;
             if (instance is null) return;
             // Runs through the undo history so the reimport can be undone; the character is passed
             // by its index in Characters.
-            UndoHistory.RunCommand(new ImportModelCommand2(currentProject.ProjectData.Characters.IndexOf(instance), instance.ModelType, instance.FileName, instance.EnforceTPoseOnImport));
+            UndoHistory.RunCommand(new ImportModelCommand2(currentProject.ProjectData.Brilemexs.IndexOf(instance), instance.ModelType, instance.FileName, instance.EnforceTPoseOnImport));
         }
 
         private void UserNameInput(string value)
         {
-            var instance = currentProject.ProjectData.SelectedCharacter;
+            var instance = currentProject.ProjectData.SelectedBrilemex;
             if (instance is null) return;
             instance.UserName = value;
         }

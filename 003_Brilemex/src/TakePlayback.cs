@@ -36,6 +36,11 @@ namespace Brilemex
         /// </summary>
         public event Action Sought;
 
+        float IVideoPlayback.CurrentTime => Position;
+        bool IVideoPlayback.Playing => IsPlaying;
+        bool IVideoPlayback.Buffering { get => IsBuffering; set => IsBuffering = value; }
+        Skeleton? IVideoPlayback.VideoMocap => CurrentFrame;
+
         /// <summary>
         /// Buffering state.
         /// </summary>

@@ -128,7 +128,7 @@ namespace Brilemex
 				newTrack.ActiveProject = Project;
 				newTrack.Clips.Clear();
 				if (track.ReachTracksExpanded)
-					for (var trackTarget = ReachTarget.LeftHand; trackTarget <= ReachTarget.RightHand; trackTarget++)
+					for (var trackTarget = ReachTarget.LeftFoot; trackTarget <= ReachTarget.RightFoot; trackTarget++)
 					{
 						var newTrackHeaderReach = Instantiate(trackHeaderReach, trackHeadersHolder);
 						var instanceReach = Instantiate(reachTrackPrefab, TrackContainer);
@@ -143,7 +143,7 @@ namespace Brilemex
 							var clip = Project.ProjectData.SelectedClips[0];
 							// Intervals are stored relative to the clip, so the timeline time is
 							// shifted by the clip's offset first.
-							var clipTime = timelineTime - clip.TimeOffset;
+							var clipTime = timelineTime - clip.ClipStartOffsetSeconds;
 							var minLeftBound = 0f;
 							var minRightBound = clip.Duration;
 
@@ -181,7 +181,7 @@ namespace Brilemex
 							UndoHistory.RunCommand(new ApplyClipIntervalCommand(clip, trackIndexForClosure,
 								new EnvelopeBuilder.Envelope(leftBound, rightBound, clip.TransitionDuration, 0f, 0f)));
 						};
-						foreach (var reachClip in track.Clips.OrderBy(c => c.StartTime))
+						foreach (var reachClip in track.Clips.OrderBy(c => c.BeginSeconds))
 						{
 							// Clips with fewer reach targets than this index get no indicators on
 							// this row.
@@ -193,8 +193,8 @@ namespace Brilemex
 								// Intervals wholly outside the clip's visible range get no
 								// indicator, but the index i still counts them so each indicator
 								// keeps its place in the interval list.
-								if (reach.Intervals[i].FadeOutEnd < reachClip.VisibleStart) continue;
-								if (reach.Intervals[i].FadeInStart > reachClip.VisibleEnd) continue;
+								if (reach.Intervals[i].FadeOutEnd < reachClip.CroppedStartSeconds) continue;
+								if (reach.Intervals[i].FadeInStart > reachClip.CroppedEndSeconds) continue;
 								instanceReach.IndicatorsByTrack[reachClip].Add(ReachIntervalIndicator.Create(reachClipPanelPrefab, this,
 									Playback,
 									instanceReach.transform,
@@ -210,7 +210,7 @@ namespace Brilemex
 						newTrackHeaderReach.SetReachTarget(trackTarget);
 					}
 
-				for (var region = SalientRegion.RightFoot; region <= SalientRegion.Pelvis; region++)
+				for (var region = SalientRegion.Body; region <= SalientRegion.Face; region++)
 				{
 					var instanceSalient = Instantiate(salientTrackPrefab, TrackContainer);
 					instanceSalient.Project = Project;
@@ -231,7 +231,7 @@ namespace Brilemex
 							// still refers to the full pose list.
 							if (pose.Frame >= clip.CroppedStart && pose.Frame < clip.CroppedEnd)
 								instanceSalient.IndicatorsByTrack[clip].Add(SalientPoseIndicator.Create(
-									pose.FrameType == KeyType.Footlock ? pelvisIndicator : salientPoseIndicator, Playback, instanceSalient.transform, regionPose.Region, i,
+									pose.FrameType == KeyType.Breakdown ? pelvisIndicator : salientPoseIndicator, Playback, instanceSalient.transform, regionPose.Region, i,
 									clip));
 						}
 
@@ -273,10 +273,10 @@ namespace Brilemex
 						Project,
 						TrackContainer);
 					var position = ((RectTransform)ui.transform).anchoredPosition;
-					position.x = Playback.SecondsToFrames(clip.StartTime);
+					position.x = Playback.SecondsToFrames(clip.BeginSeconds);
 					((RectTransform)ui.transform).anchoredPosition = position;
 					var sizeDelta = ((RectTransform)ui.transform).sizeDelta;
-					sizeDelta.x = Playback.SecondsToFrames(clip.TimeLength);
+					sizeDelta.x = Playback.SecondsToFrames(clip.DurationSeconds);
 					((RectTransform)ui.transform).sizeDelta = sizeDelta;
 					newTrack.Clips.Add(ui);
 				}
@@ -343,19 +343,19 @@ namespace Brilemex
 			position2.x = Playback.SecondsToFrames(Playback.State.CurrentTime);
 			rightSpace.anchoredPosition = position2;
 
-			timeInput.text = Project.Avatar.FormatTimecode(Playback.State.CurrentTime);
+			timeInput.text = Project.Avatar.FormatSeconds(Playback.State.CurrentTime);
 		}
 
 		private void ResizeTimeline(int frameCount)
 		{
-			sizeOfTimeline.ResizeToContent(frameCount, Project.Model.GetFrameCount());
+			sizeOfTimeline.ResizeToContent(frameCount, Project.Model.Duration);
 		}
 
 		private void JumpToAnnotation(FrameAnnotation annotation)
 		{
 			inOutMarkersPanel.RebuildMarkers(Playback);
 			// Markers are rebuilt before the jump so the panel reflects the annotation list.
-			Playback.State.GoToFrame(annotation.Frame);
+			Playback.State.SetCurrentFrame(annotation.Frame);
 		}
 
 		private void DrawLine(int frame, [NotNull] Vector2[][] lines)
@@ -409,9 +409,9 @@ namespace Brilemex
 		private void OnSeekRequested(float time)
 		{
 			Project.ActiveTake = BrilemexProject.Mode.Takes;
-			Playback.State.IsPlaying = false;
+			Playback.State.ShouldPlay = false;
 			// The seek position comes in frames and is turned into seconds before snapping.
-			Playback.State.SetTime(SnapTime(Playback.FramesToSeconds(time)));
+			Playback.State.SetCurrentTime(SnapTime(Playback.FramesToSeconds(time)));
 		}
 
 		private void OnZoomChanged(float oldZoom, float newZoom, Vector2? pivot)
@@ -439,11 +439,11 @@ namespace Brilemex
 				{
 					var clip = panel.Clip;
 					var clipPosition = ((RectTransform)panel.transform).anchoredPosition;
-					clipPosition.x = Playback.SecondsToFrames(clip.StartTime);
+					clipPosition.x = Playback.SecondsToFrames(clip.BeginSeconds);
 					((RectTransform)panel.transform).anchoredPosition = clipPosition;
 
 					var sizeDelta = ((RectTransform)panel.transform).sizeDelta;
-					sizeDelta.x = Playback.SecondsToFrames(clip.TimeLength);
+					sizeDelta.x = Playback.SecondsToFrames(clip.DurationSeconds);
 					((RectTransform)panel.transform).sizeDelta = sizeDelta;
 
 					panel.UpdateNamePosition();
@@ -485,10 +485,10 @@ namespace Brilemex
 		{
 			inOutMarkersPanel.UpdateMarkers(Playback);
 
-			LeftReachRect.gameObject.SetActive(Playback.State.InFrame.HasValue);
-			if (Playback.State.InFrame is int inFrame)
+			LeftReachRect.gameObject.SetActive(Playback.State.In.HasValue);
+			if (Playback.State.In is int inFrame)
 			{
-				var inTime = Playback.Converter.ToSeconds(inFrame);
+				var inTime = Playback.Converter.FramesToSeconds(inFrame);
 				// The width is the marker's on-screen x, the container offset included, floored at
 				// zero when that point has scrolled off to the left.
 				var width = Playback.SecondsToFrames(inTime) + TrackContainer.anchoredPosition.x;
@@ -496,10 +496,10 @@ namespace Brilemex
 				LeftReachRect.sizeDelta = new Vector2(width, LeftReachRect.sizeDelta.y);
 			}
 
-			RightReachRect.gameObject.SetActive(Playback.State.OutFrame.HasValue);
-			if (Playback.State.OutFrame is int outFrame)
+			RightReachRect.gameObject.SetActive(Playback.State.Out.HasValue);
+			if (Playback.State.Out is int outFrame)
 			{
-				var outTime = Playback.Converter.ToSeconds(outFrame);
+				var outTime = Playback.Converter.FramesToSeconds(outFrame);
 				var width = Playback.SecondsToFrames(outTime) + TrackContainer.anchoredPosition.x;
 				width = Math.Max(0f, width);
 				// The right shade is sized with a negative width.
@@ -526,9 +526,9 @@ namespace Brilemex
 			// order.
 			var bestDistance = SnapOffset;
 
-			if (Playback.State.InFrame is int inFrame)
+			if (Playback.State.In is int inFrame)
 			{
-				var inTime = Playback.Converter.ToSeconds(inFrame);
+				var inTime = Playback.Converter.FramesToSeconds(inFrame);
 				if (Math.Abs(inTime - time) < bestDistance)
 				{
 					snapped = inTime;
@@ -536,9 +536,9 @@ namespace Brilemex
 				}
 			}
 
-			if (Playback.State.OutFrame is int outFrame)
+			if (Playback.State.Out is int outFrame)
 			{
-				var outTime = Playback.Converter.ToSeconds(outFrame);
+				var outTime = Playback.Converter.FramesToSeconds(outFrame);
 				if (Math.Abs(outTime - time) < bestDistance)
 				{
 					snapped = outTime;
@@ -558,16 +558,16 @@ namespace Brilemex
 			{
 				foreach (var clip in track.Clips)
 				{
-					if (Math.Abs(clip.StartTime - time) < bestDistance)
+					if (Math.Abs(clip.BeginSeconds - time) < bestDistance)
 					{
-						snapped = clip.StartTime;
-						bestDistance = Math.Abs(clip.StartTime - time);
+						snapped = clip.BeginSeconds;
+						bestDistance = Math.Abs(clip.BeginSeconds - time);
 					}
 
-					if (Math.Abs(clip.EndTime - time) < bestDistance)
+					if (Math.Abs(clip.EndSeconds - time) < bestDistance)
 					{
-						snapped = clip.EndTime;
-						bestDistance = Math.Abs(clip.EndTime - time);
+						snapped = clip.EndSeconds;
+						bestDistance = Math.Abs(clip.EndSeconds - time);
 					}
 				}
 			}
@@ -614,7 +614,7 @@ namespace Brilemex
 		{
 			// A Reaction that runs each time the computing state changes: starting restarts the
 			// timer, and finishing stops it and hides the indicator.
-			if (Playback.State.IsComputing)
+			if (Playback.State.Buffering)
 			{
 				stopwatch.Restart();
 				return;
@@ -657,7 +657,7 @@ namespace Brilemex
 			}
 			// The frames field is added as given, with no check against the frame rate, so
 			// "00:00:01:40" moves 40 frames past second 1.
-			Playback.State.GoToFrame(Project.Avatar.SecondsToFrame(seconds + minutes * 60 + hours * 3600) + frames);
+			Playback.State.SetCurrentFrame(Project.Avatar.RoundToFrames(seconds + minutes * 60 + hours * 3600) + frames);
 		}
 	}
 }
