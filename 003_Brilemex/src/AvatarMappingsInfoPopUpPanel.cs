@@ -73,7 +73,7 @@ namespace Brilemex
                                         // stay in the same order and length.
                                         AvatarPresets.BestPresetMapper.Presets
                                             .RemoveAt(index);
-                                        AvatarPresets.AppStateSerializer.AvatarMappingPreset
+                                        AvatarPresets.RootBoneMapper.BoneNames
                                             .RemoveAt(index);
 
                                         CustomPresetStore.RemovePreset(preset);

@@ -8,12 +8,12 @@ public sealed class ClipContextPanel : MonoBehaviour {
 	[SerializeField] private TMPro.TMP_InputField tmpClipName;
 	[SerializeField] private MenuNavigator menuNavigator;
 	[SerializeField] private TabClipSettings tabClipSettings;
-	[SerializeField] private TabFootLock tabFootLock;
+	[SerializeField] private Tab tabFootLock;
 	/// <summary>
 	/// The FormerlySerializedAs attributes keep references assigned under the older field names in
 	/// existing scenes and prefabs.
 	/// </summary>
-	[SerializeField, FormerlySerializedAs("tabPoseReduction")] public TabPoseExtraction poseExtractionTab;
+	[SerializeField, FormerlySerializedAs("tabPoseReduction")] public Tab poseExtractionTab;
 	[SerializeField, FormerlySerializedAs("tabPoseCorrection")] private TabRigAdjustment tabRigAdjustment;
 	
 	private CurrentProject project;

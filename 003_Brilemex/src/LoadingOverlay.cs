@@ -88,7 +88,8 @@ namespace Brilemex
 			onPanelClose = new(),
 			LoadBrilemexBrowseAnims = new(),
 			AnimFileSelected = new(),
-			SavePreview_Accepted = new();
+			SavePreview_Accepted = new(),
+			RenameTakePopUpOpened = new();
 		public static readonly UnityEvent<string> SavePreview_InputFieldValueChanged = new(),
 			CopyToBuffer = new();
 

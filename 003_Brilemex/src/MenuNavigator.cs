@@ -49,7 +49,7 @@ namespace Brilemex
                     tabSwitcher.titleLabel.gameObject.SetActive(false);
                     tabSwitcher.content.gameObject.SetActive(true);
                     tabSwitcher.badge.sprite = tab.Icon;
-                    tabSwitcher.tooltip.TextReference = tabName;
+                    tabSwitcher.tooltip.tooltipText = tabName;
                     break;
                 }
                 case ScaleMode.Option2:
@@ -58,7 +58,7 @@ namespace Brilemex
                     tabSwitcher.content.gameObject.SetActive(true);
                     tabSwitcher.titleLabel.text = tabName;
                     tabSwitcher.badge.sprite = tab.Icon;
-                    tabSwitcher.tooltip.TextReference = tabName;
+                    tabSwitcher.tooltip.tooltipText = tabName;
                     break;
                 }
             }

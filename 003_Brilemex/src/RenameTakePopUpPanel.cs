@@ -9,7 +9,7 @@ namespace Brilemex
     /// <summary>
     /// Rename panel for the current take; hotkeys are off while it is shown.
     /// </summary>
-    public sealed class RenameTakePopUpPanel : MonoBehaviour, IPanel
+    public sealed class RenameTakePopUpPanel : MonoBehaviour, IAwakeable
     {
         [SerializeField] Button backButton;
         [SerializeField] CurrentProject currentProject;
@@ -24,19 +24,19 @@ namespace Brilemex
                 return;
 
             firstRun = true;
-            AppState.RenameTakePopUpOpened.AddListener(OnCurrentProjectChanged);
+            LoadingOverlay.RenameTakePopUpOpened.AddListener(OnCurrentProjectChanged);
         }
 
         void OnBackPressed()
         {
             // Every way out of the panel goes through here so hotkeys are turned back on.
             gameObject.SetActive(false);
-            HotkeyInput.Enabled = true;
+            InputHandlers.IsSuspended = true;
         }
 
         void OnDestroy()
         {
-            AppState.RenameTakePopUpOpened.RemoveListener(OnCurrentProjectChanged);
+            LoadingOverlay.RenameTakePopUpOpened.RemoveListener(OnCurrentProjectChanged);
         }
 
         void OnDisable()
@@ -54,20 +54,20 @@ namespace Brilemex
         void OnCurrentProjectChanged()
         {
             // With no current take the panel stays closed and hotkeys stay enabled.
-            if (currentProject.CurrentTake == null)
+            if (currentProject.ProjectData.SelectedTake == null)
             {
                 return;
             }
 
             gameObject.SetActive(true);
-            inputField.text = currentProject.CurrentTake.Name;
-            HotkeyInput.Enabled = false;
+            inputField.text = currentProject.ProjectData.SelectedTake.Name;
+            InputHandlers.IsSuspended = false;
         }
 
         void OnRenamePressed()
         {
             // The field text is used as it stands, so an empty name is kept as entered.
-            currentProject.CurrentTake.Name = inputField.text;
+            currentProject.ProjectData.SelectedTake.Name = inputField.text;
             OnBackPressed();
         }
     }

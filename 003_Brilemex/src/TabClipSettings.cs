@@ -74,20 +74,20 @@ namespace Brilemex
             // shown.
             moveTo.SetValueWithoutNotify(value);
             unhideAll.gameObject.SetActive(Clip.NeighborClips.Count != 0);
-            humanoidBoneSelection.gameObject.SetActive(Clip.Take.Animation.BodyCurves.Any());
-            handGesture.gameObject.SetActive(Clip.Take.Animation.Face.HasCurves());
-            var animation = Clip.Take.Animation;
+            humanoidBoneSelection.gameObject.SetActive(Clip.Take.AnimationBundle.Body != null);
+            handGesture.gameObject.SetActive(Clip.Take.AnimationBundle.Face?.BlendShapes.Count > 0);
+            var animation = Clip.Take.AnimationBundle;
             loop.gameObject.SetActive(animation != null && animation.Audio != null && animation.Video == null);
             mouthShape.gameObject.SetActive(LipSync.IsSupported
-                ? Clip.Take.Animation.Video != null || Clip.Take.Animation.Audio != null
-                : Clip.Take.Animation.LipSyncTarget != null);
+                ? Clip.Take.AnimationBundle.Video != null || Clip.Take.AnimationBundle.Audio != null
+                : Clip.Take.AnimationBundle.LipSync != null);
             // Refresh toggles silently so loading a clip does not write its own values back into
             // RecordingSettings.
             foreach (var binding in humanoidBoneSelection.SelectedBones)
-                binding.Toggle.SetIsOnWithoutNotify(Clip.RecordingSettings.HumanoidBoneSelections[(int)binding.Bone]);
-            loop.SetIsOnWithoutNotify(Clip.RecordingSettings.Loop);
-            handGesture.SetIsOnWithoutNotify(Clip.RecordingSettings.DisableGesture);
-            mouthShape.SetIsOnWithoutNotify(Clip.Take.Animation.LipSyncTarget != null);
+                binding.Toggle.SetIsOnWithoutNotify(Clip.RecordingSettings.HumanBoneFlags[(int)binding.Bone]);
+            loop.SetIsOnWithoutNotify(Clip.RecordingSettings.Audio2);
+            handGesture.SetIsOnWithoutNotify(Clip.RecordingSettings.Face2);
+            mouthShape.SetIsOnWithoutNotify(Clip.Take.AnimationBundle.LipSync != null);
         }
         private void moveToOnValueChanged(int a)
         {
@@ -99,12 +99,12 @@ namespace Brilemex
         private void handGestureOnValueChanged(bool a)
         {
             if (Clip == null) return;
-            Clip.RecordingSettings.DisableGesture = handGesture.isOn;
+            Clip.RecordingSettings.Face2 = handGesture.isOn;
         }
         private void boneSelectionOnValueChanged(BoneSelection bone, bool a)
         {
             if (Clip == null) return;
-            Clip.RecordingSettings.HumanoidBoneSelections[(int)bone.Bone] = a;
+            Clip.RecordingSettings.HumanBoneFlags[(int)bone.Bone] = a;
         }
         /// <summary>
         /// Bulk change: copy every toggle state back, indexed by the bone enum value.
@@ -114,13 +114,13 @@ namespace Brilemex
             foreach (var binding in humanoidBoneSelection.SelectedBones)
             {
                 if (Clip == null) continue;
-                Clip.RecordingSettings.HumanoidBoneSelections[(int)binding.Bone] = binding.Toggle.isOn;
+                Clip.RecordingSettings.HumanBoneFlags[(int)binding.Bone] = binding.Toggle.isOn;
             }
         }
         private void loopOnValueChanged(bool a)
         {
             if (Clip == null) return;
-            Clip.RecordingSettings.Loop = loop.isOn;
+            Clip.RecordingSettings.Audio2 = loop.isOn;
         }
         private void mouthShapeOnValueChanged(bool a)
         {
@@ -145,7 +145,7 @@ namespace Brilemex
         private void calibrateFaceExpressionOnClick()
         {
             if (Clip == null) return;
-            var anim = Clip.Take.Animation.Face;
+            var anim = Clip.Take.AnimationBundle.Face;
             if (anim == null)
             {
                 UI.Notification("Selected clip has no facial animation.");
@@ -157,7 +157,7 @@ namespace Brilemex
                 if (!anim.BlendShapes.TryGetValue(shape, out var curve)) continue;
                 // Curves are in clip-local time, so the timeline time is shifted by the clip
                 // start; at time 12.5 with a start of 10 the curve is sampled at 2.5.
-                var t = timelinePlayback.CurrentTime - Clip.StartTime;
+                var t = timelinePlayback.CurrentTime - Clip.BeginSeconds;
                 Clip.RestingFaceBlendShapes[(int)shape] = curve.Evaluate(t);
             }
             UI.Notification("Resting face has been calibrated to the current pose.");

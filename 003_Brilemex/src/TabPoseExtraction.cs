@@ -27,7 +27,7 @@ namespace Brilemex
         private Coroutine _copyPoseCoroutine;
         private TimelinePlayback _playback;
         private static CurrentProject Project => FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include);
-        private RuntimeClip Clip => Project.ProjectData.Clips.FirstOrDefault();
+        private RuntimeClip Clip => Project.ProjectData.SelectedClips.FirstOrDefault();
         private readonly List<Reaction> _disposables = new();
 
         private static void SetPreset(BoneSelectionVisualization bsv)
@@ -102,9 +102,9 @@ namespace Brilemex
             var leftFrame = Clip.Begin;
             // The range is clamped to the overlap of the clip and the timeline selection; a
             // missing selection bound leaves the clip bound in place.
-            if (_playback is not null && _playback.State.SelectionStart > leftFrame) leftFrame = _playback.State.SelectionStart.Value;
+            if (_playback is not null && _playback.State.In > leftFrame) leftFrame = _playback.State.In.Value;
             var rightFrame = Clip.EndFrame;
-            if (_playback is not null && _playback.State.SelectionEnd < rightFrame) rightFrame = _playback.State.SelectionEnd.Value;
+            if (_playback is not null && _playback.State.Out < rightFrame) rightFrame = _playback.State.Out.Value;
             // Selection bounds are timeline frames, while sampling works in clip-local frames, so
             // the clip start offset is subtracted. For example, a selection of 120 to 180 with an
             // offset of 100 samples local frames 20 to 79.
@@ -112,7 +112,7 @@ namespace Brilemex
             var lastFrame = rightFrame - Clip.ClipStartOffset;
             // The duration is reserved up front and only recorded after a successful send, so a
             // failed or aborted export does not use up the limit.
-            var exportTime = TimeSpan.FromSeconds(_playback.Converter.FrameToSeconds(lastFrame - firstFrame));
+            var exportTime = TimeSpan.FromSeconds(_playback.Converter.FramesToSeconds(lastFrame - firstFrame));
             if (!ExportLimitPolicy.TryReserveExportTime(Project, exportTime))
             {
                 yield break;
@@ -172,13 +172,13 @@ namespace Brilemex
                 var pose = new FullHumanPose();
                 for (var i = firstFrame; i < lastFrame; ++i)
                 {
-                    var time = Clip.FrameRate.FrameToSeconds(i);
+                    var time = Clip.FrameRate.FramesToSeconds(i);
                     // The puppet is posed at the clip-local time and read back as a full human
                     // pose. Key times are then re-based so the exported curve starts at zero.
                     Clip.Avatar.Puppet.Sample(Clip, time, 1f, true);
                     Clip.Avatar.Puppet.GetFullHumanPose(ref pose);
                     // For example, with firstFrame 20, local frame 20 gets key time 0.
-                    var t = Clip.FrameRate.FrameToSeconds(i - firstFrame);
+                    var t = Clip.FrameRate.FramesToSeconds(i - firstFrame);
                     for (var j = 0; j < 5; ++j)
                     {
                         for (var k = 0; k < 3; ++k)
@@ -273,7 +273,7 @@ namespace Brilemex
                 yield return null;
                 try
                 {
-                    session.SetFrameRate((int)Math.Round(Clip.FrameRate.GetFramesPerSecond()));
+                    session.SetFrameRate((int)Math.Round(Clip.FrameRate.AsDouble()));
                 }
                 catch (ProtocolException)
                 {
@@ -383,11 +383,11 @@ namespace Brilemex
 
         private void ExtractScenePose()
         {
-            // The array is sized for one command per region value from MotionCapturePosition to
-            // KeyboardPosition, indexed by the enum value. This assumes those values run from 0 to
+            // The array is sized for one command per region value from Body to
+            // Face, indexed by the enum value. This assumes those values run from 0 to
             // 3.
             var commands = new IUndoableAction[4];
-            for (var i = SalientRegion.MotionCapturePosition; i <= SalientRegion.KeyboardPosition; ++i)
+            for (var i = SalientRegion.Body; i <= SalientRegion.Face; ++i)
             {
                 // Each command replaces a region's poses with an empty list, keeping a copy of the
                 // old poses so that undo can restore them. All four run as one undo step.
@@ -407,10 +407,10 @@ namespace Brilemex
             // the change comes from the UI.
             if (ToggleDccConnection.isOn)
             {
-                _filter.Enable();
+                _filter.Previewing = true;
                 return;
             }
-            _filter.Disable();
+            _filter.Previewing = false;
         }
 
         private void ToggleCurveFittingOnValueChanged(bool value)
@@ -429,7 +429,7 @@ namespace Brilemex
         {
             if (_filter != null)
             {
-                ToggleDccConnection.SetIsOnWithoutNotify(_filter.IsEnabled);
+                ToggleDccConnection.SetIsOnWithoutNotify(_filter.Previewing);
             }
         }
 
@@ -437,15 +437,15 @@ namespace Brilemex
         {
             if (_filter != null)
             {
-                BtnCopyClip.interactable = _filter.IsConnected;
-                ToggleDccConnection.interactable = _filter.IsConnected;
+                BtnCopyClip.interactable = _filter.Connected;
+                ToggleDccConnection.interactable = _filter.Connected;
                 DccIntegrationLabel.GetComponent<TextMeshProUGUI>().text =
-                    _filter.IsConnected ? "DCC Integration" : "DCC Integration (Not Connected)"
+                    _filter.Connected ? "DCC Integration" : "DCC Integration (Not Connected)"
                     ;
                 foreach (var tooltip in OnHoverTooltips)
                 {
                     // The tooltips explain the disabled controls only while disconnected.
-                    tooltip.enabled = !_filter.IsConnected;
+                    tooltip.enabled = !_filter.Connected;
                     tooltip.tooltipText = "Not Connected";
                 }
             }

@@ -187,9 +187,9 @@ namespace Brilemex
                 rotYSlider.SetValueWithoutNotify(c.PositionOffset.x);
                 rotZSlider.SetValueWithoutNotify(c.PositionOffset.z);
         
-                feetLineRendererVisualization.InitBetweenFeet();
+                feetLineRendererVisualization.ShowLines();
 
-                feetLineRendererVisualization.SetPointsFromFeet(rig);
+                feetLineRendererVisualization.UpdateFeetLines(rig);
 
                 // With the floor selected the bone sliders show its rotation offset instead of a
                 // bone offset.
@@ -225,7 +225,7 @@ namespace Brilemex
 
         void UpdateVisualizerPositions()
         {
-            feetLineRendererVisualization.UpdateFeetWhileUsingSlider();
+            feetLineRendererVisualization.UpdateFeetLines(currentProject.Toolbar?.Puppet);
         }
     }
 }

@@ -145,7 +145,7 @@ namespace Brilemex
 							// shifted by the clip's offset first.
 							var clipTime = timelineTime - clip.ClipStartOffsetSeconds;
 							var minLeftBound = 0f;
-							var minRightBound = clip.Duration;
+							var minRightBound = clip.TakeDurationSeconds;
 
 							// This finds the free gap around the click: the latest hold end before
 							// it and the earliest hold start after it, bounded by 0 and the clip
