@@ -407,10 +407,10 @@ namespace Brilemex
             // the change comes from the UI.
             if (ToggleDccConnection.isOn)
             {
-                _filter.Previewing = true;
+                _filter.CommitSettings();
                 return;
             }
-            _filter.Previewing = false;
+            _filter.UndoSettings();
         }
 
         private void ToggleCurveFittingOnValueChanged(bool value)
