@@ -382,7 +382,7 @@ namespace Brilemex
 
                     new FramedPanel(null, 10f, 0f, TextAnchor.MiddleCenter, null, null),
 
-                    new TextPanel(() => crayon.Source.Content.GetTimestamp(state.CurrentFrame), 16, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap, null, false, null),
+                    new TextPanel(() => crayon.Video.FrameRate.FormatFrames(state.CurrentFrame), 16, TextAlignmentOptions.Capline, TextWrappingModes.NoWrap, null, false, null),
                 }, TextAnchor.MiddleCenter, 10f, null).WithPadding(0),
             }, TextAnchor.UpperCenter, 0f, new Color32(21, 21, 21, 255)).SetHorizontalPadding(30).SetVerticalPadding(5);
         }

@@ -46,8 +46,8 @@ namespace Brilemex
         {
             // Shares the project's calibration with the calibrator, so frame and label changes
             // from UpdateCalibrationFrame show up there.
-            takeInfo.Calibrator.Calibration = m_project.Mode.Calibration;
-            takeInfo.Calibrator.CalibrateRequested.AddListener(OnCalibrateRequested);
+            takeInfo.Calibrator.Data = m_project.Mode.Cache;
+            takeInfo.Calibrator.Clicked.AddListener(OnCalibrateRequested);
 
             tfLine.onSelect.AddListener(InputHandlers.OnSearchSelected);
             tfLine.onEndEdit.AddListener(InputHandlers.NotifyClipNameChanged);
@@ -131,7 +131,7 @@ namespace Brilemex
         /// </summary>
         private Action SetPreviewVideo()
         {
-            if (m_project.ProjectData.VideoPreviewEnabled)
+            if (m_project.ProjectData.IsTakeVideoPanelVisible)
             {
                 var video = m_project.ProjectData.SelectedTake.AnimationBundle.Video;
                 if (video != null)
@@ -173,7 +173,7 @@ namespace Brilemex
                             // Dropdown index 0 is "This take", so a match's index is its count
                             // among the added options; left at 0 when no listed take is the
                             // reference.
-                            if (take == m_project.ProjectData.SelectedTake.ReferenceTake)
+                            if (take == m_project.ProjectData.SelectedTake.CalibrationReference)
                             {
                                 selectedIndex = length;
                             }
@@ -201,7 +201,7 @@ namespace Brilemex
         {
             // Reads the reference take's video, not the selected take's, and needs ReferenceTake
             // to be set.
-            var video = m_project.ProjectData.SelectedTake.ReferenceTake.AnimationBundle.Video;
+            var video = m_project.ProjectData.SelectedTake.CalibrationReference.AnimationBundle.Video;
             // The calibration panel is shown only while the reference video exists and is not yet
             // calibrated.
             var shouldEnable = video != null && video.CalibrationStatus == VideoCalibrationStatus.NotCalibrated;
@@ -265,8 +265,8 @@ namespace Brilemex
                 return;
 
             Timebase frameRate = video.FrameRate;
-            m_project.Mode.Calibration.Frame = frameRate.RoundToFrames(m_takePlayback.Position);
-            m_project.Mode.Calibration.Label = "Calibrate at " + frameRate.FormatFrames(m_project.Mode.Calibration.Frame);
+            m_project.Mode.Cache.CurrentFrame = frameRate.RoundToFrames(m_takePlayback.Position);
+            m_project.Mode.Cache.Label = "Calibrate at " + frameRate.FormatFrames(m_project.Mode.Cache.CurrentFrame);
         }
 
         private void ToggleVideoMuted()

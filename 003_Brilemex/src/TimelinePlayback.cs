@@ -22,7 +22,7 @@ namespace Brilemex
         public float PlaybackSpeed
         {
             get => (float)Settings.TimelineTimeScale;
-            set => Settings.TimelineTimeScale.Value = value;
+            set => Settings.TimelineTimeScale.Value5 = value;
         }
 
         public void Start()
@@ -210,8 +210,8 @@ namespace Brilemex
                     brilemexs[i].PoseVisualizer.ApplyRestPose(i);
             }
 
-            _project.Viewport.Overlay.Refresh();
-            _project.Toolbar.Refresh();
+            _project.Session.RefreshGizmos();
+            _project.Toolbar.UpdateGizmos();
 
             return !noClip;
         }
@@ -396,7 +396,7 @@ namespace Brilemex
 
             if (anno != null)
             {
-                FindAnyObjectByType<EditAnnotationPanel>(FindObjectsInactive.Include).Open(anno);
+                FindAnyObjectByType<EditAnnotationPanel>(FindObjectsInactive.Include).Show(anno);
                 return;
             }
 
