@@ -73,7 +73,7 @@ namespace Brilemex
 
         private void CopyClip()
         {
-            if (Clip?.MotionCapture.Recording.Frames.Any() ?? false)
+            if (Clip?.Take.AnimationBundle.Body != null)
             {
                 // At most one copy runs at a time; clicks are ignored while the coroutine handle
                 // is set.
@@ -92,8 +92,8 @@ namespace Brilemex
                 UI.Notification("The selected clip does not have rig attached.");
                 yield break;
             }
-            var session = Clip.Avatar.Puppet.Link.Connection.Session;
-            var rig = Clip.Avatar.Puppet.Link.Rig;
+            var session = _filter.ConnectionManager.Session;
+            var rig = _filter.Connection;
             if (session == null)
             {
                 UI.Notification("Not connected to a DCC.");
@@ -173,10 +173,9 @@ namespace Brilemex
                 for (var i = firstFrame; i < lastFrame; ++i)
                 {
                     var time = Clip.FrameRate.FramesToSeconds(i);
-                    // The puppet is posed at the clip-local time and read back as a full human
+                    // The take's body motion is sampled at the clip-local time into a full human
                     // pose. Key times are then re-based so the exported curve starts at zero.
-                    Clip.Avatar.Puppet.Sample(Clip, time, 1f, true);
-                    Clip.Avatar.Puppet.GetFullHumanPose(ref pose);
+                    Clip.Take.AnimationBundle.Body.Sample(time, pose);
                     // For example, with firstFrame 20, local frame 20 gets key time 0.
                     var t = Clip.FrameRate.FramesToSeconds(i - firstFrame);
                     for (var j = 0; j < 5; ++j)
@@ -244,7 +243,7 @@ namespace Brilemex
                 }
                 try
                 {
-                    session.SendHumanoidCurves(Clip.Name, timelines);
+                    session.SendAnimationCurveCommand(Clip.Name, timelines);
                 }
                 catch (ProtocolException exception)
                 {
@@ -325,7 +324,7 @@ namespace Brilemex
                 {
                     try
                     {
-                        session.SendRetargetedCurves(rig, Clip.Name, retargeter);
+                        session.SendAnimationClip(rig, Clip.Name, retargeter);
                     }
                     catch (ProtocolException exception)
                     {
@@ -366,7 +365,7 @@ namespace Brilemex
             // When no bone is selected, the extraction falls back to all bones instead of
             // extracting nothing.
             if (bones.Count == 0) bones = BoneGroups.AllBones;
-            if (Clip?.MotionCapture.Recording.Frames.Any() ?? false)
+            if (Clip?.Take.AnimationBundle.Body != null)
             {
                 var runner = PoseExtractor.ExtractPoses(Clip, bones);
                 // A null runner means there is nothing to extract.
