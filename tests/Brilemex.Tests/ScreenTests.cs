@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using Brilemex;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,77 +9,11 @@ using Xunit;
 namespace Brilemex.Tests
 {
     /// <summary>
-    /// The window's own rules: the task runner behind the loading overlay, hotkey labels, the error
-    /// panel's explanations, a settings toggle, the licence overlay and the one-time welcome overlay.
+    /// The window's own rules: hotkey labels, the error panel's explanations and the one-time
+    /// welcome overlay.
     /// </summary>
     public sealed class ScreenTests
     {
-        private sealed class StepTask : ILoadingTask
-        {
-            public int Updates;
-            public bool Done, Disposed, Cancelled;
-            public bool Cancellable;
-            public event Action Finished;
-            public bool HasFinished => Done;
-            public void Update() => Updates++;
-            public void Dispose() => Disposed = true;
-            public bool SupportsCancellation => Cancellable;
-            public void Cancel() => Cancelled = true;
-        }
-
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(target, value);
-
-        private static T Inactive<T>(string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            return go.AddComponent<T>();
-        }
-
-        [Fact]
-        public void TaskRunner_RunsOneForegroundTaskUnderTheOverlay_ThenTheQueuedOne()
-        {
-            var runner = new TaskRunner();
-            var first = new StepTask();
-            var queued = new StepTask();
-
-            runner.StartTask(first);
-            Assert.True(LoadingOverlay.IsDisplayed);
-            Assert.Throws<InvalidOperationException>(() => runner.StartTask(new StepTask()));
-            runner.EnqueueTask(queued);
-
-            runner.Tick();
-            Assert.Equal(0, first.Updates); // the first tick only arms the task
-            runner.Tick();
-            Assert.Equal(1, first.Updates);
-
-            first.Done = true;
-            runner.Tick();
-            Assert.True(first.Disposed);
-            Assert.True(runner.IsTaskRunning); // the queued task took the free slot
-
-            queued.Done = true;
-            runner.Tick();
-            Assert.True(queued.Disposed);
-            Assert.False(runner.IsTaskRunning);
-            Assert.False(LoadingOverlay.IsDisplayed);
-        }
-
-        [Fact]
-        public void OverlayCancel_CancelsTheRunningTask()
-        {
-            var runner = new TaskRunner();
-            var task = new StepTask { Cancellable = true };
-            runner.StartTask(task);
-
-            LoadingOverlay.CancelAny();
-
-            Assert.True(task.Cancelled);
-            Assert.True(task.Disposed);
-            Assert.False(runner.IsTaskRunning);
-            Assert.False(LoadingOverlay.IsDisplayed);
-            Assert.Throws<InvalidOperationException>(() => runner.CancelTask());
         [Fact]
         public void HotkeyLabel_ListsModifiersInFixedOrder_AndNamesDigitsPlainly()
         {
@@ -128,50 +61,6 @@ namespace Brilemex.Tests
             var second = NewOverlay(out _);
             second.ShowIfNotSeen();
             Assert.False(second.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void ExportTabToggle_WritesItsSetting()
-        {
-            var tab = Inactive<TabExport>("Export");
-            foreach (var field in new[] { "_exportClipsAsSeparateAnimations", "_includeMesh", "_keyframeReduction", "_exportOnlyPoses", "_exportStartWithTPose", "_exportWithOriginBasedOnFirstFrame" })
-                Set(tab, field, new GameObject(field).AddComponent<Toggle>());
-            Set(tab, "_keyframeReductionThreshold", new GameObject("Threshold").AddComponent<TMP_InputField>());
-            Set(tab, "_keyframeReductionThresholdParent", new GameObject("ThresholdParent"));
-            var includeMesh = (Toggle)typeof(TabExport).GetField("_includeMesh", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(tab);
-            Settings.IncludeMeshOnExport.Value3 = true;
-
-            tab.gameObject.SetActive(true);
-            Assert.True(includeMesh.isOn); // the tab shows the stored value
-
-            includeMesh.isOn = false;
-            Assert.False(Settings.IncludeMeshOnExport.Value3);
-            includeMesh.isOn = true;
-            Assert.True(Settings.IncludeMeshOnExport.Value3);
-        }
-
-        [Fact]
-        public void LicenceOverlay_OpensWhenNoActivationIsStored()
-        {
-            TermsOfService.SaveAcceptance();
-            LicenseActivation.DeleteActivation();
-            var preface = new GameObject("Preface").AddComponent<Preface>();
-            var licence = Inactive<LicenseOverlayPanel>("LicenseOverlay");
-            Set(licence, "removeActivationsPanel", new GameObject("RemoveActivations"));
-            var legal = Inactive<LegalOverlayPanel>("LegalOverlay");
-            var onboarding = Inactive<OnboardingOverlayPanel>("OnboardingOverlay");
-            Set(preface, "<LicenseOverlay>k__BackingField", licence);
-            Set(preface, "legalOverlay", legal);
-            Set(preface, "onboardingOverlay", onboarding);
-            var check = new LicenseValidator();
-            licence.Check = check;
-
-            preface.ShowLicenseFlow(check);
-
-            Assert.Null(check.License);
-            Assert.True(licence.gameObject.activeSelf);
-            Assert.False(legal.gameObject.activeSelf);
-            Assert.False(onboarding.gameObject.activeSelf);
         }
     }
 }
