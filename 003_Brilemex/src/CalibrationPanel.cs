@@ -25,7 +25,7 @@ namespace Brilemex
 
         private void Start()
         {
-            calibrationButton.Data = currentProject.Mode.CalibrationState;
+            calibrationButton.Data = currentProject.Mode.Cache;
             calibrationButton.Clicked.AddListener(CalibrationButtonClick);
             calibrationButton.HoverEntered.AddListener(ButtonOrPanelEnter);
             calibrationButton.HoverExited.AddListener(ButtonOrPanelExit);
@@ -34,7 +34,7 @@ namespace Brilemex
         private void CalibrationButtonClick()
         {
             // The cast expects the AskToRunSegmentation setting to hold a bool.
-            currentProject.CalibrateVideo(currentProject.ProjectData.Video, (bool)Settings.AskToRunSegmentation);
+            currentProject.CalibrateVideo(currentProject.ProjectData.SelectedTake, (bool)Settings.AskToRunSegmentation);
         }
 
         private void ButtonOrPanelEnter()

@@ -108,8 +108,8 @@ namespace Brilemex
 
 	        Color color = target switch
 	        {
-	            ReachTarget.LeftHand => (Color)PrimaryColor,
-	            ReachTarget.RightHand => (Color)SecondaryColor,
+	            ReachTarget.LeftFoot => (Color)PrimaryColor,
+	            ReachTarget.RightFoot => (Color)SecondaryColor,
 	            _ => indicator.rangeEndHandle!.color = Color.white,
 	        };
 
@@ -148,7 +148,7 @@ namespace Brilemex
 
 	        // Playback is stopped before the first edit, so the playhead does not move under the
 	        // snap targets while dragging.
-	        timelinePlayback.State.IsPlaying = false;
+	        timelinePlayback.State.ShouldPlay = false;
             
 	        if (dragZone == DragZone.None)
 	        {
@@ -205,7 +205,7 @@ namespace Brilemex
 	            // interval is wider than that gap, the proposal keeps its last value.
 	            case DragZone.None:
 	            {
-	                float time = timelinePlayback.FramesToSeconds(localPosition.x) - clip.TimeOffset;
+	                float time = timelinePlayback.FramesToSeconds(localPosition.x) - clip.ClipStartOffsetSeconds;
                     
 	                float xMin = 0f;
 	                float xMax = clip.Duration;
@@ -383,7 +383,7 @@ namespace Brilemex
 	        RefreshLayout();
 	        // Re-seeks to the current time so the pose reflects the committed (or restored)
 	        // interval.
-	        timelinePlayback.State.Seek(timelinePlayback.CurrentTime);
+	        timelinePlayback.State.SetCurrentTime(timelinePlayback.CurrentTime);
             
 	        UpdateDragZone(eventData.position);
 	    }
@@ -412,7 +412,7 @@ namespace Brilemex
 	                    reachIndex
 	                )
 	            );
-	            timelinePlayback.State.Seek(timelinePlayback.CurrentTime);
+	            timelinePlayback.State.SetCurrentTime(timelinePlayback.CurrentTime);
 	            
 	            SetDefaultCursor();
 	        }
@@ -468,7 +468,7 @@ namespace Brilemex
 	    public void ApplySpan(Envelope interval)
 	    {
 	        Vector2 position = SelfRect.anchoredPosition;
-	        position.x = timelinePlayback.SecondsToFrames(clip.TimeOffset + interval.HoldStart);
+	        position.x = timelinePlayback.SecondsToFrames(clip.ClipStartOffsetSeconds + interval.HoldStart);
 	        SelfRect.anchoredPosition = position;
 
 	        Vector2 size = SelfRect.sizeDelta;
@@ -522,7 +522,7 @@ namespace Brilemex
 	        {
 	            float distance = Mathf.Abs(
 	                localPosition.x
-	                - (timelinePlayback.SecondsToFrames(clip.TimeOffset + edge) + inset)
+	                - (timelinePlayback.SecondsToFrames(clip.ClipStartOffsetSeconds + edge) + inset)
 	            );
 
 	            if (distance < minimumDistance && distance < SnapRadius)
@@ -601,17 +601,17 @@ namespace Brilemex
 	    /// Moves the whole interval, keeping all four phase lengths, so that either HoldStart or
 	    /// HoldEnd lands on the nearest snap candidate. It then clamps the result into [min, max].
 	    /// min and max are clip-relative, while the snap candidates are timeline seconds, so the
-	    /// interval is shifted by TimeOffset for the snap search and shifted back afterwards.
+	    /// interval is shifted by ClipStartOffsetSeconds for the snap search and shifted back afterwards.
 	    /// </summary>
 	    private Envelope SnapInterval(Envelope interval, float min, float max)
 	    {
-	        interval.FadeInStart += clip.TimeOffset;
-	        interval.HoldStart += clip.TimeOffset;
-	        interval.HoldEnd += clip.TimeOffset;
-	        interval.FadeOutEnd += clip.TimeOffset;
+	        interval.FadeInStart += clip.ClipStartOffsetSeconds;
+	        interval.HoldStart += clip.ClipStartOffsetSeconds;
+	        interval.HoldEnd += clip.ClipStartOffsetSeconds;
+	        interval.FadeOutEnd += clip.ClipStartOffsetSeconds;
 
-	        float timelineMin = min + clip.TimeOffset;
-	        float timelineMax = max + clip.TimeOffset;
+	        float timelineMin = min + clip.ClipStartOffsetSeconds;
+	        float timelineMax = max + clip.ClipStartOffsetSeconds;
 
 	        float? snapTarget = null;
 	        bool snapToEnd = false;
@@ -628,18 +628,18 @@ namespace Brilemex
 	            }
 	        }
 
-	        int? marker = timelinePlayback.State.SelectionStart;
+	        int? marker = timelinePlayback.State.In;
 	        if (marker.HasValue)
 	        {
-	            float markerTime = timelinePlayback.Converter.ToSeconds(marker.Value);
+	            float markerTime = timelinePlayback.Converter.FramesToSeconds(marker.Value);
 	            TrySnap(markerTime, interval.HoldStart, false);
 	            TrySnap(markerTime, interval.HoldEnd, true);
 	        }
 
-	        marker = timelinePlayback.State.SelectionEnd;
+	        marker = timelinePlayback.State.Out;
 	        if (marker.HasValue)
 	        {
-	            float markerTime = timelinePlayback.Converter.ToSeconds(marker.Value);
+	            float markerTime = timelinePlayback.Converter.FramesToSeconds(marker.Value);
 	            TrySnap(markerTime, interval.HoldStart, false);
 	            TrySnap(markerTime, interval.HoldEnd, true);
 	        }
@@ -652,17 +652,17 @@ namespace Brilemex
 	            minimumDistance = interval.HoldStart;
 	        }
 
-	        TrySnap(timelinePlayback.State.Time, interval.HoldStart, false);
-	        TrySnap(timelinePlayback.State.Time, interval.HoldEnd, true);
+	        TrySnap(timelinePlayback.State.CurrentTime, interval.HoldStart, false);
+	        TrySnap(timelinePlayback.State.CurrentTime, interval.HoldEnd, true);
 
 	        foreach (TimelineTrack track in timelinePlayback.State.Tracks)
 	        {
 	            foreach (RuntimeClip other in track.Clips)
 	            {
-	                TrySnap(other.StartTime, interval.HoldStart, false);
-	                TrySnap(other.EndTime, interval.HoldStart, false);
-	                TrySnap(other.StartTime, interval.HoldEnd, true);
-	                TrySnap(other.EndTime, interval.HoldEnd, true);
+	                TrySnap(other.BeginSeconds, interval.HoldStart, false);
+	                TrySnap(other.EndSeconds, interval.HoldStart, false);
+	                TrySnap(other.BeginSeconds, interval.HoldEnd, true);
+	                TrySnap(other.EndSeconds, interval.HoldEnd, true);
 	            }
 	        }
 
@@ -701,10 +701,10 @@ namespace Brilemex
 	            timelinePanel.HiddenRoot.gameObject.SetActive(false);
 	        }
 
-	        interval.FadeInStart -= clip.TimeOffset;
-	        interval.HoldStart -= clip.TimeOffset;
-	        interval.HoldEnd -= clip.TimeOffset;
-	        interval.FadeOutEnd -= clip.TimeOffset;
+	        interval.FadeInStart -= clip.ClipStartOffsetSeconds;
+	        interval.HoldStart -= clip.ClipStartOffsetSeconds;
+	        interval.HoldEnd -= clip.ClipStartOffsetSeconds;
+	        interval.FadeOutEnd -= clip.ClipStartOffsetSeconds;
 
 	        // The clamp only shifts the interval, so phase lengths survive. For example, with min
 	        // 1, max 10 and an interval spanning 9.5..11.5, upper is 8 and the interval slides by
@@ -739,7 +739,7 @@ namespace Brilemex
 	    /// </summary>
 	    private float SnapTime(float time, float min, float max)
 	    {
-	        float timelineTime = clip.TimeOffset + time;
+	        float timelineTime = clip.ClipStartOffsetSeconds + time;
 
 	        float? snapTarget = null;
 	        float minimumDistance = timelinePanel.SnapOffset;
@@ -754,16 +754,16 @@ namespace Brilemex
 	            }
 	        }
 
-	        int? marker = timelinePlayback.State.SelectionStart;
+	        int? marker = timelinePlayback.State.In;
 	        if (marker.HasValue)
 	        {
-	            TrySnap(timelinePlayback.Converter.ToSeconds(marker.Value));
+	            TrySnap(timelinePlayback.Converter.FramesToSeconds(marker.Value));
 	        }
 
-	        marker = timelinePlayback.State.SelectionEnd;
+	        marker = timelinePlayback.State.Out;
 	        if (marker.HasValue)
 	        {
-	            TrySnap(timelinePlayback.Converter.ToSeconds(marker.Value));
+	            TrySnap(timelinePlayback.Converter.FramesToSeconds(marker.Value));
 	        }
 
 	        if (timelineTime < minimumDistance)
@@ -772,7 +772,7 @@ namespace Brilemex
 	            minimumDistance = timelineTime;
 	        }
 
-	        TrySnap(timelinePlayback.State.Time);
+	        TrySnap(timelinePlayback.State.CurrentTime);
 
 	        foreach (TimelineTrack track in timelinePlayback.State.Tracks)
 	        {
@@ -785,14 +785,14 @@ namespace Brilemex
 	                    continue;
 	                }
 
-	                TrySnap(other.StartTime);
-	                TrySnap(other.EndTime);
+	                TrySnap(other.BeginSeconds);
+	                TrySnap(other.EndSeconds);
 	            }
 	        }
 
 	        if (snapTarget.HasValue
-	            && snapTarget.Value - clip.TimeOffset >= min
-	            && snapTarget.Value - clip.TimeOffset <= max)
+	            && snapTarget.Value - clip.ClipStartOffsetSeconds >= min
+	            && snapTarget.Value - clip.ClipStartOffsetSeconds <= max)
 	        {
 	            Vector2 markerPosition = timelinePanel.HiddenRoot.anchoredPosition;
 	            markerPosition.x = ((RectTransform)timelinePanel.TrackContainer.transform).anchoredPosition.x + timelinePlayback.SecondsToFrames(snapTarget.Value);
@@ -807,7 +807,7 @@ namespace Brilemex
 	        }
 
 	        return min < max
-	            ? Math.Clamp(timelineTime - clip.TimeOffset, min, max)
+	            ? Math.Clamp(timelineTime - clip.ClipStartOffsetSeconds, min, max)
 	            : min;
 	    }
 

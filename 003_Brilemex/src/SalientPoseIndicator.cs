@@ -34,7 +34,7 @@ namespace Brilemex {
 
       // The pose is captured once, so the colour follows this pose object even if the bundle's
       // list changes later.
-      var salientPose = indicator.clip.SalientBundle[indicator.type].SalientPoses[indicator.salientPoseIndex];
+      var salientPose = indicator.clip.SalientBundle[indicator.type].Poses[indicator.salientPoseIndex];
       indicator.onEditedPoseChanged = new Reaction(() => {
         // Orange marks an edited pose, white an unedited one.
         indicator.image.color = salientPose.EditedPose is null ? Color.white : new Color(1f, 170f / 255f, 0f);
@@ -46,7 +46,7 @@ namespace Brilemex {
     public void UpdatePosition() {
       var rectTransform = (RectTransform)transform;
       var anchor = rectTransform.anchoredPosition;
-      var frame = clip.SalientBundle[type].SalientPoses[salientPoseIndex].Frame;
+      var frame = clip.SalientBundle[type].Poses[salientPoseIndex].Frame;
       // Position is clip offset plus pose frame, e.g. offset 30 and frame 12 place the marker at
       // frame 42.
       anchor.x = timelinePlayback.FrameToTime(clip.ClipStartOffset + frame);

@@ -13,8 +13,8 @@ namespace Brilemex {
     public void SetRegionLabel(SalientRegion type) {
       label.text = type switch {
         SalientRegion.Body => "Body",
-        SalientRegion.LeftHand => "Left Hand",
-        SalientRegion.RightHand => "Right Hand",
+        SalientRegion.LeftFingers => "Left Hand",
+        SalientRegion.RightFingers => "Right Hand",
         SalientRegion.Face => "Face",
         _ => throw new System.ArgumentOutOfRangeException(nameof(type), type, null),
       };

@@ -32,7 +32,7 @@ namespace Brilemex
             {
                 // The flyout is anchored to this pane's top-right corner in world space, read at
                 // click time so it follows any layout or position changes since Awake.
-                RectTransformExtensions.GetWorldCorners(
+                RectTransformExtensions.GetScaledWorldCorners(
                     ((RectTransform)transform),
                     out _, out _, out _, out Vector3 topRight);
                 // Disabling the Button component stops further clicks from opening a second

@@ -21,8 +21,8 @@ namespace Brilemex
 		{
 			// A null time means that side of the trim is unset, so the matching marker is hidden
 			// below.
-			float? trimStart = timeline.FrameToTimeOrNull(timeline.State.InFrame);
-			float? trimEnd = timeline.FrameToTimeOrNull(timeline.State.OutFrame);
+			float? trimStart = timeline.FrameToTimeOrNull(timeline.State.In);
+			float? trimEnd = timeline.FrameToTimeOrNull(timeline.State.Out);
 			
 			if (trimStart is not null)
 			{
@@ -79,22 +79,22 @@ namespace Brilemex
 		/// </summary>
 		public void RebuildMarkers([NotNull] TimelinePlayback timeline)
 		{
-			for (int i = 0; i < timeline.State.InMarks.Count || i < this.markers.Count; i++)
+			for (int i = 0; i < timeline.State.Annotations.Count || i < this.markers.Count; i++)
 			{
 				if (i >= this.markers.Count)
 				{
 					this.markers.Add(Instantiate(inPrefab, transform));
 				}
 
-				if (i >= timeline.State.InMarks.Count)
+				if (i >= timeline.State.Annotations.Count)
 				{
 					this.markers[i].gameObject.SetActive(false);
 					continue;
 				}
 				
 				this.markers[i].gameObject.SetActive(true);
-				this.markers[i].GetComponent<OnHoverPrefabTooltip>().tooltipText = timeline.State.InMarks[i].Label;
-				this.markers[i].anchoredPosition = new Vector2(timeline.FrameToTime(timeline.State.InMarks[i].Frame), markers[i].anchoredPosition.y);
+				this.markers[i].GetComponent<OnHoverPrefabTooltip>().tooltipText = timeline.State.Annotations[i].Message;
+				this.markers[i].anchoredPosition = new Vector2(timeline.FrameToTime(timeline.State.Annotations[i].Frame), markers[i].anchoredPosition.y);
 			}
 		}
 		

@@ -242,7 +242,7 @@ namespace Brilemex
                 }
             }
             // An empty list is still passed on when the box covers no clips.
-            currentProject.ProjectData.SelectClips(selectedClips); //Sends all the selected clips to the project to get selected properly
+            currentProject.ProjectData.AddClips(selectedClips); //Sends all the selected clips to the project to get selected properly
         }
         #endregion
 

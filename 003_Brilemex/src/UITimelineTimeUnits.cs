@@ -132,17 +132,17 @@ namespace Brilemex
                 }
 
                 show = !show;
-                GetFreeTimeUnit().Configure(x, show ? TimeUnit.TimeUnitKind.Large : TimeUnit.TimeUnitKind.Medium, " " + i);
+                GetFreeTimeUnit().Configure(x, show ? TimeUnit.TimeUnitKind.Primary : TimeUnit.TimeUnitKind.Secondary, " " + i);
                 showTimes++;
 
                 // Frame ticks are added only when a second is wider than minPixelDistBetweenUnits;
                 // at 30 fps and 300 px per second each tick is 10 px apart.
                 if (stepSize > minPixelDistBetweenUnits)
                 {
-                    var stepPerCall = stepSize / timelinePlayback.Converter.GetFrameRate();
+                    var stepPerCall = stepSize / timelinePlayback.Converter.AsFloat();
 
                     var curStep = 0f;
-                    for (int j = 0; j < timelinePlayback.Converter.GetFrameRate(); j++)
+                    for (int j = 0; j < timelinePlayback.Converter.AsFloat(); j++)
                     {
                         var nX = x + curStep;
                         curStep += stepPerCall;
@@ -158,7 +158,7 @@ namespace Brilemex
 
                         var prevX = timelinePlayback.SecondsToFrames(i - 1);
 
-                        for (int j = 0; j < timelinePlayback.Converter.GetFrameRate(); j++)
+                        for (int j = 0; j < timelinePlayback.Converter.AsFloat(); j++)
                         {
                             var nX = prevX + curStep;
                             curStep += stepPerCall;

@@ -16,11 +16,11 @@ namespace Brilemex
         {
             switch (reachTarget)
             {
-                case Serialization.ReachTarget.LeftFootLockTarget:
+                case Serialization.ReachTarget.LeftFoot:
                     headerTxt.text = "Left Foot Lock";
                     break;
 
-                case Serialization.ReachTarget.RightFootLockTarget:
+                case Serialization.ReachTarget.RightFoot:
                     headerTxt.text = "Right Foot Lock";
                     break;
 
