@@ -117,9 +117,9 @@ namespace Brilemex {
 
             // Frame the focused object first, and fall back to the first loaded asset. Nothing
             // happens if neither has an animator.
-            var animator = ActiveProject.ProjectData.CameraFocusObject?.PoseVisualizer.Animator;
+            var animator = ActiveProject.ProjectData.SelectedBrilemex?.PoseVisualizer.Animator;
 
-            animator ??= ActiveProject.ProjectData.ThreeDAssets.FirstOrDefault()?.PoseVisualizer.Animator;
+            animator ??= ActiveProject.ProjectData.Brilemexs.FirstOrDefault()?.PoseVisualizer.Animator;
 
             if (animator == null)
                 return;
@@ -260,7 +260,7 @@ namespace Brilemex {
             else {
                 // ActiveProject returns the backing field with a null-forgiving operator, so this
                 // ?. is what protects against a project that has not been set yet.
-                bool isAnimationPlaying = ActiveProject?.ProjectData.IsPlaying ?? false;
+                bool isAnimationPlaying = ActiveProject?.ProjectData.Timeline.Playing ?? false;
                 if (isAnimationPlaying) {
                     // During playback, the back view is reapplied every frame while follow or
                     // sensitivity is on, which overrides any manual orbit, pan or zoom.
