@@ -11,7 +11,7 @@ namespace Brilemex
         public static void RefreshLayout(RectTransform trailingButton)
         {
             // The labels and handlers are paired in display order.
-            PopupMenu.Attach(trailingButton, true, new (string, Action)[]
+            PopupMenu.Open(trailingButton, true, new (string, Action)[]
             {
                 ("Online help", (Action)OnboardingOverlayPanel.OpenDocumentation),
                 ("Save diagnostics for support", (Action)SupportDiagnostics.SaveSupportFile),
