@@ -601,7 +601,7 @@ namespace Brilemex
 	    /// Moves the whole interval, keeping all four phase lengths, so that either HoldStart or
 	    /// HoldEnd lands on the nearest snap candidate. It then clamps the result into [min, max].
 	    /// min and max are clip-relative, while the snap candidates are timeline seconds, so the
-	    /// interval is shifted by TimeOffset for the snap search and shifted back afterwards.
+	    /// interval is shifted by ClipStartOffsetSeconds for the snap search and shifted back afterwards.
 	    /// </summary>
 	    private Envelope SnapInterval(Envelope interval, float min, float max)
 	    {

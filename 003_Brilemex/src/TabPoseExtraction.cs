@@ -27,7 +27,7 @@ namespace Brilemex
         private Coroutine _copyPoseCoroutine;
         private TimelinePlayback _playback;
         private static CurrentProject Project => FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include);
-        private RuntimeClip Clip => Project.ProjectData.Clips.FirstOrDefault();
+        private RuntimeClip Clip => Project.ProjectData.SelectedClips.FirstOrDefault();
         private readonly List<Reaction> _disposables = new();
 
         private static void SetPreset(BoneSelectionVisualization bsv)
@@ -73,7 +73,7 @@ namespace Brilemex
 
         private void CopyClip()
         {
-            if (Clip?.MotionCapture.Recording.Frames.Any() ?? false)
+            if (Clip?.Take.AnimationBundle.Body != null)
             {
                 // At most one copy runs at a time; clicks are ignored while the coroutine handle
                 // is set.
@@ -92,8 +92,8 @@ namespace Brilemex
                 UI.Notification("The selected clip does not have rig attached.");
                 yield break;
             }
-            var session = Clip.Avatar.Puppet.Link.Connection.Session;
-            var rig = Clip.Avatar.Puppet.Link.Rig;
+            var session = _filter.ConnectionManager.Session;
+            var rig = _filter.Connection;
             if (session == null)
             {
                 UI.Notification("Not connected to a DCC.");
@@ -102,9 +102,9 @@ namespace Brilemex
             var leftFrame = Clip.Begin;
             // The range is clamped to the overlap of the clip and the timeline selection; a
             // missing selection bound leaves the clip bound in place.
-            if (_playback is not null && _playback.State.SelectionStart > leftFrame) leftFrame = _playback.State.SelectionStart.Value;
+            if (_playback is not null && _playback.State.In > leftFrame) leftFrame = _playback.State.In.Value;
             var rightFrame = Clip.EndFrame;
-            if (_playback is not null && _playback.State.SelectionEnd < rightFrame) rightFrame = _playback.State.SelectionEnd.Value;
+            if (_playback is not null && _playback.State.Out < rightFrame) rightFrame = _playback.State.Out.Value;
             // Selection bounds are timeline frames, while sampling works in clip-local frames, so
             // the clip start offset is subtracted. For example, a selection of 120 to 180 with an
             // offset of 100 samples local frames 20 to 79.
@@ -112,7 +112,7 @@ namespace Brilemex
             var lastFrame = rightFrame - Clip.ClipStartOffset;
             // The duration is reserved up front and only recorded after a successful send, so a
             // failed or aborted export does not use up the limit.
-            var exportTime = TimeSpan.FromSeconds(_playback.Converter.FrameToSeconds(lastFrame - firstFrame));
+            var exportTime = TimeSpan.FromSeconds(_playback.Converter.FramesToSeconds(lastFrame - firstFrame));
             if (!ExportLimitPolicy.TryReserveExportTime(Project, exportTime))
             {
                 yield break;
@@ -172,13 +172,12 @@ namespace Brilemex
                 var pose = new FullHumanPose();
                 for (var i = firstFrame; i < lastFrame; ++i)
                 {
-                    var time = Clip.FrameRate.FrameToSeconds(i);
-                    // The puppet is posed at the clip-local time and read back as a full human
+                    var time = Clip.FrameRate.FramesToSeconds(i);
+                    // The take's body motion is sampled at the clip-local time into a full human
                     // pose. Key times are then re-based so the exported curve starts at zero.
-                    Clip.Avatar.Puppet.Sample(Clip, time, 1f, true);
-                    Clip.Avatar.Puppet.GetFullHumanPose(ref pose);
+                    Clip.Take.AnimationBundle.Body.Sample(time, pose);
                     // For example, with firstFrame 20, local frame 20 gets key time 0.
-                    var t = Clip.FrameRate.FrameToSeconds(i - firstFrame);
+                    var t = Clip.FrameRate.FramesToSeconds(i - firstFrame);
                     for (var j = 0; j < 5; ++j)
                     {
                         for (var k = 0; k < 3; ++k)
@@ -244,7 +243,7 @@ namespace Brilemex
                 }
                 try
                 {
-                    session.SendHumanoidCurves(Clip.Name, timelines);
+                    session.SendAnimationCurveCommand(Clip.Name, timelines);
                 }
                 catch (ProtocolException exception)
                 {
@@ -273,7 +272,7 @@ namespace Brilemex
                 yield return null;
                 try
                 {
-                    session.SetFrameRate((int)Math.Round(Clip.FrameRate.GetFramesPerSecond()));
+                    session.SetFrameRate((int)Math.Round(Clip.FrameRate.AsDouble()));
                 }
                 catch (ProtocolException)
                 {
@@ -325,7 +324,7 @@ namespace Brilemex
                 {
                     try
                     {
-                        session.SendRetargetedCurves(rig, Clip.Name, retargeter);
+                        session.SendAnimationClip(rig, Clip.Name, retargeter);
                     }
                     catch (ProtocolException exception)
                     {
@@ -366,7 +365,7 @@ namespace Brilemex
             // When no bone is selected, the extraction falls back to all bones instead of
             // extracting nothing.
             if (bones.Count == 0) bones = BoneGroups.AllBones;
-            if (Clip?.MotionCapture.Recording.Frames.Any() ?? false)
+            if (Clip?.Take.AnimationBundle.Body != null)
             {
                 var runner = PoseExtractor.ExtractPoses(Clip, bones);
                 // A null runner means there is nothing to extract.
@@ -383,11 +382,11 @@ namespace Brilemex
 
         private void ExtractScenePose()
         {
-            // The array is sized for one command per region value from MotionCapturePosition to
-            // KeyboardPosition, indexed by the enum value. This assumes those values run from 0 to
+            // The array is sized for one command per region value from Body to
+            // Face, indexed by the enum value. This assumes those values run from 0 to
             // 3.
             var commands = new IUndoableAction[4];
-            for (var i = SalientRegion.MotionCapturePosition; i <= SalientRegion.KeyboardPosition; ++i)
+            for (var i = SalientRegion.Body; i <= SalientRegion.Face; ++i)
             {
                 // Each command replaces a region's poses with an empty list, keeping a copy of the
                 // old poses so that undo can restore them. All four run as one undo step.

@@ -36,6 +36,11 @@ namespace Brilemex
         /// </summary>
         public event Action Sought;
 
+        float IVideoPlayback.CurrentTime => Position;
+        bool IVideoPlayback.Playing => IsPlaying;
+        bool IVideoPlayback.Buffering { get => IsBuffering; set => IsBuffering = value; }
+        Skeleton? IVideoPlayback.VideoMocap => CurrentFrame;
+
         /// <summary>
         /// Buffering state.
         /// </summary>
@@ -482,7 +487,7 @@ namespace Brilemex
                 // The visualizer is reset before the navigator seeks and the pose is applied, so
                 // values from the last frame are not carried over.
                 Brilemex?.TakeVisualizer.Reset( 0 );
-                project.Navigator.Seek( take, Position );
+                project.Navigator.ProcessSession( take, Position );
                 Brilemex?.TakeVisualizer.Apply( take, Position );
             }
         }

@@ -22,7 +22,7 @@ namespace Brilemex
         public float PlaybackSpeed
         {
             get => (float)Settings.TimelineTimeScale;
-            set => Settings.TimelineTimeScale.Value = value;
+            set => Settings.TimelineTimeScale.Value5 = value;
         }
 
         public void Start()
