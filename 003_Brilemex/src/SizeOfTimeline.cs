@@ -120,8 +120,8 @@ namespace Brilemex
             panelSplitter.DragEnded += SaveTimelineSize;
             
             // Saved heights under 99 are ignored, and the layout keeps its own preferred height.
-            if (Settings.TimelineHeight.Value5 >= minimumPreferredHeight)
-                layoutElement.preferredHeight = Settings.TimelineHeight.Value5;
+            if (Settings.TimelineHeight.Value >= minimumPreferredHeight)
+                layoutElement.preferredHeight = Settings.TimelineHeight.Value;
         }
         
         private void OnPanelSplitterDragged(UnityEngine.EventSystems.PointerEventData eventData)
@@ -156,7 +156,7 @@ namespace Brilemex
 
         private void SaveTimelineSize()
         {
-            Settings.TimelineHeight.Value5 = layoutElement.preferredHeight;
+            Settings.TimelineHeight.Value = layoutElement.preferredHeight;
         }
     }
 }

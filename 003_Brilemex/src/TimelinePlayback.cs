@@ -22,7 +22,7 @@ namespace Brilemex
         public float PlaybackSpeed
         {
             get => (float)Settings.TimelineTimeScale;
-            set => Settings.TimelineTimeScale.Value5 = value;
+            set => Settings.TimelineTimeScale.Value = value;
         }
 
         public void Start()
