@@ -24,10 +24,10 @@ namespace Brilemex
          // The project's working range narrows the clip's cropped range. Project frames are turned
          // into clip frames by subtracting ClipStartOffset, e.g. project from 150 with offset 100
          // gives from 50.
-         var projectFrom = project.Model.from;
+         var projectFrom = project.Model.In;
          if (projectFrom != null && projectFrom.Value > clip.Begin)
             from = projectFrom.Value - clip.ClipStartOffset;
-         var projectTo = project.Model.to;
+         var projectTo = project.Model.Out;
          if (projectTo != null && projectTo.Value < clip.EndFrame)
             to = projectTo.Value - clip.ClipStartOffset;
 
