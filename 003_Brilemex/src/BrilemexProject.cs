@@ -90,6 +90,8 @@ namespace Brilemex
                 _isRecordingSelected.Value = value;
             }
         }
+        public bool IsReadOnly { get; set; }
+
         private readonly StateCell<bool> _isVideoPanelVisible = new StateCell<bool>(true, null, "refShowVideoPanel");
         public bool IsVideoPanelVisible
         {

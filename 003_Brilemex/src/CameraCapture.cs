@@ -115,6 +115,8 @@ public sealed unsafe class CameraCapture : IDisposable {
   }
 
   private bool _recordingActive;
+  public bool FollowLookAtPoint {get; set;}
+  public float Sensitivity {get; set;}
   public bool IsRecordingActive {get => this._recordingActive; private set => this._recordingActive = value;}
 
   /// <summary>

@@ -61,7 +61,7 @@ namespace Brilemex {
                     // disables editing before any clip is touched.
                     if ( currentProject.Toolbar.IsPlaying ) {
                         return false;
-                    } if ( currentProject.ProjectData.Session.IsReadOnly ) {
+                    } if ( currentProject.ProjectData.IsReadOnly ) {
                         return false;
                     } if ( currentProject.ProjectData.SelectedClips.Count == 0 ) {
                         return false;
@@ -102,7 +102,7 @@ namespace Brilemex {
             project.ActiveTake = BrilemexProject.Mode.Takes;
 
             // Nothing is copied unless a pose-adjustment key sits on the current clip-local frame.
-            if ( ActiveCharacter.SalientBundle[SalientRegion.PoseAdjustment].Keyframes.FirstOrDefault(IsAtCurrentFrame) is null ) {
+            if ( ActiveCharacter.SalientBundle[SalientRegion.Body].Poses.FirstOrDefault(IsAtCurrentFrame) is null ) {
                 return;
             }
 
@@ -126,16 +126,16 @@ namespace Brilemex {
 
             // The frame is clip-local. For example, if the timeline time maps to frame 130 and the
             // clip starts at offset 100, the pose is written at frame 30.
-            int currentFrame = ActiveCharacter.FrameRate.TimeToFrame(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
+            int currentFrame = ActiveCharacter.FrameRate.RoundToFrames(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
 
             ActiveCharacter.WritePose(currentFrame, ClipboardPose, ClipboardBones);
         }
 
         public bool HasKeyAtCurrentFrame() {
-            int currentFrame = ActiveCharacter.FrameRate.TimeToFrame(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
+            int currentFrame = ActiveCharacter.FrameRate.RoundToFrames(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
 
             // A key at this frame counts only when it carries an edited pose.
-            if ( ActiveCharacter.SalientBundle[SalientRegion.PoseAdjustment].Keyframes.FirstOrDefault(p => p.Frame == currentFrame) is not { EditedPose: not null } ) {
+            if ( ActiveCharacter.SalientBundle[SalientRegion.Body].Poses.FirstOrDefault(p => p.Frame == currentFrame) is not { EditedPose: not null } ) {
                 return false;
             }
 
@@ -145,12 +145,12 @@ namespace Brilemex {
         public void DeleteKeyAtCurrentFrame() {
             project.ActiveTake = BrilemexProject.Mode.Takes;
 
-            int currentFrame = ActiveCharacter.FrameRate.TimeToFrame(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
+            int currentFrame = ActiveCharacter.FrameRate.RoundToFrames(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
 
             // An undo command is recorded only when a key exists at this frame; otherwise the call
             // does nothing.
-            if ( ActiveCharacter.SalientBundle[SalientRegion.PoseAdjustment].Keyframes.FirstOrDefault(p => p.Frame == currentFrame) is { } data ) {
-                UndoHistory.RunCommand(KeyEditCommand.CreateWithPoseOffset(ActiveCharacter, SalientRegion.PoseAdjustment, data.Frame, null, null));
+            if ( ActiveCharacter.SalientBundle[SalientRegion.Body].Poses.FirstOrDefault(p => p.Frame == currentFrame) is { } data ) {
+                UndoHistory.RunCommand(KeyEditCommand.CreateWithPoseOffset(ActiveCharacter, SalientRegion.Body, data.Frame, null, null));
             }
         }
 
@@ -172,7 +172,7 @@ namespace Brilemex {
         }
 
         public void CommitPreviewPose() {
-            int currentFrame = ActiveCharacter.FrameRate.TimeToFrame(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
+            int currentFrame = ActiveCharacter.FrameRate.RoundToFrames(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
             var dtc = ActiveCharacter.Avatar.PoseVisualizer;
 
             HumanPoseOffset? pinningOffset = null;
@@ -182,7 +182,7 @@ namespace Brilemex {
                 poseAfterEdit.CaptureFromAnimator(dtc.Animator);
 
                 // With no offset curve, the identity offset is used as the position at this frame.
-                HumanPoseOffset position = ActiveCharacter.OffsetCurve?.Evaluate(ActiveCharacter.FrameRate.FrameToTime(currentFrame)) ?? HumanPoseOffset.Identity;
+                HumanPoseOffset position = ActiveCharacter.PoseOffsetMotion?.Sample(ActiveCharacter.FrameRate.FramesToSeconds(currentFrame)) ?? HumanPoseOffset.Identity;
                 pinningOffset = PoseEdit.ApplyPoseEdit(poseBeforeEdit, poseAfterEdit, position, editedBones, out var debug);
 
                 UnityEngine.Debug.Log($"{debug} Frame {currentFrame} of clip {ActiveCharacter.Take.Name}.");
@@ -191,7 +191,7 @@ namespace Brilemex {
                 previewCaptured = false;
             }
 
-            UndoHistory.RunCommand(KeyEditCommand.CreateWithPoseOffset(ActiveCharacter, SalientRegion.PoseAdjustment, currentFrame, dtc.CaptureFullPose(), pinningOffset));
+            UndoHistory.RunCommand(KeyEditCommand.CreateWithPoseOffset(ActiveCharacter, SalientRegion.Body, currentFrame, dtc.CaptureFullPose(), pinningOffset));
         }
 
         public void RefreshGizmos() {
@@ -209,7 +209,7 @@ namespace Brilemex {
             => Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
 
         private bool IsAtCurrentFrame( PoseKeyframe keyframe ) {
-            return keyframe.Frame == ActiveCharacter.FrameRate.TimeToFrame(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
+            return keyframe.Frame == ActiveCharacter.FrameRate.RoundToFrames(project.Model.CurrentTime) - ActiveCharacter.ClipStartOffset;
         }
     }
 }

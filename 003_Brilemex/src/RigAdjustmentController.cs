@@ -27,6 +27,8 @@ namespace Brilemex
         
         private readonly StateCell<bool> _mirror = new(false, null, "RigAdjustment.Mirror");
         
+        public bool IsPlaying => _currentProject.ProjectData.Timeline.Playing;
+
         public bool Enabled { get => _enabled.Value;
             set => _enabled.Value = value; }
 

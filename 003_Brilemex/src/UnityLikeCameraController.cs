@@ -51,7 +51,7 @@ namespace Brilemex
 
             // Dividing by the canvas scale keeps drag speed the same at any UI scale. For example,
             // at scale 2 a 10px delta becomes 5.
-            var delta = eventData.delta / BrilemexCanvasScaler.ScaleFactor();
+            var delta = eventData.delta / BrilemexCanvasScaler.GetEffectiveDpi();
 
             if (eventData.button == PointerEventData.InputButton.Right)
             {
