@@ -61,7 +61,7 @@ namespace Brilemex
                 }
                 else
                 {
-                    CameraTarget.Tumble(delta, dragSpeed);
+                    CameraTarget.Orbit(delta, dragSpeed);
                 }
             }
 
@@ -74,7 +74,7 @@ namespace Brilemex
             // wheel amount at zoomSpeed.
             if (eventData.button == PointerEventData.InputButton.Left)
             {
-                CameraTarget.Zoom(delta, dragSpeed);
+                CameraTarget.Zoom(delta.y, dragSpeed);
             }
         }
 
@@ -155,7 +155,7 @@ namespace Brilemex
 
                 currentProject.AvatarCursorRuntime.Show(true);
 
-                currentProject.CharacterSelection.ClearSelection();
+                currentProject.Toolbar.ClearSelection();
             }
         }
     }
