@@ -51,7 +51,7 @@ namespace Brilemex
 
             // Dividing by the canvas scale keeps drag speed the same at any UI scale. For example,
             // at scale 2 a 10px delta becomes 5.
-            var delta = eventData.delta / BrilemexCanvasScaler.ScaleFactor();
+            var delta = eventData.delta / BrilemexCanvasScaler.GetEffectiveDpi();
 
             if (eventData.button == PointerEventData.InputButton.Right)
             {
@@ -61,7 +61,7 @@ namespace Brilemex
                 }
                 else
                 {
-                    CameraTarget.Tumble(delta, dragSpeed);
+                    CameraTarget.Orbit(delta, dragSpeed);
                 }
             }
 
@@ -74,7 +74,7 @@ namespace Brilemex
             // wheel amount at zoomSpeed.
             if (eventData.button == PointerEventData.InputButton.Left)
             {
-                CameraTarget.Zoom(delta, dragSpeed);
+                CameraTarget.Zoom(delta.y, dragSpeed);
             }
         }
 
@@ -155,7 +155,7 @@ namespace Brilemex
 
                 currentProject.AvatarCursorRuntime.Show(true);
 
-                currentProject.CharacterSelection.ClearSelection();
+                currentProject.Toolbar.ClearSelection();
             }
         }
     }
