@@ -27,7 +27,8 @@ namespace Brilemex
     /// <summary>
     /// 1€ smoothing of a rotation (<see cref="RotationFilter"/>): each quaternion component has its
     /// own scalar filter, the input is kept in the last output's hemisphere and the result is
-    /// normalized. A beta given with a sample replaces the configured one.
+    /// normalized. A beta given with a sample replaces the configured one; a timestamp sets the
+    /// sampling rate from the time since the last sample.
     /// </summary>
     public sealed class OneEuroRotationFilter
     {
@@ -42,7 +43,7 @@ namespace Brilemex
                 components[i] = new ScalarOneEuroFilter(freq, mincutoff, beta, dcutoff);
         }
 
-        public Quaternion Filter(Quaternion rotation, float scale, float? beta)
+        public Quaternion Filter(Quaternion rotation, float scale, float? beta, float? timestamp = null)
         {
             foreach (var component in components)
                 component.UpdateParams(freq, mincutoff, beta ?? this.beta, dcutoff);
@@ -50,8 +51,8 @@ namespace Brilemex
             // components from jumping across zero.
             if (previous.HasValue && Quaternion.Dot(previous.Value, rotation) < 0f)
                 rotation = new Quaternion(-rotation.x, -rotation.y, -rotation.z, -rotation.w);
-            var filtered = new Quaternion(components[0].Filter(rotation.x, scale), components[1].Filter(rotation.y, scale),
-                components[2].Filter(rotation.z, scale), components[3].Filter(rotation.w, scale));
+            var filtered = new Quaternion(components[0].Filter(rotation.x, scale, timestamp), components[1].Filter(rotation.y, scale, timestamp),
+                components[2].Filter(rotation.z, scale, timestamp), components[3].Filter(rotation.w, scale, timestamp));
             filtered.Normalize();
             previous = filtered;
             return filtered;
