@@ -53,7 +53,7 @@ namespace Brilemex
 
       private static bool HasFingerCurves(RuntimeClip clip, ToggleState state)
       {
-         var curves = clip.SampleRegions.humanoid.muscles.curves;
+         var curves = clip.Take.AnimationBundle.Body.Muscles;
          // Checks the first 20 JointKind values and reports whether any finger muscle for this
          // state has keys.
          for (var joint = JointKind.Joint0; (int)joint < JointKindCount; ++joint)
