@@ -59,7 +59,7 @@ namespace Brilemex
                 return;
             }
             var option = SelectedOption;
-            var m = _currentProject.ProjectData.PrimaryModel;
+            var m = _currentProject.ProjectData.SelectedBrilemex;
             if (m != null)
             {
                 // Only direct children of LandmarkRoot are matched, by exact name. Every child
@@ -223,7 +223,7 @@ namespace Brilemex
             if (dropdown.value != 0)
             {
                 var key = dropdown.options[dropdown.value].text;
-                var m = _currentProject.ProjectData.PrimaryModel;
+                var m = _currentProject.ProjectData.SelectedBrilemex;
                 if (m != null)
                 {
                     foreach (Transform t in m.LandmarkRoot.transform)

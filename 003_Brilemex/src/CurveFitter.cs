@@ -41,7 +41,7 @@ namespace Brilemex {
             // are dropped.
             int[] keyIndices = salientAnimation.Poses.Select(s => s.Frame - fromFrame).Where(f => f < frameCount && f >= 0).ToArray();
             var keys = new Keyframe[keyIndices.Length];
-            if (animation.Rig == Quality.High && human.DccRig.Connection.Session == null) {
+            if (animation.Rig == Quality.High && human.DccRig.ConnectionManager.Session == null) {
                 UI.Notification("Failed to fit curves: Not connected to DCC plugin.");
                 Debug.LogError("Failed to fit curves: Not connected to DCC plugin.");
                 yield break;
@@ -97,7 +97,7 @@ namespace Brilemex {
                                 .ConvertUnit(PositionUnit.Centimeter)
                                 .ChangeCoordinateSystem(CoordinateSystem.Blender);
                             pose.RotationKeys[(int) bone] =
-                                clip.Avatar.PoseVisualizer.RotationMapper.ToDccRotation(b.localRotation, (HumanBodyBones) bone);
+                                clip.Avatar.PoseVisualizer.RotationMapper.RemoveBoneOffsetAsEuler(b.localRotation, (HumanBodyBones) bone);
                         }
                     }
                     localPoses.Add(pose);
@@ -105,12 +105,12 @@ namespace Brilemex {
             } else if (animation.Rig == Quality.High && localPoses.Count == 0) {
                 // Every frame is sent before any is received, so the receive loop expects exactly
                 // frameCount poses in the same order.
-                human.DccRig.Connection.Session.BeginBatch(frameCount, true);
+                human.DccRig.ConnectionManager.Session.BeginCommand(frameCount, true);
                 for (int i = fromFrame; i < toFrame; i++) {
                     float frame = clip.FrameRate.FramesToSeconds(i);
                     human.PlayClip(clip, frame, 1f, true);
-                    human.DccRig.Rig.Retarget(human, clip.RecordingSettings);
-                    human.DccRig.Connection.Session.SendPose(human.DccRig.Rig);
+                    human.DccRig.Connection.Retarget(human, clip.RecordingSettings);
+                    human.DccRig.ConnectionManager.Session.SendRigPose(human.DccRig.Connection);
 
                     if (ProgressTimer.Elapsed > TimeSpan.FromMilliseconds(250.0)) {
                         // Sending frames takes the first quarter of progress, receiving takes the
@@ -124,8 +124,8 @@ namespace Brilemex {
                 // The worker thread stores its progress in a captured variable that the coroutine
                 // reads on each step.
                 IProgress<float> progressCallback = new Progress<float>(p => conversionProgress = p);
-                var connection = human.DccRig.Connection.Session;
-                var rig = human.DccRig.Rig;
+                var connection = human.DccRig.ConnectionManager.Session;
+                var rig = human.DccRig.Connection;
                 // Receiving poses runs on a worker thread so the coroutine can keep reporting
                 // progress while it blocks.
                 var conversion = Task.Run(() => {
@@ -137,7 +137,7 @@ namespace Brilemex {
                             stopwatch.Restart();
                         }
 
-                        poses.Add(connection.ReceivePose(rig));
+                        poses.Add(connection.ReceiveAnimation(rig));
                     }
 
                     return poses;
@@ -150,7 +150,7 @@ namespace Brilemex {
                 // Result is read only after IsCompleted is true, so it does not block, but it
                 // rethrows any failure from the worker.
                 localPoses.AddRange(conversion.Result);
-                human.DccRig.Connection.Session.EndBatch();
+                human.DccRig.ConnectionManager.Session.EndCommand();
             }
 
             // Each bone's rotation is averaged with the one sent for the previous frame before

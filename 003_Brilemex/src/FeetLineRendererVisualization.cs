@@ -78,8 +78,8 @@ namespace Brilemex
             {
                 foreach (RuntimeClip clip in track.Clips)
                 {
-                    HumanMotionClip sampleFrame = clip.Take.Content.MotionClip;
-                    int frameCount = project.Avatar.GetFrameCount(sampleFrame.GetDuration());
+                    HumanMotionClip sampleFrame = clip.Take.AnimationBundle.Body;
+                    int frameCount = project.Avatar.RoundToFrames(sampleFrame.GetDuration());
 
                     var unitySampleAnimator = brilemex.PoseVisualizer.Animator;
                     // Places the animator at the clip's offset so foot goals come out in the
@@ -90,7 +90,7 @@ namespace Brilemex
 
                     for (int step = 0; step < frameCount; step++)
                     {
-                        var time = project.Avatar.GetFrameTime(step);
+                        var time = project.Avatar.FramesToSeconds(step);
 
                         sampleFrame.Evaluate(time, ref pose);
                         // The skeleton is posed to this frame before the IK goals are computed

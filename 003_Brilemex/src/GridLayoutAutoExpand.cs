@@ -256,7 +256,7 @@ namespace Brilemex
         {
             // An in-progress drag ratio wins over the saved setting; the result stays within
             // 0.15..0.85 so neither tile collapses.
-            var ratio = m_splitRatio ?? Settings.TakePanelSplit.Ratio;
+            var ratio = m_splitRatio ?? Settings.TakePanelSplit.Value;
             return Mathf.Clamp(ratio, MIN_SPLIT_RATIO, MAX_SPLIT_RATIO);
         }
 
@@ -294,7 +294,7 @@ namespace Brilemex
         {
             // The position is saved only once, at drag end, not on every move.
             if (m_splitRatio.HasValue)
-                Settings.TakePanelSplit.Ratio = m_splitRatio.Value;
+                Settings.TakePanelSplit.Value = m_splitRatio.Value;
 
             m_splitRatio = null;
         }

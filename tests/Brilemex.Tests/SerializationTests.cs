@@ -35,7 +35,7 @@ namespace Brilemex.Tests
             var assembly = typeof(Root.SerializedProject).Assembly;
             for (int v = 2; v <= 46; v++)
                 current = assembly.GetType($"Brilemex.Serialization.V{v}.SerializedProject").GetMethod("Upgrade").Invoke(null, new[] { current });
-            return Root.SerializedProject.Upgrade((Brilemex.Serialization.V46.SerializedProject)current);
+            return Root.SerializedProject.Upgrade((global::Brilemex.Serialization.V46.SerializedProject)current);
         }
 
         [Fact]

@@ -108,6 +108,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The foot bone's height over the root, as the sole lies below the ankle by it.</summary>
+        public float leftFeetBottomHeight => FootHeight(HumanBodyBones.LeftFoot);
+        public float rightFeetBottomHeight => FootHeight(HumanBodyBones.RightFoot);
+
+        float FootHeight(HumanBodyBones foot)
+        {
+            var t = GetBoneTransform(foot);
+            return t == null ? 0f : Mathf.Max(0f, transform.InverseTransformPoint(t.position).y);
+        }
+
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)
         {
             if (!isHuman) return null;
