@@ -424,6 +424,76 @@ namespace Brilemex
 					return null;
 				case global::Brilemex.Serialization.FaceBlendShape.Eyes_Highlight_R_Up:
 					return null;
+				// The ARKit shapes and visemes, which the root enum carries for the V36 keys, have no
+				// partner among the character shapes.
+				case global::Brilemex.Serialization.FaceBlendShape.browDown_L:
+				case global::Brilemex.Serialization.FaceBlendShape.browDown_R:
+				case global::Brilemex.Serialization.FaceBlendShape.browInnerUp:
+				case global::Brilemex.Serialization.FaceBlendShape.browOuterUp_L:
+				case global::Brilemex.Serialization.FaceBlendShape.browOuterUp_R:
+				case global::Brilemex.Serialization.FaceBlendShape.cheekPuff:
+				case global::Brilemex.Serialization.FaceBlendShape.cheekSquint_L:
+				case global::Brilemex.Serialization.FaceBlendShape.cheekSquint_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeBlink_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeBlink_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookDown_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookDown_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookIn_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookIn_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookOut_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookOut_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookUp_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeLookUp_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeSquint_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeSquint_R:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeWide_L:
+				case global::Brilemex.Serialization.FaceBlendShape.eyeWide_R:
+				case global::Brilemex.Serialization.FaceBlendShape.jawForward:
+				case global::Brilemex.Serialization.FaceBlendShape.jawLeft:
+				case global::Brilemex.Serialization.FaceBlendShape.jawOpen:
+				case global::Brilemex.Serialization.FaceBlendShape.jawRight:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthClose:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthDimple_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthDimple_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthFrown_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthFrown_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthFunnel:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthLeft:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthLowerDown_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthLowerDown_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthPress_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthPress_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthPucker:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthRight:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthRollLower:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthRollUpper:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthShrugLower:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthShrugUpper:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthSmile_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthSmile_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthStretch_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthStretch_R:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthUpperUp_L:
+				case global::Brilemex.Serialization.FaceBlendShape.mouthUpperUp_R:
+				case global::Brilemex.Serialization.FaceBlendShape.noseSneer_L:
+				case global::Brilemex.Serialization.FaceBlendShape.noseSneer_R:
+				case global::Brilemex.Serialization.FaceBlendShape.tongueOut:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_sil:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_PP:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_FF:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_TH:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_DD:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_kk:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_CH:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_SS:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_nn:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_RR:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_aa:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_E:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_I:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_O:
+				case global::Brilemex.Serialization.FaceBlendShape.viseme_U:
+					return null;
 				// Unlike IsPrimary and IsSecondary, an unlisted value throws here rather than
 				// falling back, so every new enum member must get a case in this switch before
 				// GetMirror is called on it, including from the ExtraShapes initializer.

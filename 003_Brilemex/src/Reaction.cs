@@ -20,8 +20,8 @@ namespace Brilemex {
 
         string ReactiveGraph.INode.Name => DebugName;
         StackTrace ReactiveGraph.INode.StackTrace => CreationTrace;
-        List<ReactiveGraph.INode> ReactiveGraph.INode.Incoming => Dependents;
-        List<ReactiveGraph.INode> ReactiveGraph.INode.Outgoing => Dependencies;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Incoming => Dependencies;
+        List<ReactiveGraph.INode> ReactiveGraph.INode.Outgoing => Dependents;
         ReactiveGraph.NodeStatus ReactiveGraph.INode.Status { get => CurrentState; set => CurrentState = value; }
         bool ReactiveGraph.INode.IsRegistered => IsValid;
         bool ReactiveGraph.INode.Trace { get => IsDebug; set => IsDebug = value; }

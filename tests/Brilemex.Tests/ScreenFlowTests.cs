@@ -80,6 +80,8 @@ namespace Brilemex.Tests
             Assert.False(runner.IsTaskRunning);
             Assert.False(LoadingOverlay.IsDisplayed);
             Assert.Throws<InvalidOperationException>(() => runner.CancelTask());
+        }
+
         [Fact]
         public void ExportTabToggle_WritesItsSetting()
         {
@@ -89,15 +91,15 @@ namespace Brilemex.Tests
             Set(tab, "_keyframeReductionThreshold", new GameObject("Threshold").AddComponent<TMP_InputField>());
             Set(tab, "_keyframeReductionThresholdParent", new GameObject("ThresholdParent"));
             var includeMesh = (Toggle)typeof(TabExport).GetField("_includeMesh", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(tab);
-            Settings.IncludeMeshOnExport.Value3 = true;
+            Settings.IncludeMeshOnExport.Value = true;
 
             tab.gameObject.SetActive(true);
             Assert.True(includeMesh.isOn); // the tab shows the stored value
 
             includeMesh.isOn = false;
-            Assert.False(Settings.IncludeMeshOnExport.Value3);
+            Assert.False(Settings.IncludeMeshOnExport.Value);
             includeMesh.isOn = true;
-            Assert.True(Settings.IncludeMeshOnExport.Value3);
+            Assert.True(Settings.IncludeMeshOnExport.Value);
         }
 
         [Fact]
