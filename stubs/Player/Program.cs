@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: runs the program's start hooks, builds each scene's root objects from the program's own classes, and runs frames until Application.Quit.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -24,6 +25,7 @@ namespace Player
             PlayerLoop.SceneLoader = Scenes.Load;
             PlayerLoop.RunInitializeHooks(new[] { Scenes.Program });
             var first = Environment.GetEnvironmentVariable(FirstSceneVariable);
+            if (first == "Main") InstallWorker();
             SceneManager.LoadScene(string.IsNullOrEmpty(first) ? Scenes.First : first);
             new Thread(ReadConsole) { IsBackground = true }.Start();
             Component shown = null;
@@ -34,6 +36,17 @@ namespace Player
                 Thread.Sleep(5);
             }
             return PlayerLoop.ExitCode;
+        }
+
+        // "Main" first stands for an install whose modules are in place: the worker stand-in (stubs/Worker) as the
+        // modules' Python, and the application's Force/modules folder.
+        static void InstallWorker()
+        {
+            var python = Path.Combine(Application.persistentDataPath, "Modules", "Installed", "Python", "python");
+            Directory.CreateDirectory(Path.GetDirectoryName(python));
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Worker", "python"), python, true);
+            File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
+            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
         }
 
         // The console is the player's screen for the program's message panel: its text is printed, and a line of input
@@ -121,6 +134,9 @@ namespace Player
             s_Shared[ui.GetType()] = ui;
             Wire(ui, 3);
             Wire(project, 3);
+            // The prompts find their panels among their children.
+            var prompts = (Component)ui.GetType().GetProperty("Notifications").GetValue(ui);
+            foreach (var panel in new[] { "DialogPanel", "ErrorPanel", "UpdateAvailablePanel" }) Child(prompts.gameObject, panel, false);
             // The quit prompt for unsaved changes; its window starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
             askToSave.transform.Find("exitGO").gameObject.SetActive(false);

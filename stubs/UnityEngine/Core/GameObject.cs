@@ -135,14 +135,16 @@ namespace UnityEngine
             CollectInChildren(results, includeInactive, false);
         }
 
-        void CollectInChildren<T>(List<T> into, bool includeInactive, bool firstOnly)
+        // The object's own components are searched even when it is inactive, as the program's markers rely on;
+        // inactive children are skipped unless includeInactive.
+        void CollectInChildren<T>(List<T> into, bool includeInactive, bool firstOnly, bool self = true)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!self && !includeInactive && !activeInHierarchy) return;
             foreach (var c in m_Components)
                 if (c is T t) { into.Add(t); if (firstOnly) return; }
             foreach (var child in m_Transform.m_Children.ToArray())
             {
-                child.m_GameObject.CollectInChildren(into, includeInactive, firstOnly);
+                child.m_GameObject.CollectInChildren(into, includeInactive, firstOnly, false);
                 if (firstOnly && into.Count > 0) return;
             }
         }
