@@ -99,8 +99,9 @@ namespace Brilemex.Tests {
 			var a = WriteProject("a.brilemex");
 			var (code, output) = Run(null, "-p", a, "-a", "0", "-s", File("c.brilemex"), "-q");
 			Assert.True(code == 0, output);
-			var clip = Assert.Single(ProjectDeserializer.Deserialize(File("c.brilemex")).Timeline.Tracks.SelectMany(t => t.Clips));
-			Assert.Equal(1, clip.TakeReferenceId);
+			var saved = ProjectDeserializer.Deserialize(File("c.brilemex"));
+			var clip = Assert.Single(saved.Timeline.Tracks.SelectMany(t => t.Clips));
+			Assert.Equal(Assert.Single(saved.Takes).Id, clip.TakeReferenceId); // saved ids are the takes' indices
 		}
 
 		[Fact]
