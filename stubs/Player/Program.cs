@@ -126,14 +126,14 @@ namespace Player
             var holder = Blank(Blank(cameras.transform, "Edit cameras 2D").transform, "Timeline Camera Holder 2D");
             holder.AddComponent<Camera>();
             var timelineCamera = holder.AddComponent(Class("UnityLikeCamera"));
-            Wire(timelineCamera, 0);
+            Wire(timelineCamera);
             var root = Root("CurrentProject");
             var project = root.AddComponent(Class("CurrentProject"));
             s_Shared[project.GetType()] = project;
             var ui = flatUi.AddComponent(Class("FlatUI"));
             s_Shared[ui.GetType()] = ui;
-            Wire(ui, 3);
-            Wire(project, 3);
+            Wire(ui);
+            Wire(project);
             // The prompts find their panels among their children.
             var prompts = (Component)ui.GetType().GetProperty("Notifications").GetValue(ui);
             foreach (var panel in new[] { "DialogPanel", "ErrorPanel", "UpdateAvailablePanel" }) Child(prompts.gameObject, panel, false);
@@ -145,6 +145,10 @@ namespace Player
             var gizmo = cameraType.GetField("_gizmoTransformToRotate", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (var camera in Object.FindObjectsByType(cameraType, FindObjectsInactive.Include, FindObjectsSortMode.None))
                 if (gizmo?.GetValue(camera) is Transform t && t.GetComponent<Camera>() == null) t.gameObject.AddComponent<Camera>();
+            // The start's overlays are saved hidden; Preface opens the one the licence flow needs.
+            foreach (var overlay in new[] { "LegalOverlayPanel", "LicenseOverlayPanel", "OnboardingOverlayPanel" })
+                foreach (var o in Object.FindObjectsByType(Class(overlay), FindObjectsInactive.Include, FindObjectsSortMode.None))
+                    ((Component)o).gameObject.SetActive(false);
             cameras.SetActive(true);
             flatUi.SetActive(true);
             root.SetActive(true);
@@ -165,7 +169,7 @@ namespace Player
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
             var c = go.AddComponent(Class(className));
-            Wire(c, 1);
+            Wire(c);
             return c;
         }
 
@@ -175,8 +179,9 @@ namespace Player
         static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> { [typeof(TMP_Text)] = typeof(TextMeshProUGUI) };
 
         /// <summary>Sets each unset serialized object reference of the component (public or [SerializeField] fields) to a
-        /// new child object named after the field; the program's own components among them get theirs too, to depth.</summary>
-        static void Wire(Component c, int depth)
+        /// new child object named after the field; a component of the program's own made so is the scene's one instance of
+        /// its class, and gets its references too.</summary>
+        static void Wire(Component c)
         {
             for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -196,7 +201,7 @@ namespace Player
                         var go = Blank(c.transform, f.Name);
                         var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
                         f.SetValue(c, made);
-                        if (depth > 0 && type.Assembly == Program) Wire(made, depth - 1);
+                        if (type.Assembly == Program) { s_Shared[type] = made; Wire(made); }
                     }
                 }
         }
