@@ -25,7 +25,8 @@ namespace Brilemex.Tests
         }
 
         private PlayableTake NewTake(int frames) =>
-            new PlayableTake(null, "Take", new AnimationSet(project.Avatar)) { Out = frames };
+            // As the audio import builds it: a take is as long as its channels, one sample a frame here.
+            new PlayableTake(null, "Take", new AnimationSet(project.Avatar) { Audio = new AudioTrack(AudioClip.Create("Take", frames, 1, (int)project.Avatar.Rate, false)) }) { Out = frames };
 
         [Fact]
         public void InAndOutAreSetUndoneAndRedone()
