@@ -86,13 +86,13 @@ namespace Brilemex
             // the remapping is applied.
             var brilemex = load(data.ModelType, data.Path, data.EnforceTPoseOnImport);
             var remappings = data.AppleNameToBlendShapeRemapping.Select(FaceRigBlendController.ShapeRemapEntry.FromApple).ToList();
-            var weight = brilemex.PoseVisualizer.BlendShapes.GlobalWeight;
+            var weight = brilemex.PoseVisualizer.FaceRig.GlobalWeight;
             foreach (var remapping in remappings)
             {
                 // Saved remap bounds are multiplied by the current global weight, e.g. 0.2..0.8
                 // with weight 0.5 becomes 0.1..0.4. The same ranges go to both visualizers.
-                brilemex.PoseVisualizer.BlendShapes.SetRemapRange(remapping.Shape, remapping.MinRemapping * weight, remapping.MaxRemapping * weight);
-                brilemex.TakeVisualizer.BlendShapes.SetRemapRange(remapping.Shape, remapping.MinRemapping * weight, remapping.MaxRemapping * weight);
+                brilemex.PoseVisualizer.FaceRig.SetRemapRange(remapping.Shape, remapping.MinRemapping * weight, remapping.MaxRemapping * weight);
+                brilemex.TakeVisualizer.FaceRig.SetRemapRange(remapping.Shape, remapping.MinRemapping * weight, remapping.MaxRemapping * weight);
             }
 
             brilemex.PoseVisualizer.LeftTargetPose = EyeRemapRange.FromValues(data.LeftEyeRemapValues);
@@ -278,8 +278,8 @@ namespace Brilemex
             takeSubjectSkeletonVisualizationSetup.OverrideAnimator = animator2;
 
             // The pose rig is reset using the sibling count, while the take rig always uses 0.
-            modelSubjectSkeletonVisualizationSetup.ResetRig(siblings.Count);
-            takeSubjectSkeletonVisualizationSetup.ResetRig(0);
+            modelSubjectSkeletonVisualizationSetup.ResetPose(siblings.Count);
+            takeSubjectSkeletonVisualizationSetup.ResetPose(0);
 
             // The take visualization starts hidden; only the pose visualization is shown after
             // import.
@@ -359,7 +359,7 @@ namespace Brilemex
                 Id = id,
                 ModelType = ModelType,
                 Path = ModelPath ?? FileName,
-                AppleNameToBlendShapeRemapping = PoseVisualizer.BlendShapes.GetRemapEntries().Select(map => map.ToApple()).ToList(),
+                AppleNameToBlendShapeRemapping = PoseVisualizer.FaceRig.GetRemapEntries().Select(map => map.ToApple()).ToList(),
                 LeftEyeRemapValues = PoseVisualizer.LeftTargetPose.ToValues(),
                 RightEyeRemapValues = PoseVisualizer.RightTargetPose.ToValues(),
                 EnforceTPoseOnImport = EnforceTPoseOnImport,

@@ -610,7 +610,7 @@ public sealed unsafe class CameraCapture : IDisposable {
         }
 
         this._rig.ReadPose(ref this._fullCapturePose);
-        brilemex.PoseVisualizer.ShowPose(this._fullCapturePose);
+        brilemex.PoseVisualizer.ApplyFullPose(this._fullCapturePose);
       }
     }
   }

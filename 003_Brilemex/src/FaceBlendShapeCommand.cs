@@ -30,18 +30,18 @@ namespace Brilemex
             // be built after the slider has moved.
             beforeMinValue = minMaxSlider.Value.Min;
             beforeMaxValue = minMaxSlider.Value.Max;
-            (maybeBeforeMinValue, maybeBeforeMaxValue) = brilemex.PoseVisualizer.faceBlendShapeValues.GetRemapRange(appleName);
+            (maybeBeforeMinValue, maybeBeforeMaxValue) = brilemex.PoseVisualizer.FaceRig.GetRemapRange(appleName);
         }
 
         public void Execute(CurrentProject store)
         {
-            brilemex.PoseVisualizer.faceBlendShapeValues.SetRemapRange(faceBlendShape, beforeMinValue, beforeMaxValue);
-            brilemex.TakeVisualizer.faceBlendShapeValues.SetRemapRange(faceBlendShape, beforeMinValue, beforeMaxValue);
+            brilemex.PoseVisualizer.FaceRig.SetRemapRange(faceBlendShape, beforeMinValue, beforeMaxValue);
+            brilemex.TakeVisualizer.FaceRig.SetRemapRange(faceBlendShape, beforeMinValue, beforeMaxValue);
 
             if (maybeBlendShapeTwo is {} blendShapeTwo)
             {
-                brilemex.PoseVisualizer.faceBlendShapeValues.SetRemapRange(blendShapeTwo, beforeMinValue, beforeMaxValue);
-                brilemex.TakeVisualizer.faceBlendShapeValues.SetRemapRange(blendShapeTwo, beforeMinValue, beforeMaxValue);
+                brilemex.PoseVisualizer.FaceRig.SetRemapRange(blendShapeTwo, beforeMinValue, beforeMaxValue);
+                brilemex.TakeVisualizer.FaceRig.SetRemapRange(blendShapeTwo, beforeMinValue, beforeMaxValue);
             }
 
             store.Timeline.SeekCurrentNoAdvance();
@@ -50,13 +50,13 @@ namespace Brilemex
         public void Undo(CurrentProject p)
         {
             // With no stored range, Undo falls back to 0..1.
-            brilemex.PoseVisualizer.faceBlendShapeValues.SetRemapRange(faceBlendShape, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
-            brilemex.TakeVisualizer.faceBlendShapeValues.SetRemapRange(faceBlendShape, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
+            brilemex.PoseVisualizer.FaceRig.SetRemapRange(faceBlendShape, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
+            brilemex.TakeVisualizer.FaceRig.SetRemapRange(faceBlendShape, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
 
             if (maybeBlendShapeTwo is {} blendShapeTwo)
             {
-                brilemex.PoseVisualizer.faceBlendShapeValues.SetRemapRange(blendShapeTwo, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
-                brilemex.TakeVisualizer.faceBlendShapeValues.SetRemapRange(blendShapeTwo, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
+                brilemex.PoseVisualizer.FaceRig.SetRemapRange(blendShapeTwo, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
+                brilemex.TakeVisualizer.FaceRig.SetRemapRange(blendShapeTwo, maybeBeforeMinValue ?? 0, maybeBeforeMaxValue ?? 1);
             }
 
             // Undo also moves the slider back to the restored range, while Execute leaves it where

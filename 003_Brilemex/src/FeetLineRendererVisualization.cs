@@ -58,8 +58,8 @@ namespace Brilemex
             leftFootPositions.Clear();
             rightFootPositions.Clear();
 
-            if (brilemex.TakeVisualizer.HumanPoseHandler == null
-                || brilemex.PoseVisualizer.HumanPoseHandler == null)
+            if (brilemex.TakeVisualizer.PoseHandler == null
+                || brilemex.PoseVisualizer.PoseHandler == null)
             {
                 return;
             }
@@ -69,7 +69,7 @@ namespace Brilemex
             poseSnapshot.Clear();
             poseSnapshot.CaptureFromAnimator(brilemex.PoseVisualizer.Animator);
 
-            var gameObjectHumanPoseHandler = brilemex.PoseVisualizer.HumanPoseHandler;
+            var gameObjectHumanPoseHandler = brilemex.PoseVisualizer.PoseHandler;
             // Fills pose from the current skeleton so it is populated before clips evaluate into
             // it by reference.
             gameObjectHumanPoseHandler.GetHumanPose(ref pose);

@@ -54,8 +54,6 @@ namespace Brilemex
 
         [CanBeNull] public HumanPoseHandler PoseHandler { get; private set; }
 
-        [CanBeNull] public HumanPoseHandler HumanPoseHandler => PoseHandler;
-
         [CanBeNull] public FullBodyBipedIK FullBodyIk { get; set; }
 
         /// <summary>The animator of the rig's IK copy, which the IK solver poses.</summary>
@@ -64,8 +62,6 @@ namespace Brilemex
         [NotNull] public FaceRigBlendController FaceRig { get; }
 
         [NotNull] public FaceRigBlendController BlendShapes => FaceRig;
-
-        [NotNull] public FaceRigBlendController faceBlendShapeValues => FaceRig;
 
         [NotNull] public EyeRemapRange LeftTargetPose { get; set; } = new EyeRemapRange();
 
@@ -118,12 +114,6 @@ namespace Brilemex
                 AvatarIKPoseUtility.ApplySkeletonPose(Animator);
             AvatarRoot.localPosition = new Vector3(index, 0f, 0f);
         }
-
-        public void ResetRig(int index) => ResetPose(index);
-
-        public void ApplyRestPose(int index) => ResetPose(index);
-
-        public void Reset(int index) => ResetPose(index);
 
         public void Enable() => Animator.gameObject.SetActive(true);
 
@@ -192,8 +182,6 @@ namespace Brilemex
             FullBodyIk.UpdateSolverExternal();
             FullBodyIk.solver.IKPositionWeight = 0f;
         }
-
-        public void ShowPose(FullHumanPose pose) => ApplyFullPose(pose);
 
         /// <summary>
         /// The human bone a muscle moves: the bone whose name begins the muscle's name, with arm,

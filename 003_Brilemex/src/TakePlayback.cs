@@ -486,7 +486,7 @@ namespace Brilemex
             {
                 // The visualizer is reset before the navigator seeks and the pose is applied, so
                 // values from the last frame are not carried over.
-                Brilemex?.TakeVisualizer.Reset( 0 );
+                Brilemex?.TakeVisualizer.ResetPose( 0 );
                 project.Navigator.ProcessSession( take, Position );
                 Brilemex?.TakeVisualizer.Apply( take, Position );
             }

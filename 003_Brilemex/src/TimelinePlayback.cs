@@ -152,7 +152,7 @@ namespace Brilemex
             // indexing below stays in range.
             for (var i = 0; i < brilemexs.Count; ++i)
             {
-                brilemexs[i].PoseVisualizer.ApplyRestPose(0);
+                brilemexs[i].PoseVisualizer.ResetPose(0);
                 if (i >= _priorEvalTimes.Count)
                     _priorEvalTimes.Add(false);
                 else
@@ -207,7 +207,7 @@ namespace Brilemex
             for (var i = 0; i < brilemexs.Count; ++i)
             {
                 if (!_priorEvalTimes[i])
-                    brilemexs[i].PoseVisualizer.ApplyRestPose(i);
+                    brilemexs[i].PoseVisualizer.ResetPose(i);
             }
 
             _project.Session.RefreshGizmos();
