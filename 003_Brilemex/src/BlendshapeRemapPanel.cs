@@ -95,13 +95,13 @@ namespace Brilemex
   
             // Always remaps from the weight captured at drag start, never from the current weight.
             brilemex.PoseVisualizer.BlendShapes
-                .SetRemappedWeight(shape, shapeWeight, _left, _right, 1f);
+                .SetWeightSmoothed(shape, shapeWeight, _left, _right, 1f);
  
             // With no paired shape, only the first shape is previewed.
             if(secondShape == null) return;
 
             brilemex.PoseVisualizer.BlendShapes
-                    .SetRemappedWeight(secondShape.Value, secondShapeWeight, _left, _right, 1f);
+                    .SetWeightSmoothed(secondShape.Value, secondShapeWeight, _left, _right, 1f);
         }
 
         private void HandleDragStarted()
@@ -109,12 +109,12 @@ namespace Brilemex
             // The weight read at drag start is the base every later remap uses, so repeated value
             // changes during one drag don't compound on each other.
             shapeWeight = brilemex.PoseVisualizer.BlendShapes
-                .GetWeight(shape);
+                .GetCurrentWeight(shape);
 
             if(secondShape == null) return;
 
             secondShapeWeight = brilemex.PoseVisualizer.BlendShapes
-                .GetWeight(secondShape.Value);
+                .GetCurrentWeight(secondShape.Value);
         }
     }
 

@@ -54,7 +54,7 @@ namespace Brilemex
 
             // Null-conditional chain: a missing take or track leaves the texts unchanged.
             CameraCalibration? cameraParam =
-                Parameters?.CalibrationReference.AnimationBundle.CameraCalibrationTrack?.CameraParameter;
+                Parameters?.CalibrationReference.AnimationBundle.Video?.Calibration;
 
             if (cameraParam.HasValue)
             {

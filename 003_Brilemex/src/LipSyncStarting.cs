@@ -40,11 +40,11 @@ namespace Brilemex
         {
             // Runs again only when the project's brilemex differs from the last one handled; a
             // null brilemex is still recorded.
-            if (_currentProject.Brilemex == _brilemex) return;
-            _brilemex = _currentProject.Brilemex;
+            if (_currentProject.ProjectData.SelectedBrilemex == _brilemex) return;
+            _brilemex = _currentProject.ProjectData.SelectedBrilemex;
             if (_brilemex is not null)
             {
-                SkinnedMeshRenderer[] skinnedMeshRenderers = _brilemex.InfoTree.ModelRoot.gameObject
+                SkinnedMeshRenderer[] skinnedMeshRenderers = _brilemex.Rig.Root
                     .GetComponentsInChildren<SkinnedMeshRenderer>();
 
                 if (skinnedMeshRenderers.Length == 0)

@@ -70,7 +70,7 @@ namespace Brilemex
             // Setting without notify keeps this handler from writing the value straight back into
             // the setting.
             this.Toggle.SetIsOnWithoutNotify(this.PersistentSettingsEntry.Value);
-            this.Toggle.interactable = !this.PersistentSettingsEntry.IsLocked4;
+            this.Toggle.interactable = !this.PersistentSettingsEntry.IsLocked;
         }
 
         /// <summary>

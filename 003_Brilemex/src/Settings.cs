@@ -176,9 +176,9 @@ public static class Settings
 		public string Key3 => key;
 		string ISetting.Section => Section3.ToString();
 		string ISetting.Key => Key3;
-		bool ISetting.IsLocked => IsLocked4;
+		bool ISetting.IsLocked => IsLocked;
 		bool ISetting.IsDefault => IsDefault3;
-		public bool IsLocked4 => Store.IsLocked2(Key3);
+		public bool IsLocked => Store.IsLocked2(Key3);
 		/// <summary>
 		/// A stored value equal to the effective default still counts as default. The effective
 		/// default is the supplied default when it parses, otherwise the factory default.

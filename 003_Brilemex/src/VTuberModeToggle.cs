@@ -33,7 +33,7 @@ public sealed class VTuberModeToggle : MonoBehaviour
     private void UpdateToggle()
     {
         this.Toggle.SetIsOnWithoutNotify((bool)Settings.VTuberMode);
-        this.Toggle.interactable = !Settings.VTuberMode.IsLocked4;
+        this.Toggle.interactable = !Settings.VTuberMode.IsLocked;
     }
 
     private void HandleVTuberModeChanged(bool value)

@@ -31,7 +31,7 @@ public sealed class WristTrackingToggle : MonoBehaviour
     private void UpdateToggle()
     {
         this.Toggle.SetIsOnWithoutNotify(Settings.CopyWristRotationFromHandTracking.Value);
-        this.Toggle.interactable = !Settings.CopyWristRotationFromHandTracking.IsLocked4;
+        this.Toggle.interactable = !Settings.CopyWristRotationFromHandTracking.IsLocked;
     }
 
     private void HandleValueChanged(bool value)
