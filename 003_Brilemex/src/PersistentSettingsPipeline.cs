@@ -11,8 +11,8 @@ public sealed class PersistentSettingsPipeline : MonoBehaviour
     /// <summary>
     /// Built from the enum's declared order, so a dropdown index maps directly to a pipeline value.
     /// </summary>
-    private static readonly List<PipelineType> Pipelines =
-        System.Enum.GetValues(typeof(PipelineType)).Cast<PipelineType>()
+    private static readonly List<MocapTools.MocapVersion> Pipelines =
+        System.Enum.GetValues(typeof(MocapTools.MocapVersion)).Cast<MocapTools.MocapVersion>()
             .ToList();
 
     private static readonly List<TMP_Dropdown.OptionData> PipelineOptions =
@@ -31,12 +31,11 @@ public sealed class PersistentSettingsPipeline : MonoBehaviour
         // option list.
         dropdown.options = PipelineOptions;
         dropdown.SetValueWithoutNotify(
-            Pipelines.IndexOf(global::AppEvents
-                .Pipeline));
+            Pipelines.IndexOf(Settings.CurrentPipeline));
         // A new listener is added on each enable and none is removed here.
         dropdown.onValueChanged.AddListener(index =>
         {
-            global::AppEvents.Pipeline.Value =
+            Settings.CurrentPipeline.Value =
                 Pipelines[index];
         });
     }
