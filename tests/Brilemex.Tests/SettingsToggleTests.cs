@@ -1,4 +1,5 @@
 using Brilemex;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,7 +7,7 @@ using Xunit;
 namespace Brilemex.Tests
 {
     /// <summary>
-    /// The finger-tracking toggle of the settings screen.
+    /// The finger-tracking toggle and the pipeline dropdown of the settings screen.
     /// </summary>
     public sealed class SettingsToggleTests
     {
@@ -26,6 +27,21 @@ namespace Brilemex.Tests
 
             Settings.FingerTracking.Value = true; // a change elsewhere reaches the toggle
             Assert.True(toggle.isOn);
+        }
+
+        [Fact]
+        public void PipelineDropdown_ShowsTheStoredPipeline_AndWritesThePickedOne()
+        {
+            Settings.CurrentPipeline.Value = MocapTools.MocapVersion.Third;
+            var go = new GameObject("Pipeline");
+            var dropdown = go.AddComponent<TMP_Dropdown>();
+            go.AddComponent<PersistentSettingsPipeline>();
+            Assert.Equal(3, dropdown.options.Count);
+            Assert.Equal((int)MocapTools.MocapVersion.Third, dropdown.value);
+
+            dropdown.value = (int)MocapTools.MocapVersion.Older;
+            Assert.Equal(MocapTools.MocapVersion.Older, Settings.CurrentPipeline.Value);
+            Settings.CurrentPipeline.Value = MocapTools.MocapVersion.Third;
         }
     }
 }
