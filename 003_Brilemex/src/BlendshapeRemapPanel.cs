@@ -94,13 +94,13 @@ namespace Brilemex
             }
   
             // Always remaps from the weight captured at drag start, never from the current weight.
-            brilemex.PoseVisualizer.BlendShapes
+            brilemex.PoseVisualizer.FaceRig
                 .SetWeightSmoothed(shape, shapeWeight, _left, _right, 1f);
  
             // With no paired shape, only the first shape is previewed.
             if(secondShape == null) return;
 
-            brilemex.PoseVisualizer.BlendShapes
+            brilemex.PoseVisualizer.FaceRig
                     .SetWeightSmoothed(secondShape.Value, secondShapeWeight, _left, _right, 1f);
         }
 
@@ -108,12 +108,12 @@ namespace Brilemex
         {
             // The weight read at drag start is the base every later remap uses, so repeated value
             // changes during one drag don't compound on each other.
-            shapeWeight = brilemex.PoseVisualizer.BlendShapes
+            shapeWeight = brilemex.PoseVisualizer.FaceRig
                 .GetCurrentWeight(shape);
 
             if(secondShape == null) return;
 
-            secondShapeWeight = brilemex.PoseVisualizer.BlendShapes
+            secondShapeWeight = brilemex.PoseVisualizer.FaceRig
                 .GetCurrentWeight(secondShape.Value);
         }
     }

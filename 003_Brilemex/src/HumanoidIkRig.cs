@@ -61,8 +61,6 @@ namespace Brilemex
 
         [NotNull] public FaceRigBlendController FaceRig { get; }
 
-        [NotNull] public FaceRigBlendController BlendShapes => FaceRig;
-
         [NotNull] public EyeRemapRange LeftTargetPose { get; set; } = new EyeRemapRange();
 
         [NotNull] public EyeRemapRange RightTargetPose { get; set; } = new EyeRemapRange();
