@@ -86,7 +86,7 @@ namespace TriLibCore
 			var nodeModel = new NodeModel(string.IsNullOrEmpty(node.Name) ? "Node" + node.LogicalIndex : node.Name);
 			var gameObject = new GameObject(nodeModel.Name);
 			gameObject.transform.SetParent(parent, false);
-			var local = node.LocalTransform;
+			var local = node.LocalTransform.GetDecomposed();
 			gameObject.transform.localPosition = ToUnityPosition(local.Translation);
 			gameObject.transform.localRotation = ToUnityRotation(local.Rotation);
 			gameObject.transform.localScale = new Vector3(local.Scale.X, local.Scale.Y, local.Scale.Z);
