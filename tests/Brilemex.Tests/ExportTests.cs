@@ -1,10 +1,95 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Brilemex;
+using Brilemex.Serialization;
+using SharpGLTF.Schema2;
 using UnityEngine;
 using Xunit;
 
 namespace Brilemex.Tests {
-	public class ExportTests {
+	[Collection("CurrentProject")]
+	public class ExportTests : IDisposable {
+		private readonly string dir = Directory.CreateTempSubdirectory("brilemex-export-").FullName;
+
+		public void Dispose() => Directory.Delete(dir, true);
+
+		/// <summary>A GLB holding only a small humanoid skeleton, its bones named as Unity names them.</summary>
+		private string WriteHumanoidGlb() {
+			var model = ModelRoot.CreateModel();
+			var hips = Chain(model.UseScene("Scene").CreateNode("Armature"), ("Hips", 0, 1));
+			var chest = Chain(hips, ("Spine", 0, 0.1f), ("Chest", 0, 0.15f));
+			Chain(chest, ("Neck", 0, 0.25f), ("Head", 0, 0.1f));
+			foreach (var (side, s) in new[] { ("Left", 1f), ("Right", -1f) }) {
+				Chain(hips, (side + "UpperLeg", 0.1f * s, -0.05f), (side + "LowerLeg", 0, -0.45f), (side + "Foot", 0, -0.45f), (side + "Toes", 0, -0.05f));
+				Chain(chest, (side + "Shoulder", 0.05f * s, 0.2f), (side + "UpperArm", 0.1f * s, 0), (side + "LowerArm", 0.3f * s, 0), (side + "Hand", 0.25f * s, 0));
+			}
+			var path = Path.Combine(dir, "hero.glb");
+			model.SaveGLB(path);
+			return path;
+		}
+
+		private static Node Chain(Node parent, params (string name, float x, float y)[] bones) {
+			foreach (var (name, x, y) in bones) {
+				parent = parent.CreateNode(name);
+				parent.LocalMatrix = System.Numerics.Matrix4x4.CreateTranslation(x, y, 0);
+			}
+			return parent;
+		}
+
+		private static void Set(object target, string field, object value) =>
+			target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(target, value);
+
+		private static CurrentProject Project() {
+			var project = UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
+			// The scene's references that the import and export read: the timeline's playback and the export limit.
+			if (project.Timeline == null) {
+				var playback = new GameObject("TimelinePlayback").AddComponent<TimelinePlayback>();
+				Set(playback, "_project", project);
+				Set(project, "timelinePlayback", playback);
+			}
+			UndoHistory.UndoStack.Clear();
+			UndoHistory.RedoStack.Clear();
+			return project;
+		}
+
+		[Fact]
+		public void ImportingAGlbCharacterAddsAHumanoidRig() {
+			var project = Project();
+			var path = WriteHumanoidGlb();
+
+			// The import command's routine; selecting the rig then refreshes the scene's gizmos, which a test has not.
+			var rig = project.ImportRig(0, BrilemexModelType.Imported, path, false);
+
+			Assert.Same(rig, project.ProjectData.Brilemexs[0]);
+			Assert.Equal(path, rig.ResolveModelPath());
+			Assert.True(rig.PoseVisualizer.Animator.isHuman);
+			Assert.Equal("LeftHand", rig.PoseVisualizer.Animator.GetBoneTransform(HumanBodyBones.LeftHand).name);
+			project.ProjectData.Brilemexs.Remove(rig);
+		}
+
+		[Fact]
+		public void AGlbRigExportsItsPoseAsKeysOnItsBones() {
+			var project = Project();
+			var path = WriteHumanoidGlb();
+			var rig = project.ImportRig(0, BrilemexModelType.Imported, path, false);
+			var output = Path.Combine(dir, "out", "walk.glb");
+
+			// The rig's own format writes the samples over its model file, as the export does.
+			var format = ModelFormat.FromFileName(rig.FileName);
+			format.Exporter.Export(new List<PoseSample> { PoseSample.CaptureTPose(rig, new Timebase(30)) }, rig.ResolveModelPath(), output);
+			project.ProjectData.Brilemexs.Remove(rig);
+
+			Assert.Same(ModelFormat.Gltf2, format);
+			var animation = Assert.Single(ModelRoot.Load(output).LogicalAnimations);
+			Assert.Equal("T-Pose", animation.Name);
+			var hips = animation.Channels.Where(c => c.TargetNode.Name == "Hips").ToList();
+			Assert.Equal(2, hips.Count);
+			Assert.Single(animation.FindRotationChannel(animation.LogicalParent.LogicalNodes.First(n => n.Name == "LeftLowerArm")).GetRotationSampler().GetLinearKeys());
+		}
+
 		[Fact]
 		public void ExportedAudioIsTheTimelineBetweenInAndOut() {
 			var rate = new Timebase(30);

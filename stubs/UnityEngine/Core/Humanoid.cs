@@ -52,6 +52,28 @@ namespace UnityEngine
         public bool isHuman => m_IsHuman;
         public bool isValid => m_IsValid;
         public HumanDescription humanDescription => m_Description;
+
+        // Unity's non-public muscle-frame queries (the program reads them by reflection). No muscle solver here: a bone's
+        // own frame is its muscle frame, so the pre/post rotations are identity and the limit signs positive.
+        Quaternion GetPreRotation(int humanId) => Quaternion.identity;
+        Quaternion GetPostRotation(int humanId) => Quaternion.identity;
+        Vector3 GetLimitSign(int humanId) => Vector3.one;
+        Quaternion GetZYPostQ(int humanId, Quaternion parentQ, Quaternion q) => q;
+        Quaternion GetZYRoll(int humanId, Vector3 uvw) => Quaternion.identity;
+
+        /// <summary>The bone's length: the rest offset of its first child human bone, e.g. the foot's to the toes.</summary>
+        float GetAxisLength(int humanId)
+        {
+            var human = m_Description.human ?? new HumanBone[0];
+            for (int child = 0; child < HumanTrait.BoneCount; child++)
+            {
+                if (HumanTrait.GetParentBone(child) != humanId) continue;
+                var name = Array.Find(human, hb => hb.humanName == HumanTrait.BoneName[child]).boneName;
+                var bone = Array.Find(m_Description.skeleton ?? new SkeletonBone[0], b => name != null && b.name == name);
+                if (bone.name != null) return bone.position.magnitude;
+            }
+            return 0f;
+        }
     }
 
     public static class AvatarBuilder
