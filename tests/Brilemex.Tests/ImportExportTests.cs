@@ -5,6 +5,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Brilemex.Tests {
+	[Collection("CurrentProject")]
 	public class ImportExportTests : IDisposable {
 		private readonly string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
 
@@ -46,6 +47,24 @@ namespace Brilemex.Tests {
 			Assert.Null(WavAudio.ParseWavData(new byte[] { (byte)'R', (byte)'I', (byte)'F', (byte)'F', 0, 0, 0, 0, (byte)'A', (byte)'V', (byte)'I', (byte)' ' }).data);
 			bytes[20] = 3; // IEEE float, not PCM
 			Assert.Null(WavAudio.ParseWavData(bytes).data);
+		}
+
+		[Fact]
+		public void ImportingAWavAddsAnAudioTake() {
+			WavAudio.WriteWavFile(8000, 1, new float[4000], path);
+			var project = UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
+			var before = project.ProjectData.Takes.Count;
+
+			// The file dialog's answer, then the frames the import's coroutine runs in.
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", path);
+			project.ImportAudio();
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", null);
+			for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
+
+			var take = project.ProjectData.Takes[before];
+			Assert.Equal(Path.GetFileName(path), take.Name);
+			Assert.Equal(0.5f, take.AnimationBundle.Audio.Clip.length, 4);
+			project.ProjectData.Takes.Remove(take);
 		}
 	}
 }
