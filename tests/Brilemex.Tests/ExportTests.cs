@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Brilemex;
 using Brilemex.Serialization;
@@ -40,21 +39,8 @@ namespace Brilemex.Tests {
 			return parent;
 		}
 
-		private static void Set(object target, string field, object value) =>
-			target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(target, value);
-
-		private static CurrentProject Project() {
-			var project = UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
-			// The scene's references that the import and export read: the timeline's playback and the export limit.
-			if (project.Timeline == null) {
-				var playback = new GameObject("TimelinePlayback").AddComponent<TimelinePlayback>();
-				Set(playback, "_project", project);
-				Set(project, "timelinePlayback", playback);
-			}
-			UndoHistory.UndoStack.Clear();
-			UndoHistory.RedoStack.Clear();
-			return project;
-		}
+		private static CurrentProject Project() =>
+			UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
 
 		[Fact]
 		public void ImportingAGlbCharacterAddsAHumanoidRig() {
