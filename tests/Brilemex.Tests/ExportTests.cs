@@ -17,7 +17,7 @@ namespace Brilemex.Tests {
 		public void Dispose() => Directory.Delete(dir, true);
 
 		/// <summary>A GLB holding only a small humanoid skeleton, its bones named as Unity names them.</summary>
-		private string WriteHumanoidGlb() {
+		internal static string WriteHumanoidGlb(string dir) {
 			var model = ModelRoot.CreateModel();
 			var hips = Chain(model.UseScene("Scene").CreateNode("Armature"), ("Hips", 0, 1));
 			var chest = Chain(hips, ("Spine", 0, 0.1f), ("Chest", 0, 0.15f));
@@ -45,7 +45,7 @@ namespace Brilemex.Tests {
 		[Fact]
 		public void ImportingAGlbCharacterAddsAHumanoidRig() {
 			var project = Project();
-			var path = WriteHumanoidGlb();
+			var path = WriteHumanoidGlb(dir);
 
 			// The import command's routine; selecting the rig then refreshes the scene's gizmos, which a test has not.
 			var rig = project.ImportRig(0, BrilemexModelType.Imported, path, false);
@@ -58,30 +58,9 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
-		public void AGlbRigExportsItsPoseAsKeysOnItsBones() {
-			var project = Project();
-			var path = WriteHumanoidGlb();
-			var rig = project.ImportRig(0, BrilemexModelType.Imported, path, false);
-			var output = Path.Combine(dir, "out", "walk.glb");
-
-			// The rig's own format writes the samples over its model file, as the export does.
-			var format = ModelFormat.FromFileName(rig.FileName);
-			format.Exporter.Export(new List<PoseSample> { PoseSample.CaptureTPose(rig, new Timebase(30)) }, rig.ResolveModelPath(), output);
-			project.ProjectData.Brilemexs.Remove(rig);
-
-			Assert.Same(ModelFormat.Gltf2, format);
-			var animation = Assert.Single(ModelRoot.Load(output).LogicalAnimations);
-			Assert.Equal("T-Pose", animation.Name);
-			// A translation and a rotation channel for each of the skeleton's 21 bones, each keyed once.
-			Assert.Equal(42, animation.Channels.Count);
-			Assert.All(animation.Channels, c => Assert.Single(c.TargetNodePath == PropertyPath.rotation
-				? c.GetRotationSampler().GetLinearKeys() : c.GetTranslationSampler().GetLinearKeys().Select(k => (object)k)));
-		}
-
-		[Fact]
 		public void AnFbxRigExportsItsPoseAsKeysOnItsBones() {
 			var project = Project();
-			var glb = WriteHumanoidGlb();
+			var glb = WriteHumanoidGlb(dir);
 			var rig = project.ImportRig(0, BrilemexModelType.Imported, glb, false);
 			// The same skeleton as an ASCII FBX model file: TriLib's stand-in loads glTF only, so the rig comes from the GLB.
 			var fbx = Path.Combine(dir, "hero.fbx");

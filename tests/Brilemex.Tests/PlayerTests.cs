@@ -57,19 +57,20 @@ namespace Brilemex.Tests {
 
 		private string File(string name) => System.IO.Path.Combine(dir, name);
 
-		/// <summary>A project with one take and one empty track; with a character whose file is gone when asked.</summary>
-		private string WriteProject(string name, string missingCharacter = null) {
+		/// <summary>A project with one take (two seconds of motion) and one empty track; with a character when asked.</summary>
+		private string WriteProject(string name, string character = null) {
 			var project = new SerializedProject {
 				FrameRate = new FrameRate { Rate = 30m }, LastSavedByApplicationName = "Brilemex", LastSavedTimestamp = "2024-01-01",
 				Brilemexs = new List<global::Brilemex.Serialization.Brilemex>(), NextAvailableTakeNumber = 2,
 				SkyboxTextures = new List<MeshFromTexture>(), TwoDimensionalTexture = new List<MeshFromTexture>(),
 				Takes = new List<Take> { new Take { Id = 1, Name = "Take 1", Visible = true, In = 0, Out = 60, AnimationBundle = new AnimationBundle {
 					Body = BodyAnimation.Upgrade(null), Face = FaceAnimation.Upgrade(null), FootContacts = FootContactAnimation.Upgrade(null) } } },
-				Timeline = new Timeline { Annotations = new List<Annotation>(), Tracks = new List<Track> { new Track { Name = "Track 1", Visible = true, Clips = new List<Clip>() } } }
+				Timeline = new Timeline { Annotations = new List<Annotation>(), Tracks = new List<Track> { new Track { Name = "Track 1", Visible = true, Sampling = true, Clips = new List<Clip>() } } }
 			};
-			if (missingCharacter != null)
+			project.Takes[0].AnimationBundle.Body.Muscles[0] = new UnityEngine.AnimationCurve(new UnityEngine.Keyframe(0, 0), new UnityEngine.Keyframe(2, 0.5f));
+			if (character != null)
 				project.Brilemexs.Add(new global::Brilemex.Serialization.Brilemex {
-					Id = 0, ModelType = BrilemexModelType.Imported, Path = missingCharacter, UserName = "Missing",
+					Id = 0, ModelType = BrilemexModelType.Imported, Path = character, UserName = "Hero",
 					AppleNameToBlendShapeRemapping = new List<RemappingBlendShapeApple>(), LeftEyeRemapValues = new EyeRemapValues(), RightEyeRemapValues = new EyeRemapValues()
 				});
 			ProjectDeserializer.WriteToFile(project, File(name), true);
@@ -102,6 +103,18 @@ namespace Brilemex.Tests {
 			var saved = ProjectDeserializer.Deserialize(File("c.brilemex"));
 			var clip = Assert.Single(saved.Timeline.Tracks.SelectMany(t => t.Clips));
 			Assert.Equal(Assert.Single(saved.Takes).Id, clip.TakeReferenceId); // saved ids are the takes' indices
+		}
+
+		[Fact]
+		public void ExportWritesTheCharactersKeysFromInToOut() {
+			var a = WriteProject("a.brilemex", ExportTests.WriteHumanoidGlb(dir));
+			var (code, output) = Run(null, "-p", a, "-a", "0", "-i", "0", "-o", "10", "-e", File("out.glb"), "-q");
+			Assert.True(code == 0, output);
+			Assert.Contains("[CLI] Export complete", output);
+			var animation = Assert.Single(SharpGLTF.Schema2.ModelRoot.Load(File("out.glb")).LogicalAnimations);
+			Assert.Equal(42, animation.Channels.Count); // a translation and a rotation for each of the 21 bones
+			var hips = animation.Channels.Single(c => c.TargetNode.Name == "Hips" && c.TargetNodePath == SharpGLTF.Schema2.PropertyPath.rotation);
+			Assert.Equal(11, hips.GetRotationSampler().GetLinearKeys().Count()); // frames 0 to 10, both ends
 		}
 
 		[Fact]
