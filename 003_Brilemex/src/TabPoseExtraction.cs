@@ -272,7 +272,7 @@ namespace Brilemex
                 yield return null;
                 try
                 {
-                    session.SetFrameRate((int)Math.Round(Clip.FrameRate.AsDouble()));
+                    session.SendFrameIndex((int)Math.Round(Clip.FrameRate.AsDouble()));
                 }
                 catch (ProtocolException)
                 {
