@@ -39,7 +39,8 @@ namespace Brilemex.Tests {
 			return parent;
 		}
 
-		private static CurrentProject Project() =>
+		/// <summary>The tests' one CurrentProject: UndoHistory keeps the first it finds.</summary>
+		internal static CurrentProject Project() =>
 			UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
 
 		[Fact]

@@ -52,7 +52,7 @@ namespace Brilemex.Tests {
 		[Fact]
 		public void ImportingAWavAddsAnAudioTake() {
 			WavAudio.WriteWavFile(8000, 1, new float[4000], path);
-			var project = UnityEngine.Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
+			var project = ExportTests.Project();
 			var before = project.ProjectData.Takes.Count;
 
 			// The file dialog's answer, then the frames the import's coroutine runs in.

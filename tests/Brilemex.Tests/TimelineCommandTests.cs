@@ -16,8 +16,7 @@ namespace Brilemex.Tests
 
         public TimelineCommandTests()
         {
-            // UndoHistory keeps the first CurrentProject it finds, so every test shares one.
-            project = Object.FindAnyObjectByType<CurrentProject>() ?? new GameObject("CurrentProject").AddComponent<CurrentProject>();
+            project = ExportTests.Project();
             UndoHistory.UndoStack.Clear();
             UndoHistory.RedoStack.Clear();
             project.Model.SetRange(null, null);
