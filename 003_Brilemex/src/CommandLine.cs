@@ -52,7 +52,7 @@ namespace Brilemex
                         message.AppendLine("       Brilemex.exe -p \"C:\\Projects\\dance.brilemex\" -i 100 -o 500 -e \"C:\\Exports\\dance_out.fbx\" -q");
                         message.AppendLine();
                         message.AppendLine("    2. Process a video start to finish (Import -> Calibrate Take 0 at Frame 0 -> Mocap -> Save -> Quit):");
-                        message.AppendLine("       Brilemex.exe -v \"C:\\Videos\\input.avi\" -c 0 0 -m -s \"C:\\Projects\\processed.brilemex\" -q");
+                        message.AppendLine("       Brilemex.exe -v \"C:\\Videos\\input.avi\" -c 0 0 -m 1 -s \"C:\\Projects\\processed.brilemex\" -q");
                         message.AppendLine();
                         message.AppendLine("    3. Open a project via file association and immediately run mocap (leaving app open for review):");
                         message.AppendLine("       Brilemex.exe \"C:\\Projects\\raw_video.brilemex\" -m");
@@ -267,12 +267,11 @@ namespace Brilemex
             // project has none, this is null.
             var brilemex = currentProject.ProjectData.SelectedBrilemex ?? currentProject.ProjectData.Brilemexs.FirstOrDefault();
             var imported = currentProject.ProjectData.AddTake(convertedVideoPath, width, height, new Timebase(fps), frameCount, brilemex);
-            // The new take is selected before the insert, and the insert is given a null take. The
-            // take added to the timeline is expected to come from this selection.
+            // The new take is selected and handed to the insert, which places it as a clip.
             currentProject.ProjectData.SelectedTake = imported;
             Debug.Log("[CLI] Imported video as take '" + imported.Name + "'");
             var playback = UnityEngine.Object.FindAnyObjectByType<TimelinePlayback>(FindObjectsInactive.Include);
-            UndoHistory.RunCommand(new TakeInsertCommand(currentProject, playback, false, null, -1, false, false));
+            UndoHistory.RunCommand(new TakeInsertCommand(currentProject, playback, false, imported, -1, false, false));
             Debug.Log($"[CLI] Added take '{imported.Name}' to timeline at frame {currentProject.Model.CurrentFrame}");
         }
 

@@ -93,25 +93,75 @@ bool cap_height(context *err, capture *cap, int *height) { *height = 0; return f
 bool cap_get_enable_tracking_visualization(capture *cap) { return cap->visualization; }
 void cap_set_enable_tracking_visualization(capture *cap, bool visualization) { cap->visualization = visualization; }
 
-/* Detector: needs a GPU this machine lacks, so it is never created. The C# side marshals these
-   bools as 4-byte BOOL, hence int. */
-typedef struct { char model_path[4096]; } detector;
+/* Detector: no model runs here; it reports one person standing in the middle of the frame it is given. The C# side
+   marshals these bools as 4-byte BOOL, hence int. */
+typedef struct {
+	int data_type, data_layout, channel_order;
+	struct { int type; double mean[4], std[4]; } value_range;
+	int width, height;
+	const uint8_t *data;
+} detect_input;
+
+typedef struct { int x, y, width, height; double score; } detection;
+
+typedef struct { char model_path[4096]; detection result; } detector;
 
 uint64_t detect_sizeof(void) { return sizeof(detector); }
 
 int detect_create(context *runtime, detector *state, const char *path) {
-	return fail(runtime, "No GPU: the detector needs a CUDA-capable NVIDIA GPU, which this machine lacks. Model: ", path);
+	memset(state, 0, sizeof *state);
+	snprintf(state->model_path, sizeof state->model_path, "%s", path);
+	return false;
 }
 
 void detect_destroy(detector *state) {}
 
-int detect_run(context *runtime, detector *state, const void *input, int *result_count, void **result_data) {
-	*result_count = 0;
-	*result_data = NULL;
-	return fail(runtime, "No GPU: the detector was not created.", NULL);
+/* The person's box: the middle quarter of the width, from a tenth of the height to nine tenths. */
+int detect_run(context *runtime, detector *state, const detect_input *input, int *result_count, void **result_data) {
+	state->result = (detection){ input->width * 3 / 8, input->height / 10, input->width / 4, input->height * 4 / 5, 0.9 };
+	*result_count = input->width > 0 && input->height > 0 ? 1 : 0;
+	*result_data = &state->result;
+	return false;
 }
 
-/* Curve fitting: the engine's own numeric routine, not reproduced here. */
+/* Curve fitting: poses holds, per frame, a (time, value) pair for each of the n_features values; the keys stand at the
+   salient frames with the sampled values, and between two keys the out and in tangents of the cubic (Hermite, weights
+   1/3) are fitted to the samples between them by least squares, pulled slightly toward the straight line where few
+   samples constrain them. out_params gets, per salient per feature: in tangent, in weight, value, out tangent, out
+   weight. */
+static void fit_segment(const double *poses, int n_features, int feature, int first, int last, double *out_tangent, double *in_tangent) {
+	double t0 = poses[((size_t)first * n_features + feature) * 2], p0 = poses[((size_t)first * n_features + feature) * 2 + 1];
+	double t1 = poses[((size_t)last * n_features + feature) * 2], p1 = poses[((size_t)last * n_features + feature) * 2 + 1];
+	double span = t1 - t0, chord = p1 - p0, ridge = 1e-3;
+	double a00 = ridge, a01 = 0, a11 = ridge, b0 = ridge * chord, b1 = ridge * chord;
+	if (span <= 0) { *out_tangent = *in_tangent = 0; return; }
+	for (int i = first + 1; i < last; i++) {
+		double s = (poses[((size_t)i * n_features + feature) * 2] - t0) / span;
+		double h00 = 2 * s * s * s - 3 * s * s + 1, h10 = s * s * s - 2 * s * s + s;
+		double h01 = -2 * s * s * s + 3 * s * s, h11 = s * s * s - s * s;
+		double r = poses[((size_t)i * n_features + feature) * 2 + 1] - h00 * p0 - h01 * p1;
+		a00 += h10 * h10; a01 += h10 * h11; a11 += h11 * h11;
+		b0 += h10 * r; b1 += h11 * r;
+	}
+	double det = a00 * a11 - a01 * a01;
+	*out_tangent = (b0 * a11 - b1 * a01) / det / span;
+	*in_tangent = (a00 * b1 - a01 * b0) / det / span;
+}
+
 int fit_run(context *handle, const double *poses, int n_features, int n_salients, const int *salient_indices, double *out_params) {
-	return fail(handle, "Curve fitting is not available: the native engine on this machine is a stand-in without its fitting routine.", NULL);
+	if (n_salients < 1) return false;
+	for (int f = 0; f < n_features; f++) {
+		for (int j = 0; j < n_salients; j++) {
+			double *key = out_params + ((size_t)j * n_features + f) * 5;
+			key[1] = key[4] = 1.0 / 3;
+			key[2] = poses[((size_t)salient_indices[j] * n_features + f) * 2 + 1];
+			if (j + 1 < n_salients) {
+				fit_segment(poses, n_features, f, salient_indices[j], salient_indices[j + 1], &key[3], &key[5 * n_features]);
+			}
+		}
+		/* The ends run on straight. */
+		out_params[f * 5] = out_params[f * 5 + 3];
+		out_params[((size_t)(n_salients - 1) * n_features + f) * 5 + 3] = out_params[((size_t)(n_salients - 1) * n_features + f) * 5];
+	}
+	return false;
 }

@@ -47,6 +47,22 @@ namespace Player
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Worker", "python"), python, true);
             File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
             Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
+            InstallVideoModule(Path.GetDirectoryName(Path.GetDirectoryName(python)));
+        }
+
+        // The "video" module's ffmpeg.exe and ffprobe.exe are Debian's ffmpeg and ffprobe (found on PATH), linked under
+        // those names; the worker stand-in's SAM 3D Body root is the Geppetto3 folder with its sam_3d_body folder.
+        static void InstallVideoModule(string modules)
+        {
+            Directory.CreateDirectory(Path.Combine(modules, "Geppetto3", "sam_3d_body"));
+            foreach (var tool in new[] { "ffmpeg", "ffprobe" })
+            {
+                var found = (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator).Select(d => Path.Combine(d, tool)).FirstOrDefault(File.Exists);
+                var link = Path.Combine(modules, tool + ".exe");
+                if (found == null) continue;
+                File.Delete(link);
+                File.CreateSymbolicLink(link, found);
+            }
         }
 
         // The console is the player's screen for the program's message panel: its text is printed, and a line of input

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Brilemex.Tests {
 	/// <summary>The program's start and command line, run through the player as a process on the "Main" scene.</summary>
-	public class PlayerTests : IDisposable {
+	public partial class PlayerTests : IDisposable {
 		private readonly string dir = Path.Combine(Path.GetTempPath(), "brilemex-player-" + Guid.NewGuid());
 
 		public PlayerTests() => Directory.CreateDirectory(dir);

@@ -1,0 +1,68 @@
+using System.Diagnostics;
+using System.Linq;
+using Brilemex.Serialization;
+using Xunit;
+
+namespace Brilemex.Tests {
+	/// <summary>Video import, calibration and mocap from the start (-v, -c, -m), on videos made with ffmpeg's test source,
+	/// through Debian's ffmpeg as the "video" module and the worker and native engine stand-ins.</summary>
+	public partial class PlayerTests {
+		/// <summary>A test-pattern video of the size, rate and frame count.</summary>
+		private string Video(string name, int width, int height, int rate, int frames) {
+			var start = new ProcessStartInfo("ffmpeg") { UseShellExecute = false, RedirectStandardError = true };
+			foreach (var a in new[] { "-v", "error", "-f", "lavfi", "-i", $"testsrc=size={width}x{height}:rate={rate}", "-frames:v", $"{frames}", "-pix_fmt", "yuv420p", File(name) })
+				start.ArgumentList.Add(a);
+			using var process = Process.Start(start);
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, process.StandardError.ReadToEnd());
+			return File(name);
+		}
+
+		[Fact]
+		public void ImportVideoAddsATakeOfTheVideoAndItsClip() {
+			var video = Video("a.mp4", 320, 240, 25, 20);
+			var (code, output) = Run(null, "-v", video, "-s", File("p.brilemex"), "-q");
+			Assert.True(code == 0, output);
+			var saved = ProjectDeserializer.Deserialize(File("p.brilemex"));
+			var take = Assert.Single(saved.Takes).AnimationBundle.Video;
+			Assert.Equal((320, 240, 20, 25m), (take.OriginalWidth, take.OriginalHeight, take.Duration, take.FrameRate.Rate));
+			var clip = Assert.Single(saved.Timeline.Tracks.SelectMany(t => t.Clips));
+			Assert.Equal(0, clip.TakeReferenceId);
+		}
+
+		[Fact]
+		public void ImportOfAMissingVideoAddsNoTake() {
+			var (code, output) = Run(null, "-v", File("gone.mp4"), "-s", File("p.brilemex"), "-q");
+			Assert.True(code == 0, output);
+			Assert.Contains("[CLI] Video file not found: " + File("gone.mp4"), output);
+			Assert.Empty(ProjectDeserializer.Deserialize(File("p.brilemex")).Takes);
+		}
+
+		[Fact]
+		public void CalibrationStoresTheFullBodyCameraAndTheLensOfTheFrame() {
+			Run(null, "-v", Video("a.mp4", 320, 240, 30, 20), "-s", File("p.brilemex"), "-q");
+			var (code, output) = Run(null, "-p", File("p.brilemex"), "-c", "0", "0", "-s", File("q.brilemex"), "-q");
+			Assert.True(code == 0, output);
+			var video = Assert.Single(ProjectDeserializer.Deserialize(File("q.brilemex")).Takes).AnimationBundle.Video;
+			Assert.Equal(VideoCalibrationStatus.FullBody, video.CalibrationStatus);
+			var lens = video.IntrinsicMatrix;
+			Assert.Equal((384d, 384d, 160d, 120d), (lens.M00, lens.M11, lens.M02, lens.M12)); // the worker's lens: 1.2 x the width
+		}
+
+		[Fact]
+		public void MocapBakesBodyKeysAndFootContactsAndSelectsSalientPoses() {
+			var a = WriteProject("a.brilemex", ExportTests.WriteHumanoidGlb(dir));
+			Run(null, "-p", a, "-v", Video("a.mp4", 320, 240, 30, 20), "-s", File("q.brilemex"), "-q");
+			var (code, output) = Run(null, "-p", File("q.brilemex"), "-m", "1", "-s", File("r.brilemex"), "-q");
+			Assert.True(code == 0, output);
+			var saved = ProjectDeserializer.Deserialize(File("r.brilemex"));
+			var take = saved.Takes[1].AnimationBundle;
+			Assert.Equal(20, take.FootContacts.Left.Count);
+			Assert.Equal(20, take.FootContacts.Right.Count);
+			Assert.All(take.FootContacts.Left, c => Assert.Equal(1f, c.Foot)); // standing: planted
+			Assert.True(take.Body.Muscles.Count(m => m != null && m.length == 20) > 0, output);
+			var clip = Assert.Single(saved.Timeline.Tracks.SelectMany(t => t.Clips));
+			Assert.NotEmpty(clip.SalientBody.Poses);
+		}
+	}
+}
