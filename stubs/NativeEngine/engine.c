@@ -132,7 +132,7 @@ int detect_run(context *runtime, detector *state, const detect_input *input, int
 static void fit_segment(const double *poses, int n_features, int feature, int first, int last, double *out_tangent, double *in_tangent) {
 	double t0 = poses[((size_t)first * n_features + feature) * 2], p0 = poses[((size_t)first * n_features + feature) * 2 + 1];
 	double t1 = poses[((size_t)last * n_features + feature) * 2], p1 = poses[((size_t)last * n_features + feature) * 2 + 1];
-	double span = t1 - t0, chord = p1 - p0, ridge = 1e-3;
+	double span = t1 - t0, chord = p1 - p0, ridge = 1e-6;
 	double a00 = ridge, a01 = 0, a11 = ridge, b0 = ridge * chord, b1 = ridge * chord;
 	if (span <= 0) { *out_tangent = *in_tangent = 0; return; }
 	for (int i = first + 1; i < last; i++) {

@@ -64,5 +64,23 @@ namespace Brilemex.Tests {
 			var clip = Assert.Single(saved.Timeline.Tracks.SelectMany(t => t.Clips));
 			Assert.NotEmpty(clip.SalientBody.Poses);
 		}
+
+		[Fact]
+		public void TheHelpsExamplesRunThrough() {
+			var raw = WriteProject("raw.brilemex", ExportTests.WriteHumanoidGlb(dir));
+			// 2, on a project with a character (for example 1): import, calibrate the new take (1 here) at frame 0, mocap,
+			// save, quit.
+			var (code, output) = Run(null, "-p", raw, "-v", Video("input.mp4", 160, 120, 30, 120), "-c", "1", "0", "-m", "1", "-s", File("processed.brilemex"), "-q");
+			Assert.True(code == 0, output);
+			var take = ProjectDeserializer.Deserialize(File("processed.brilemex")).Takes[1].AnimationBundle;
+			Assert.Equal(VideoCalibrationStatus.FullBody, take.Video.CalibrationStatus);
+			Assert.Equal(120, take.FootContacts.Left.Count);
+			// 1: open, set In and Out, export, quit: 400 frames pass the 3-second limit of a machine without a licence, so
+			// nothing is written.
+			(code, output) = Run(null, "-p", File("processed.brilemex"), "-i", "100", "-o", "500", "-e", File("dance_out.fbx"), "-q");
+			Assert.True(code == 0, output);
+			Assert.Contains("[CLI] Export may have failed", output);
+			Assert.False(System.IO.File.Exists(File("dance_out.fbx")));
+		}
 	}
 }
