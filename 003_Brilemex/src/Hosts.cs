@@ -290,6 +290,12 @@ namespace Brilemex {
             }
         }
 
+        /// <summary>
+        /// The environment variable BRILEMEX_HOSTS (a base URL) points the manifest's default hosts at
+        /// one server; unset or empty, the defaults stay as they are.
+        /// </summary>
+        static string? HostsSetting => Environment.GetEnvironmentVariable("BRILEMEX_HOSTS")?.Trim().TrimEnd('/') is { Length: > 0 } hosts ? hosts : null;
+
         private sealed record Manifest {
             [JsonPropertyName("schema")]
             public int Schema { get; init; } = 1;
@@ -298,16 +304,16 @@ namespace Brilemex {
             public int Version { get; init; } = 1;
 
             [JsonPropertyName("modules")]
-            public string Modules2 { get; init; } = "https://modules.example";
+            public string Modules2 { get; init; } = HostsSetting ?? "https://modules.example";
 
             [JsonPropertyName("license")]
-            public string License2 { get; init; } = "https://license.example";
+            public string License2 { get; init; } = HostsSetting ?? "https://license.example";
 
             [JsonPropertyName("updates")]
-            public string Updates2 { get; init; } = "https://updates.example";
+            public string Updates2 { get; init; } = HostsSetting ?? "https://updates.example";
 
             [JsonPropertyName("bootstrapUrls")]
-            public string[] BootstrapUrls { get; init; } = new[] { "https://cdn.hosts.example/manifest", "https://mirror.hosts.example/manifest" };
+            public string[] BootstrapUrls { get; init; } = HostsSetting is { } hosts ? new[] { hosts + "/manifest" } : new[] { "https://cdn.hosts.example/manifest", "https://mirror.hosts.example/manifest" };
 
             [JsonPropertyName("policies")]
             public Policy[] Policies2 { get; init; } = Array.Empty<Policy>();

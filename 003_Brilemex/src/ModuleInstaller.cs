@@ -551,6 +551,8 @@ namespace Brilemex
                                     // ReSharper disable once UseAwaitUsing
                                     using var file3 = new FileStream(destination, FileMode.Create);
                                     await TaskExtensions.WithCancellation2(download.CopyToAsync(file3, cancel), cancel).ConfigureAwait(false);
+                                    // The entry's Unix mode (the high half of its external attributes) is kept, so an installed program stays executable.
+                                    if (!OperatingSystem.IsWindows() && archive.Entries[j].ExternalAttributes >> 16 is var unixMode and not 0) File.SetUnixFileMode(file3.SafeFileHandle, (UnixFileMode)(unixMode & 0xFFF));
                                 }
 
                                 progress?.Report((message, (installed + 0.75f + (j / (float)archive.Entries.Count) * 0.25f) / queued));

@@ -22,9 +22,13 @@ namespace Player
 
         public static int Main(string[] args)
         {
+            // The GPU: the device stand-in nvidia-smi (stubs/Devices) is on PATH for the processes the program starts.
+            Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + Path.PathSeparator + Path.Combine(AppContext.BaseDirectory, "Devices"));
             PlayerLoop.SceneLoader = Scenes.Load;
             PlayerLoop.RunInitializeHooks(new[] { Scenes.Program });
             var first = Environment.GetEnvironmentVariable(FirstSceneVariable);
+            // The install's files beside the data folder, for every start: the application's Force/modules folder.
+            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
             if (first == "Main") InstallWorker();
             SceneManager.LoadScene(string.IsNullOrEmpty(first) ? Scenes.First : first);
             new Thread(ReadConsole) { IsBackground = true }.Start();
@@ -39,14 +43,13 @@ namespace Player
         }
 
         // "Main" first stands for an install whose modules are in place: the worker stand-in (stubs/Worker) as the
-        // modules' Python, and the application's Force/modules folder.
+        // modules' Python.
         static void InstallWorker()
         {
             var python = Path.Combine(Application.persistentDataPath, "Modules", "Installed", "Python", "python");
             Directory.CreateDirectory(Path.GetDirectoryName(python));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Worker", "python"), python, true);
             File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
-            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
         }
 
         // The console is the player's screen for the program's message panel: its text is printed, and a line of input
