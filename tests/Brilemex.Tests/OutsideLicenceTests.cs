@@ -12,13 +12,13 @@ namespace Brilemex.Tests
     /// </summary>
     public sealed class OutsideLicenceTests
     {
-        private static void Set(object target, string field, object value) =>
+        internal static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(target, value);
 
         private static LicenseActivation Activation(LicenseActivation.LicenseProduct? product, TimeSpan age) =>
             new LicenseActivation(product, "user@example.org", "KEY", "fingerprint", DateTime.Now - age);
 
-        private static T Inactive<T>(string name) where T : Component
+        internal static T Inactive<T>(string name) where T : Component
         {
             var go = new GameObject(name);
             go.SetActive(false);

@@ -19,6 +19,9 @@ namespace Brilemex.Tests {
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
+		/// <summary>The player's environment settings for <see cref="Run"/>; a null value leaves the setting out.</summary>
+		internal readonly Dictionary<string, string> Variables = new Dictionary<string, string> { ["BRILEMEX_FIRST_SCENE"] = "Main" };
+
 		private static string PlayerDll() {
 			var here = new DirectoryInfo(AppContext.BaseDirectory);
 			var root = here;
@@ -28,14 +31,14 @@ namespace Brilemex.Tests {
 		}
 
 		/// <summary>Runs the player until it quits, or until its output holds <paramref name="until"/> (then it is stopped).</summary>
-		private (int? exitCode, string output) Run(string until, params string[] args) {
+		internal (int? exitCode, string output) Run(string until, params string[] args) {
 			var start = new ProcessStartInfo("dotnet") {
 				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir
 			};
 			start.ArgumentList.Add(PlayerDll());
 			foreach (var a in args) start.ArgumentList.Add(a);
-			start.Environment["BRILEMEX_FIRST_SCENE"] = "Main";
 			start.Environment["BRILEMEX_DATA_DIR"] = Path.Combine(dir, "data");
+			foreach (var v in Variables) start.Environment[v.Key] = v.Value;
 			var output = new StringBuilder();
 			using var process = new Process { StartInfo = start };
 			process.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
@@ -55,7 +58,7 @@ namespace Brilemex.Tests {
 			lock (output) return (code, output.ToString());
 		}
 
-		private string File(string name) => System.IO.Path.Combine(dir, name);
+		internal string File(string name) => System.IO.Path.Combine(dir, name);
 
 		/// <summary>A project with one take (two seconds of motion) and one empty track; with a character when asked.</summary>
 		private string WriteProject(string name, string character = null) {
