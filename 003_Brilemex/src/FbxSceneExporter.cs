@@ -49,9 +49,9 @@ namespace Brilemex
 
                     // make sure the directory exists
                     var exportDirectory = Path.GetDirectoryName(exportPath);
-                    // GetDirectoryName returns null for a root path, and then no directory is
-                    // created.
-                    if (exportDirectory != null) Directory.CreateDirectory(exportDirectory);
+                    // GetDirectoryName returns null for a root path and "" for a bare file name, and
+                    // then no directory is created.
+                    if (!string.IsNullOrEmpty(exportDirectory)) Directory.CreateDirectory(exportDirectory);
 
                     // find the fbx node for each exported gameObject
                     var nodeForGameObjectMap = new Dictionary<GameObject, FbxNode>();

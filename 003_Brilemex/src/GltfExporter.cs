@@ -18,7 +18,7 @@ namespace Brilemex
         public string Export([NotNull] List<PoseSample> samples, [NotNull] string sourcePath, [NotNull] string outputPath)
         {
             var d = System.IO.Path.GetDirectoryName(outputPath);
-            if (d != null)
+            if (!string.IsNullOrEmpty(d))
             {
                 System.IO.Directory.CreateDirectory(d);
             }

@@ -17,9 +17,9 @@ namespace Brilemex.Tests {
 		public void Dispose() => Directory.Delete(dir, true);
 
 		/// <summary>A GLB holding only a small humanoid skeleton, its bones named as Unity names them.</summary>
-		internal static string WriteHumanoidGlb(string dir) {
+		internal static string WriteHumanoidGlb(string dir, string top = "Armature") {
 			var model = ModelRoot.CreateModel();
-			var hips = Chain(model.UseScene("Scene").CreateNode("Armature"), ("Hips", 0, 1));
+			var hips = Chain(model.UseScene("Scene").CreateNode(top), ("Hips", 0, 1));
 			var chest = Chain(hips, ("Spine", 0, 0.1f), ("Chest", 0, 0.15f));
 			Chain(chest, ("Neck", 0, 0.25f), ("Head", 0, 0.1f));
 			foreach (var (side, s) in new[] { ("Left", 1f), ("Right", -1f) }) {

@@ -28,7 +28,7 @@ namespace Brilemex.Tests {
 		}
 
 		/// <summary>Runs the player until it quits, or until its output holds <paramref name="until"/> (then it is stopped).</summary>
-		private (int? exitCode, string output) Run(string until, params string[] args) {
+		internal (int? exitCode, string output) Run(string until, params string[] args) {
 			var start = new ProcessStartInfo("dotnet") {
 				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir
 			};
@@ -55,10 +55,10 @@ namespace Brilemex.Tests {
 			lock (output) return (code, output.ToString());
 		}
 
-		private string File(string name) => System.IO.Path.Combine(dir, name);
+		internal string File(string name) => System.IO.Path.Combine(dir, name);
 
 		/// <summary>A project with one take (two seconds of motion) and one empty track; with a character when asked.</summary>
-		private string WriteProject(string name, string character = null) {
+		internal string WriteProject(string name, string character = null) {
 			var project = new SerializedProject {
 				FrameRate = new FrameRate { Rate = 30m }, LastSavedByApplicationName = "Brilemex", LastSavedTimestamp = "2024-01-01",
 				Brilemexs = new List<global::Brilemex.Serialization.Brilemex>(), NextAvailableTakeNumber = 2,
