@@ -1,8 +1,7 @@
-// Stand-in for the Autodesk FBX SDK (Autodesk.Fbx): the manager, IO settings, importer and exporter of ASCII FBX files.
+// Stand-in for the Autodesk FBX SDK (Autodesk.Fbx): the manager, IO settings, importer (binary and ASCII FBX) and exporter (ASCII FBX).
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace Autodesk.Fbx
 {
@@ -52,7 +51,7 @@ namespace Autodesk.Fbx
 		public string GetErrorString() => Error;
 	}
 
-	/// <summary>Reads an ASCII FBX file into a scene. Binary FBX files are refused with an error.</summary>
+	/// <summary>Reads an FBX file, binary or ASCII, into a scene.</summary>
 	public class FbxImporter : FbxObject
 	{
 		private readonly FbxStatus status = new FbxStatus();
@@ -78,13 +77,7 @@ namespace Autodesk.Fbx
 		{
 			try
 			{
-				var bytes = File.ReadAllBytes(path);
-				if (bytes.Length >= 18 && Encoding.ASCII.GetString(bytes, 0, 18) == "Kaydara FBX Binary")
-				{
-					status.Error = "Binary FBX files cannot be read; only the ASCII form can.";
-					return false;
-				}
-				FbxSceneFile.Read(FbxAscii.Parse(Encoding.UTF8.GetString(bytes)), scene, settings?.GetBoolProp(Globals.IMP_FBX_ANIMATION) ?? true);
+				FbxSceneFile.Read(FbxBinary.Read(File.ReadAllBytes(path)), scene, settings?.GetBoolProp(Globals.IMP_FBX_ANIMATION) ?? true);
 				return true;
 			}
 			catch (Exception exception)

@@ -1,4 +1,4 @@
-// Stand-in for TriLib (TriLibCore.AssetLoader): loads glTF/GLB models through SharpGLTF into GameObjects, Animator and Avatar.
+// Stand-in for TriLib (TriLibCore.AssetLoader): loads glTF/GLB models through SharpGLTF (FBX: AssetLoader.Fbx.cs) into GameObjects, Animator and Avatar.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,9 +15,10 @@ namespace TriLibCore
 	/// <summary>
 	/// Loads glTF and GLB files: the node hierarchy with local positions, rotations and scales (turned from
 	/// glTF's right-handed axes into Unity's by mirroring X), the node animations as curves, and an Animator
-	/// whose humanoid Avatar is built from the options' mapper. Other formats are reported as an error.
+	/// whose humanoid Avatar is built from the options' mapper. FBX files are built the same way (AssetLoader.Fbx.cs);
+	/// other formats are reported as an error.
 	/// </summary>
-	public static class AssetLoader
+	public static partial class AssetLoader
 	{
 		public static AssetLoaderOptions CreateDefaultLoaderOptions(bool generateAssets = false, bool supressWarning = false)
 			=> ScriptableObject.CreateInstance<AssetLoaderOptions>();
@@ -40,9 +41,12 @@ namespace TriLibCore
 					model = ModelRoot.ReadGLB(stream, settings);
 				else if (context.FileExtension == ".gltf")
 					model = ModelRoot.Load(filename, settings);
+				else if (context.FileExtension == ".fbx")
+					model = null;
 				else
-					throw new NotSupportedException($"Cannot load \"{filename}\": only glTF and GLB models can be loaded.");
-				Build(context, model, filename, wrapperGameObject);
+					throw new NotSupportedException($"Cannot load \"{filename}\": only glTF, GLB and FBX models can be loaded.");
+				if (model == null) BuildFbx(context, stream, filename, wrapperGameObject);
+				else Build(context, model, filename, wrapperGameObject);
 			}
 			catch (Exception exception)
 			{
@@ -70,10 +74,17 @@ namespace TriLibCore
 				foreach (var pair in nodes)
 					if (pair.Key.Mesh != null) AddMesh(context, pair.Key, nodes);
 
+			AddRootModel(context, model.LogicalAnimations.Select(animation => ReadAnimation(animation, nodes)));
+		}
+
+		/// <summary>The root model with the file's animations, and the root's Animator with a humanoid Avatar when asked.</summary>
+		private static void AddRootModel(AssetLoaderContext context, IEnumerable<IAnimation> animations)
+		{
+			var root = context.RootGameObject;
 			var rootModel = new RootModel(root.name);
 			context.GameObjects[rootModel] = root;
-			foreach (var animation in model.LogicalAnimations)
-				rootModel.AllAnimations.Add(ReadAnimation(animation, nodes));
+			foreach (var animation in animations)
+				rootModel.AllAnimations.Add(animation);
 			context.RootModel = rootModel;
 
 			var animator = root.AddComponent<Animator>();
