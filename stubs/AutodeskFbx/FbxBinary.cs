@@ -12,11 +12,15 @@ namespace Autodesk.Fbx
 	{
 		private const string Magic = "Kaydara FBX Binary  \0";
 
-		/// <summary>The top-level elements of an FBX file in either form.</summary>
+		/// <summary>The top-level elements of an FBX file in either form; a file without an Objects element is no FBX file.</summary>
 		public static List<FbxAsciiNode> Read(byte[] bytes)
-			=> bytes.Length >= 27 && Encoding.ASCII.GetString(bytes, 0, Magic.Length) == Magic
+		{
+			var nodes = bytes.Length >= 27 && Encoding.ASCII.GetString(bytes, 0, Magic.Length) == Magic
 				? Parse(bytes)
 				: FbxAscii.Parse(Encoding.UTF8.GetString(bytes));
+			if (nodes.All(n => n.Name != "Objects")) throw new InvalidDataException("The file is not an FBX file: it has no objects.");
+			return nodes;
+		}
 
 		/// <summary>
 		/// Node records after the 27-byte header: end offset, property count, property list length (32-bit, or 64-bit

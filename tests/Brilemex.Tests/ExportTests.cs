@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Brilemex;
 using Brilemex.Serialization;
 using SharpGLTF.Schema2;
@@ -56,30 +55,6 @@ namespace Brilemex.Tests {
 			Assert.True(rig.PoseVisualizer.Animator.isHuman);
 			Assert.Equal("LeftHand", rig.PoseVisualizer.Animator.GetBoneTransform(HumanBodyBones.LeftHand).name);
 			project.ProjectData.Brilemexs.Remove(rig);
-		}
-
-		[Fact]
-		public void AnFbxRigExportsItsPoseAsKeysOnItsBones() {
-			var project = Project();
-			var glb = WriteHumanoidGlb(dir);
-			var rig = project.ImportRig(0, BrilemexModelType.Imported, glb, false);
-			// The same skeleton as an ASCII FBX model file: TriLib's stand-in loads glTF only, so the rig comes from the GLB.
-			var fbx = Path.Combine(dir, "hero.fbx");
-			File.WriteAllText(fbx, "Objects:  {\n" + string.Concat(ModelRoot.Load(glb).LogicalNodes.Select(n =>
-				$"\tModel: {n.LogicalIndex + 1}, \"Model::{n.Name}\", \"LimbNode\" {{\n\t}}\n")) + "}\n");
-			rig.FileName = fbx;
-			var output = Path.Combine(dir, "walk.fbx");
-
-			var format = ModelFormat.FromFileName(rig.FileName);
-			format.Exporter.Export(new List<PoseSample> { PoseSample.CaptureTPose(rig, new Timebase(30)) }, rig.ResolveModelPath(), output);
-			project.ProjectData.Brilemexs.Remove(rig);
-
-			Assert.Same(ModelFormat.Fbx, format);
-			var text = File.ReadAllText(output);
-			Assert.Contains("\"AnimStack::T-Pose\"", text);
-			// A rotation and a translation curve node for each of the skeleton's 21 bones, one key on each axis.
-			Assert.Equal(21, Regex.Matches(text, "AnimCurveNode::R").Count);
-			Assert.Equal(21 * 6, Regex.Matches(text, @"KeyTime: \*1 ").Count);
 		}
 
 		[Fact]

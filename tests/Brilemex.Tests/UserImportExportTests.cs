@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Brilemex;
 using Brilemex.Serialization;
 using SharpGLTF.Schema2;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -159,6 +161,46 @@ namespace Brilemex.Tests {
 				Assert.Equal(87f, Quaternion.Angle(Quaternion.identity, body.Evaluate(29 / 30f).rotation), 1);
 				project.ProjectData.Takes.Remove(take);
 			}
+		}
+
+		/// <summary>The scene's message panel, as the player builds it: its parts are named as its fields.</summary>
+		private static GameObject MessagePanel() {
+			var root = new GameObject("NotificationsAndPrompts");
+			root.SetActive(false);
+			root.AddComponent<NotificationsAndPrompts>();
+			var panel = new GameObject("ErrorPanel");
+			panel.transform.SetParent(root.transform);
+			var error = panel.AddComponent<ErrorPanel>();
+			foreach (var field in typeof(ErrorPanel).GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(f => f.IsDefined(typeof(SerializeField)))) {
+				var part = new GameObject(field.Name);
+				part.transform.SetParent(panel.transform);
+				field.SetValue(error, field.FieldType == typeof(GameObject) ? part : part.AddComponent(field.FieldType == typeof(TMP_Text) ? typeof(TextMeshProUGUI) : field.FieldType));
+			}
+			root.SetActive(true);
+			return root;
+		}
+
+		[Fact]
+		public void AnUnreadableFileShowsTheErrorAndChangesNothing() {
+			var project = ExportTests.Project();
+			var messages = MessagePanel();
+			var path = Path.Combine(dir, "broken.fbx");
+			File.WriteAllText(path, "not a model");
+			var (rigs, takes) = (project.ProjectData.Brilemexs.Count, project.ProjectData.Takes.Count);
+
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", path);
+			// Each import runs in the frame after its call, and the panel shows its message until the next frame's.
+			var shown = messages.transform.Find("ErrorPanel/messageText").GetComponent<TMP_Text>();
+			project.ImportCharacter();
+			PlayerLoop.RunFrame();
+			Assert.Equal("Failed to import rig.", shown.text);
+			project.ImportAnimations();
+			PlayerLoop.RunFrame();
+			Assert.StartsWith("Loaded file could not generate an avatar.", shown.text);
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", null);
+			UnityEngine.Object.DestroyImmediate(messages);
+
+			Assert.Equal((rigs, takes), (project.ProjectData.Brilemexs.Count, project.ProjectData.Takes.Count));
 		}
 	}
 }
