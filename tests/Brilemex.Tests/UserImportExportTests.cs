@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Brilemex;
 using Brilemex.Serialization;
+using VideoAnimation = Brilemex.Serialization.VideoAnimation;
 using SharpGLTF.Schema2;
 using TMPro;
 using UnityEngine;
@@ -201,6 +202,66 @@ namespace Brilemex.Tests {
 			UnityEngine.Object.DestroyImmediate(messages);
 
 			Assert.Equal((rigs, takes), (project.ProjectData.Brilemexs.Count, project.ProjectData.Takes.Count));
+		}
+
+		/// <summary>A test-pattern video made by Debian's ffmpeg.</summary>
+		private string WriteVideo(string name, int frames, string size) {
+			var path = Path.Combine(dir, name);
+			using var ffmpeg = System.Diagnostics.Process.Start("/usr/bin/ffmpeg", new[] { "-v", "error", "-f", "lavfi", "-i", $"testsrc=size={size}:rate=30", "-frames:v", frames.ToString(), path });
+			ffmpeg.WaitForExit();
+			return path;
+		}
+
+		[Fact]
+		public void RelinkingAMovedVideoPointsTheTakeAtItAndADifferentVideoIsRefused() {
+			// Debian's ffprobe where the installed "video" module keeps it, as the player lays it out.
+			var ffprobe = Path.Combine(ModuleInstaller.InstalledModulesPath, "ffprobe.exe");
+			Directory.CreateDirectory(ModuleInstaller.InstalledModulesPath);
+			if (!File.Exists(ffprobe)) File.CreateSymbolicLink(ffprobe, "/usr/bin/ffprobe");
+			var project = ExportTests.Project();
+			var messages = MessagePanel();
+			var moved = WriteVideo("moved.mp4", 10, "64x48");
+			var other = WriteVideo("other.mp4", 12, "64x48");
+			var video = VideoAnimationAsset.FromAnimation(new VideoAnimation {
+				Path = Path.Combine(dir, "gone.mp4"), Duration = 10, FrameRate = new FrameRate { Rate = 30m }, OriginalWidth = 64, OriginalHeight = 48,
+				ExtrinsicsMatrix = new ExtrinsicsMatrix(), IntrinsicMatrix = new IntrinsicMatrix(), Preview = BodyAnimation.Upgrade(null) });
+
+			foreach (var path in new[] { other, moved }) {
+				Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", path);
+				project.RelinkVideo(video);
+				Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", null);
+				PlayerLoop.RunFrame();
+				PlayerLoop.RunFrame();
+				if (path == other) {
+					Assert.Equal("This video file differs from the original:\n - Original video had 10 frames, but this video has 12..", messages.transform.Find("ErrorPanel/messageText").GetComponent<TMP_Text>().text);
+					Assert.Equal(Path.Combine(dir, "gone.mp4"), video.Path);
+				}
+			}
+			UnityEngine.Object.DestroyImmediate(messages);
+
+			Assert.Equal(moved, video.Path);
+		}
+
+		[Fact]
+		public void RelinkingAMovedCharacterPointsTheRigAtIt() {
+			var project = ExportTests.Project();
+			// The exporter that Awake makes once the scene's FlatUI is found; the tests' scene has none.
+			var selection = typeof(CurrentProject).GetProperty(nameof(CurrentProject.Selection));
+			selection.SetValue(project, new AnimationExporter(project));
+			var rig = project.ImportRig(0, BrilemexModelType.Imported, ExportTests.WriteHumanoidGlb(dir), false);
+			var moved = WriteHumanoidFbx("moved.fbx");
+
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", moved);
+			project.RelinkCharacter(rig);
+			Environment.SetEnvironmentVariable("BRILEMEX_FILE_DIALOG", null);
+			for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
+
+			selection.SetValue(project, null);
+			var relinked = project.ProjectData.Brilemexs[0];
+			Assert.DoesNotContain(rig, project.ProjectData.Brilemexs);
+			Assert.Equal(moved, relinked.ResolveModelPath());
+			Assert.True(relinked.PoseVisualizer.Animator.isHuman);
+			project.ProjectData.Brilemexs.Remove(relinked);
 		}
 	}
 }
