@@ -98,6 +98,7 @@ namespace Brilemex.Tests {
 
 		[Fact]
 		public void ExportToARelativePathWritesKeysFromInToOut() {
+			// The skeleton under a top node named "Rig"; the export goes to the working folder.
 			var a = player.WriteProject("a.brilemex", ExportTests.WriteHumanoidGlb(dir, "Rig"));
 			var (code, output) = player.Run(null, "-p", a, "-a", "0", "-i", "0", "-o", "45", "-e", "out.glb", "-q");
 			Assert.True(code == 0, output);
