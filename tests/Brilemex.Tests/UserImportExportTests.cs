@@ -115,6 +115,12 @@ namespace Brilemex.Tests {
 			var text = File.ReadAllText(player.File(Path.Combine("exports", "out.fbx")));
 			Assert.Equal(21, Regex.Matches(text, "AnimCurveNode::R").Count);
 			Assert.Equal(21 * 6, Regex.Matches(text, @"KeyTime: \*46 ").Count);
+			// The round trip: the exported (ASCII) FBX as the character exports again.
+			var b = player.WriteProject("b.brilemex", player.File(Path.Combine("exports", "out.fbx")));
+			(code, output) = player.Run(null, "-p", b, "-a", "0", "-i", "0", "-o", "20", "-e", "again.fbx", "-q");
+			Assert.True(code == 0, output);
+			var again = File.ReadAllText(player.File("again.fbx"));
+			Assert.Equal(21 * 6, Regex.Matches(again, @"KeyTime: \*21 ").Count);
 		}
 
 		[Fact]
