@@ -39,7 +39,6 @@ namespace Brilemex.Tests {
 				switch (v) {
 					case string s: w.Write((byte)'S'); w.Write(Encoding.UTF8.GetByteCount(s)); w.Write(Encoding.UTF8.GetBytes(s)); break;
 					case long l: w.Write((byte)'L'); w.Write(l); break;
-					case int i: w.Write((byte)'I'); w.Write(i); break;
 					case double d: w.Write((byte)'D'); w.Write(d); break;
 					case long[] a: WriteArray(w, 'l', a.Length, a.SelectMany(BitConverter.GetBytes)); break;
 					case float[] a: WriteArray(w, 'f', a.Length, a.SelectMany(BitConverter.GetBytes)); break;
@@ -224,7 +223,7 @@ namespace Brilemex.Tests {
 			// Debian's ffprobe where the installed "video" module keeps it, as the player lays it out.
 			var ffprobe = Path.Combine(ModuleInstaller.InstalledModulesPath, "ffprobe.exe");
 			Directory.CreateDirectory(ModuleInstaller.InstalledModulesPath);
-			if (!File.Exists(ffprobe)) File.CreateSymbolicLink(ffprobe, "/usr/bin/ffprobe");
+			try { File.CreateSymbolicLink(ffprobe, "/usr/bin/ffprobe"); } catch (IOException) { } // laid out already
 			var project = ExportTests.Project();
 			var messages = MessagePanel();
 			var moved = WriteVideo("moved.mp4", 10, "64x48");
