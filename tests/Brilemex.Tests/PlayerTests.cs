@@ -61,7 +61,7 @@ namespace Brilemex.Tests {
 		internal string File(string name) => System.IO.Path.Combine(dir, name);
 
 		/// <summary>A project with one take (two seconds of motion) and one empty track; with a character when asked.</summary>
-		private string WriteProject(string name, string character = null) {
+		internal string WriteProject(string name, string character = null) {
 			var project = new SerializedProject {
 				FrameRate = new FrameRate { Rate = 30m }, LastSavedByApplicationName = "Brilemex", LastSavedTimestamp = "2024-01-01",
 				Brilemexs = new List<global::Brilemex.Serialization.Brilemex>(), NextAvailableTakeNumber = 2,
