@@ -175,7 +175,7 @@ namespace Brilemex
                     var time = Clip.FrameRate.FramesToSeconds(i);
                     // The take's body motion is sampled at the clip-local time into a full human
                     // pose. Key times are then re-based so the exported curve starts at zero.
-                    Clip.Take.AnimationBundle.Body.Sample(time, pose);
+                    Clip.Take.AnimationBundle.Body.EvaluateFull(time, ref pose);
                     // For example, with firstFrame 20, local frame 20 gets key time 0.
                     var t = Clip.FrameRate.FramesToSeconds(i - firstFrame);
                     for (var j = 0; j < 5; ++j)

@@ -36,7 +36,7 @@ namespace Brilemex.AnimationIO
 			{
 				Connected = false;
 
-				throw new ProtocolException(null, exception);
+				throw exception as ConnectionFatalException ?? new ProtocolException(null, exception);
 			}
 		}
 
