@@ -19,6 +19,7 @@ namespace Brilemex.Tests {
 		private readonly List<string> output = new List<string>();
 		private readonly CurrentProject project = MainScene();
 		private Process plugin;
+		private readonly List<GameObject> tabs = new List<GameObject>();
 
 		public DccTests() => UI.NotificationRequested += Notified;
 
@@ -29,6 +30,7 @@ namespace Brilemex.Tests {
 			plugin?.WaitForExit();
 			// The program notices the plugin gone at its next keep-alive.
 			Frames(() => !project.Filter.Connected);
+			foreach (var tab in tabs) UnityEngine.Object.Destroy(tab);
 			UI.NotificationRequested -= Notified;
 			Directory.Delete(dir, true);
 		}
@@ -46,6 +48,9 @@ namespace Brilemex.Tests {
 
 		private static CurrentProject scene;
 
+		/// <summary>The player's scene builder (stubs/Player).</summary>
+		private static Type Scenes => System.Reflection.Assembly.LoadFrom(Built("Player")).GetType("Player.Scenes");
+
 		/// <summary>The "Main" scene as the player builds it (its Scenes.Load), once: the CurrentProject whose Awake made the ClipFilter.</summary>
 		private static CurrentProject MainScene() {
 			if (scene == null) {
@@ -55,8 +60,10 @@ namespace Brilemex.Tests {
 				File.Copy(Path.Combine(Path.GetDirectoryName(Built("Player")), "Worker", "python"), python, true);
 				File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
 				Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
-				var player = System.Reflection.Assembly.LoadFrom(Built("Player"));
-				player.GetType("Player.Scenes").GetMethod("Load").Invoke(null, new object[] { "Main" });
+				// A CurrentProject made without its scene (ExportTests.Project) would be the one the scene's lookups find.
+				foreach (var other in UnityEngine.Object.FindObjectsByType<CurrentProject>(FindObjectsInactive.Include, FindObjectsSortMode.None))
+					UnityEngine.Object.DestroyImmediate(other.gameObject);
+				Scenes.GetMethod("Load").Invoke(null, new object[] { "Main" });
 				scene = UnityEngine.Object.FindObjectsByType<CurrentProject>(FindObjectsInactive.Include, FindObjectsSortMode.None).First(p => p.Filter != null);
 			}
 			return scene;
@@ -103,6 +110,142 @@ namespace Brilemex.Tests {
 			plugin.Kill();
 			Assert.True(Frames(() => Shown("DCC plugin disconnected.")));
 			Assert.False(project.Filter.Connected);
+		}
+
+		[Fact]
+		public void APluginOfAnotherVersionIsToldItIsNotSupported() {
+			Plugin("--version", "5");
+
+			// The message panel shows the newest message.
+			var message = LoadingOverlay.Logger.GetComponentsInChildren<TMPro.TMP_Text>(true).First(t => t.name == "messageText");
+			Assert.True(Frames(() => message.text.StartsWith("DCC Plugin version is not supported.")));
+			Assert.True(LoadingOverlay.Logger.isActiveAndEnabled);
+			Assert.False(project.Filter.Connected);
+			Assert.True(plugin.WaitForExit(10000));
+			Assert.NotNull(Printed("Program speaks protocol 6, this plugin 5: closing."));
+			LoadingOverlay.Logger.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(b => b.name == "okButton").onClick.Invoke();
+		}
+
+		/// <summary>The imported character; the scene's reaction (AssignActiveAvatar) gives the filter its rig.</summary>
+		private global::Brilemex.Brilemex Character() {
+			var rig = project.ImportRig(0, BrilemexModelType.Imported, ExportTests.WriteHumanoidGlb(dir), false);
+			typeof(CurrentProject).GetMethod("AssignActiveAvatar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(project, null);
+			return rig;
+		}
+
+		private int Count(string start) { lock (output) return output.Count(l => l.StartsWith(start)); }
+
+		[Fact]
+		public void PreviewInDccStreamsTheCharactersPoseWhileTheBarIsOpenAndOnSeek() {
+			var rig = Character();
+			Plugin();
+			Assert.True(Frames(() => project.Filter.Connected));
+			try {
+				// The recording bar's "Preview in DCC" checkbox.
+				project.Filter.UpdateSettings(true);
+				Assert.True(project.Filter.Previewing);
+				Assert.True(Frames(() => Count("LiveLink: topology True, 21 bones") == 1));
+
+				project.ProjectData.IsRecordingSelected = true;
+				Assert.True(Frames(() => Count("LiveLink:") >= 5));
+				project.ProjectData.IsRecordingSelected = false;
+				var closed = Stopwatch.StartNew();
+				Frames(() => closed.ElapsedMilliseconds > 500);
+
+				var before = Count("LiveLink:");
+				project.ProjectData.Timeline.SetCurrentFrame(10);
+				Assert.True(Frames(() => Count("LiveLink:") > before));
+			}
+			finally {
+				project.Filter.UpdateSettings(false);
+				project.ProjectData.IsRecordingSelected = false;
+				project.ProjectData.Brilemexs.Remove(rig);
+			}
+		}
+
+		/// <summary>A selected clip of three frames of motion on the character, its hips moving along x from 0.5.</summary>
+		private RuntimeClip SelectedClip(global::Brilemex.Brilemex rig) {
+			var rate = new Timebase(30);
+			var body = new HumanMotionClip(rate);
+			for (int f = 0; f < 4; f++)
+				body.Sample(rate.FramesToSeconds(f), new FullHumanPose { body = new HumanPose { bodyPosition = new Vector3(0.5f + f * 0.1f, 1, 0), bodyRotation = Quaternion.identity, muscles = new float[HumanTrait.MuscleCount] } });
+			var take = new PlayableTake(rig, "take", new AnimationSet(rate, body: body));
+			var clip = new RuntimeClip("walk", 0, 3, new RecordingFlags(true), take, new float[0], rate) { Avatar = rig };
+			project.ProjectData.AddSelectedClip(clip);
+			return clip;
+		}
+
+		/// <summary>The pose-extraction tab's "Copy to DCC" button.</summary>
+		private void CopyToDcc() {
+			var tab = new GameObject("TabPoseExtraction").AddComponent<TabPoseExtraction>();
+			tabs.Add(tab.gameObject);
+			Scenes.GetMethod("Wire", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { tab });
+			PlayerLoop.RunFrame();
+			var button = (UnityEngine.UI.Button)typeof(TabPoseExtraction).GetProperty("BtnCopyClip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab);
+			button.onClick.Invoke();
+		}
+
+		[Fact]
+		public void CopyToAUnityPluginSendsTheClipsCurves() {
+			var rig = Character();
+			Plugin();
+			Assert.True(Frames(() => project.Filter.Connected));
+			SelectedClip(rig);
+			try {
+				CopyToDcc();
+
+				Assert.True(Frames(() => Shown("Sent to DCC.") && Printed("CurveSet") != null));
+				// Root, hands and feet (3 position and 4 rotation curves each), then the muscles; a key a frame.
+				Assert.Equal($"CurveSet \"walk\": {35 + HumanTrait.MuscleCount} curves, RootT.x 3 keys, first (time, value) (0, 0.5)", Printed("CurveSet"));
+			}
+			finally {
+				project.ProjectData.ClearSelectedClips();
+				project.ProjectData.Brilemexs.Remove(rig);
+			}
+		}
+
+		[Fact(Skip = "Needs the worker stand-in's `fit` (issue 18): until it answers, CurveFitter waits on it and the frame never ends")]
+		public void CopyToAnotherPluginSendsTheFrameRateAndPosesAndSendsTheFittedAnimation() {
+			var rig = Character();
+			Plugin("--type", "BLENDER");
+			Assert.True(Frames(() => project.Filter.Connected));
+			var clip = SelectedClip(rig);
+			clip.SalientBundle[SalientRegion.Body].AddPose(new PoseKeyframe(0));
+			clip.SalientBundle[SalientRegion.Body].AddPose(new PoseKeyframe(2));
+			try {
+				CopyToDcc();
+
+				Assert.True(Frames(() => Shown("Sent to DCC.") && Printed("Animation") != null));
+				Assert.Equal("Frame: 30", Printed("Frame:"));
+				// The plugin answers each of the clip's poses of its rig with the pose in its own space.
+				Assert.StartsWith("Command: 3 poses (flag True), 21 bones", Printed("Command:"));
+				Assert.NotNull(Printed("Answered 3 poses."));
+				Assert.StartsWith("Animation \"walk\": 2 tracks,", Printed("Animation"));
+			}
+			finally {
+				project.ProjectData.ClearSelectedClips();
+				project.ProjectData.Brilemexs.Remove(rig);
+			}
+		}
+
+		[Fact]
+		public void CopyToDccNeedsAPluginAndForAnotherPluginKeyPoses() {
+			var rig = Character();
+			SelectedClip(rig);
+			try {
+				CopyToDcc();
+				Assert.True(Frames(() => Shown("Not connected to a DCC.")));
+
+				Plugin("--type", "BLENDER");
+				Assert.True(Frames(() => project.Filter.Connected));
+				CopyToDcc();
+				Assert.True(Frames(() => Shown("The selected clip does not have any key or breakdown frames.")));
+				Assert.Null(Printed("Frame:"));
+			}
+			finally {
+				project.ProjectData.ClearSelectedClips();
+				project.ProjectData.Brilemexs.Remove(rig);
+			}
 		}
 	}
 }
