@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Brilemex;
-using Brilemex.AnimationIO;
 using Brilemex.Serialization;
 using UnityEngine;
 using Xunit;
