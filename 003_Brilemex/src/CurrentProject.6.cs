@@ -115,10 +115,19 @@ namespace Brilemex
             else if (!Overlay.IsRecordingActive)
             {
                 // The webcam source is attached only once, while no recording is active, and only
-                // if a webcam is selected; the microphone may be null.
+                // if a webcam is selected; the microphone may be null. A webcam that can't be
+                // attached is deselected, as its dropdown shows it, so the error shows once.
                 if (ProjectData.SelectedWebcam is { } webcam)
                 {
-                    Overlay.SetSource(webcam, ProjectData.SelectedMicrophone);
+                    try
+                    {
+                        Overlay.SetSource(webcam, ProjectData.SelectedMicrophone);
+                    }
+                    catch (Exception e)
+                    {
+                        ProjectData.SelectedWebcam = null;
+                        LoadingOverlay.Logger.ShowException(e, null);
+                    }
                 }
             }
 
