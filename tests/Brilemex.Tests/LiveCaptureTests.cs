@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Brilemex;
 using Brilemex.Components;
@@ -12,31 +13,42 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 namespace Brilemex.Tests {
-	/// <summary>The "Main" scene as the player builds it, in this process, on its own data folder: the installed modules hold
-	/// the worker stand-in, and Debian's ffmpeg/ffprobe under the "video" module's names, as the player lays them out.</summary>
+	/// <summary>The "Main" scene as the player builds it, in this process: the installed modules hold the worker stand-in,
+	/// and Debian's ffmpeg/ffprobe under the "video" module's names, as the player lays them out.</summary>
 	public sealed class MainScene : IDisposable {
-		private readonly string data = Directory.CreateTempSubdirectory("brilemex-capture-").FullName;
+		/// <summary>Each test run has its own data folder (the program keeps the first it reads), so that runs side by
+		/// side don't share the installed modules.</summary>
+		[ModuleInitializer]
+		internal static void OwnDataFolder() {
+			var data = Directory.CreateTempSubdirectory("brilemex-tests-").FullName;
+			Environment.SetEnvironmentVariable("BRILEMEX_DATA_DIR", data);
+			AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(data, true);
+		}
+
 		private readonly Transform[] before = Roots();
-		private readonly CurrentProject[] others = Object.FindObjectsByType<CurrentProject>(FindObjectsSortMode.None);
+		private readonly CurrentProject[] others = Object.FindObjectsByType<CurrentProject>(FindObjectsInactive.Include, FindObjectsSortMode.None);
 		public readonly CurrentProject Project;
 
 		public MainScene() {
 			var here = new DirectoryInfo(AppContext.BaseDirectory);
 			var root = here;
 			while (!File.Exists(Path.Combine(root.FullName, "Brilemex.sln"))) root = root.Parent;
-			Environment.SetEnvironmentVariable("BRILEMEX_DATA_DIR", data);
 			var installed = ModuleInstaller.InstalledModulesPath;
 			Directory.CreateDirectory(Path.Combine(installed, "Python"));
 			File.Copy(Path.Combine(root.FullName, "stubs", "Worker", "python"), Path.Combine(installed, "Python", "python"));
-			Directory.CreateDirectory(Path.Combine(data, "Force", "modules"));
+			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
 			foreach (var tool in new[] { "ffmpeg", "ffprobe" }) File.CreateSymbolicLink(Path.Combine(installed, tool + ".exe"), "/usr/bin/" + tool);
-			// The tests' own CurrentProject steps aside, so that the scene's objects find the scene's.
-			foreach (var other in others) other.gameObject.SetActive(false);
+			// The tests' own CurrentProject steps out of the stand-in's object list, so that the scene's lookups find the
+			// scene's; it comes back when the scene goes.
+			foreach (var other in others) Objects.Remove(other.gameObject);
 			var player = Path.Combine(root.FullName, "stubs", "Player", "bin", here.Parent.Name, here.Name, "Player.dll");
 			Assembly.LoadFrom(player).GetType("Player.Scenes").GetMethod("Load").Invoke(null, new object[] { "Main" });
 			Project = Object.FindAnyObjectByType<CurrentProject>();
 			Frames(0.1);
 		}
+
+		private static readonly System.Collections.Generic.List<GameObject> Objects =
+			(System.Collections.Generic.List<GameObject>)typeof(GameObject).GetField("s_All", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
 		private static Transform[] Roots() => Object.FindObjectsByType<Transform>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(t => t.parent == null).ToArray();
 
@@ -53,9 +65,7 @@ namespace Brilemex.Tests {
 		public void Dispose() {
 			// Put away, not destroyed: the worker stand-in reads no frame, so a tracker's shutdown would wait on it.
 			foreach (var root in Roots().Except(before)) root.gameObject.SetActive(false);
-			foreach (var other in others) other.gameObject.SetActive(true);
-			Environment.SetEnvironmentVariable("BRILEMEX_DATA_DIR", null);
-			Directory.Delete(data, true);
+			Objects.InsertRange(0, others.Select(other => other.gameObject));
 		}
 	}
 
