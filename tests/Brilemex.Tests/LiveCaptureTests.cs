@@ -35,9 +35,12 @@ namespace Brilemex.Tests {
 			while (!File.Exists(Path.Combine(root.FullName, "Brilemex.sln"))) root = root.Parent;
 			var installed = ModuleInstaller.InstalledModulesPath;
 			Directory.CreateDirectory(Path.Combine(installed, "Python"));
-			File.Copy(Path.Combine(root.FullName, "stubs", "Worker", "python"), Path.Combine(installed, "Python", "python"));
+			File.Copy(Path.Combine(root.FullName, "stubs", "Worker", "python"), Path.Combine(installed, "Python", "python"), true);
 			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
-			foreach (var tool in new[] { "ffmpeg", "ffprobe" }) File.CreateSymbolicLink(Path.Combine(installed, tool + ".exe"), "/usr/bin/" + tool);
+			foreach (var tool in new[] { "ffmpeg", "ffprobe" }) {
+				File.Delete(Path.Combine(installed, tool + ".exe"));
+				File.CreateSymbolicLink(Path.Combine(installed, tool + ".exe"), "/usr/bin/" + tool);
+			}
 			// The tests' own CurrentProject steps out of the stand-in's object list, so that the scene's lookups find the
 			// scene's; it comes back when the scene goes.
 			foreach (var other in others) Objects.Remove(other.gameObject);
