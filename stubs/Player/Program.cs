@@ -119,7 +119,12 @@ namespace Player
         static void MainScene()
         {
             s_Shared.Clear();
+            var events = Root("EventSystem");
+            events.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            events.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+            events.SetActive(true);
             var flatUi = Root("FlatUI");
+            flatUi.AddComponent<Canvas>();
             Blank(flatUi.transform, "Top");
             Blank(flatUi.transform, "Timeline");
             var cameras = Root("UI Cameras");
@@ -137,6 +142,9 @@ namespace Player
             // The prompts find their panels among their children.
             var prompts = (Component)ui.GetType().GetProperty("Notifications").GetValue(ui);
             foreach (var panel in new[] { "DialogPanel", "ErrorPanel", "UpdateAvailablePanel" }) Child(prompts.gameObject, panel, false);
+            // The menu's File tab holds the project's buttons and the imports.
+            foreach (var files in Object.FindObjectsByType(Class("FileTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
+                foreach (var tab in new[] { "TabProject", "TabImportOwnAssets" }) Child(((Component)files).gameObject, tab);
             // The quit prompt for unsaved changes; its window starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
             askToSave.transform.Find("exitGO").gameObject.SetActive(false);
@@ -173,14 +181,40 @@ namespace Player
             return c;
         }
 
-        // The scene's one instance of these classes: a reference of that type points at it instead of a new object.
+        // The classes the program looks up as the scene's one instance (FindAnyObjectByType, and FlatUI and
+        // CurrentProject themselves): a reference of such a type points at that instance. Every other reference gets its own object.
+        static readonly HashSet<string> SceneInstances = new HashSet<string> {
+            "CurrentProject", "FlatUI", "TimelinePlayback", "TimelinePanel", "TakePlayback", "TakesPanel", "CamerasPanel", "TransformGizmo",
+            "NotificationsAndPrompts", "ConfirmVideoConversionPanel", "AddAnnotationPanel", "EditAnnotationPanel" };
+
         static readonly Dictionary<Type, Component> s_Shared = new Dictionary<Type, Component>();
 
         static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> { [typeof(TMP_Text)] = typeof(TextMeshProUGUI) };
 
-        /// <summary>Sets each unset serialized object reference of the component (public or [SerializeField] fields) to a
-        /// new child object named after the field; a component of the program's own made so is the scene's one instance of
-        /// its class, and gets its references too.</summary>
+        // A reference whose field is of a base class, and the program's class the scene puts there.
+        static readonly Dictionary<string, string> FieldClasses = new Dictionary<string, string> { ["ClipContextPanel.poseExtractionTab"] = "TabPoseExtraction" };
+
+        // Prefab references the field's name doesn't tell, and the components on a prefab that its users read with GetComponent.
+        static readonly HashSet<string> PrefabFields = new HashSet<string> {
+            "TimelinePanel.salientPoseIndicator", "TimelinePanel.pelvisIndicator", "TimelinePanel.trackHeaderEnd", "TimelinePanel.trackHeaderReach",
+            "UITrackHeaderEnd.hiddenTrackHeaderPanel" };
+        static readonly Dictionary<string, Type[]> PrefabParts = new Dictionary<string, Type[]> {
+            ["TimelinePanel.salientTrackPrefab"] = new[] { typeof(Image) }, ["TimelineInOutMarkersPanel.inPrefab"] = new[] { Class("OnHoverPrefabTooltip") } };
+
+        // Objects of their own at the scene's root, awake before the panels that reference them.
+        static readonly HashSet<string> RootObjects = new HashSet<string> { "DirectionalLightController" };
+
+        static int s_InPrefab;
+
+        static string FieldName(FieldInfo f) => f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name;
+
+        static bool IsPrefab(FieldInfo f) => f.Name.Contains("prefab", StringComparison.OrdinalIgnoreCase) || PrefabFields.Contains(f.DeclaringType.Name + "." + f.Name)
+            || f.GetCustomAttributes<UnityEngine.Serialization.FormerlySerializedAsAttribute>().Any(a => a.oldName.Contains("Prefab"));
+
+        /// <summary>Sets each unset serialized object reference of the component (public or [SerializeField] fields): a prefab
+        /// gets an object outside the scene, the scene's one instance of a class is shared, a reference to a class that holds
+        /// the component is that holder, and any other gets a new child object named after the field. A component of the
+        /// program's own made so gets its references too. A navigator holds the tabs its owner references.</summary>
         static void Wire(Component c)
         {
             for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -190,20 +224,87 @@ namespace Player
                     if (f.GetValue(c) is Object o && o != null) continue;
                     if (f.FieldType.IsArray && f.GetValue(c) == null && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                         f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                    if (s_Shared.TryGetValue(f.FieldType, out var shared)) { f.SetValue(c, shared); continue; }
-                    var type = Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                    var type = FieldClasses.TryGetValue(t.Name + "." + f.Name, out var named) ? Class(named) : Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
+                    if (IsPrefab(f)) { f.SetValue(c, Prefab(t.Name + "." + f.Name, FieldName(f), type)); continue; }
+                    if (s_Shared.TryGetValue(type, out var shared)) { f.SetValue(c, shared); continue; }
+                    if (type.Assembly == Program && Holder(c.transform, type) is Component holder) { f.SetValue(c, holder); continue; }
                     if (type == typeof(GameObject))
-                        f.SetValue(c, Blank(c.transform, f.Name));
+                        f.SetValue(c, Blank(c.transform, FieldName(f)));
                     else if (type == typeof(Transform))
-                        f.SetValue(c, Blank(c.transform, f.Name).transform);
+                        f.SetValue(c, Blank(c.transform, FieldName(f)).transform);
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                    {
-                        var go = Blank(c.transform, f.Name);
-                        var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
-                        f.SetValue(c, made);
-                        if (type.Assembly == Program) { s_Shared[type] = made; Wire(made); }
-                    }
+                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type));
                 }
+            // The navigator's tabs are scene data: those its owner references, hidden until the navigator shows one.
+            var navigator = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(c)).FirstOrDefault(v => v?.GetType().Name == "MenuNavigator");
+            var tabs = Fields(c).Select(f => f.GetValue(c)).Where(v => Class("Tab").IsInstanceOfType(v) && v != c).Cast<Component>().Distinct().ToArray();
+            if (navigator == null || tabs.Length == 0) return;
+            var array = Array.CreateInstance(Class("Tab"), tabs.Length);
+            for (var i = 0; i < tabs.Length; i++) { array.SetValue(tabs[i], i); tabs[i].gameObject.SetActive(false); }
+            navigator.GetType().GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(navigator, array);
+        }
+
+        static Component Holder(Transform t, Type type) => t == null ? null : t.GetComponent(type) ?? Holder(t.parent, type);
+
+        static IEnumerable<FieldInfo> Fields(Component c)
+        {
+            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) yield return f;
+        }
+
+        static Component Make(GameObject go, Type type)
+        {
+            var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
+            if (made is ScrollRect scroll) scroll.content = Blank(go.transform, "Content").transform as RectTransform;
+            if (type.Assembly != Program) return made;
+            if (SceneInstances.Contains(type.Name) && s_InPrefab == 0) s_Shared[type] = made;
+            Wire(made);
+            return made;
+        }
+
+        /// <summary>A prefab: an object outside the scene holding the referenced component and those its users read.</summary>
+        static Object Prefab(string field, string name, Type type)
+        {
+            if (field == "CurrentProject.PrimePrefab") return Prime();
+            var go = PlayerLoop.CreatePrefab(name);
+            go.AddComponent<RectTransform>();
+            foreach (var part in PrefabParts.TryGetValue(field, out var parts) ? parts : Type.EmptyTypes) go.AddComponent(part);
+            if (type == typeof(GameObject)) return go;
+            s_InPrefab++;
+            try { return Make(go, type); }
+            finally { s_InPrefab--; }
+        }
+
+        /// <summary>The default character "Prime" is art the tree doesn't hold; its placeholder is a blank humanoid: bones
+        /// with Unity's human bone names in a T-pose, an Animator with their Avatar, no mesh.</summary>
+        static GameObject Prime()
+        {
+            var prime = PlayerLoop.CreatePrefab("Prime");
+            var bones = new List<string>();
+            Transform Chain(Transform parent, params (string name, float x, float y)[] chain)
+            {
+                foreach (var (name, x, y) in chain)
+                {
+                    var bone = new GameObject(name).transform;
+                    bone.SetParent(parent, false);
+                    bone.localPosition = new Vector3(x, y, 0);
+                    bones.Add(name);
+                    parent = bone;
+                }
+                return parent;
+            }
+            var hips = Chain(prime.transform, ("Hips", 0, 1));
+            var chest = Chain(hips, ("Spine", 0, 0.1f), ("Chest", 0, 0.15f));
+            Chain(chest, ("Neck", 0, 0.25f), ("Head", 0, 0.1f));
+            foreach (var (side, s) in new[] { ("Left", 1f), ("Right", -1f) })
+            {
+                Chain(hips, (side + "UpperLeg", 0.1f * s, -0.05f), (side + "LowerLeg", 0, -0.45f), (side + "Foot", 0, -0.45f), (side + "Toes", 0, -0.05f));
+                Chain(chest, (side + "Shoulder", 0.05f * s, 0.2f), (side + "UpperArm", 0.1f * s, 0), (side + "LowerArm", 0.3f * s, 0), (side + "Hand", 0.25f * s, 0));
+            }
+            var animator = prime.AddComponent<Animator>();
+            animator.avatar = AvatarBuilder.BuildHumanAvatar(prime, new HumanDescription { human = bones.Select(b => new HumanBone { boneName = b, humanName = b }).ToArray() });
+            return prime;
         }
 
         static GameObject Blank(Transform parent, string name)

@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             foreach (var go in GameObject.s_All.ToArray())
             {
-                if (go.m_Destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
+                if (go.m_Destroyed || (!includeInactive && !go.activeInHierarchy) || go.m_Transform.root.m_GameObject.m_IsAsset) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 foreach (var c in go.m_Components.ToArray())
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;

@@ -33,6 +33,9 @@ namespace UnityEngine
         /// <summary>Called with a scene's name when the program loads a scene; the host builds the scene's root objects.</summary>
         public static Action<string> SceneLoader { get; set; }
 
+        /// <summary>A prefab the scene references: an object outside the scene, never active, that Instantiate copies.</summary>
+        public static GameObject CreatePrefab(string name) => GameObject.CreateAsset(name);
+
         /// <summary>True once Application.Quit has gone through (wantsToQuit allowed it, quitting was raised).</summary>
         public static bool HasQuit { get; private set; }
 
