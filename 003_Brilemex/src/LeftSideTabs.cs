@@ -116,8 +116,8 @@ namespace Brilemex
             rectTransform.offsetMax = Vector2.zero;
 
             m_SettingsTab = settingsObject.AddComponent<Tab>();
-            SetSettingsTabField("tabName", "Settings");
-            SetSettingsTabField("typeOfTab", ScaleMode.Option1);
+            SetSettingsTabField("text", "Settings");
+            SetSettingsTabField("tabType", ScaleMode.Option1);
             SetSettingsTabField("iconSprite", icon);
             m_SettingsTab.IsEnabled = true;
 

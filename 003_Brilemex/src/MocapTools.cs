@@ -58,6 +58,8 @@ namespace Brilemex
                     // Skips clips wholly outside the range. A clip ending exactly on the In frame
                     // is still kept.
                     if (marker.EndFrame < num || marker.Begin >= num2) continue;
+                    // Motion is tracked from the take's video; a take without one has none.
+                    if (marker.Take.AnimationBundle.Video == null) continue;
                     var num3 = ToLocalFrame(num, marker);
                     var num4 = ToLocalFrame(num2, marker);
                     list1.Add(new SnippetRange

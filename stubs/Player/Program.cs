@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -18,7 +19,8 @@ namespace Player
         /// <summary>The scene the player loads first unless this environment setting names another ("Main").</summary>
         public const string FirstSceneVariable = "BRILEMEX_FIRST_SCENE";
 
-        static volatile bool s_Dismiss, s_InputClosed;
+        static volatile bool s_InputClosed;
+        static readonly System.Collections.Concurrent.ConcurrentQueue<string> s_Lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
 
         public static int Main(string[] args)
         {
@@ -31,8 +33,9 @@ namespace Player
             Component shown = null;
             while (!PlayerLoop.HasQuit)
             {
+                Console2.Frame(s_Lines.TryDequeue(out var line) ? line : null);
                 PlayerLoop.RunFrame();
-                shown = ShowMessages(shown);
+                shown = ShowMessages(shown, line, s_InputClosed && s_Lines.IsEmpty);
                 Thread.Sleep(5);
             }
             return PlayerLoop.ExitCode;
@@ -49,27 +52,137 @@ namespace Player
             Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
         }
 
-        // The console is the player's screen for the program's message panel: its text is printed, and a line of input
-        // (or the end of input) presses its OK button.
-        static Component ShowMessages(Component shown)
+        // The console is the player's screen for the program's message panel and dialogs: their texts are printed; a line
+        // "ok" (or an empty line, or the end of input for the message panel) presses OK or the dialog's yes, "no" its no.
+        static Component ShowMessages(Component shown, string line, bool inputEnded)
         {
-            var panel = Scenes.Find("ErrorPanel") is Type type ? (Component)Object.FindAnyObjectByType(type) : null;
+            var panel = new[] { "ErrorPanel", "DialogPanel" }.Select(Scenes.Find).Where(t => t != null)
+                .Select(t => (Component)Object.FindAnyObjectByType(t)).FirstOrDefault(p => p != null);
             if (panel == null) return null;
             var texts = panel.GetComponentsInChildren<TMP_Text>(true);
-            if (panel != shown) Console.WriteLine($"[{Text(texts, "titleText")}] {Text(texts, "messageText")}");
-            if (!s_Dismiss && !s_InputClosed) return panel;
-            s_Dismiss = false;
-            panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == "okButton")?.onClick.Invoke();
+            var dialog = panel.GetType().Name == "DialogPanel";
+            if (panel != shown)
+                Console.WriteLine(dialog ? $"[{Text(texts, "Title")}] {Text(texts, "Question")} ({Text(texts, "YesText")}{(Button(panel, "No") != null ? " / " + Text(texts, "NoText") : "")})"
+                    : $"[{Text(texts, "titleText")}] {Text(texts, "messageText")}");
+            var answer = line?.Trim() is "" or "ok" ? (dialog ? "Yes" : "okButton") : line?.Trim() == "no" && dialog ? "No" : inputEnded && !dialog ? "okButton" : null;
+            if (answer == null || Button(panel, answer) is not Button button) return panel;
+            button.onClick.Invoke();
             return null;
         }
+
+        static Button Button(Component panel, string name) => panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == name);
 
         static string Text(TMP_Text[] texts, string name) => texts.FirstOrDefault(t => t.name == name)?.text;
 
         static void ReadConsole()
         {
-            try { while (Console.In.ReadLine() != null) s_Dismiss = true; }
+            try { for (string line; (line = Console.In.ReadLine()) != null;) s_Lines.Enqueue(line); }
             catch (Exception) { }
             s_InputClosed = true;
+        }
+    }
+
+    /// <summary>The host's input from the console, one line a frame: keys, the mouse, and the UI by its path in the hierarchy.</summary>
+    static class Console2
+    {
+        static readonly HashSet<KeyCode> s_Buttons = new HashSet<KeyCode>();
+        static Vector3 s_Pointer;
+
+        public static void Frame(string line)
+        {
+            var keys = new List<KeyCode>(s_Buttons);
+            try
+            {
+                var words = line?.Trim().Split(' ', 2) ?? new[] { "" };
+                var rest = words.Length > 1 ? words[1].Trim() : "";
+                switch (words[0])
+                {
+                    case "key": keys.AddRange(rest.Split('+').Select(Key)); break;
+                    case "mouse": Mouse(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); keys = new List<KeyCode>(s_Buttons); break;
+                    case "click": Click(Object(rest)); break;
+                    case "set": var at = rest.IndexOf('='); Set(Object(rest.Substring(0, at).Trim()), rest.Substring(at + 1).Trim()); break;
+                    case "tree": foreach (var go in rest == "" ? Roots() : new[] { Object(rest) }) Tree(go.transform, ""); break;
+                }
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine($"[input] {line}: {e.Message}"); }
+            Input.SetFrame(keys, s_Pointer);
+        }
+
+        static KeyCode Key(string name) => name.Trim().ToLowerInvariant() switch
+        {
+            "ctrl" => KeyCode.LeftControl, "shift" => KeyCode.LeftShift, "alt" => KeyCode.LeftAlt, "cmd" => KeyCode.LeftCommand,
+            "0" or "1" or "2" or "3" or "4" or "5" or "6" or "7" or "8" or "9" => KeyCode.Alpha0 + (name.Trim()[0] - '0'),
+            var n => Enum.TryParse<KeyCode>(n, true, out var k) ? k : throw new ArgumentException($"no key '{name}'")
+        };
+
+        // mouse X Y [down|held|up] [button]: the pointer at X, Y (pixels from the bottom left); the button (0 left, 1 right,
+        // 2 middle) goes down, stays held or goes up.
+        static void Mouse(string[] a)
+        {
+            s_Pointer = new Vector3(float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture), 0);
+            var button = KeyCode.Mouse0 + (a.Length > 3 ? int.Parse(a[3]) : 0);
+            if (a.Length > 2 && a[2] == "up") s_Buttons.Remove(button);
+            else if (a.Length > 2) s_Buttons.Add(button);
+        }
+
+        static GameObject[] Roots() => UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsSortMode.None)
+            .Where(t => t.parent == null).Select(t => t.gameObject).ToArray();
+
+        /// <summary>The active object at this path of names from a root object ('/' between them).</summary>
+        static GameObject Object(string path)
+        {
+            var names = path.Split('/', 2);
+            foreach (var root in Roots().Where(r => r.name == names[0]))
+                if ((names.Length == 1 ? root.transform : root.transform.Find(names[1])) is Transform t && t.gameObject.activeInHierarchy) return t.gameObject;
+            throw new ArgumentException("no active object at this path");
+        }
+
+        static PointerEventData Pointer() => new PointerEventData(EventSystem.current) { position = s_Pointer, button = PointerEventData.InputButton.Left, clickCount = 1 };
+
+        // A click goes to the object's handlers, else to the nearest parent that has one, as a click on its graphic does.
+        static void Click(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+                if (ExecuteEvents.Execute(t.gameObject, Pointer(), ExecuteEvents.pointerClickHandler)) return;
+            throw new ArgumentException("nothing there takes a click");
+        }
+
+        // A slider or number gets the value, a toggle on/off, a dropdown the option (its text or index), a text field the
+        // text as typed: selected, changed and left.
+        static void Set(GameObject go, string value)
+        {
+            var number = System.Globalization.CultureInfo.InvariantCulture;
+            if (go.GetComponentInChildren<Slider>() is Slider slider) slider.value = float.Parse(value, number);
+            else if (go.GetComponentInChildren<Toggle>() is Toggle toggle) toggle.isOn = value is "on" or "true" or "1";
+            else if (go.GetComponentInChildren<TMP_Dropdown>() is TMP_Dropdown dropdown)
+                dropdown.value = dropdown.options.FindIndex(o => o.text == value) is var i && i >= 0 ? i : int.Parse(value);
+            else if (go.GetComponentInChildren<TMP_InputField>() is TMP_InputField field)
+            {
+                EventSystem.current.SetSelectedGameObject(field.gameObject);
+                field.text = value;
+                EventSystem.current.SetSelectedGameObject(null);
+            }
+            else throw new ArgumentException("no slider, toggle, dropdown or text field there");
+        }
+
+        /// <summary>Prints the active hierarchy: each object's name, its controls with their values, and its visible text.</summary>
+        static void Tree(Transform t, string indent)
+        {
+            var parts = new List<string>();
+            foreach (var c in t.GetComponents<Component>())
+                switch (c)
+                {
+                    case Button: parts.Add("[button]"); break;
+                    case Toggle toggle: parts.Add($"[toggle {(toggle.isOn ? "on" : "off")}]"); break;
+                    case Slider slider: parts.Add($"[slider {slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture)}]"); break;
+                    case TMP_Dropdown dropdown: parts.Add($"[dropdown {string.Join("|", dropdown.options.Select(o => o.text))}: {dropdown.value}]"); break;
+                    case TMP_InputField field: parts.Add($"[text field \"{field.text}\"]"); break;
+                    case TMP_Text text when !string.IsNullOrEmpty(text.text): parts.Add($"\"{text.text.Replace("\n", " ")}\""); break;
+                    case MonoBehaviour mb when mb.GetType().Assembly == Scenes.Program: parts.Add(mb.GetType().Name); break;
+                }
+            Console.WriteLine($"{indent}{t.name} {string.Join(" ", parts)}".TrimEnd());
+            foreach (Transform child in t)
+                if (child.gameObject.activeSelf) Tree(child, indent + "  ");
         }
     }
 
@@ -241,7 +354,13 @@ namespace Player
             var tabs = Fields(c).Select(f => f.GetValue(c)).Where(v => Class("Tab").IsInstanceOfType(v) && v != c).Cast<Component>().Distinct().ToArray();
             if (navigator == null || tabs.Length == 0) return;
             var array = Array.CreateInstance(Class("Tab"), tabs.Length);
-            for (var i = 0; i < tabs.Length; i++) { array.SetValue(tabs[i], i); tabs[i].gameObject.SetActive(false); }
+            var label = Class("Tab").GetField("text", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (var i = 0; i < tabs.Length; i++)
+            {
+                array.SetValue(tabs[i], i);
+                tabs[i].gameObject.SetActive(false);
+                if ((string)label.GetValue(tabs[i]) == "") label.SetValue(tabs[i], tabs[i].name); // the tab's button is named after it
+            }
             navigator.GetType().GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(navigator, array);
         }
 
@@ -258,7 +377,7 @@ namespace Player
             var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
             if (made is ScrollRect scroll) scroll.content = Blank(go.transform, "Content").transform as RectTransform;
             if (type.Assembly != Program) return made;
-            if (SceneInstances.Contains(type.Name) && s_InPrefab == 0) s_Shared[type] = made;
+            if ((SceneInstances.Contains(type.Name) || RootObjects.Contains(type.Name)) && s_InPrefab == 0) s_Shared[type] = made;
             Wire(made);
             return made;
         }

@@ -1,27 +1,44 @@
-// Stand-in for the Unity engine: Input, Screen and Cursor; there is no device, so nothing is ever pressed.
+// Stand-in for the Unity engine: Input, Screen and Cursor; the keys and mouse are those the host (the player's console) gives each frame.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
+    /// <summary>The keys and mouse buttons (KeyCode.Mouse0…) the host holds for the frame (<see cref="SetFrame"/>); down and
+    /// up are the changes from the frame before.</summary>
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKey(string name) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyDown(string name) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        static HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+
+        /// <summary>The host's input for the coming frame: the keys and mouse buttons held, and the pointer's position.</summary>
+        public static void SetFrame(IEnumerable<KeyCode> held, Vector3 pointer)
+        {
+            var now = new HashSet<KeyCode>(held);
+            s_Down = new HashSet<KeyCode>(now.Except(s_Held));
+            s_Up = new HashSet<KeyCode>(s_Held.Except(now));
+            s_Held = now;
+            mousePosition = pointer;
+        }
+
+        static KeyCode Named(string name) => Enum.TryParse<KeyCode>(name.Replace(" ", ""), true, out var k) ? k : KeyCode.None;
+        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
+        public static bool GetKey(string name) => GetKey(Named(name));
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
+        public static bool GetKeyDown(string name) => GetKeyDown(Named(name));
+        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static bool GetButton(string buttonName) => false;
         public static bool GetButtonDown(string buttonName) => false;
         public static float GetAxis(string axisName) => 0f;
         public static float GetAxisRaw(string axisName) => 0f;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool anyKey => false;
-        public static bool anyKeyDown => false;
-        public static bool mousePresent => false;
+        public static bool anyKey => s_Held.Count > 0;
+        public static bool anyKeyDown => s_Down.Count > 0;
+        public static bool mousePresent => true;
         public static string inputString => "";
         public static int touchCount => 0;
     }
