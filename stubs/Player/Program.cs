@@ -178,6 +178,7 @@ namespace Player
                     case TMP_Dropdown dropdown: parts.Add($"[dropdown {string.Join("|", dropdown.options.Select(o => o.text))}: {dropdown.value}]"); break;
                     case TMP_InputField field: parts.Add($"[text field \"{field.text}\"]"); break;
                     case TMP_Text text when !string.IsNullOrEmpty(text.text): parts.Add($"\"{text.text.Replace("\n", " ")}\""); break;
+                    case Light light: parts.Add($"[light {light.transform.eulerAngles}]"); break;
                     case MonoBehaviour mb when mb.GetType().Assembly == Scenes.Program: parts.Add(mb.GetType().Name); break;
                 }
             Console.WriteLine($"{indent}{t.name} {string.Join(" ", parts)}".TrimEnd());
@@ -257,7 +258,23 @@ namespace Player
             foreach (var panel in new[] { "DialogPanel", "ErrorPanel", "UpdateAvailablePanel" }) Child(prompts.gameObject, panel, false);
             // The menu's File tab holds the project's buttons and the imports.
             foreach (var files in Object.FindObjectsByType(Class("FileTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
-                foreach (var tab in new[] { "TabProject", "TabImportOwnAssets" }) Child(((Component)files).gameObject, tab);
+                foreach (var tab in new[] { "TabProject", "TabImportOwnAssets", "TabExport" }) Child(((Component)files).gameObject, tab);
+            // The context panel finds its panels among its children: the clip's, and the rig's with its settings on its first tab.
+            var context = Field(ui, "contextPanel");
+            Field(ui, "clipContextView").transform.SetParent(context.transform, false);
+            var rig = Child(context.gameObject, "RigContextPanel");
+            Child(Field(rig, "Tab1").gameObject, "TabRigSettings");
+            BoneButtons(Field(rig, "Mappings"));
+            // The left column's tabs: the rigs on the first, the takes on the second (FlatUI keeps the selected track or take
+            // only while its tab is shown).
+            var left = Field(Field(ui, "leftPanel"), "cts");
+            Child(Field(left, "m_HomeTab").gameObject, "RigsPanel");
+            Child(Field(left, "m_DownloadsTab").gameObject, "TakesPanel");
+            // The prompts the program finds in the scene, hidden until shown; the pop-ups wake under their holder.
+            foreach (var prompt in new[] { "AddAnnotationPanel", "EditAnnotationPanel", "ConfirmVideoConversionPanel" }) Child(flatUi, prompt, false);
+            var popUps = Blank(flatUi.transform, "PopUps");
+            popUps.AddComponent(Class("AwakeAndDisableAllChildren"));
+            Child(popUps, "RenameTakePopUpPanel", false);
             // The quit prompt for unsaved changes; its window starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
             askToSave.transform.Find("exitGO").gameObject.SetActive(false);
@@ -289,16 +306,17 @@ namespace Player
             var go = new GameObject(className, typeof(RectTransform));
             go.SetActive(active);
             go.transform.SetParent(parent.transform, false);
-            var c = go.AddComponent(Class(className));
-            Wire(c);
-            return c;
+            return Make(go, Class(className));
         }
+
+        static Component Field(Component c, string name) => (Component)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(c);
 
         // The classes the program looks up as the scene's one instance (FindAnyObjectByType, and FlatUI and
         // CurrentProject themselves): a reference of such a type points at that instance. Every other reference gets its own object.
         static readonly HashSet<string> SceneInstances = new HashSet<string> {
             "CurrentProject", "FlatUI", "TimelinePlayback", "TimelinePanel", "TakePlayback", "TakesPanel", "CamerasPanel", "TransformGizmo",
-            "NotificationsAndPrompts", "ConfirmVideoConversionPanel", "AddAnnotationPanel", "EditAnnotationPanel" };
+            "NotificationsAndPrompts", "ConfirmVideoConversionPanel", "AddAnnotationPanel", "EditAnnotationPanel",
+            "SkyboxImporter", "TwoDimensionalImporter" }; // CurrentProject's importers, which the Environment tab adjusts
 
         static readonly Dictionary<Type, Component> s_Shared = new Dictionary<Type, Component>();
 
@@ -311,8 +329,9 @@ namespace Player
         static readonly HashSet<string> PrefabFields = new HashSet<string> {
             "TimelinePanel.salientPoseIndicator", "TimelinePanel.pelvisIndicator", "TimelinePanel.trackHeaderEnd", "TimelinePanel.trackHeaderReach",
             "UITrackHeaderEnd.hiddenTrackHeaderPanel" };
-        static readonly Dictionary<string, Type[]> PrefabParts = new Dictionary<string, Type[]> {
-            ["TimelinePanel.salientTrackPrefab"] = new[] { typeof(Image) }, ["TimelineInOutMarkersPanel.inPrefab"] = new[] { Class("OnHoverPrefabTooltip") } };
+        static readonly Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]> {
+            ["SalientTrackPanel"] = new[] { typeof(Image) }, ["TimelineInOutMarkersPanel.inPrefab"] = new[] { Class("OnHoverPrefabTooltip") },
+            ["BoneMappingOnDrop"] = new[] { typeof(Toggle), Class("OnHoverPrefabTooltip"), Class("BoneSelection") } };
 
         // Objects of their own at the scene's root, awake before the panels that reference them.
         static readonly HashSet<string> RootObjects = new HashSet<string> { "DirectionalLightController" };
@@ -341,13 +360,13 @@ namespace Player
                     var type = FieldClasses.TryGetValue(t.Name + "." + f.Name, out var named) ? Class(named) : Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
                     if (IsPrefab(f)) { f.SetValue(c, Prefab(t.Name + "." + f.Name, FieldName(f), type)); continue; }
                     if (s_Shared.TryGetValue(type, out var shared)) { f.SetValue(c, shared); continue; }
-                    if (type.Assembly == Program && Holder(c.transform, type) is Component holder) { f.SetValue(c, holder); continue; }
+                    if (type.Assembly == Program && Holder(c.transform.parent, type) is Component holder) { f.SetValue(c, holder); continue; }
                     if (type == typeof(GameObject))
                         f.SetValue(c, Blank(c.transform, FieldName(f)));
                     else if (type == typeof(Transform))
                         f.SetValue(c, Blank(c.transform, FieldName(f)).transform);
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type));
+                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type, t.Name + "." + f.Name));
                 }
             // The navigator's tabs are scene data: those its owner references, hidden until the navigator shows one.
             var navigator = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(c)).FirstOrDefault(v => v?.GetType().Name == "MenuNavigator");
@@ -364,6 +383,34 @@ namespace Player
             navigator.GetType().GetField("tabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(navigator, array);
         }
 
+        // The avatar mapping tab's bone buttons: one for each bone it maps, a side's bone with its mirror's as counterpart.
+        static void BoneButtons(Component mappings)
+        {
+            var buttons = (System.Collections.IList)mappings.GetType().GetField("m_BoneMappingButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mappings);
+            Component Button(HumanBodyBones bone)
+            {
+                var button = Blank(mappings.transform, bone.ToString()).AddComponent(Class("BoneMappingButton"));
+                button.GetType().GetField("boneType").SetValue(button, bone);
+                buttons.Add(button);
+                return button;
+            }
+            foreach (var (bone, mirror) in (List<(HumanBodyBones, HumanBodyBones?)>)mappings.GetType().GetField("BoneChildPairs").GetValue(null))
+            {
+                var button = Button(bone);
+                if (mirror is HumanBodyBones other && Button(other) is var counterpart)
+                {
+                    button.GetType().GetField("counterpart").SetValue(button, counterpart);
+                    button.GetType().GetField("counterpart").SetValue(counterpart, button);
+                }
+            }
+            foreach (Component button in buttons)
+            {
+                Wire(button);
+                var selection = Field(button, "dropHandler").GetComponent(Class("BoneSelection"));
+                selection.GetType().GetProperty("Bone").SetValue(selection, button.GetType().GetField("boneType").GetValue(button));
+            }
+        }
+
         static Component Holder(Transform t, Type type) => t == null ? null : t.GetComponent(type) ?? Holder(t.parent, type);
 
         static IEnumerable<FieldInfo> Fields(Component c)
@@ -372,8 +419,10 @@ namespace Player
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) yield return f;
         }
 
-        static Component Make(GameObject go, Type type)
+        static Component Make(GameObject go, Type type, string field = null)
         {
+            foreach (var part in Parts.TryGetValue(field ?? "", out var parts) || Parts.TryGetValue(type.Name, out parts) ? parts : Type.EmptyTypes)
+                if (go.GetComponent(part) == null && go.AddComponent(part) is var p && part.Assembly == Program) Wire(p);
             var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
             if (made is ScrollRect scroll) scroll.content = Blank(go.transform, "Content").transform as RectTransform;
             if (type.Assembly != Program) return made;
@@ -388,10 +437,9 @@ namespace Player
             if (field == "CurrentProject.PrimePrefab") return Prime();
             var go = PlayerLoop.CreatePrefab(name);
             go.AddComponent<RectTransform>();
-            foreach (var part in PrefabParts.TryGetValue(field, out var parts) ? parts : Type.EmptyTypes) go.AddComponent(part);
             if (type == typeof(GameObject)) return go;
             s_InPrefab++;
-            try { return Make(go, type); }
+            try { return Make(go, type, field); }
             finally { s_InPrefab--; }
         }
 
