@@ -33,9 +33,11 @@ namespace Player
             Component shown = null;
             while (!PlayerLoop.HasQuit)
             {
-                Console2.Frame(s_Lines.TryDequeue(out var line) ? line : null);
                 PlayerLoop.RunFrame();
+                var line = s_Lines.TryDequeue(out var l) ? l : null;
                 shown = ShowMessages(shown, line, s_InputClosed && s_Lines.IsEmpty);
+                // A line acts between frames, as the user sees the frame before; its keys are held for the next one.
+                Console2.Frame(line);
                 Thread.Sleep(5);
             }
             return PlayerLoop.ExitCode;
@@ -345,7 +347,8 @@ namespace Player
 
         /// <summary>Sets each unset serialized object reference of the component (public or [SerializeField] fields): a prefab
         /// gets an object outside the scene, the scene's one instance of a class is shared, a reference to a class that holds
-        /// the component is that holder, and any other gets a new child object named after the field. A component of the
+        /// the component is that holder, one the code marks [CanBeNull] stays empty, and any other gets a new child object named
+        /// after the field. A component of the
         /// program's own made so gets its references too. A navigator holds the tabs its owner references.</summary>
         static void Wire(Component c)
         {
@@ -353,7 +356,7 @@ namespace Player
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-                    if (f.GetValue(c) is Object o && o != null) continue;
+                    if (f.GetValue(c) is Object o && o != null || f.IsDefined(typeof(JetBrains.Annotations.CanBeNullAttribute))) continue;
                     if (f.FieldType.IsArray && f.GetValue(c) == null && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                         f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     if (!typeof(Object).IsAssignableFrom(f.FieldType)) continue;

@@ -19,7 +19,7 @@ namespace Brilemex.Tests {
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		private static string PlayerDll() {
+		internal static string PlayerDll() {
 			var here = new DirectoryInfo(AppContext.BaseDirectory);
 			var root = here;
 			while (!System.IO.File.Exists(Path.Combine(root.FullName, "Brilemex.sln"))) root = root.Parent;
@@ -58,7 +58,7 @@ namespace Brilemex.Tests {
 		private string File(string name) => System.IO.Path.Combine(dir, name);
 
 		/// <summary>A project with one take (two seconds of motion) and one empty track; with a character when asked.</summary>
-		private string WriteProject(string name, string character = null) {
+		internal string WriteProject(string name, string character = null) {
 			var project = new SerializedProject {
 				FrameRate = new FrameRate { Rate = 30m }, LastSavedByApplicationName = "Brilemex", LastSavedTimestamp = "2024-01-01",
 				Brilemexs = new List<global::Brilemex.Serialization.Brilemex>(), NextAvailableTakeNumber = 2,

@@ -1,0 +1,142 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Brilemex.Tests {
+	/// <summary>The "Main" scene's screens as the player builds them, used through its console lines as a user would.</summary>
+	public class MainSceneScreensTests : IDisposable {
+		private readonly PlayerTests files = new PlayerTests(); // its folder holds the projects it writes
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "brilemex-screens-" + Guid.NewGuid());
+
+		public MainSceneScreensTests() => Directory.CreateDirectory(dir);
+
+		public void Dispose() {
+			files.Dispose();
+			try { Directory.Delete(dir, true); } catch (IOException) { }
+		}
+
+		/// <summary>The player on "Main" as a process; its input is the console's lines.</summary>
+		private sealed class Player : IDisposable {
+			private readonly Process process = new Process();
+			private readonly StringBuilder output = new StringBuilder();
+
+			public Player(string dir, string fileDialog, params string[] args) {
+				var start = process.StartInfo;
+				start.FileName = "dotnet";
+				start.UseShellExecute = false;
+				start.RedirectStandardInput = start.RedirectStandardOutput = start.RedirectStandardError = true;
+				start.WorkingDirectory = dir;
+				start.ArgumentList.Add(PlayerTests.PlayerDll());
+				foreach (var a in args) start.ArgumentList.Add(a);
+				start.Environment["BRILEMEX_FIRST_SCENE"] = "Main";
+				start.Environment["BRILEMEX_DATA_DIR"] = Path.Combine(dir, "data");
+				if (fileDialog != null) start.Environment["BRILEMEX_FILE_DIALOG"] = fileDialog;
+				process.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+				process.ErrorDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+				process.Start();
+				process.BeginOutputReadLine();
+				process.BeginErrorReadLine();
+				Wait(() => Output.Contains("Brilemex Version"), "the start");
+			}
+
+			public string Output { get { lock (output) return output.ToString(); } }
+
+			public void Send(string line) => process.StandardInput.WriteLine(line);
+
+			/// <summary>Prints the hierarchy at the path until it holds the text (or, if not <paramref name="present"/>, until it
+			/// is printed without it).</summary>
+			public void Tree(string path, string text, bool present = true) {
+				var top = path.Substring(path.LastIndexOf('/') + 1);
+				Wait(() => {
+					var from = Output.Length;
+					Send("tree " + path);
+					Thread.Sleep(300);
+					var shown = Output.Substring(from);
+					return shown.Contains(top) && shown.Contains(text) == present;
+				}, text);
+			}
+
+			private void Wait(Func<bool> done, string what) {
+				var timer = Stopwatch.StartNew();
+				while (!done())
+					if (process.HasExited || timer.Elapsed > TimeSpan.FromSeconds(60)) Assert.Fail($"No {what}:\n{Output}");
+					else Thread.Sleep(100);
+			}
+
+			public void Dispose() {
+				if (!process.HasExited) process.Kill(true);
+				process.WaitForExit();
+				process.Dispose();
+			}
+		}
+
+		/// <summary>Two seconds of a tone, for the audio import.</summary>
+		private string Wav() {
+			var path = Path.Combine(dir, "tone.wav");
+			var samples = 88200;
+			using var w = new BinaryWriter(File.Create(path));
+			w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples * 2); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+			w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(44100); w.Write(88200); w.Write((short)2); w.Write((short)16);
+			w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples * 2);
+			for (var i = 0; i < samples; i++) w.Write((short)(Math.Sin(i * 440 * 2 * Math.PI / 44100) * 8000));
+			return path;
+		}
+
+		[Fact]
+		public void TheMenuTabsSwitchAndTheEnvironmentSlidersMoveTheLight() {
+			using var player = new Player(dir, null);
+			player.Send("click FlatUI/menuWindow/environmentTabButton/button");
+			player.Tree("FlatUI/menuWindow", "Environment EnvironmentTab");
+			player.Send("set FlatUI/menuWindow/Environment/lightElevationSlider = 0.25");
+			player.Tree("DirectionalLightController", "[light (270.25, 0.00, 0.00)]");
+			player.Send("click FlatUI/menuWindow/optionsTabButton/button");
+			player.Tree("FlatUI/menuWindow", "Settings SettingsTab");
+			player.Tree("FlatUI/menuWindow", "EnvironmentTab", false);
+			// The start went through without the errors of a scene built otherwise than the program expects.
+			foreach (var site in new[] { "MenuNavigator.cs:line", "TabRigAdjustment.cs:line", "SalientTrackPanel.cs:line", "CurrentProject.3.cs:line", "Exception: Index" })
+				Assert.DoesNotContain(site, player.Output);
+		}
+
+		[Fact]
+		public void AnAudioImportFromTheFileTabIsATakeThatCanBeRenamed() {
+			using var player = new Player(dir, Wav());
+			player.Send("click FlatUI/menuWindow/Files/TabImportOwnAssets/audioButton");
+			player.Send("click FlatUI/leftPanel/cts/m_MenuNavigator/parent/m_DownloadsTab/mainButton");
+			player.Tree("FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content", "NameText \"tone.wav\"");
+			player.Send("click FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content/takePrefab(Clone)");
+			player.Tree("FlatUI/contextPanel/TakePreview", "tfLine [text field \"tone.wav\"]");
+			player.Send("set FlatUI/contextPanel/TakePreview/tfLine = Walk");
+			player.Tree("FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content", "NameText \"Walk\"");
+		}
+
+		[Fact]
+		public void TrackHeadersAddLockAndUndoWithCtrlZ() {
+			using var player = new Player(dir, null);
+			const string headers = "FlatUI/timelinePanel/trackHeadersHolder";
+			player.Send("click CurrentProject/preface/legalOverlay/agree"); // hotkeys are off while the terms are shown
+			player.Send($"click {headers}/trackHeaderEnd(Clone)/addButton");
+			player.Tree(headers, "TrackHeader (3)");
+			player.Send("key ctrl+z");
+			player.Tree(headers, "TrackHeader (3)", false);
+			player.Send($"click {headers}/TrackHeader (0)/lockToggle");
+			player.Tree($"{headers}/TrackHeader (0)", "lockToggle [toggle on]");
+		}
+
+		[Fact]
+		public void AClipOnTheTimelineHasItsBlock() {
+			var project = files.WriteProject("a.brilemex");
+			using var player = new Player(dir, null, "-p", project, "-a", "0");
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+		}
+
+		[Fact]
+		public void TheHelpMenuOffersDiagnostics() {
+			using var player = new Player(dir, null);
+			player.Send("click FlatUI/helpPanel/backButton");
+			player.Tree("FlatUI/PopupMenu", "Save diagnostics for support [button]");
+		}
+	}
+}
