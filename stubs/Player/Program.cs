@@ -102,6 +102,7 @@ namespace Player
                     case "key": keys.AddRange(rest.Split('+').Select(Key)); break;
                     case "mouse": Mouse(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries)); keys = new List<KeyCode>(s_Buttons); break;
                     case "click": Click(Object(rest)); break;
+                    case "drag": var xy = rest.Split(' '); Drag(Object(string.Join(' ', xy[..^2])), xy[^2], xy[^1]); break;
                     case "set": var at = rest.IndexOf('='); Set(Object(rest.Substring(0, at).Trim()), rest.Substring(at + 1).Trim()); break;
                     case "tree": foreach (var go in rest == "" ? Roots() : new[] { Object(rest) }) Tree(go.transform, ""); break;
                 }
@@ -147,6 +148,24 @@ namespace Player
             for (var t = go.transform; t != null; t = t.parent)
                 if (ExecuteEvents.Execute(t.gameObject, Pointer(), ExecuteEvents.pointerClickHandler)) return;
             throw new ArgumentException("nothing there takes a click");
+        }
+
+        // drag PATH X Y: the left button drags the object (or its nearest parent that takes drags) from the pointer to X, Y.
+        static void Drag(GameObject go, string x, string y)
+        {
+            var t = go.transform;
+            while (t != null && t.GetComponent<IBeginDragHandler>() == null) t = t.parent;
+            if (t == null) throw new ArgumentException("nothing there takes a drag");
+            var e = Pointer();
+            e.pressPosition = e.position;
+            e.pointerDrag = t.gameObject;
+            e.dragging = true;
+            foreach (var h in t.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+            Mouse(new[] { x, y });
+            e.delta = (Vector2)s_Pointer - e.position;
+            e.position = s_Pointer;
+            foreach (var h in t.GetComponents<IDragHandler>()) h.OnDrag(e);
+            foreach (var h in t.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
         }
 
         // A slider or number gets the value, a toggle on/off, a dropdown the option (its text or index), a text field the
@@ -333,7 +352,8 @@ namespace Player
             "UITrackHeaderEnd.hiddenTrackHeaderPanel" };
         static readonly Dictionary<string, Type[]> Parts = new Dictionary<string, Type[]> {
             ["SalientTrackPanel"] = new[] { typeof(Image) }, ["TimelineInOutMarkersPanel.inPrefab"] = new[] { Class("OnHoverPrefabTooltip") },
-            ["BoneMappingOnDrop"] = new[] { typeof(Toggle), Class("OnHoverPrefabTooltip"), Class("BoneSelection") } };
+            ["BoneMappingOnDrop"] = new[] { typeof(Toggle), Class("OnHoverPrefabTooltip"), Class("BoneSelection") },
+            ["TabPoseExtraction.DccIntegrationLabel"] = new[] { typeof(TextMeshProUGUI) } };
 
         // Objects of their own at the scene's root, awake before the panels that reference them.
         static readonly HashSet<string> RootObjects = new HashSet<string> { "DirectionalLightController" };
@@ -361,15 +381,16 @@ namespace Player
                         f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     if (!typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var type = FieldClasses.TryGetValue(t.Name + "." + f.Name, out var named) ? Class(named) : Concrete.TryGetValue(f.FieldType, out var k) ? k : f.FieldType;
-                    if (IsPrefab(f)) { f.SetValue(c, Prefab(t.Name + "." + f.Name, FieldName(f), type)); continue; }
+                    var key = t.Name + "." + FieldName(f);
+                    if (IsPrefab(f)) { f.SetValue(c, Prefab(key, FieldName(f), type)); continue; }
                     if (s_Shared.TryGetValue(type, out var shared)) { f.SetValue(c, shared); continue; }
                     if (type.Assembly == Program && Holder(c.transform.parent, type) is Component holder) { f.SetValue(c, holder); continue; }
                     if (type == typeof(GameObject))
-                        f.SetValue(c, Blank(c.transform, FieldName(f)));
+                        f.SetValue(c, Make(Blank(c.transform, FieldName(f)), typeof(GameObject), key).gameObject);
                     else if (type == typeof(Transform))
                         f.SetValue(c, Blank(c.transform, FieldName(f)).transform);
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type, t.Name + "." + f.Name));
+                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type, key));
                 }
             // The navigator's tabs are scene data: those its owner references, hidden until the navigator shows one.
             var navigator = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(c)).FirstOrDefault(v => v?.GetType().Name == "MenuNavigator");
@@ -426,6 +447,7 @@ namespace Player
         {
             foreach (var part in Parts.TryGetValue(field ?? "", out var parts) || Parts.TryGetValue(type.Name, out parts) ? parts : Type.EmptyTypes)
                 if (go.GetComponent(part) == null && go.AddComponent(part) is var p && part.Assembly == Program) Wire(p);
+            if (type == typeof(GameObject)) return go.transform;
             var made = type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
             if (made is ScrollRect scroll) scroll.content = Blank(go.transform, "Content").transform as RectTransform;
             if (type.Assembly != Program) return made;
@@ -440,9 +462,8 @@ namespace Player
             if (field == "CurrentProject.PrimePrefab") return Prime();
             var go = PlayerLoop.CreatePrefab(name);
             go.AddComponent<RectTransform>();
-            if (type == typeof(GameObject)) return go;
             s_InPrefab++;
-            try { return Make(go, type, field); }
+            try { return type == typeof(GameObject) ? Make(go, type, field).gameObject : Make(go, type, field); }
             finally { s_InPrefab--; }
         }
 

@@ -133,6 +133,34 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void ABoxDragSelectsTheClipAndItsContextTabsOpen() {
+			var project = files.WriteProject("a.brilemex");
+			using var player = new Player(dir, null, "-p", project, "-a", "0");
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+			player.Send("mouse -10000 10000");
+			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tmpClipName [text field \"Take 1\"]");
+			const string tabs = "FlatUI/contextPanel/clipContextView/menuNavigator/parent";
+			player.Send($"click {tabs}/tabRigAdjustment/mainButton");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
+			player.Send($"click {tabs}/poseExtractionTab/mainButton");
+			player.Tree("FlatUI/contextPanel/clipContextView", "DccIntegrationLabel \"DCC Integration (Not Connected)\"");
+		}
+
+		[Fact]
+		public void AnAnnotationIsAddedAndThenEdited() {
+			using var player = new Player(dir, null);
+			const string annotate = "FlatUI/previewPanelRoot/VStack/VStack (6)/HStack (1)/Annotate (0)";
+			player.Send($"click {annotate}");
+			player.Tree("FlatUI/AddAnnotationPanel", "TextInput");
+			player.Send("set FlatUI/AddAnnotationPanel/TextInput = Jump");
+			player.Send("click FlatUI/AddAnnotationPanel/ConfirmButton");
+			player.Tree("FlatUI/timelinePanel/inOutMarkersPanel", "inPrefab(Clone)");
+			player.Send($"click {annotate}");
+			player.Tree("FlatUI/EditAnnotationPanel", "textInput [text field \"Jump\"]");
+		}
+
+		[Fact]
 		public void TheHelpMenuOffersDiagnostics() {
 			using var player = new Player(dir, null);
 			player.Send("click FlatUI/helpPanel/backButton");
