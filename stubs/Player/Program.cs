@@ -56,17 +56,20 @@ namespace Player
 
         // The console is the player's screen for the program's message panel and dialogs: their texts are printed; a line
         // "ok" (or an empty line, or the end of input for the message panel) presses OK or the dialog's yes, "no" its no.
+        // Each panel's title, text, yes and no by their objects' names.
+        static readonly (string panel, string title, string text, string yes, string no)[] Prompts = {
+            ("ErrorPanel", "titleText", "messageText", "okButton", null), ("DialogPanel", "Title", "Question", "Yes", "No"),
+            ("ConfirmVideoConversionPanel", null, "Text", "Yes", "No") };
+
         static Component ShowMessages(Component shown, string line, bool inputEnded)
         {
-            var panel = new[] { "ErrorPanel", "DialogPanel" }.Select(Scenes.Find).Where(t => t != null)
-                .Select(t => (Component)Object.FindAnyObjectByType(t)).FirstOrDefault(p => p != null);
+            var (panel, prompt) = Prompts.Select(p => (Scenes.Find(p.panel) is Type t ? (Component)Object.FindAnyObjectByType(t) : null, p)).FirstOrDefault(p => p.Item1 != null);
             if (panel == null) return null;
             var texts = panel.GetComponentsInChildren<TMP_Text>(true);
-            var dialog = panel.GetType().Name == "DialogPanel";
+            var no = prompt.no != null && Button(panel, prompt.no) != null;
             if (panel != shown)
-                Console.WriteLine(dialog ? $"[{Text(texts, "Title")}] {Text(texts, "Question")} ({Text(texts, "YesText")}{(Button(panel, "No") != null ? " / " + Text(texts, "NoText") : "")})"
-                    : $"[{Text(texts, "titleText")}] {Text(texts, "messageText")}");
-            var answer = line?.Trim() is "" or "ok" ? (dialog ? "Yes" : "okButton") : line?.Trim() == "no" && dialog ? "No" : inputEnded && !dialog ? "okButton" : null;
+                Console.WriteLine((prompt.title != null ? $"[{Text(texts, prompt.title)}] " : "") + Text(texts, prompt.text) + (no ? $" ({Text(texts, prompt.yes + "Text") ?? prompt.yes} / {Text(texts, prompt.no + "Text") ?? prompt.no})" : ""));
+            var answer = line?.Trim() is "" or "ok" || inputEnded && prompt.no == null ? prompt.yes : line?.Trim() == "no" && no ? prompt.no : null;
             if (answer == null || Button(panel, answer) is not Button button) return panel;
             button.onClick.Invoke();
             return null;
