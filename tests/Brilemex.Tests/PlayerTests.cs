@@ -22,7 +22,7 @@ namespace Brilemex.Tests {
 		/// <summary>The player's environment settings for <see cref="Run"/>; a null value leaves the setting out.</summary>
 		internal readonly Dictionary<string, string> Variables = new Dictionary<string, string> { ["BRILEMEX_FIRST_SCENE"] = "Main" };
 
-		private static string PlayerDll() {
+		internal static string PlayerDll() {
 			var here = new DirectoryInfo(AppContext.BaseDirectory);
 			var root = here;
 			while (!System.IO.File.Exists(Path.Combine(root.FullName, "Brilemex.sln"))) root = root.Parent;
