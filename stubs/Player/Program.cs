@@ -280,9 +280,17 @@ namespace Player
             // The prompts find their panels among their children.
             var prompts = (Component)ui.GetType().GetProperty("Notifications").GetValue(ui);
             foreach (var panel in new[] { "DialogPanel", "ErrorPanel", "UpdateAvailablePanel" }) Child(prompts.gameObject, panel, false);
-            // The menu's File tab holds the project's buttons and the imports.
-            foreach (var files in Object.FindObjectsByType(Class("FileTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
-                foreach (var tab in new[] { "TabProject", "TabImportOwnAssets", "TabExport" }) Child(((Component)files).gameObject, tab);
+            // The menu's File tab holds the project's buttons, the imports and the export; the skybox and image imports, which
+            // no code wires to a button, are called by their buttons' click listeners, as a scene's are.
+            foreach (Component files in Object.FindObjectsByType(Class("FileTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
+            {
+                foreach (var tab in new[] { "TabProject", "TabImportOwnAssets", "TabExport" }) Child(files.gameObject, tab);
+                foreach (var import in new[] { "ImportSkyboxTexture", "ImportSkyboxWithDepth", "ImportProcessedSkyboxWithDepth" })
+                {
+                    var method = project.GetType().GetMethod(import);
+                    Blank(files.transform, import).AddComponent<Button>().onClick.AddListener(() => method.Invoke(project, null));
+                }
+            }
             // The context panel finds its panels among its children: the clip's, and the rig's with its settings on its first tab.
             var context = Field(ui, "contextPanel");
             Field(ui, "clipContextView").transform.SetParent(context.transform, false);
@@ -339,8 +347,7 @@ namespace Player
         // CurrentProject themselves): a reference of such a type points at that instance. Every other reference gets its own object.
         static readonly HashSet<string> SceneInstances = new HashSet<string> {
             "CurrentProject", "FlatUI", "TimelinePlayback", "TimelinePanel", "TakePlayback", "TakesPanel", "CamerasPanel", "TransformGizmo",
-            "NotificationsAndPrompts", "ConfirmVideoConversionPanel", "AddAnnotationPanel", "EditAnnotationPanel",
-            "SkyboxImporter", "TwoDimensionalImporter" }; // CurrentProject's importers, which the Environment tab adjusts
+            "NotificationsAndPrompts", "ConfirmVideoConversionPanel", "AddAnnotationPanel", "EditAnnotationPanel" };
 
         static readonly Dictionary<Type, Component> s_Shared = new Dictionary<Type, Component>();
 
@@ -358,8 +365,9 @@ namespace Player
             ["BoneMappingOnDrop"] = new[] { typeof(Toggle), Class("OnHoverPrefabTooltip"), Class("BoneSelection") },
             ["TabPoseExtraction.DccIntegrationLabel"] = new[] { typeof(TextMeshProUGUI) } };
 
-        // Objects of their own at the scene's root, awake before the panels that reference them.
-        static readonly HashSet<string> RootObjects = new HashSet<string> { "DirectionalLightController" };
+        // The scene's objects in the 3D world, each its own active root object, awake before the panels that reference them:
+        // the light, and CurrentProject's importers of the skybox and the 2D image, which the Environment tab adjusts.
+        static readonly HashSet<string> RootObjects = new HashSet<string> { "DirectionalLightController", "SkyboxImporter", "TwoDimensionalImporter" };
 
         static int s_InPrefab;
 
@@ -390,10 +398,16 @@ namespace Player
                     if (type.Assembly == Program && Holder(c.transform.parent, type) is Component holder) { f.SetValue(c, holder); continue; }
                     if (type == typeof(GameObject))
                         f.SetValue(c, Make(Blank(c.transform, FieldName(f)), typeof(GameObject), key).gameObject);
+                    else if (type == typeof(Material)) // missing art: a blank material
+                        f.SetValue(c, new Material(Shader.Find("Standard")));
                     else if (type == typeof(Transform))
                         f.SetValue(c, Blank(c.transform, FieldName(f)).transform);
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                        f.SetValue(c, Make(RootObjects.Contains(type.Name) ? new GameObject(type.Name, typeof(RectTransform)) : Blank(c.transform, FieldName(f)), type, key));
+                    {
+                        var go = RootObjects.Contains(type.Name) ? Root(type.Name) : Blank(c.transform, FieldName(f));
+                        f.SetValue(c, Make(go, type, key));
+                        go.SetActive(true);
+                    }
                 }
             // The navigator's tabs are scene data: those its owner references, hidden until the navigator shows one.
             var navigator = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(c)).FirstOrDefault(v => v?.GetType().Name == "MenuNavigator");
