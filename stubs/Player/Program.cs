@@ -203,6 +203,7 @@ namespace Player
                     case TMP_InputField field: parts.Add($"[text field \"{field.text}\"]"); break;
                     case TMP_Text text when !string.IsNullOrEmpty(text.text): parts.Add($"\"{text.text.Replace("\n", " ")}\""); break;
                     case Light light: parts.Add($"[light {light.transform.eulerAngles}]"); break;
+                    case Camera camera: parts.Add($"[camera {camera.transform.position} {camera.transform.eulerAngles}]"); break;
                     case MonoBehaviour mb when mb.GetType().Assembly == Scenes.Program: parts.Add(mb.GetType().Name); break;
                 }
             Console.WriteLine($"{indent}{t.name} {string.Join(" ", parts)}".TrimEnd());
