@@ -113,6 +113,22 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void NewFromTheFileTabForgetsTheOpenedProjectsPath() {
+			var project = files.WriteProject("a.brilemex");
+			var saved = File.ReadAllBytes(project);
+			using var player = new Player(dir, null, project);
+			const string takes = "FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content";
+			player.Send("click FlatUI/leftPanel/cts/m_MenuNavigator/parent/m_DownloadsTab/mainButton");
+			player.Tree(takes, "NameText \"Take 1\"");
+			player.Send("click FlatUI/menuWindow/Files/TabProject/newButton");
+			player.Tree(takes, "Take 1", false);
+			// Saving the new project asks where (the dialog answers nothing) instead of writing over the opened one.
+			player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
+			player.Tree(takes, "Take 1", false);
+			Assert.Equal(saved, File.ReadAllBytes(project));
+		}
+
+		[Fact]
 		public void TrackHeadersAddLockAndUndoWithCtrlZ() {
 			using var player = new Player(dir, null);
 			const string headers = "FlatUI/timelinePanel/trackHeadersHolder";
