@@ -12,15 +12,18 @@ using Xunit;
 namespace Brilemex.Tests {
 	/// <summary>The DCC link: the project's ControlServer on TCP 11183 with the DCC plugin stand-in (stubs/DccPlugin) run as a process.</summary>
 	[Collection("CurrentProject")]
-	public class DccTests : IDisposable {
+	public class DccTests : IClassFixture<MainScene>, IDisposable {
 		private readonly string dir = Directory.CreateTempSubdirectory("brilemex-dcc-").FullName;
 		private readonly List<string> notifications = new List<string>();
 		private readonly List<string> output = new List<string>();
-		private readonly CurrentProject project = MainScene();
+		private readonly CurrentProject project;
 		private Process plugin;
 		private readonly List<GameObject> tabs = new List<GameObject>();
 
-		public DccTests() => UI.NotificationRequested += Notified;
+		public DccTests(MainScene scene) {
+			project = scene.Project;
+			UI.NotificationRequested += Notified;
+		}
 
 		private void Notified(string message) { lock (notifications) notifications.Add(message); }
 
@@ -45,28 +48,8 @@ namespace Brilemex.Tests {
 			return Path.Combine(Root(), "stubs", project, "bin", here.Parent.Name, here.Name, project + ".dll");
 		}
 
-		private static CurrentProject scene;
-
 		/// <summary>The player's scene builder (stubs/Player).</summary>
 		private static Type Scenes => System.Reflection.Assembly.LoadFrom(Built("Player")).GetType("Player.Scenes");
-
-		/// <summary>The "Main" scene as the player builds it (its Scenes.Load), once: the CurrentProject whose Awake made the ClipFilter.</summary>
-		private static CurrentProject MainScene() {
-			if (scene == null) {
-				// Main first stands for an install whose modules are in place (the player's InstallWorker).
-				var python = Path.Combine(Application.persistentDataPath, "Modules", "Installed", "Python", "python");
-				Directory.CreateDirectory(Path.GetDirectoryName(python));
-				File.Copy(Path.Combine(Path.GetDirectoryName(Built("Player")), "Worker", "python"), python, true);
-				File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
-				Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
-				// A CurrentProject made without its scene (ExportTests.Project) would be the one the scene's lookups find.
-				foreach (var other in UnityEngine.Object.FindObjectsByType<CurrentProject>(FindObjectsInactive.Include, FindObjectsSortMode.None))
-					UnityEngine.Object.DestroyImmediate(other.gameObject);
-				Scenes.GetMethod("Load").Invoke(null, new object[] { "Main" });
-				scene = UnityEngine.Object.FindObjectsByType<CurrentProject>(FindObjectsInactive.Include, FindObjectsSortMode.None).First(p => p.Filter != null);
-			}
-			return scene;
-		}
 
 		/// <summary>Starts the plugin stand-in with its command line.</summary>
 		private void Plugin(params string[] args) {
@@ -125,12 +108,8 @@ namespace Brilemex.Tests {
 			LoadingOverlay.Logger.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(b => b.name == "okButton").onClick.Invoke();
 		}
 
-		/// <summary>The imported character; the scene's reaction (AssignActiveAvatar) gives the filter its rig.</summary>
-		private global::Brilemex.Brilemex Character() {
-			var rig = project.ImportRig(0, BrilemexModelType.Imported, ExportTests.WriteHumanoidGlb(dir), false);
-			typeof(CurrentProject).GetMethod("AssignActiveAvatar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(project, null);
-			return rig;
-		}
+		/// <summary>The imported character; the scene's reaction gives the filter its rig.</summary>
+		private global::Brilemex.Brilemex Character() => project.ImportRig(0, BrilemexModelType.Imported, ExportTests.WriteHumanoidGlb(dir), false);
 
 		private int Count(string start) { lock (output) return output.Count(l => l.StartsWith(start)); }
 
