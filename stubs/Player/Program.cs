@@ -330,11 +330,17 @@ namespace Player
             // The quit prompt for unsaved changes; its window starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
             askToSave.transform.Find("exitGO").gameObject.SetActive(false);
-            // Each viewport camera renders through the Camera on its gizmo transform (UnityLikeCamera.MainCamera).
+            // Each viewport camera renders through the Camera on its gizmo transform (UnityLikeCamera.MainCamera), which sits
+            // under the pivot it orbits (UnityLikeCamera.ResetCameraFollowRoot).
             var cameraType = Class("UnityLikeCamera");
             var gizmo = cameraType.GetField("_gizmoTransformToRotate", BindingFlags.Instance | BindingFlags.NonPublic);
+            var pivot = cameraType.GetField("_mainTransformToRotate", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (var camera in Object.FindObjectsByType(cameraType, FindObjectsInactive.Include, FindObjectsSortMode.None))
-                if (gizmo?.GetValue(camera) is Transform t && t.GetComponent<Camera>() == null) t.gameObject.AddComponent<Camera>();
+                if (gizmo?.GetValue(camera) is Transform t && t.GetComponent<Camera>() == null)
+                {
+                    t.gameObject.AddComponent<Camera>();
+                    t.SetParent((Transform)pivot.GetValue(camera), false);
+                }
             // The start's overlays are saved hidden; Preface opens the one the licence flow needs.
             foreach (var overlay in new[] { "LegalOverlayPanel", "LicenseOverlayPanel", "OnboardingOverlayPanel" })
                 foreach (var o in Object.FindObjectsByType(Class(overlay), FindObjectsInactive.Include, FindObjectsSortMode.None))

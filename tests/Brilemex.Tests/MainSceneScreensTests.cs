@@ -164,6 +164,17 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void DraggingThePreviewImageTurnsItsCamera() {
+			using var player = new Player(dir, null);
+			player.Tree("CurrentProject/PreviewCamera", "[camera");
+			var before = player.Output.Substring(player.Output.LastIndexOf("[camera"));
+			before = before.Substring(0, before.IndexOf(']') + 1);
+			player.Send("mouse 500 500");
+			player.Send("drag FlatUI/previewPanelRoot/VStack/HStack (4)/ZStack (0)/CameraImage (0) 2500 900");
+			player.Tree("CurrentProject/PreviewCamera", before, false);
+		}
+
+		[Fact]
 		public void AnAnnotationIsAddedAndThenEdited() {
 			using var player = new Player(dir, null);
 			const string annotate = "FlatUI/previewPanelRoot/VStack/VStack (6)/HStack (1)/Annotate (0)";
