@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
+using Brilemex.Serialization;
 using Xunit;
 
 namespace Brilemex.Tests {
@@ -172,6 +174,38 @@ namespace Brilemex.Tests {
 			player.Send("mouse 500 500");
 			player.Send("drag FlatUI/previewPanelRoot/VStack/HStack (4)/ZStack (0)/CameraImage (0) 2500 900");
 			player.Tree("CurrentProject/PreviewCamera", before, false);
+		}
+
+		[Fact]
+		public void APoseIsCopiedPastedAndResetWithTheHotkeys() {
+			var project = files.WriteProject("a.brilemex", ExportTests.WriteHumanoidGlb(dir));
+			var expanded = ProjectDeserializer.Deserialize(project);
+			expanded.Timeline.Tracks[0].SalientBodyExpanded = true; // keys go on the track's shown body row
+			ProjectDeserializer.WriteToFile(expanded, project, true);
+			using var player = new Player(dir, null, "-p", project, "-a", "0");
+			player.Send("click CurrentProject/preface/legalOverlay/agree"); // hotkeys are off while the terms are shown
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+			player.Send("mouse -10000 10000");
+			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
+			player.Tree("FlatUI/previewPanelRoot", "Paste (4)"); // the pose tools show for the selected clip
+			string Keys() {
+				var saved = ProjectDeserializer.Deserialize(project).Timeline.Tracks[0].Clips.SelectMany(c => c.SalientBody.Poses);
+				return string.Join(" ", saved.Select(p => $"{p.Frame}{(p.EditedPose.HasValue ? "edited" : "")}"));
+			}
+			void Saved(string keys) {
+				player.Send("key ctrl+s");
+				var timer = Stopwatch.StartNew();
+				bool Done() { try { return Keys() == keys; } catch (IOException) { return false; } } // read while being written
+				while (!Done() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
+				Assert.Equal(keys, Keys());
+			}
+			player.Send("key k");
+			player.Send("key ctrl+shift+c");
+			player.Send("key rightarrow");
+			player.Send("key ctrl+shift+v");
+			Saved("0 1edited");
+			player.Send("key shift+r");
+			Saved("0 1");
 		}
 
 		[Fact]
