@@ -166,6 +166,7 @@ namespace Brilemex
             // one builds or reactivates the mesh. Both are needed, and the mesh must exist before
             // its transform is read below.
             SetHemisphereTexture(skybox.Texture);
+            if (skybox.Depth == null) return; // without a depth map there is no mesh, as at import
             SetHemisphereTexture(skybox.Texture, skybox.Depth);
 
             Transform meshTransform = createdSkyboxMesh.transform;
@@ -329,7 +330,7 @@ namespace Brilemex
 
             // Current mesh transform and height scale are captured so the registered snapshot
             // starts in step with the scene.
-            serializableSkybox = new TextureMeshSource(colorTexture, depthTexture, createdSkyboxMesh.transform.position, createdSkyboxMesh.transform.rotation, createdSkyboxMesh.transform.localScale, createdSkyboxMesh.GetHeightScale());
+            serializableSkybox = createdSkyboxMesh == null ? new TextureMeshSource(colorTexture, depthTexture) : new TextureMeshSource(colorTexture, depthTexture, createdSkyboxMesh.transform.position, createdSkyboxMesh.transform.rotation, createdSkyboxMesh.transform.localScale, createdSkyboxMesh.GetHeightScale());
             currentProject.RegisterLoadedCommand(serializableSkybox);
         }
 

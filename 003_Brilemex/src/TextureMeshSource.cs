@@ -57,7 +57,7 @@ namespace Brilemex
             return new Serialization.MeshFromTexture()
             {
                 Texture2D = new Texture2DSnapshot(Texture).ToSerializable(),
-                Texture2DDepth = new Texture2DSnapshot(Depth).ToSerializable(),
+                Texture2DDepth = Depth == null ? null : new Texture2DSnapshot(Depth).ToSerializable(),
                 Position = Position,
                 Rotation = Rotation,
                 Scale = Scale,

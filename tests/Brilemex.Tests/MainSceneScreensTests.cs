@@ -115,6 +115,27 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void ASkyboxImageWithoutDepthIsImportedSavedAndReopened() {
+			var sky = Path.Combine(dir, "sky.png");
+			File.WriteAllBytes(sky, UnityEngine.ImageConversion.EncodeToPNG(new UnityEngine.Texture2D(8, 4)));
+			var project = files.WriteProject("a.brilemex");
+			using (var player = new Player(dir, sky, project)) {
+				player.Tree("SkyboxImporter", "underHemisphere");
+				player.Send("click FlatUI/menuWindow/Files/ImportSkyboxTexture");
+				player.Tree("SkyboxImporter", "underHemisphere", false); // the image replaces the ground
+				player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
+				var timer = Stopwatch.StartNew();
+				bool Saved() { try { return ProjectDeserializer.Deserialize(project).SkyboxTextures.Count == 1; } catch (IOException) { return false; } }
+				while (!Saved() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
+				Assert.True(Saved(), player.Output);
+			}
+			using (var player = new Player(dir, null, project)) {
+				player.Tree("SkyboxImporter", "underHemisphere", false);
+				Assert.DoesNotContain("SkyboxImporter.cs:line", player.Output);
+			}
+		}
+
+		[Fact]
 		public void NewFromTheFileTabForgetsTheOpenedProjectsPath() {
 			var project = files.WriteProject("a.brilemex");
 			var saved = File.ReadAllBytes(project);
