@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
+using Brilemex.Serialization;
 using Xunit;
 
 namespace Brilemex.Tests {
@@ -113,6 +115,27 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void ASkyboxImageWithoutDepthIsImportedSavedAndReopened() {
+			var sky = Path.Combine(dir, "sky.png");
+			File.WriteAllBytes(sky, UnityEngine.ImageConversion.EncodeToPNG(new UnityEngine.Texture2D(8, 4)));
+			var project = files.WriteProject("a.brilemex");
+			using (var player = new Player(dir, sky, project)) {
+				player.Tree("SkyboxImporter", "underHemisphere");
+				player.Send("click FlatUI/menuWindow/Files/ImportSkyboxTexture");
+				player.Tree("SkyboxImporter", "underHemisphere", false); // the image replaces the ground
+				player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
+				var timer = Stopwatch.StartNew();
+				bool Saved() { try { return ProjectDeserializer.Deserialize(project).SkyboxTextures.Count == 1; } catch (IOException) { return false; } }
+				while (!Saved() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
+				Assert.True(Saved(), player.Output);
+			}
+			using (var player = new Player(dir, null, project)) {
+				player.Tree("SkyboxImporter", "underHemisphere", false);
+				Assert.DoesNotContain("SkyboxImporter.cs:line", player.Output);
+			}
+		}
+
+		[Fact]
 		public void NewFromTheFileTabForgetsTheOpenedProjectsPath() {
 			var project = files.WriteProject("a.brilemex");
 			var saved = File.ReadAllBytes(project);
@@ -161,6 +184,49 @@ namespace Brilemex.Tests {
 			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
 			player.Send($"click {tabs}/poseExtractionTab/mainButton");
 			player.Tree("FlatUI/contextPanel/clipContextView", "DccIntegrationLabel \"DCC Integration (Not Connected)\"");
+		}
+
+		[Fact]
+		public void DraggingThePreviewImageTurnsItsCamera() {
+			using var player = new Player(dir, null);
+			player.Tree("CurrentProject/PreviewCamera", "[camera");
+			var before = player.Output.Substring(player.Output.LastIndexOf("[camera"));
+			before = before.Substring(0, before.IndexOf(']') + 1);
+			player.Send("mouse 500 500");
+			player.Send("drag FlatUI/previewPanelRoot/VStack/HStack (4)/ZStack (0)/CameraImage (0) 2500 900");
+			player.Tree("CurrentProject/PreviewCamera", before, false);
+		}
+
+		[Fact]
+		public void APoseIsCopiedPastedAndResetWithTheHotkeys() {
+			var project = files.WriteProject("a.brilemex", ExportTests.WriteHumanoidGlb(dir));
+			var expanded = ProjectDeserializer.Deserialize(project);
+			expanded.Timeline.Tracks[0].SalientBodyExpanded = true; // keys go on the track's shown body row
+			ProjectDeserializer.WriteToFile(expanded, project, true);
+			using var player = new Player(dir, null, "-p", project, "-a", "0");
+			player.Send("click CurrentProject/preface/legalOverlay/agree"); // hotkeys are off while the terms are shown
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+			player.Send("mouse -10000 10000");
+			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
+			player.Tree("FlatUI/previewPanelRoot", "Paste (4)"); // the pose tools show for the selected clip
+			string Keys() {
+				var saved = ProjectDeserializer.Deserialize(project).Timeline.Tracks[0].Clips.SelectMany(c => c.SalientBody.Poses);
+				return string.Join(" ", saved.Select(p => $"{p.Frame}{(p.EditedPose.HasValue ? "edited" : "")}"));
+			}
+			void Saved(string keys) {
+				player.Send("key ctrl+s");
+				var timer = Stopwatch.StartNew();
+				bool Done() { try { return Keys() == keys; } catch (IOException) { return false; } } // read while being written
+				while (!Done() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
+				Assert.Equal(keys, Keys());
+			}
+			player.Send("key k");
+			player.Send("key ctrl+shift+c");
+			player.Send("key rightarrow");
+			player.Send("key ctrl+shift+v");
+			Saved("0 1edited");
+			player.Send("key shift+r");
+			Saved("0 1");
 		}
 
 		[Fact]
