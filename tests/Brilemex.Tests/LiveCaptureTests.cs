@@ -99,7 +99,8 @@ namespace Brilemex.Tests {
 
 			project.ProjectData.IsRecordingSelected = true;
 			project.ProjectData.SelectedWebcam = unplugged;
-			MainScene.Frames(0.1);
+			// The panel is read right after the frame that deselected the webcam.
+			for (var frame = 0; frame < 20 && project.ProjectData.SelectedWebcam != null; frame++) MainScene.Frames(0);
 
 			Assert.Null(project.ProjectData.SelectedWebcam);
 			Assert.False(project.Overlay.IsRecordingActive);
