@@ -53,7 +53,7 @@ namespace Player
         {
             var python = Path.Combine(Application.persistentDataPath, "Modules", "Installed", "Python", "python");
             Directory.CreateDirectory(Path.GetDirectoryName(python));
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Worker", "python"), python, true);
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "Worker", "python"), python, true);
             File.SetUnixFileMode(python, File.GetUnixFileMode(python) | UnixFileMode.UserExecute);
             InstallVideoModule(Path.GetDirectoryName(Path.GetDirectoryName(python)));
         }

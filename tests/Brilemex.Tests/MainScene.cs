@@ -31,19 +31,15 @@ namespace Brilemex.Tests {
 			var here = new DirectoryInfo(AppContext.BaseDirectory);
 			var root = here;
 			while (!File.Exists(Path.Combine(root.FullName, "Brilemex.sln"))) root = root.Parent;
-			var installed = ModuleInstaller.InstalledModulesPath;
-			Directory.CreateDirectory(Path.Combine(installed, "Python"));
-			File.Copy(Path.Combine(root.FullName, "stubs", "Worker", "python"), Path.Combine(installed, "Python", "python"), true);
 			Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Force", "modules"));
-			foreach (var tool in new[] { "ffmpeg", "ffprobe" }) {
-				File.Delete(Path.Combine(installed, tool + ".exe"));
-				File.CreateSymbolicLink(Path.Combine(installed, tool + ".exe"), "/usr/bin/" + tool);
-			}
 			// The tests' own CurrentProject steps out of the stand-in's object list, so that the scene's lookups find the
 			// scene's; it comes back when the scene goes.
 			foreach (var other in others) Objects.Remove(other.gameObject);
 			var player = Path.Combine(root.FullName, "stubs", "Player", "bin", here.Parent.Name, here.Name, "Player.dll");
-			Assembly.LoadFrom(player).GetType("Player.Scenes").GetMethod("Load").Invoke(null, new object[] { "Main" });
+			var assembly = Assembly.LoadFrom(player);
+			// Main first stands for an install whose modules are in place, laid out as the player does.
+			assembly.GetType("Player.Program").GetMethod("InstallWorker", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+			assembly.GetType("Player.Scenes").GetMethod("Load").Invoke(null, new object[] { "Main" });
 			Project = Object.FindAnyObjectByType<CurrentProject>();
 			Frames(0.1);
 		}
