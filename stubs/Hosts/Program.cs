@@ -64,7 +64,7 @@ namespace Hosts
         static void WriteZip(string path, string[] entries)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
+            using var zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create);
             foreach (var entry in entries)
             {
                 var parts = entry.Split('=');

@@ -77,9 +77,11 @@ namespace Brilemex.Tests
         }
 
         [Fact]
-        public void FirstStart_InstallsTheServersModulesAndLoadsMain()
+        public void FirstStart_InstallsTheServersModulesAndLoadsMain_FromTheServerStartedAgainOnItsFolder()
         {
-            using var player = Player(server.Url);
+            server.Dispose();
+            using var again = new global::Hosts.Server(folder, FreePort());
+            using var player = Player(again.Url);
             var (_, output) = player.Run("Brilemex Version");
             Assert.Contains("Installed compass2.", output);
             Assert.Contains("Brilemex Version", output); // Main's CurrentProject has started
