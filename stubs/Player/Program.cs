@@ -78,7 +78,7 @@ namespace Player
         // Each panel's title, text, yes and no by their objects' names.
         static readonly (string panel, string title, string text, string yes, string no)[] Prompts = {
             ("ErrorPanel", "titleText", "messageText", "okButton", null), ("DialogPanel", "Title", "Question", "Yes", "No"),
-            ("ConfirmVideoConversionPanel", null, "Text", "Yes", "No") };
+            ("ConfirmVideoConversionPanel", null, "Text", "Yes", "No"), ("DisappearingTextPopUpPanel", null, "Text", "DoneButton", null) };
 
         static Component ShowMessages(Component shown, string line, bool inputEnded)
         {
@@ -86,13 +86,16 @@ namespace Player
             if (panel == null) return null;
             var texts = panel.GetComponentsInChildren<TMP_Text>(true);
             var no = prompt.no != null && Button(panel, prompt.no) != null;
-            if (panel != shown)
-                Console.WriteLine((prompt.title != null ? $"[{Text(texts, prompt.title)}] " : "") + Text(texts, prompt.text) + (no ? $" ({Text(texts, prompt.yes + "Text") ?? prompt.yes} / {Text(texts, prompt.no + "Text") ?? prompt.no})" : ""));
+            // A notification shown while the last is still up is printed too.
+            var message = (prompt.title != null ? $"[{Text(texts, prompt.title)}] " : "") + Text(texts, prompt.text) + (no ? $" ({Text(texts, prompt.yes + "Text") ?? prompt.yes} / {Text(texts, prompt.no + "Text") ?? prompt.no})" : "");
+            if (panel != shown || message != s_Printed) Console.WriteLine(s_Printed = message);
             var answer = line?.Trim() is "" or "ok" || inputEnded && prompt.no == null ? prompt.yes : line?.Trim() == "no" && no ? prompt.no : null;
             if (answer == null || Button(panel, answer) is not Button button) return panel;
             button.onClick.Invoke();
             return null;
         }
+
+        static string s_Printed;
 
         static Button Button(Component panel, string name) => panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.name == name);
 
@@ -126,6 +129,7 @@ namespace Player
                     case "click": Click(Object(rest)); break;
                     case "drag": var xy = rest.Split(' '); Drag(Object(string.Join(' ', xy[..^2])), xy[^2], xy[^1]); break;
                     case "set": var at = rest.IndexOf('='); Set(Object(rest.Substring(0, at).Trim()), rest.Substring(at + 1).Trim()); break;
+                    case "close": Application.Quit(); break; // the window's close button: the program may keep it open (wantsToQuit)
                     case "tree": foreach (var go in rest == "" ? Roots() : new[] { Object(rest) }) Tree(go.transform, ""); break;
                 }
             }
@@ -327,9 +331,12 @@ namespace Player
             var popUps = Blank(flatUi.transform, "PopUps");
             popUps.AddComponent(Class("AwakeAndDisableAllChildren"));
             Child(popUps, "RenameTakePopUpPanel", false);
-            // The quit prompt for unsaved changes; its window starts hidden.
+            Child(popUps, "DisappearingTextPopUpPanel", false);
+            // The quit prompt for unsaved changes: its buttons in its window, which starts hidden.
             var askToSave = Child(flatUi, "AskToSaveOnQuit");
-            askToSave.transform.Find("exitGO").gameObject.SetActive(false);
+            var exitGo = askToSave.transform.Find("exitGO");
+            foreach (var button in new[] { "exitWithoutSavingButton", "saveAndQuitButton", "saveAsAndQuitButton" }) Field(askToSave, button).transform.SetParent(exitGo, false);
+            exitGo.gameObject.SetActive(false);
             // Each viewport camera renders through the Camera on its gizmo transform (UnityLikeCamera.MainCamera), which sits
             // under the pivot it orbits (UnityLikeCamera.ResetCameraFollowRoot).
             var cameraType = Class("UnityLikeCamera");
@@ -341,6 +348,12 @@ namespace Player
                     t.gameObject.AddComponent<Camera>();
                     t.SetParent((Transform)pivot.GetValue(camera), false);
                 }
+            // The terms' title, and their text in the content of a vertical scroller; LegalOverlayPanel.OnEnable fills them.
+            foreach (Component legal in Object.FindObjectsByType(Class("LegalOverlayPanel"), FindObjectsInactive.Include, FindObjectsSortMode.None))
+            {
+                Blank(legal.transform, "Title").AddComponent<TextMeshProUGUI>();
+                Blank(((ScrollRect)Make(Blank(legal.transform, "Scroll View"), typeof(ScrollRect))).content, "Text").AddComponent<TextMeshProUGUI>();
+            }
             // The start's overlays are saved hidden; Preface opens the one the licence flow needs.
             foreach (var overlay in new[] { "LegalOverlayPanel", "LicenseOverlayPanel", "OnboardingOverlayPanel" })
                 foreach (var o in Object.FindObjectsByType(Class(overlay), FindObjectsInactive.Include, FindObjectsSortMode.None))
