@@ -21,7 +21,7 @@ namespace Brilemex.Tests {
 		}
 
 		/// <summary>The player on "Main" as a process; its input is the console's lines.</summary>
-		private sealed class Player : IDisposable {
+		internal sealed class Player : IDisposable {
 			private readonly Process process = new Process();
 			private readonly StringBuilder output = new StringBuilder();
 
@@ -47,6 +47,8 @@ namespace Brilemex.Tests {
 			public string Output { get { lock (output) return output.ToString(); } }
 
 			public void Send(string line) => process.StandardInput.WriteLine(line);
+
+			public bool Quits() => process.WaitForExit(60000);
 
 			/// <summary>Prints the hierarchy at the path until it holds the text (or, if not <paramref name="present"/>, until it
 			/// is printed without it).</summary>
