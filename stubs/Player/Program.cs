@@ -156,11 +156,14 @@ namespace Player
         /// <summary>The active object at this path of names from a root object ('/' between them).</summary>
         static GameObject Object(string path)
         {
-            var names = path.Split('/', 2);
-            foreach (var root in Roots().Where(r => r.name == names[0]))
-                if ((names.Length == 1 ? root.transform : root.transform.Find(names[1])) is Transform t && t.gameObject.activeInHierarchy) return t.gameObject;
+            foreach (var root in Roots())
+                if (Find(root.transform, path) is Transform t) return t.gameObject;
             throw new ArgumentException("no active object at this path");
         }
+
+        // The active object at the path from t; a name may hold '/' itself ("Forward/Back row").
+        static Transform Find(Transform t, string path) => !t.gameObject.activeSelf ? null : path == t.name ? t
+            : path.StartsWith(t.name + "/") ? t.Cast<Transform>().Select(c => Find(c, path.Substring(t.name.Length + 1))).FirstOrDefault(c => c != null) : null;
 
         static PointerEventData Pointer() => new PointerEventData(EventSystem.current) { position = s_Pointer, button = PointerEventData.InputButton.Left, clickCount = 1 };
 
@@ -310,6 +313,31 @@ namespace Player
                     var method = project.GetType().GetMethod(import);
                     Blank(files.transform, import).AddComponent<Button>().onClick.AddListener(() => method.Invoke(project, null));
                 }
+            }
+            // The Environment tab's light sliders run over the ranges DirectionalLightController maps: elevation 0-180, azimuth
+            // 0-360.
+            foreach (Component environment in Object.FindObjectsByType(Class("EnvironmentTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
+            {
+                ((Slider)Field(environment, "lightElevationSlider")).maxValue = 180;
+                ((Slider)Field(environment, "lightAzimuthSlider")).maxValue = 360;
+            }
+            // The Options tab holds the setting controls: a toggle for each setting PersistentSettingsToggle maps (named after
+            // its key), finger and wrist tracking, VTuber mode, the camera's field of view (a camera's range, 1-179) and the
+            // pipeline.
+            foreach (Component options in Object.FindObjectsByType(Class("SettingsTab"), FindObjectsInactive.Include, FindObjectsSortMode.None))
+            {
+                var entry = Class("PersistentSettingsToggle").GetField("Entry", BindingFlags.Instance | BindingFlags.NonPublic);
+                var setting = entry.DeclaringType.GetProperty("PersistentSettingsEntry", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (var option in Enum.GetValues(entry.FieldType))
+                {
+                    var toggle = Child(options.gameObject, "PersistentSettingsToggle");
+                    entry.SetValue(toggle, option);
+                    try { toggle.name = (string)setting.PropertyType.GetProperty("Key3").GetValue(setting.GetValue(toggle)); }
+                    catch (TargetInvocationException) { Object.DestroyImmediate(toggle.gameObject); } // an option the switch doesn't map
+                }
+                foreach (var control in new[] { "FingerTrackingToggle", "WristTrackingToggle", "VTuberModeToggle", "PersistentSettingsPipeline" }) Child(options.gameObject, control);
+                var fov = (Slider)Field(Child(options.gameObject, "CameraFOV"), "FOVSlider");
+                (fov.minValue, fov.maxValue) = (1, 179);
             }
             // The context panel finds its panels among its children: the clip's, and the rig's with its settings on its first tab.
             var context = Field(ui, "contextPanel");
