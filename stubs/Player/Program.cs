@@ -208,6 +208,21 @@ namespace Player
             else throw new ArgumentException("no slider, toggle, dropdown or text field there");
         }
 
+        /// <summary>Where on the screen a shown camera image shows the point: within the image's rect, as the camera sees it.</summary>
+        static Vector2? Seen(Vector3 point)
+        {
+            var corners = new Vector3[4];
+            foreach (var image in UnityEngine.Object.FindObjectsByType<RawImage>(FindObjectsSortMode.None))
+                foreach (var camera in UnityEngine.Object.FindObjectsByType<Camera>(FindObjectsSortMode.None))
+                    if (image.texture != null && image.texture == camera.targetTexture && camera.WorldToViewportPoint(point) is var v
+                        && v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f)
+                    {
+                        image.rectTransform.GetWorldCorners(corners);
+                        return new Vector2(Mathf.Lerp(corners[0].x, corners[2].x, v.x), Mathf.Lerp(corners[0].y, corners[2].y, v.y));
+                    }
+            return null;
+        }
+
         /// <summary>Prints the active hierarchy: each object's name, its controls with their values, and its visible text.</summary>
         static void Tree(Transform t, string indent)
         {
@@ -223,6 +238,7 @@ namespace Player
                     case TMP_Text text when !string.IsNullOrEmpty(text.text): parts.Add($"\"{text.text.Replace("\n", " ")}\""); break;
                     case Light light: parts.Add($"[light {light.transform.eulerAngles}]"); break;
                     case Camera camera: parts.Add($"[camera {camera.transform.position} {camera.transform.eulerAngles}]"); break;
+                    case Collider collider when Seen(collider.transform.position) is Vector2 at: parts.Add(FormattableString.Invariant($"[seen at {at.x:0.0} {at.y:0.0}]")); break;
                     case MonoBehaviour mb when mb.GetType().Assembly == Scenes.Program: parts.Add(mb.GetType().Name); break;
                 }
             Console.WriteLine($"{indent}{t.name} {string.Join(" ", parts)}".TrimEnd());

@@ -46,10 +46,17 @@ namespace Brilemex.Panels
             preview.Scroll += ev => camera.Zoom(ev.scrollDelta.y, 10f);
 
             // Any click switches the active take to Timeline; only a left double click also
-            // toggles the take video panel.
+            // toggles the take video panel. A left click on a gizmo (layer 3) raises its Clicked:
+            // the ray goes from the camera through the pointer's point of the image.
             void OnClick(PointerEventData ev)
             {
                 currentProject.ActiveTake = BrilemexProject.Mode.Timeline;
+                var r = rectTransform.rect;
+                if (ev != null && ev.button == PointerEventData.InputButton.Left
+                    && RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, ev.position, null, out var local)
+                    && Physics.Raycast(camera.MainCamera.ViewportPointToRay(new Vector2((local.x - r.x) / r.width, (local.y - r.y) / r.height)), out var hit, float.PositiveInfinity, 1 << 3)
+                    && hit.collider.GetComponent<Gizmo>() is { } gizmo)
+                    gizmo.RaiseClicked();
                 if (ev != null && ev.button == PointerEventData.InputButton.Left && ev.clickCount == 2)
                 {
                     doubleClick?.Invoke();

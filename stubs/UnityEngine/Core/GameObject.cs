@@ -212,7 +212,8 @@ namespace UnityEngine
             switch (type)
             {
                 case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-                case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
+                case PrimitiveType.Capsule:
+                case PrimitiveType.Cylinder: go.AddComponent<CapsuleCollider>(); break;
                 case PrimitiveType.Plane:
                 case PrimitiveType.Quad: go.AddComponent<MeshCollider>(); break;
                 default: go.AddComponent<BoxCollider>(); break;

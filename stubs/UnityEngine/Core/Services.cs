@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: PlayerPrefs (a file under persistentDataPath), Resources (blank placeholders for missing art),
-// SystemInfo (this machine, no GPU), settings, Random, layers, Physics (no colliders are hit), RectTransformUtility and small helpers.
+// SystemInfo (this machine, no GPU), settings, Random, layers, Physics (rays hit sphere, capsule and box colliders), RectTransformUtility and small helpers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -239,15 +239,112 @@ namespace UnityEngine
         public Rigidbody rigidbody => null;
     }
 
-    /// <summary>No physics scene is simulated: no ray or box hits a collider.</summary>
+    /// <summary>No physics scene is simulated: rays hit the active, enabled sphere, capsule and box colliders on the masked
+    /// layers (a mesh collider as its mesh's bounds box); overlaps find none.</summary>
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) => false;
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) => new RaycastHit[0];
+        public const int DefaultRaycastLayers = -5;
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            var hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default;
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) => Raycast(ray, out _, maxDistance, layerMask);
+
+        /// <summary>Every hit along the ray, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in Object.FindObjectsByType<Collider>(FindObjectsSortMode.None))
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && Hit(c, ray, out var t, out var n) && t <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, point = ray.GetPoint(t), normal = n, distance = t });
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        static bool Hit(Collider c, Ray ray, out float t, out Vector3 normal)
+        {
+            var tr = c.transform;
+            var scale = tr.lossyScale;
+            scale = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
+            switch (c)
+            {
+                case SphereCollider s:
+                    var centre = tr.TransformPoint(s.center);
+                    return Sphere(ray, centre, s.radius * Mathf.Max(scale.x, Mathf.Max(scale.y, scale.z)), out t, out normal);
+                case CapsuleCollider k:
+                {
+                    // The axis is the local X, Y or Z; the radius scales with the larger of the two other axes.
+                    var axis = k.direction == 0 ? tr.right : k.direction == 2 ? tr.forward : tr.up;
+                    float along = scale[k.direction], across = Mathf.Max(scale[(k.direction + 1) % 3], scale[(k.direction + 2) % 3]);
+                    float r = k.radius * across, half = Mathf.Max(0f, k.height * along / 2f - r);
+                    var o = tr.TransformPoint(k.center);
+                    return Capsule(ray, o - axis * half, o + axis * half, r, out t, out normal);
+                }
+                case BoxCollider b: return Box(ray, tr, new Bounds(b.center, b.size), out t, out normal);
+                case MeshCollider m when (m.sharedMesh ?? m.GetComponent<MeshFilter>()?.sharedMesh) is Mesh mesh:
+                    return Box(ray, tr, mesh.bounds, out t, out normal);
+            }
+            t = 0f; normal = Vector3.zero;
+            return false;
+        }
+
+        // The near root of |o + t d - c| = r; a ray from inside hits nothing, as in Unity.
+        static bool Sphere(Ray ray, Vector3 c, float r, out float t, out Vector3 normal)
+        {
+            var oc = ray.origin - c;
+            float b = Vector3.Dot(oc, ray.direction), h = b * b - (oc.sqrMagnitude - r * r);
+            t = h >= 0f ? -b - Mathf.Sqrt(h) : -1f;
+            normal = ((ray.origin + ray.direction * t) - c).normalized;
+            return t >= 0f;
+        }
+
+        // The nearest of the side (a cylinder between the ends) and the two end spheres.
+        static bool Capsule(Ray ray, Vector3 a, Vector3 b, float r, out float t, out Vector3 normal)
+        {
+            t = float.PositiveInfinity; normal = Vector3.zero;
+            var ba = b - a; var oa = ray.origin - a;
+            float baba = Vector3.Dot(ba, ba), bard = Vector3.Dot(ba, ray.direction), baoa = Vector3.Dot(ba, oa);
+            float qa = baba - bard * bard, qb = baba * Vector3.Dot(ray.direction, oa) - baoa * bard, qc = baba * oa.sqrMagnitude - baoa * baoa - r * r * baba;
+            if (qa > 1e-12f && qb * qb - qa * qc >= 0f)
+            {
+                var side = (-qb - Mathf.Sqrt(qb * qb - qa * qc)) / qa;
+                var y = baoa + side * bard;
+                if (side >= 0f && y >= 0f && y <= baba) { t = side; normal = (ray.GetPoint(side) - (a + ba * (y / baba))).normalized; }
+            }
+            foreach (var end in new[] { a, b })
+                if (Sphere(ray, end, r, out var te, out var ne) && te < t) { t = te; normal = ne; }
+            return !float.IsPositiveInfinity(t);
+        }
+
+        // The slabs of the box in its own space; the affine map keeps the ray's parameter, so t is the world distance.
+        static bool Box(Ray ray, Transform tr, Bounds box, out float t, out Vector3 normal)
+        {
+            var m = tr.worldToLocalMatrix;
+            Vector3 o = m.MultiplyPoint3x4(ray.origin), d = m.MultiplyVector(ray.direction), n = Vector3.zero;
+            float near = 0f, far = float.PositiveInfinity;
+            t = 0f; normal = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-12f) { if (o[i] < box.min[i] || o[i] > box.max[i]) return false; continue; }
+                float t0 = (box.min[i] - o[i]) / d[i], t1 = (box.max[i] - o[i]) / d[i];
+                var face = Vector3.zero; face[i] = d[i] > 0f ? -1f : 1f;
+                if (t0 > t1) (t0, t1) = (t1, t0);
+                if (t0 > near) { near = t0; n = face; }
+                far = Mathf.Min(far, t1);
+                if (near > far) return false;
+            }
+            if (n == Vector3.zero) return false; // from inside
+            t = near;
+            normal = tr.TransformDirection(n);
+            return true;
+        }
+
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = -1) => new Collider[0];
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => new Collider[0];
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);

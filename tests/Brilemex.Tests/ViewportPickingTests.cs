@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Linq;
+using Brilemex.Serialization;
+using Xunit;
+
+namespace Brilemex.Tests {
+	public class ViewportPickingTests : IDisposable {
+		private readonly PlayerTests files = new PlayerTests();
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "brilemex-picking-" + Guid.NewGuid());
+
+		public ViewportPickingTests() => Directory.CreateDirectory(dir);
+
+		public void Dispose() {
+			files.Dispose();
+			try { Directory.Delete(dir, true); } catch (IOException) { }
+		}
+
+		/// <summary>The humanoid with a body mesh (one triangle from the feet to the head), so the viewport's presets frame it.</summary>
+		private string Character() {
+			var path = ExportTests.WriteHumanoidGlb(dir);
+			var model = SharpGLTF.Schema2.ModelRoot.Load(path);
+			var corners = new[] { -0.5f, 0, 0, 0.5f, 0, 0, 0, 1.8f, 0 };
+			var bytes = new byte[corners.Length * 4];
+			Buffer.BlockCopy(corners, 0, bytes, 0, bytes.Length);
+			var positions = model.CreateAccessor("POSITION");
+			positions.SetVertexData(model.UseBufferView(bytes, 0, null, 0, SharpGLTF.Schema2.BufferMode.ARRAY_BUFFER), 0, 3, new SharpGLTF.Memory.AttributeFormat(SharpGLTF.Schema2.DimensionType.VEC3));
+			positions.UpdateBounds();
+			var mesh = model.CreateMesh("Body");
+			mesh.CreatePrimitive().SetVertexAccessor("POSITION", positions);
+			model.DefaultScene.CreateNode("Body").Mesh = mesh;
+			model.SaveGLB(path);
+			return path;
+		}
+
+		private const string Viewport = "FlatUI/previewPanelRoot/VStack/HStack (4)/ZStack (0)/CameraImage (0)";
+
+		/// <summary>The player on the project with the character's clip selected (a box over the timeline), terms accepted.</summary>
+		private MainSceneScreensTests.Player Open(string project) {
+			var player = new MainSceneScreensTests.Player(dir, null, "-p", project, "-a", "0");
+			player.Send("click CurrentProject/preface/legalOverlay/agree"); // hotkeys are off while the terms are shown
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+			player.Send("mouse -10000 10000");
+			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tmpClipName");
+			return player;
+		}
+
+		/// <summary>Clicks the viewport where it shows the gizmo (the tree gives its point on the screen).</summary>
+		private static void ClickGizmo(MainSceneScreensTests.Player player, string gizmo) {
+			player.Tree(gizmo, "[seen at ");
+			var shown = player.Output.Substring(player.Output.LastIndexOf(gizmo + " "));
+			shown = shown.Substring(shown.IndexOf("[seen at ") + 9);
+			player.Send("mouse " + shown.Substring(0, shown.IndexOf(']')));
+			player.Send("click " + Viewport);
+		}
+
+		private static T Saved<T>(MainSceneScreensTests.Player player, string project, Func<SerializedProject, T> read, T expected) {
+			player.Send("key ctrl+s");
+			var timer = System.Diagnostics.Stopwatch.StartNew();
+			T Read() { try { return read(ProjectDeserializer.Deserialize(project)); } catch (Exception) { return default; } } // not yet saved, or being written
+			while (!Equals(Read(), expected) && timer.Elapsed < TimeSpan.FromSeconds(30)) System.Threading.Thread.Sleep(200);
+			return Read();
+		}
+
+		[Fact]
+		public void AClickOnARigAdjustmentBoneSelectsItForThePositionSlider() {
+			var project = files.WriteProject("a.brilemex", Character());
+			using var player = Open(project);
+			const string tabs = "FlatUI/contextPanel/clipContextView/menuNavigator/parent";
+			player.Send($"click {tabs}/tabRigAdjustment/mainButton");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
+			ClickGizmo(player, "RigAdjustmentChestGizmo");
+			player.Send("set FlatUI/contextPanel/clipContextView/tabRigAdjustment/positionXSlider = 0.5");
+			var chest = Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].AvatarPoseOffsets.Values.Single()[(int)UnityEngine.HumanBodyBones.Chest].X, 0.5f);
+			Assert.Equal(0.5f, chest);
+		}
+
+		[Fact]
+		public void Explore() {
+			var project = files.WriteProject("a.brilemex", Character());
+			using var player = new MainSceneScreensTests.Player(dir, null, "-p", project, "-a", "0");
+			player.Send("click CurrentProject/preface/legalOverlay/agree");
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
+			player.Send("mouse -10000 10000");
+			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tmpClipName");
+			const string tabs = "FlatUI/contextPanel/clipContextView/menuNavigator/parent";
+			player.Send($"click {tabs}/tabRigAdjustment/mainButton");
+			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
+			System.Threading.Thread.Sleep(1000);
+			player.Send("tree");
+			System.Threading.Thread.Sleep(3000);
+			File.WriteAllText("/tmp/t34/out.txt", player.Output);
+		}
+	}
+}
