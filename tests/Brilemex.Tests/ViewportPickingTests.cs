@@ -5,6 +5,7 @@ using Brilemex.Serialization;
 using Xunit;
 
 namespace Brilemex.Tests {
+	/// <summary>Picking in the viewport ("Main" through the player's console): a click where the viewport shows a gizmo.</summary>
 	public class ViewportPickingTests : IDisposable {
 		private readonly PlayerTests files = new PlayerTests();
 		private readonly string dir = Path.Combine(Path.GetTempPath(), "brilemex-picking-" + Guid.NewGuid());
@@ -74,24 +75,6 @@ namespace Brilemex.Tests {
 			player.Send("set FlatUI/contextPanel/clipContextView/tabRigAdjustment/positionXSlider = 0.5");
 			var chest = Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].AvatarPoseOffsets.Values.Single()[(int)UnityEngine.HumanBodyBones.Chest].X, 0.5f);
 			Assert.Equal(0.5f, chest);
-		}
-
-		[Fact]
-		public void Explore() {
-			var project = files.WriteProject("a.brilemex", Character());
-			using var player = new MainSceneScreensTests.Player(dir, null, "-p", project, "-a", "0");
-			player.Send("click CurrentProject/preface/legalOverlay/agree");
-			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
-			player.Send("mouse -10000 10000");
-			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
-			player.Tree("FlatUI/contextPanel/clipContextView", "tmpClipName");
-			const string tabs = "FlatUI/contextPanel/clipContextView/menuNavigator/parent";
-			player.Send($"click {tabs}/tabRigAdjustment/mainButton");
-			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
-			System.Threading.Thread.Sleep(1000);
-			player.Send("tree");
-			System.Threading.Thread.Sleep(3000);
-			File.WriteAllText("/tmp/t34/out.txt", player.Output);
 		}
 	}
 }
