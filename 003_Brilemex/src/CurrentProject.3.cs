@@ -99,6 +99,8 @@ namespace Brilemex
                     {
                         track.Clips[i].Avatar = Selection.SelectedRig ?? ProjectData.Brilemexs.FirstOrDefault();
                     }
+                    // Its pose offsets go with it: a clip is saved with the offsets of the project's rigs only.
+                    track.Clips[i].AvatarPoseOffsets.Remove(brilemex);
                 }
             }
 

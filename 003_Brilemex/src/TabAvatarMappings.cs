@@ -229,7 +229,7 @@ namespace Brilemex
             }
 
             // The binding is kept so OnDestroy can dispose it.
-            m_AllEventBindings.Add(new Reaction(() => OnBrilemexChanged, null, null));
+            m_AllEventBindings.Add(new Reaction(OnBrilemexChanged, null, null));
         }
         private void OnEnable()
         {

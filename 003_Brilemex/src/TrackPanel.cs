@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Brilemex
 {
     /// <summary>
-    /// Clicking an empty part of a track clears every kind of selection held by the project: notes,
-    /// salient gestures and labels.
+    /// Clicking an empty part of a track clears the selected clips. A salient row's click comes here
+    /// too (its Clicked), after the row has set or cleared its own selection, which stands.
     /// </summary>
     public sealed class TrackPanel : MonoBehaviour, IPointerClickHandler
     {
@@ -26,12 +26,9 @@ namespace Brilemex
         {
             ActiveProject.ProjectData.ClearSelectedClips();
 
-            // Highlights are refreshed here, before the gesture selection below is set to null.
+            // Highlights are refreshed here, after a row's click has set the selection.
             foreach (var track in salientGestureTracks)
                 track.RefreshHighlight();
-
-            ActiveProject.ProjectData.SelectedSalientRegion = null;
-            ActiveProject.ProjectData.SelectedTrack = null;
         }
     }
 }

@@ -317,6 +317,14 @@ namespace Player
             var rig = Child(context.gameObject, "RigContextPanel");
             Child(Field(rig, "Tab1").gameObject, "TabRigSettings");
             BoneButtons(Field(rig, "Mappings"));
+            // FlatUI shows one of them for each mode (RefreshViewportDisplayState): its display objects are the clip's, the
+            // rig's and the take's view.
+            foreach (var (display, view) in new[] { ("clipContextPanelBackdrop", Field(ui, "clipContextView")), ("placeholderDisplay", rig), ("imageDisplay", Field(context, "TakePreview")) })
+            {
+                var field = ui.GetType().GetField(display, BindingFlags.Instance | BindingFlags.NonPublic);
+                Object.DestroyImmediate((GameObject)field.GetValue(ui));
+                field.SetValue(ui, view.gameObject);
+            }
             // The left column's tabs: the rigs on the first, the takes on the second (FlatUI keeps the selected track or take
             // only while its tab is shown).
             var left = Field(Field(ui, "leftPanel"), "cts");
