@@ -21,7 +21,7 @@ namespace Brilemex.Tests {
 		}
 
 		/// <summary>The player on "Main" as a process; its input is the console's lines.</summary>
-		private sealed class Player : IDisposable {
+		internal sealed class Player : IDisposable {
 			private readonly Process process = new Process();
 			private readonly StringBuilder output = new StringBuilder();
 
