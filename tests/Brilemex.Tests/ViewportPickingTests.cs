@@ -76,5 +76,27 @@ namespace Brilemex.Tests {
 			var chest = Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].AvatarPoseOffsets.Values.Single()[(int)UnityEngine.HumanBodyBones.Chest].X, 0.5f);
 			Assert.Equal(0.5f, chest);
 		}
+
+		[Fact]
+		public void APoseEditingGizmoClickPicksItsBoneForCopyAndPaste() {
+			var project = files.WriteProject("a.brilemex", Character());
+			var moving = ProjectDeserializer.Deserialize(project);
+			moving.Timeline.Tracks[0].SalientBodyExpanded = true; // keys go on the track's shown body row
+			moving.Takes[0].AnimationBundle.Body.Body.Position.X = new UnityEngine.AnimationCurve(new UnityEngine.Keyframe(0, 0), new UnityEngine.Keyframe(1 / 30f, 0.5f));
+			ProjectDeserializer.WriteToFile(moving, project, true);
+			using var player = Open(project);
+			player.Send("key k"); // before the click, which leaves the Takes mode that the key needs
+			ClickGizmo(player, "PoseEditingLeftHand");
+			player.Send("key ctrl+shift+c");
+			player.Send("key ctrl+shift+v");
+			player.Send("key rightarrow");
+			player.Send("key ctrl+shift+v");
+			// The take moves the body 0.5 between frames 0 and 1 (the stand-in humanoid moves its bones by the body alone). With
+			// the left hand alone picked, the paste at 1 leaves the spine handle, an unpicked extremity, as frame 1 has it, and the
+			// hand's saved goal is frame 0's; with nothing picked it covers all extremity bones, the spine too, and the hand is 0.5 off.
+			Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].SalientBody.Poses.Count(k => k.EditedPose.HasValue), 2);
+			var keys = ProjectDeserializer.Deserialize(project).Timeline.Tracks[0].Clips[0].SalientBody.Poses;
+			Assert.Equal(keys[0].EditedPose.Value.leftHand.position.ToString(), keys[1].EditedPose.Value.leftHand.position.ToString());
+		}
 	}
 }
