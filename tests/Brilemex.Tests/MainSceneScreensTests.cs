@@ -63,10 +63,17 @@ namespace Brilemex.Tests {
 				}, text);
 			}
 
-			private void Wait(Func<bool> done, string what) {
+			/// <summary>Waits until the project file, read whole, is as <paramref name="done"/> wants it, and returns it.</summary>
+			public SerializedProject Saved(string project, Func<SerializedProject, bool> done) {
+				bool Read() { try { return done(ProjectDeserializer.Deserialize(project)); } catch (Exception) { return false; } } // not yet saved, or being written
+				Wait(Read, "saved project", 30);
+				return ProjectDeserializer.Deserialize(project);
+			}
+
+			public void Wait(Func<bool> done, string what, int seconds = 60) {
 				var timer = Stopwatch.StartNew();
 				while (!done())
-					if (process.HasExited || timer.Elapsed > TimeSpan.FromSeconds(60)) Assert.Fail($"No {what}:\n{Output}");
+					if (process.HasExited || timer.Elapsed > TimeSpan.FromSeconds(seconds)) Assert.Fail($"No {what}:\n{Output}");
 					else Thread.Sleep(100);
 			}
 
@@ -126,10 +133,7 @@ namespace Brilemex.Tests {
 				player.Send("click FlatUI/menuWindow/Files/ImportSkyboxTexture");
 				player.Tree("SkyboxImporter", "underHemisphere", false); // the image replaces the ground
 				player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
-				var timer = Stopwatch.StartNew();
-				bool Saved() { try { return ProjectDeserializer.Deserialize(project).SkyboxTextures.Count == 1; } catch (IOException) { return false; } }
-				while (!Saved() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
-				Assert.True(Saved(), player.Output);
+				player.Saved(project, p => p.SkyboxTextures.Count == 1);
 			}
 			using (var player = new Player(dir, null, project)) {
 				player.Tree("SkyboxImporter", "underHemisphere", false);
@@ -211,16 +215,11 @@ namespace Brilemex.Tests {
 			player.Send("mouse -10000 10000");
 			player.Send("drag FlatUI/timelinePanel/ScrollRect 10000 -10000");
 			player.Tree("FlatUI/previewPanelRoot", "Paste (4)"); // the pose tools show for the selected clip
-			string Keys() {
-				var saved = ProjectDeserializer.Deserialize(project).Timeline.Tracks[0].Clips.SelectMany(c => c.SalientBody.Poses);
-				return string.Join(" ", saved.Select(p => $"{p.Frame}{(p.EditedPose.HasValue ? "edited" : "")}"));
-			}
+			string Keys(SerializedProject saved) =>
+				string.Join(" ", saved.Timeline.Tracks[0].Clips.SelectMany(c => c.SalientBody.Poses).Select(p => $"{p.Frame}{(p.EditedPose.HasValue ? "edited" : "")}"));
 			void Saved(string keys) {
 				player.Send("key ctrl+s");
-				var timer = Stopwatch.StartNew();
-				bool Done() { try { return Keys() == keys; } catch (IOException) { return false; } } // read while being written
-				while (!Done() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
-				Assert.Equal(keys, Keys());
+				Assert.Equal(keys, Keys(player.Saved(project, p => Keys(p) == keys)));
 			}
 			player.Send("key k");
 			player.Send("key ctrl+shift+c");

@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
-using Brilemex.Serialization;
 using Xunit;
 
 namespace Brilemex.Tests {
@@ -32,12 +29,6 @@ namespace Brilemex.Tests {
 			return player;
 		}
 
-		private static void Until(Func<bool> done, string output) {
-			var timer = Stopwatch.StartNew();
-			while (!done() && timer.Elapsed < TimeSpan.FromSeconds(30)) Thread.Sleep(200);
-			Assert.True(done(), output);
-		}
-
 		[Fact]
 		public void RelinkInTheRigsSettingsPointsTheSavedProjectAtTheMovedFile() {
 			var moved = Path.Combine(dir, "moved.glb");
@@ -50,8 +41,7 @@ namespace Brilemex.Tests {
 			player.Send($"click {Context}/Tab1/TabRigSettings/relinkButton");
 			player.Tree("FlatUI/leftPanel/cts/m_HomeTab/RigsPanel/Content", "\"moved.glb\"");
 			player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
-			bool Saved() { try { return ProjectDeserializer.Deserialize(project).Brilemexs[0].Path == moved; } catch (IOException) { return false; } }
-			Until(Saved, player.Output);
+			player.Saved(project, p => p.Brilemexs[0].Path == moved);
 		}
 
 		[Fact]
@@ -62,7 +52,7 @@ namespace Brilemex.Tests {
 			// Hips unmapped: the rig's avatar can't be made.
 			player.Send($"set {hips} = 0");
 			player.Send($"click {Generate}/applyButton");
-			Until(() => player.Output.Contains("[Error] Avatar creation failed:"), player.Output);
+			player.Wait(() => player.Output.Contains("[Error] Avatar creation failed:"), "avatar failure", 30);
 			player.Send("ok");
 			// Generate maps it again from the rig's bones, and the avatar is made.
 			player.Send($"click {Generate}/generateButton");

@@ -56,14 +56,6 @@ namespace Brilemex.Tests {
 			player.Send("click " + Viewport);
 		}
 
-		private static T Saved<T>(MainSceneScreensTests.Player player, string project, Func<SerializedProject, T> read, T expected) {
-			player.Send("key ctrl+s");
-			var timer = System.Diagnostics.Stopwatch.StartNew();
-			T Read() { try { return read(ProjectDeserializer.Deserialize(project)); } catch (Exception) { return default; } } // not yet saved, or being written
-			while (!Equals(Read(), expected) && timer.Elapsed < TimeSpan.FromSeconds(30)) System.Threading.Thread.Sleep(200);
-			return Read();
-		}
-
 		[Fact]
 		public void AClickOnARigAdjustmentBoneSelectsItForThePositionSlider() {
 			var project = files.WriteProject("a.brilemex", Character());
@@ -73,8 +65,9 @@ namespace Brilemex.Tests {
 			player.Tree("FlatUI/contextPanel/clipContextView", "tabRigAdjustment TabRigAdjustment");
 			ClickGizmo(player, "RigAdjustmentChestGizmo");
 			player.Send("set FlatUI/contextPanel/clipContextView/tabRigAdjustment/positionXSlider = 0.5");
-			var chest = Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].AvatarPoseOffsets.Values.Single()[(int)UnityEngine.HumanBodyBones.Chest].X, 0.5f);
-			Assert.Equal(0.5f, chest);
+			float Chest(SerializedProject p) => p.Timeline.Tracks[0].Clips[0].AvatarPoseOffsets.Values.Single()[(int)UnityEngine.HumanBodyBones.Chest].X;
+			player.Send("key ctrl+s");
+			Assert.Equal(0.5f, Chest(player.Saved(project, p => Chest(p) == 0.5f)));
 		}
 
 		[Fact]
@@ -94,8 +87,8 @@ namespace Brilemex.Tests {
 			// The take moves the body 0.5 between frames 0 and 1 (the stand-in humanoid moves its bones by the body alone). With
 			// the left hand alone picked, the paste at 1 leaves the spine handle, an unpicked extremity, as frame 1 has it, and the
 			// hand's saved goal is frame 0's; with nothing picked it covers all extremity bones, the spine too, and the hand is 0.5 off.
-			Saved(player, project, p => p.Timeline.Tracks[0].Clips[0].SalientBody.Poses.Count(k => k.EditedPose.HasValue), 2);
-			var keys = ProjectDeserializer.Deserialize(project).Timeline.Tracks[0].Clips[0].SalientBody.Poses;
+			player.Send("key ctrl+s");
+			var keys = player.Saved(project, p => p.Timeline.Tracks[0].Clips[0].SalientBody.Poses.Count(k => k.EditedPose.HasValue) == 2).Timeline.Tracks[0].Clips[0].SalientBody.Poses;
 			Assert.Equal(keys[0].EditedPose.Value.leftHand.position.ToString(), keys[1].EditedPose.Value.leftHand.position.ToString());
 		}
 	}
