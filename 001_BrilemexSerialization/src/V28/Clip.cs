@@ -69,11 +69,11 @@ namespace Brilemex.Serialization.V28
         public static Clip Upgrade([NotNull] V27.Clip old, [NotNull] List <V27.Brilemex> brilemexs, Rational frameRate)
         {
             // Find returns null when no character has the clip's BrilemexId, including when
-            // BrilemexId is null, and the next line then throws NullReferenceException.
+            // BrilemexId is null, and the offsets then default to zero.
             var brilemex = brilemexs.Find(m => m.Id == old.BrilemexId);
 
-            var rotationOffset = brilemex.RotationOffset;
-            var positionOffset = brilemex.PositionOffset;
+            var rotationOffset = brilemex != null ? brilemex.RotationOffset : Vector3.zero;
+            var positionOffset = brilemex != null ? brilemex.PositionOffset : Vector3.zero;
 
             // CroppedStart is floored and CroppedEnd ceiled so the kept range never shrinks; at 30
             // fps, 1.01 s to 2.01 s becomes frames 30 to 61. Begin is floored too.
