@@ -148,15 +148,6 @@ namespace Brilemex
 				"-i");
 			startInfo.ArgumentList.Add(
 				videoAnimation.Path);
-			startInfo.ArgumentList.Add(
-				"-ss");
-			startInfo.ArgumentList.Add(
-				DurationToString(from));
-			startInfo.ArgumentList.Add(
-				"-to");
-			startInfo.ArgumentList.Add(
-				DurationToString(to));
-
 			// Corresponds to a negative start value.
 			if (from < 0f)
 			{
@@ -175,6 +166,14 @@ namespace Brilemex
 				to = duration;
 			}
 
+			startInfo.ArgumentList.Add(
+				"-ss");
+			startInfo.ArgumentList.Add(
+				DurationToString(from));
+			startInfo.ArgumentList.Add(
+				"-to");
+			startInfo.ArgumentList.Add(
+				DurationToString(to));
 			startInfo.ArgumentList.Add(
 				"-f");
 			startInfo.ArgumentList.Add(
