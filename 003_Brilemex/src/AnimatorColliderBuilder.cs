@@ -368,7 +368,7 @@ namespace Brilemex
                     CombineBoneMesh(
                         animator.gameObject,
                         bone,
-                        0.3f
+                        weightThreshold
                     );
                 boneMesh.name = bone.name;
                 // A new MeshCollider is added on each call, so building twice leaves duplicate
