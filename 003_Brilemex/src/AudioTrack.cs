@@ -46,8 +46,10 @@ namespace Brilemex
         /// <summary>Renders the waveform again from the clip.</summary>
         public void RebuildWaveform()
         {
-            // The old sprite is replaced without being destroyed here.
+            // The old sprite is destroyed once it has been replaced.
+            Sprite previous = Waveform;
             Waveform = WaveformRenderer.CreateWaveformSprite(Clip, 4096f, 30f);
+            WaveformRenderer.DestroySprite(previous);
         }
 
         public void Dispose()
