@@ -1159,8 +1159,8 @@ namespace Brilemex
 
             // Left arm
             (HumanBodyBones.LeftShoulder, "Clavicle L"),
-            (HumanBodyBones.LeftUpperArm, "UpperArm  L"),
-            (HumanBodyBones.LeftLowerArm, "Forearm  L"),
+            (HumanBodyBones.LeftUpperArm, "UpperArm L"),
+            (HumanBodyBones.LeftLowerArm, "Forearm L"),
             (HumanBodyBones.LeftHand, "Hand L"),
 
             // Right arm
