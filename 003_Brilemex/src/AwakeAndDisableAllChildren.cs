@@ -11,6 +11,8 @@ namespace Brilemex
             var array = GetComponentsInChildren<IAwakeable>(true);
             foreach (var component in array)
                 component.CustomAwake();
+            foreach (Transform child in transform)
+                child.gameObject.SetActive(false);
         }
     }
 }
