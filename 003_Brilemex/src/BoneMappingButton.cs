@@ -52,9 +52,9 @@ namespace Brilemex
             {
                 return;
             }
-            // Skips when the index is past the option count. When value equals Count it still
-            // passes, and SelectedOption would index out of range then.
-            if (dropdown.options.Count < dropdown.value)
+            // Skips when the index is at or past the option count, so SelectedOption stays in
+            // range.
+            if (dropdown.options.Count <= dropdown.value)
             {
                 return;
             }
@@ -304,9 +304,8 @@ namespace Brilemex
                 ? 0
                 : Index(rightCounterpart));
             counterpart.dropHandler.SetToggleAndTooltip(counterpart.dropdown.value != 0, counterpart.SelectedOption);
-            // The counterpart's listeners get the computed name, which can be null or missing from
-            // its options. They do not get its SelectedOption.
-            counterpart.valueChanged.Invoke(counterpart, rightCounterpart);
+            // The counterpart's listeners get the option it actually shows.
+            counterpart.valueChanged.Invoke(counterpart, counterpart.SelectedOption);
             counterpart.UpdateBoneColors();
         }
     }
