@@ -97,6 +97,9 @@ namespace Brilemex {
         /// <summary>Handle to this instance, passed to the native callback.</summary>
         GCHandle Self;
 
+        /// <summary>Delegate handed to native code, kept referenced for the process lifetime.</summary>
+        static readonly DroidCamNative.FrameCallback NativeCallback = new DroidCamNative.FrameCallback(_Callback);
+
         /// Callback actions.
         readonly UnityEvent<FrameInfo> Callbacks = new UnityEvent<FrameInfo>();
 
@@ -120,7 +123,7 @@ namespace Brilemex {
             this.Self = GCHandle.Alloc(this);
             // The decoding choice crosses to native code as an int, 1 for hardware and 0 for
             // software.
-            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), new DroidCamNative.FrameCallback(_Callback), this.HardwareDecoding ? 1 : 0);
+            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), NativeCallback, this.HardwareDecoding ? 1 : 0);
         }
 
         /// <summary>Destructor. Disposes client.</summary>
@@ -188,7 +191,7 @@ namespace Brilemex {
             this.Format = format;
             // The rebuilt client gets the same instance pointer and decoding flag, so frames still
             // reach this object's FrameReceived listeners.
-            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), new DroidCamNative.FrameCallback(_Callback), this.HardwareDecoding ? 1 : 0);
+            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), NativeCallback, this.HardwareDecoding ? 1 : 0);
         }
 
         /// <summary>Set resolution.</summary>
@@ -198,7 +201,7 @@ namespace Brilemex {
             this.Resolution = resolution;
             // Reuses Self, so the handle allocated in the constructor stays the single one that
             // Release frees.
-            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), new DroidCamNative.FrameCallback(_Callback), this.HardwareDecoding ? 1 : 0);
+            this.Handle = DroidCamNative.CreateReceiver(GCHandle.ToIntPtr(this.Self), NativeCallback, this.HardwareDecoding ? 1 : 0);
         }
 
         /// <summary>Callback (native shim).</summary>
