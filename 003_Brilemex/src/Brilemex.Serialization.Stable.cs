@@ -30,9 +30,7 @@ namespace Brilemex
                 animatable.Path = reader.ReadString();
                 var byteCount = ReadCount(reader, 1);
                 animatable.Bytes = new byte[byteCount];
-                // Stream.Read may return fewer bytes than requested, and its result is not checked
-                // here, so a truncated file can leave the tail of Bytes zeroed.
-                reader.BaseStream.Read(animatable.Bytes, 0, (int)byteCount);
+                ReadFully(reader.BaseStream, animatable.Bytes, (int)byteCount);
                 animatables.Add(animatable);
             }
             project.Animatables = animatables;
@@ -144,9 +142,9 @@ namespace Brilemex
                 throw new System.IO.EndOfStreamException();
             }
             System.Buffer.BlockCopy(sampleBytes, 0, samples, 0, (int)(sampleCount * 4UL));
-            // The sample count passed is the total across all channels as stored, and the clip is
-            // created non-streaming so SetData can fill it at once.
-            animation.AudioClip = UnityEngine.AudioClip.Create(name, samples.Length, channels, frequency, false);
+            // The stored samples are interleaved across all channels, so the per-channel length is
+            // passed, and the clip is created non-streaming so SetData can fill it at once.
+            animation.AudioClip = UnityEngine.AudioClip.Create(name, samples.Length / channels, channels, frequency, false);
             animation.AudioClip.SetData(samples, 0);
             return animation;
         }
