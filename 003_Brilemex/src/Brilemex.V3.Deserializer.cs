@@ -2181,7 +2181,7 @@ namespace Brilemex
                 var sampleCount = reader.ReadUInt64();
                 var data = new float[sampleCount];
                 Buffer.BlockCopy(reader.ReadBytes((int)(sampleCount * 4)), 0, data, 0, (int)(sampleCount * 4));
-                audioClipAnimation.AudioClip = AudioClip.Create(clipName, data.Length, channels, frequency, false);
+                audioClipAnimation.AudioClip = AudioClip.Create(clipName, data.Length / channels, channels, frequency, false);
                 audioClipAnimation.AudioClip.SetData(data, 0);
 
                 audioClipAnimations.Add(audioClipAnimation);
@@ -2486,7 +2486,7 @@ namespace Brilemex
 
                 var count = reader.ReadUInt64();
                 videoAnimation.Bytes = new byte[count];
-                reader.BaseStream.Read(videoAnimation.Bytes, 0, (int)count);
+                ReadFully(reader.BaseStream, videoAnimation.Bytes, (int)count);
 
                 videoAnimation.Duration = reader.ReadSingle();
                 videoAnimation.Width = reader.ReadInt32();
@@ -2558,7 +2558,7 @@ namespace Brilemex
 
                 var count = reader.ReadUInt64();
                 brilemex.Bytes = new byte[count];
-                reader.BaseStream.Read(brilemex.Bytes, 0, (int)count);
+                ReadFully(reader.BaseStream, brilemex.Bytes, (int)count);
 
                 brilemexs.Add(brilemex);
             }
@@ -2575,7 +2575,7 @@ namespace Brilemex
 
                 var count = reader.ReadUInt64();
                 prop.Bytes = new byte[count];
-                reader.BaseStream.Read(prop.Bytes, 0, (int)count);
+                ReadFully(reader.BaseStream, prop.Bytes, (int)count);
 
                 props.Add(prop);
             }
@@ -2936,6 +2936,21 @@ namespace Brilemex
 
                 project.Timeline = timeline;
                 return project;
+            }
+        }
+
+        private static void ReadFully(Stream stream, byte[] buffer, int count)
+        {
+            var offset = 0;
+            while (offset < count)
+            {
+                var read = stream.Read(buffer, offset, count - offset);
+                if (read <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+
+                offset += read;
             }
         }
     }
