@@ -26,7 +26,7 @@ namespace Brilemex
 
         private readonly StateCell<PlayableTake> _selectedTake = new StateCell<PlayableTake>(null, null, "SelectedTake");
         /// <summary>
-        /// A non-null take becomes the only selection and reopens the context panel. Clearing the
+        /// A non-null take becomes the only selection and reopens the context panel. Selecting a
         /// take while the Timeline section is active switches to Takes. The section change happens
         /// before the new value is stored.
         /// </summary>
@@ -43,7 +43,7 @@ namespace Brilemex
                     IsContextPanelCollapsed = false;
                 }
 
-                if (value == null && ActiveSection == Mode.Timeline)
+                if (value != null && ActiveSection == Mode.Timeline)
                     ActiveSection =
                         Mode.Takes;
                 _selectedTake.Value = value;
