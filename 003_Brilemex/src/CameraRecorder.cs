@@ -326,9 +326,9 @@ namespace Brilemex
         {
             lock (_lock)
             {
-                // Frames whose height is not three times the stride are rejected rather than
-                // copied.
-                if (frame.Height != frame.Stride * 3)
+                // Frames whose stride is not three bytes per pixel of this recorder's width are
+                // rejected rather than copied.
+                if (frame.Stride != Width * 3)
                     throw new NotSupportedException();
 
                 // Copies the byte count of this recorder's resolution, so the native frame must
