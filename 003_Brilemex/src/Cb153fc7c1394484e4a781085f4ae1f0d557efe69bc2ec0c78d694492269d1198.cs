@@ -418,7 +418,7 @@ namespace Brilemex
                 int channels = reader.ReadInt32();
                 int frequency = reader.ReadInt32();
                 float[] samples = ReadSingles(reader);
-                audio.AudioClip = AudioClip.Create(name, samples.Length, channels, frequency, false);
+                audio.AudioClip = AudioClip.Create(name, samples.Length / channels, channels, frequency, false);
                 audio.AudioClip.SetData(samples, 0);
                 return audio;
             }
