@@ -109,5 +109,10 @@ namespace Brilemex.Components
             // every later begin is dropped.
             beginDragOccured = false;
         }
+
+        private void OnDisable()
+        {
+            beginDragOccured = false;
+        }
     }
 }
