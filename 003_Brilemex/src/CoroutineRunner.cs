@@ -16,8 +16,9 @@ namespace Brilemex
         public static void RunNestedEnumerators(this IEnumerator enumerator)
         {
             _stack ??= new Stack<IEnumerator>();
+            int baseCount = _stack.Count;
             _stack.Push(enumerator);
-            while (_stack.Count > 0)
+            while (_stack.Count > baseCount)
             {
                 IEnumerator e = _stack.Pop();
                 // Parent is pushed back before the child, so the child pops first and the parent
