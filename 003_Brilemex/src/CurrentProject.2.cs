@@ -349,10 +349,11 @@ namespace Brilemex
                 LoadingOverlay.Logger.ShowError("An error occurred while loading the project.", e, null);
                 Debug.LogException(e);
                 ResetProject();
+                p = null;
             }
 
-            // ProjectPath is set even after a failed load, so it points at the file that failed to
-            // load rather than at the reset project.
+            // After a failed load ProjectPath is cleared, so it never points at the file that
+            // failed to load.
             ProjectPath = p;
             PreviewCamera.ViewRenderersBack();
             MainCamera.ViewRenderersBack();
