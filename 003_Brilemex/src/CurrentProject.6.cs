@@ -363,11 +363,14 @@ namespace Brilemex
 
                 var path = paths[i];
                 // The match is case-sensitive, so only the exact ".Brilemex" suffix takes this
-                // branch. Dictionary.Add throws if the same folder and name key is already
-                // present.
+                // branch. If the same folder and name key is already present, the path joins
+                // that group.
                 if (paths[i].EndsWith(".Brilemex"))
                 {
-                    pathsByFolder.Add((Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path)), new() { path });
+                    if (pathsByFolder.TryGetValue((Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path)), out var existingGroup))
+                        existingGroup.Add(path);
+                    else
+                        pathsByFolder.Add((Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path)), new() { path });
                     continue;
                 }
 
@@ -411,7 +414,7 @@ namespace Brilemex
                     if (brilemexExists && path.EndsWith(".Brilemex"))
                     {
                         convertedSoFar++;
-                        convertedCallback(paths.Where(x => x.Contains(Path.GetFileNameWithoutExtension(x))).ToList());
+                        convertedCallback(sameFileName.ToList());
                         continue;
                     }
 
