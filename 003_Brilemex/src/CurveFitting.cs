@@ -308,8 +308,8 @@ namespace Brilemex
 
             }
 
-            var prefix = startIndex != -1 ? keys[..startIndex] : Array.Empty<Keyframe>();
-            var suffix = endIndex != -1 && endIndex < keys.Length - 1 ? keys[(endIndex + 1)..] : Array.Empty<Keyframe>();
+            var prefix = startIndex != -1 ? keys[..startIndex] : keys.Where(k => k.time < startTime).ToArray();
+            var suffix = endIndex != -1 && endIndex < keys.Length - 1 ? keys[(endIndex + 1)..] : keys.Where(k => k.time > endTime).ToArray();
 
             curveX.keys = prefix.Concat(salientKeyframes).Concat(suffix).ToArray();
         }
