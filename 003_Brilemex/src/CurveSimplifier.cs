@@ -43,14 +43,14 @@ namespace Brilemex
                     if (keyframe.Item2[i].Visibility <= 0)
                         continue;
 
-                    if (j == 2)
+                    if (j == 4)
                     {
-                        Array.Copy(positions, 1, positions, 0, 1);
-                        Array.Copy(frames, 1, frames, 0, 1);
-                        Array.Copy(values, 1, values, 0, 1);
-                        Array.Copy(velocities, 1, velocities, 0, 1);
-                        Array.Copy(accels, 1, accels, 0, 1);
-                        Array.Copy(jerks, 1, jerks, 0, 1);
+                        Array.Copy(positions, 1, positions, 0, 3);
+                        Array.Copy(frames, 1, frames, 0, 3);
+                        Array.Copy(values, 1, values, 0, 3);
+                        Array.Copy(velocities, 1, velocities, 0, 3);
+                        Array.Copy(accels, 1, accels, 0, 3);
+                        Array.Copy(jerks, 1, jerks, 0, 3);
 
                         j--;
                     }
