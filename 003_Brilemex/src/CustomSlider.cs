@@ -81,7 +81,7 @@ namespace Brilemex {
             }
 
             // Will update the text
-            OnSliderValueChangeHandler(valueOfSliderFinger);
+            OnSliderValueChangeHandler(ValueSlider.value);
         }
 
         /// <summary>
