@@ -76,7 +76,7 @@ namespace Brilemex
 
         public T Find(Predicate<T> match)
         {
-            return Array.Find(items, i => match(i.Value))!.Value;
+            return Array.Find(items, i => match(i.Value)) is { } cell ? cell.Value : default!;
         }
 
         public bool Exists(Predicate<T> match)
@@ -335,7 +335,7 @@ namespace Brilemex
             // because the result depends on them. The lambda then reads each visited item cell
             // only up to the first match.
             count.RecordAccess();
-            return items.Find(i => match(i.Value)).Value;
+            return items.Find(i => match(i.Value)) is { } cell ? cell.Value : default!;
         }
 
         public bool Exists(Predicate<T> match)
@@ -471,6 +471,12 @@ namespace Brilemex
 
         public bool Remove(KeyValuePair<TKey, TValue> item)
         {
+            if (!items.TryGetValue(item.Key, out var cell)
+                || !EqualityComparer<TValue>.Default.Equals(cell.Value, item.Value))
+            {
+                return false;
+            }
+
             return Remove(item.Key);
         }
 
