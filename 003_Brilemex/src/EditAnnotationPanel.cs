@@ -33,7 +33,7 @@ public sealed class EditAnnotationPanel : MonoBehaviour
         {
             // ToArray snapshots the lines at delete time, so the command keeps its own copy rather
             // than the entry's live list.
-            UndoHistory.RunCommand(new LogMessageCommand(index, textInput.text, timeline.ToArray()));
+            UndoHistory.RunCommand(new LogMessageCommand(index, baseline, timeline.ToArray()));
             gameObject.SetActive(false);
         });
         saveButton.onClick.AddListener(() =>
