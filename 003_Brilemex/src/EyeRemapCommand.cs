@@ -14,6 +14,8 @@ namespace Brilemex
         private readonly MinMaxSlider slider;
         private readonly float oldMax;
         private readonly float oldMin;
+        private readonly float oldVerticalMax;
+        private readonly float oldVerticalMin;
 
         /// <summary>
         /// Both the new and the old values are captured here, not when Execute runs. The command
@@ -48,14 +50,18 @@ namespace Brilemex
                     oldMax = brilemex.LeftEye.Vertical.SecondMax;
                     break;
                 case BoneGroup.Group4:
-                    // Group4 snapshots only the horizontal first range, and Undo reuses this one
-                    // pair for the vertical limits as well.
+                    // Group4 and Group5 snapshot the horizontal and vertical ranges separately, so
+                    // Undo restores each axis to its own limits.
                     oldMin = brilemex.LeftEye.Horizontal.FirstMin;
                     oldMax = brilemex.LeftEye.Horizontal.FirstMax;
+                    oldVerticalMin = brilemex.LeftEye.Vertical.FirstMin;
+                    oldVerticalMax = brilemex.LeftEye.Vertical.FirstMax;
                     break;
                 case BoneGroup.Group5:
                     oldMin = brilemex.LeftEye.Horizontal.SecondMin;
                     oldMax = brilemex.LeftEye.Horizontal.SecondMax;
+                    oldVerticalMin = brilemex.LeftEye.Vertical.SecondMin;
+                    oldVerticalMax = brilemex.LeftEye.Vertical.SecondMax;
                     break;
                 // Any group outside Group0 to Group5 throws here, so an unsupported group never
                 // reaches Execute or Undo.
@@ -169,10 +175,10 @@ namespace Brilemex
                     brilemex.RightEye.Horizontal.FirstMin = oldMin;
                     brilemex.RightEye.Horizontal.FirstMax = oldMax;
 
-                    brilemex.LeftEye.Vertical.FirstMin = oldMin;
-                    brilemex.LeftEye.Vertical.FirstMax = oldMax;
-                    brilemex.RightEye.Vertical.FirstMin = oldMin;
-                    brilemex.RightEye.Vertical.FirstMax = oldMax;
+                    brilemex.LeftEye.Vertical.FirstMin = oldVerticalMin;
+                    brilemex.LeftEye.Vertical.FirstMax = oldVerticalMax;
+                    brilemex.RightEye.Vertical.FirstMin = oldVerticalMin;
+                    brilemex.RightEye.Vertical.FirstMax = oldVerticalMax;
                     break;
                 case BoneGroup.Group5:
                     brilemex.LeftEye.Horizontal.SecondMin = oldMin;
@@ -180,10 +186,10 @@ namespace Brilemex
                     brilemex.RightEye.Horizontal.SecondMin = oldMin;
                     brilemex.RightEye.Horizontal.SecondMax = oldMax;
 
-                    brilemex.LeftEye.Vertical.SecondMin = oldMin;
-                    brilemex.LeftEye.Vertical.SecondMax = oldMax;
-                    brilemex.RightEye.Vertical.SecondMin = oldMin;
-                    brilemex.RightEye.Vertical.SecondMax = oldMax;
+                    brilemex.LeftEye.Vertical.SecondMin = oldVerticalMin;
+                    brilemex.LeftEye.Vertical.SecondMax = oldVerticalMax;
+                    brilemex.RightEye.Vertical.SecondMin = oldVerticalMin;
+                    brilemex.RightEye.Vertical.SecondMax = oldVerticalMax;
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException();
