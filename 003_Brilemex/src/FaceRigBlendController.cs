@@ -64,8 +64,8 @@ namespace Brilemex
             if (_shapeNameMap == null) return 0f;
             if (!TryGetShape(name, out var mapped)) return 0f;
 
-            // GetCurrentWeight already divides by GlobalWeight, so this divides a second time.
-            return GetCurrentWeight(mapped) / GlobalWeight;
+            // GetCurrentWeight already divides by GlobalWeight.
+            return GetCurrentWeight(mapped);
         }
 
         public FaceRigBlendController(GameObject rig)
@@ -198,10 +198,8 @@ namespace Brilemex
                 // Maps the incoming weight from the stored remap range onto the target range, the
                 // reverse direction of SetShapeWeight.
                 var value = (float)DoubleExtensions.Remap(weight, binding.MinRemapping, binding.MaxRemapping, targetMin, targetMax);
-                // Blend 1 writes the new value only, blend 0 keeps the current weight; the current
-                // weight is also scaled by GlobalWeight, so with blend 0 and GlobalWeight 0.5 a
-                // weight of 80 becomes 40 on each call.
-                item.Item2.SetBlendShapeWeight(item.Item1, value * GlobalWeight * blend + item.Item2.GetBlendShapeWeight(item.Item1) * GlobalWeight * (1f - blend));
+                // Blend 1 writes the new value only, blend 0 keeps the current weight.
+                item.Item2.SetBlendShapeWeight(item.Item1, value * GlobalWeight * blend + item.Item2.GetBlendShapeWeight(item.Item1) * (1f - blend));
             }
         }
 
@@ -220,7 +218,7 @@ namespace Brilemex
                 // Input is taken as 0..100 and spread over this shape's remap range; with range
                 // 20..60 an input of 50 gives 40 before intensity and blending.
                 var value = (float)DoubleExtensions.Remap(weight, 0f, 100f, blendShape.MinRemapping, blendShape.MaxRemapping);
-                item.Item2.SetBlendShapeWeight(item.Item1, value * GlobalWeight * blend + item.Item2.GetBlendShapeWeight(item.Item1) * GlobalWeight * (1 - blend));
+                item.Item2.SetBlendShapeWeight(item.Item1, value * GlobalWeight * blend + item.Item2.GetBlendShapeWeight(item.Item1) * (1 - blend));
             }
         }
 
