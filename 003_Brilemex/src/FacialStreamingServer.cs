@@ -95,6 +95,7 @@ namespace Brilemex
 
         private void OnDestroy()
         {
+            IsBound = false;
             _listener.Dispose();
             _reader.Dispose();
             _writer.Dispose();
