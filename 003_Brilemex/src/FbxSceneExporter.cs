@@ -142,11 +142,12 @@ namespace Brilemex
                 var geometry = node.GetGeometry();
                 if (geometry != null)
                 {
+                    var blendShapeIndex = 0;
                     for (var i = 0; i < geometry.GetDeformerCount(); i++)
                     {
                         if (geometry.GetDeformer(i).GetDeformerType() == FbxDeformer.EDeformerType.eBlendShape)
                         {
-                            var blendShape = geometry.GetBlendShapeDeformer(i);
+                            var blendShape = geometry.GetBlendShapeDeformer(blendShapeIndex++);
                             if (blendShape == null)
                             {
                                 continue;
