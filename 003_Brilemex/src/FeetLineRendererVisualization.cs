@@ -42,7 +42,7 @@ namespace Brilemex
         {
             leftFootLineRenderer.gameObject.SetActive(true);
             rightFootLineRenderer.gameObject.SetActive(true);
-            model.gameObject.SetActive(false);
+            model.gameObject.SetActive(true);
         }
 
         [Availability]
