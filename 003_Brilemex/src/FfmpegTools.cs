@@ -69,6 +69,7 @@ namespace Brilemex
                 processInfo.ArgumentList.Add(temporaryVideoPath);
 
                 using var process = Process.Start(processInfo)!;
+                using var cancellationRegistration = cancellation.Register(() => { try { process.Kill(); } catch { } });
                 try {
                     // Each progress line ends one read, so the loop checks for exit after every
                     // line; a null line at end of stream is skipped.
@@ -114,6 +115,8 @@ namespace Brilemex
                             }
                         }
                     }
+
+                    cancellation.ThrowIfCancellationRequested();
 
                     // Only after a clean exit is the file moved; otherwise the finally block
                     // deletes the temporary file.
