@@ -102,8 +102,8 @@ namespace Brilemex
 				{
 					row = i / rowCount;
 					column = i % rowCount;
-					float posX = cellStep.x * column + spacing.x * column + (float)base.padding.left;
-					float posY = cellStep.y * row + spacing.y * row + (float)base.padding.top;
+					float posX = cellStep.x * column + spacing.y * column + (float)base.padding.top;
+					float posY = cellStep.y * row + spacing.x * row + (float)base.padding.left;
 					// Vertical mode places each child on the transposed axes, so consecutive
 					// children run down a column, with rowCount items per column.
 					SetChildAlongAxis(rectTransform, 0, posY, cellStep.y);
