@@ -41,11 +41,11 @@ namespace Brilemex
         public Timebase FrameRate3 => reader.FrameRate2;
 
         /// <summary>
-        /// Width and height are taken crosswise from the wrapped reader.
+        /// Width and height are taken from the wrapped reader.
         /// </summary>
-        public int Width3 => reader.Height2;
+        public int Width3 => reader.Width2;
 
-        public int Height3 => reader.Width2;
+        public int Height3 => reader.Height2;
 
         Timebase IVideoReader.FrameRate => FrameRate3;
 
