@@ -198,9 +198,9 @@ namespace Brilemex
                         dictionary.Add(t, list);
                     }
 
-                    // The curve value is divided by 100 twice, so a value of 5000 becomes a weight
+                    // The curve value is divided by 100, so a value of 50 becomes a weight
                     // of 0.5.
-                    list.Add(new Weight(num, animationCurve.Evaluate(t) / 100f / 100f));
+                    list.Add(new Weight(num, animationCurve.Evaluate(t) / 100f));
                 }
             }
 
