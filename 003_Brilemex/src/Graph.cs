@@ -179,8 +179,8 @@ namespace Brilemex
             // Dependencies are whatever cells the getter reads between BeginTracking and
             // EndTracking, so the first value has to be computed inside that window.
             this.graph.BeginTracking(this);
-            value = this.getter();
-            Incoming.AddRange(this.graph.EndTracking());
+            try { value = this.getter(); }
+            finally { Incoming.AddRange(this.graph.EndTracking()); }
             if (parent != null) Incoming.Add(parent);
             foreach (var c in Incoming) c.Outgoing.Add(this);
             Status = ReactiveGraph.NodeStatus.Clean;
