@@ -33,7 +33,10 @@ namespace Brilemex
         public void ShowAllChildren()
         {
             foreach (Transform child in m_gridLayout.transform)
-                child.gameObject.SetActive(true);
+            {
+                if (!IsSplitLineTransform(child))
+                    child.gameObject.SetActive(true);
+            }
 
             RequestLayout();
         }
