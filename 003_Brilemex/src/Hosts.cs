@@ -32,6 +32,11 @@ namespace Brilemex {
         static readonly JsonSerializerOptions jsonSerializerOptions = new() {
             WriteIndented = true,
             DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull,
+            Converters = {
+                new JsonEnumNameConverter<AnnouncementSeverity>(),
+                new JsonEnumNameConverter<ButtonAction>(),
+                new JsonEnumNameConverter<SettingOverrideMode>(),
+            },
         };
 
         public static string Modules => manifest.Modules2;
