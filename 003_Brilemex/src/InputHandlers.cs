@@ -977,10 +977,15 @@ namespace Brilemex
                 {
                     SetUIIgnoring();
                 }
-                else _enabled = false;
+                else
+                {
+                    _enabled = false;
+                    _resumeToken++;
+                }
             } }
 
         static bool _enabled = true;
+        static int _resumeToken;
 
         /// <summary>
         /// async void so the setter can start the delay without awaiting it. Nothing observes
@@ -990,11 +995,13 @@ namespace Brilemex
         {
             // Two yields defer the re-enable until the continuation has been posted twice to the
             // current synchronization context. A key pressed in the same step that ended text
-            // input is then not read as a shortcut. A re-enable that is already pending still sets
-            // _enabled to true, even if IsSuspended was set false in the meantime.
+            // input is then not read as a shortcut. A re-enable that is still pending is dropped
+            // if IsSuspended is set false in the meantime.
+            int token = ++_resumeToken;
             await Task.Yield();
             await Task.Yield();
-            _enabled = true;
+            if (token == _resumeToken)
+                _enabled = true;
         }
 
         /// <summary>
