@@ -31,12 +31,13 @@ namespace Brilemex {
         double r2 = Math.Pow(x, 2) + Math.Pow(y, 2);
         double r4 = Math.Pow(r2, 2);
         double r6 = Math.Pow(r2, 3);
-        x *= (1 + k1 * r2 + k2 * r4 + k3 * r6);
-        y *= (1 + k1 * r2 + k2 * r4 + k3 * r6);
-        // x is already radially scaled here, so the tangential terms use the scaled x and y but
-        // the undistorted r2. y's tangential term likewise uses the updated x.
-        x += (2 * p1 * x * y + p2 * (r2 + 2 * x * x));
-        y += (p1 * (r2 + 2 * y * y) + 2 * p2 * x * y);
+        double radial = 1 + k1 * r2 + k2 * r4 + k3 * r6;
+        // Both radial and tangential terms use the undistorted x, y and r2, so neither coordinate
+        // is updated until both distorted values are known.
+        double dx = x * radial + (2 * p1 * x * y + p2 * (r2 + 2 * x * x));
+        double dy = y * radial + (p1 * (r2 + 2 * y * y) + 2 * p2 * x * y);
+        x = dx;
+        y = dy;
       }
       // Converts back to pixels. With distortion off this returns the pinhole projection, up to
       // float rounding.
