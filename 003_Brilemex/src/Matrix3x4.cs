@@ -259,7 +259,7 @@ namespace Brilemex
             var focalLengthX = camera.pixelWidth / (camera.sensorSize.x / 1000.0f);
             var focalLengthY = camera.pixelHeight / (camera.sensorSize.y / 1000.0f);
 
-            var fx = verticalViewRadians * focalLengthX;
+            var fx = focalLengthMm * focalLengthX;
             var fy = focalLengthMm * focalLengthY;
 
             return new Matrix3x4(
@@ -466,9 +466,9 @@ namespace Brilemex
 
             int begin = stream.Position;
 
-            // A number token is taken as a run of digits and '.' only; the run ends at the first
-            // other character.
-            while (stream.Position < stream.Source.Length && (char.IsDigit(stream.Source[stream.Position]) || stream.Source[stream.Position] == '.'))
+            // A number token is taken as a run of digits, '.', exponent letters and signs; the run
+            // ends at the first other character.
+            while (stream.Position < stream.Source.Length && (char.IsDigit(stream.Source[stream.Position]) || ".eE+-".IndexOf(stream.Source[stream.Position]) >= 0))
             {
                 ++stream.Position;
             }
@@ -499,10 +499,10 @@ namespace Brilemex
 
         private static void SkipWhiteSpace(ref TextStream stream)
         {
-            // Anything other than digits, ',', '.', '[' and ']' is skipped here, so spaces,
+            // Anything other than digits, ',', '.', '-', '[' and ']' is skipped here, so spaces,
             // newlines and every other character count as separators between tokens.
             while (stream.Position < stream.Source.Length && !char.IsDigit(stream.Source[stream.Position]) && stream.Source[stream.Position] != ',' &&
-                   stream.Source[stream.Position] != '.' && stream.Source[stream.Position] != '[' && stream.Source[stream.Position] != ']')
+                   stream.Source[stream.Position] != '.' && stream.Source[stream.Position] != '-' && stream.Source[stream.Position] != '[' && stream.Source[stream.Position] != ']')
             {
                 ++stream.Position;
             }
