@@ -46,8 +46,8 @@ namespace Brilemex
 
         public void CopyTo(Array array, int index)
         {
-            // Copies the whole backing array, including items above Count.
-            Array.Copy(items, 0, array, index, items.Length);
+            // Copies only the first Count items of the backing array.
+            Array.Copy(items, 0, array, index, Count);
         }
 
         /// <summary>
