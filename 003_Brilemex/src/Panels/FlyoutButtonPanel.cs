@@ -44,7 +44,7 @@ namespace Brilemex.Panels
                     new FlyoutToggle(
                         new FlyoutButtonBuilder(
                             tooltip,
-                            () => FlyoutVisible = !FlyoutContainer.IsOpen,
+                            () => FlyoutVisible = !FlyoutVisible,
                             hotkey,
                             () => FlyoutVisible
                         ),
