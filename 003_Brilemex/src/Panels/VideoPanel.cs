@@ -185,7 +185,7 @@ namespace Brilemex.Panels
             // Small forward gaps of one to five frames are covered by stepping, which skips the
             // seek state, the stopwatch and the buffering report; zero, backward and larger gaps
             // fall through to a real seek.
-            if (colspan > 0 && colspan <= 5) {
+            if (colspan > 0 && colspan <= 5 && !IsPreparing && SeekTarget == null) {
                 for (int i = 0; i < colspan; i++) {
                     _player.StepForward();
                 }
