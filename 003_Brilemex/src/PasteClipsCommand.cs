@@ -37,6 +37,8 @@ namespace Brilemex
                 }
             }
 
+            if (minX == float.MaxValue) minX = 0f;
+
             // Span of the pasted group, e.g. clips over 2..5 and 4..9 give minX 2, length 7.
             var length = maxX - minX;
 
