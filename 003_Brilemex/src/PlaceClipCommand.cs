@@ -18,10 +18,12 @@ namespace Brilemex
             
             // Begin is set before the track search so the overlap checks test the clip at its new
             // position.
+            var originalBegin = clip.Begin;
             clip.Begin = c;
 
             // Takes the first suitable track in model order, so earlier tracks are filled first.
             var foundTrack = a.Model.Tracks.FirstOrDefault(t => CanPlaceOnTrack(t, clip));
+            clip.Begin = originalBegin;
             if (foundTrack == null)
             {
                 // A new track is created only when no existing track can take the clip.
