@@ -108,7 +108,7 @@ namespace Brilemex
                 shown.Positions[0] is Vector3 shownHips)
             {
                 // The hips edit: shift the root by the difference between the two hip positions.
-                rootPosition += capturedHips - shownHips;
+                rootPosition += shownHips - capturedHips;
                 hipShift = (shownHips - capturedHips).magnitude; // millimetres, in the report below
             }
             // The report shows one decimal place, for example "2 joint(s) changed (largest 12.3
