@@ -316,12 +316,12 @@ namespace Brilemex
             if (Rig != null)
             {
                 BindSolver();
-            }
 
-            // This runs even when Rig is null. In that case _currentTransforms was never filled,
-            // and the lookups throw.
-            ApplyArmPose();
-            ApplyLegPose();
+                // This runs only when a rig is bound, because _currentTransforms is filled by
+                // BindSolver.
+                ApplyArmPose();
+                ApplyLegPose();
+            }
         }
 
         private void UpdateSwingTwistPositions()
@@ -372,9 +372,9 @@ namespace Brilemex
             var second = RigAnimator.GetBoneTransform(bones[1]);
             var third = RigAnimator.GetBoneTransform(bones[2]);
 
-            var thirdEffector = Algorithm.solver.GetEffector(first);
-            thirdEffector.position = first.position;
-            thirdEffector.rotation = first.rotation;
+            var thirdEffector = Algorithm.solver.GetEffector(third);
+            thirdEffector.position = third.position;
+            thirdEffector.rotation = third.rotation;
             thirdEffector.positionWeight = 1;
             thirdEffector.rotationWeight = 0;
 
