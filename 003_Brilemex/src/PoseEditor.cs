@@ -113,9 +113,9 @@ namespace Brilemex {
       if(_avatar != null) {
         // The flag marks the render callback as attached, so SetAvatar(null) and Dispose detach it
         // only once.
+        if(!_isSubscribed) RenderPipelineManager.beginContextRendering += OnBeginContextRendering;
         _isSubscribed = true;
         SyncGizmosToAvatar();
-        RenderPipelineManager.beginContextRendering += OnBeginContextRendering;
       } else if(_isSubscribed){
         RenderPipelineManager.beginContextRendering -= OnBeginContextRendering;
         foreach (var gizmo in Gizmos.Values) {
@@ -236,7 +236,7 @@ namespace Brilemex {
         _isSubscribed = false;
       }
       foreach (var o in Gizmos.Values) {
-        if(o) UnityEngine.Object.Destroy(o);
+        if(o) UnityEngine.Object.Destroy(o.gameObject);
       }
       Gizmos.Clear();
       foreach (var o in _lines) {
