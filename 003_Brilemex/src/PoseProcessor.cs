@@ -23,7 +23,7 @@ namespace Brilemex
                     for (int lIndex = 0; lIndex < track.KeyframeView[lPersonIndex].Item2.Count3; lIndex++)
                     {
                         // Landmarks are stored negated relative to the camera space that
-                        // LensProjection expects. The hidden landmark keeps this negated position.
+                        // LensProjection expects. The hidden landmark keeps its stored position.
                         Vector3 lPosition = NegationHelper.NegateVector(lKeyframe.Item2[lIndex].Position);
                         Vector2 lPixel = LensProjection.ProjectPoint(lPosition, lCalibration, true);
 
@@ -31,7 +31,7 @@ namespace Brilemex
                         // them as not visible.
                         if (lPixel.x < 0f || lPixel.x > lCalibration.Width || lPixel.y < 0f || lPixel.y > lCalibration.Height)
                         {
-                            lKeyframe.Item2[lIndex] = new Landmark(lPosition, 0f);
+                            lKeyframe.Item2[lIndex] = new Landmark(lKeyframe.Item2[lIndex].Position, 0f);
                         }
                     }
 
