@@ -165,9 +165,9 @@ public sealed class PoseSample {
             }
 
             var root = animator.GetBoneTransform(HumanBodyBones.Hips);
-            // The offset is added before rotating, so the heading turn pivots about the world
-            // origin rather than about the hips.
-            root.position = origin.rotation * (root.position + origin.position);
+            // The heading turn pivots about the first-frame hips, then the offset moves them onto
+            // the T-pose position.
+            root.position = origin.rotation * (root.position - firstHips.position) + firstHips.position + origin.position;
             root.rotation = origin.rotation * root.rotation;
 
             ClipMix? recordedMix = null;
