@@ -122,6 +122,19 @@ namespace Brilemex
 
         public void CopyKeysFrom(PositionCurves other)
         {
+            if (other.Unit != Unit || other.System != System)
+            {
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    foreach (Keyframe keyframe in other[axis].keys)
+                    {
+                        AddSample(keyframe.time, other.EvaluateAt(keyframe.time));
+                    }
+                }
+
+                return;
+            }
+
             for (int axis = 0; axis < 3; axis++)
             {
                 foreach (Keyframe keyframe in other[axis].keys)
