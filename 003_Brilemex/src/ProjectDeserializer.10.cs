@@ -78,17 +78,17 @@ namespace Brilemex
             {
                 var audioClipAnimation = new AudioClipAnimation { Id = reader.ReadInt32() };
 
-                // The clip parameters precede the sample data: path, then frequency, then channel
-                // count.
+                // The clip parameters precede the sample data: path, then channel count, then
+                // frequency.
                 var path = reader.ReadString();
-                var frequency = reader.ReadInt32();
                 var channels = reader.ReadInt32();
+                var frequency = reader.ReadInt32();
 
                 float[] floats = ReadFloats();
 
                 // The clip is created non-streaming, so SetData can fill it completely from the
                 // decoded samples.
-                audioClipAnimation.AudioClip = AudioClip.Create(path, floats.Length, frequency, channels, false);
+                audioClipAnimation.AudioClip = AudioClip.Create(path, floats.Length / channels, channels, frequency, false);
                 audioClipAnimation.AudioClip.SetData(floats, 0);
 
                 return audioClipAnimation;
@@ -572,7 +572,7 @@ namespace Brilemex
                 var numberOfBytes = ReadCount(1);
                 texture.Bytes = new byte[numberOfBytes];
                 // Reads straight from the underlying stream rather than through the reader.
-                reader.BaseStream.Read(texture.Bytes, 0, numberOfBytes);
+                ReadFully(reader.BaseStream, texture.Bytes, numberOfBytes);
 
                 return texture;
             }
