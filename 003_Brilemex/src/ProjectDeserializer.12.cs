@@ -2299,7 +2299,7 @@ namespace Brilemex
                 var retv = new float[count];
                 Buffer.BlockCopy(reader.ReadBytes((int)(count * 4)), 0, retv, 0, (int)(count * 4));
                 data = retv;
-                audioClipAnimation.AudioClip = AudioClip.Create(name, data.Length, chan, freq, false);
+                audioClipAnimation.AudioClip = AudioClip.Create(name, data.Length / chan, chan, freq, false);
                 audioClipAnimation.AudioClip.SetData(data, 0);
                 audioClipAnimations.Add(audioClipAnimation);
             }
@@ -3112,14 +3112,14 @@ namespace Brilemex
                 serializableTexture2D.Height = reader.ReadInt32();
                 var serializableTexture2DbytesLength = reader.ReadUInt64();
                 serializableTexture2D.Bytes = new byte[serializableTexture2DbytesLength];
-                reader.BaseStream.Read(serializableTexture2D.Bytes, 0, (int)serializableTexture2DbytesLength);
+                ReadFully(reader.BaseStream, serializableTexture2D.Bytes, (int)serializableTexture2DbytesLength);
                 skyboxTexture.Texture2D = serializableTexture2D;
                 bool Texture2DDepthHasValue = reader.ReadBoolean();
                 if (Texture2DDepthHasValue) {
                     var serializableTexture2DDepth = new SerializableTexture2D(); serializableTexture2DDepth.Width = reader.ReadInt32(); serializableTexture2DDepth.Height = reader.ReadInt32();
                     var serializableTexture2DDepthbytesLength = reader.ReadUInt64();
                     serializableTexture2DDepth.Bytes = new byte[serializableTexture2DDepthbytesLength];
-                    reader.BaseStream.Read(serializableTexture2DDepth.Bytes, 0, (int)serializableTexture2DDepthbytesLength);
+                    ReadFully(reader.BaseStream, serializableTexture2DDepth.Bytes, (int)serializableTexture2DDepthbytesLength);
                     skyboxTexture.Texture2DDepth = serializableTexture2DDepth;
                 }
                 else {
@@ -3142,14 +3142,14 @@ namespace Brilemex
                 serializableTexture2D.Height = reader.ReadInt32();
                 var serializableTexture2DbytesLength = reader.ReadUInt64();
                 serializableTexture2D.Bytes = new byte[serializableTexture2DbytesLength];
-                reader.BaseStream.Read(serializableTexture2D.Bytes, 0, (int)serializableTexture2DbytesLength);
+                ReadFully(reader.BaseStream, serializableTexture2D.Bytes, (int)serializableTexture2DbytesLength);
                 textureFromMesh.Texture2D = serializableTexture2D;
                 bool Texture2DDepthHasValue = reader.ReadBoolean();
                 if (Texture2DDepthHasValue) {
                     var serializableTexture2DDepth = new SerializableTexture2D(); serializableTexture2DDepth.Width = reader.ReadInt32(); serializableTexture2DDepth.Height = reader.ReadInt32();
                     var serializableTexture2DDepthbytesLength = reader.ReadUInt64();
                     serializableTexture2DDepth.Bytes = new byte[serializableTexture2DDepthbytesLength];
-                    reader.BaseStream.Read(serializableTexture2DDepth.Bytes, 0, (int)serializableTexture2DDepthbytesLength);
+                    ReadFully(reader.BaseStream, serializableTexture2DDepth.Bytes, (int)serializableTexture2DDepthbytesLength);
                     textureFromMesh.Texture2DDepth = serializableTexture2DDepth;
                 }
                 else {
