@@ -97,7 +97,7 @@ namespace Brilemex
                 var frequency = r.ReadInt32();
                 var samples = ReadV30FloatArray(r);
                 // The clip is created unstreamed so SetData can fill every sample from offset 0.
-                audio.AudioClip = AudioClip.Create(clipName,samples.Length,channels,frequency,false);
+                audio.AudioClip = AudioClip.Create(clipName,samples.Length / channels,channels,frequency,false);
                 audio.AudioClip.SetData(samples,0);
                 audioClipAnimations.Add(audio);
             }
@@ -707,7 +707,7 @@ namespace Brilemex
             // The byte length is checked against the remaining data at one byte per element.
             var length = ReadV30Count(r, 1);
             texture.Bytes = new byte[length];
-            r.BaseStream.Read(texture.Bytes, 0, (int) length);
+            ReadFully(r.BaseStream, texture.Bytes, (int) length);
             return texture;
         }
 
