@@ -2538,7 +2538,7 @@ public static partial class ProjectDeserializer
                         var count0 = reader.ReadUInt64();
                         var data = new float[count0];
                         Buffer.BlockCopy(reader.ReadBytes((int)(count0 * 4)), 0, data, 0, (int)(count0 * 4));
-                        var clip = AudioClip.Create(name, data.Length, channels, sampleRate, false);
+                        var clip = AudioClip.Create(name, data.Length / channels, channels, sampleRate, false);
                         clip.SetData(data, 0);
                         value.AudioClip = clip;
                     }
@@ -3621,7 +3621,7 @@ public static partial class ProjectDeserializer
                         {
                             var length = (int)reader.ReadUInt64();
                             value0.Bytes = new byte[length];
-                            reader.BaseStream.Read(value0.Bytes, 0, length);
+                            ReadFully(reader.BaseStream, value0.Bytes, length);
                         }
                         value.Texture2D = value0;
                     }
@@ -3633,7 +3633,7 @@ public static partial class ProjectDeserializer
                         {
                             var length = (int)reader.ReadUInt64();
                             value0.Bytes = new byte[length];
-                            reader.BaseStream.Read(value0.Bytes, 0, length);
+                            ReadFully(reader.BaseStream, value0.Bytes, length);
                         }
                         value.Texture2DDepth = value0;
                     }
@@ -3687,7 +3687,7 @@ public static partial class ProjectDeserializer
                         {
                             var length = (int)reader.ReadUInt64();
                             value0.Bytes = new byte[length];
-                            reader.BaseStream.Read(value0.Bytes, 0, length);
+                            ReadFully(reader.BaseStream, value0.Bytes, length);
                         }
                         value.Texture2D = value0;
                     }
@@ -3699,7 +3699,7 @@ public static partial class ProjectDeserializer
                         {
                             var length = (int)reader.ReadUInt64();
                             value0.Bytes = new byte[length];
-                            reader.BaseStream.Read(value0.Bytes, 0, length);
+                            ReadFully(reader.BaseStream, value0.Bytes, length);
                         }
                         value.Texture2DDepth = value0;
                     }
