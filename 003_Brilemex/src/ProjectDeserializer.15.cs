@@ -291,7 +291,7 @@ namespace Brilemex
                                 float[] audioClipData = new float[audioClipDataLength];
                                 Buffer.BlockCopy(reader.ReadBytes((int)(audioClipDataLength * 4)), 0, audioClipData, 0, (int)(audioClipDataLength * 4));
 
-                                audioClipAnimation.AudioClip = AudioClip.Create(audioClipName, audioClipData.Length, channels, frequency, false);
+                                audioClipAnimation.AudioClip = AudioClip.Create(audioClipName, audioClipData.Length / channels, channels, frequency, false);
                                 audioClipAnimation.AudioClip.SetData(audioClipData, 0);
 
                                 animationBundle.Audio = audioClipAnimation;
@@ -4440,7 +4440,7 @@ namespace Brilemex
                                     texture2d.Height = reader.ReadInt32();
                                     ulong texture2dBytesCount = reader.ReadUInt64();
                                     texture2d.Bytes = new byte[texture2dBytesCount];
-                                    reader.BaseStream.Read(texture2d.Bytes, 0, (int)texture2dBytesCount);
+                                    ReadFully(reader.BaseStream, texture2d.Bytes, (int)texture2dBytesCount);
 
                                     meshFromTextureValue.Texture2D = texture2d;
                                 }
@@ -4453,7 +4453,7 @@ namespace Brilemex
                                     texture2dDepth.Height = reader.ReadInt32();
                                     ulong texture2dDepthBytesCount = reader.ReadUInt64();
                                     texture2dDepth.Bytes = new byte[texture2dDepthBytesCount];
-                                    reader.BaseStream.Read(texture2dDepth.Bytes, 0, (int)texture2dDepthBytesCount);
+                                    ReadFully(reader.BaseStream, texture2dDepth.Bytes, (int)texture2dDepthBytesCount);
 
                                     meshFromTextureValue.Texture2DDepth = texture2dDepth;
                                 }
@@ -4526,7 +4526,7 @@ namespace Brilemex
                                     texture2d.Height = reader.ReadInt32();
                                     ulong texture2dBytesCount = reader.ReadUInt64();
                                     texture2d.Bytes = new byte[texture2dBytesCount];
-                                    reader.BaseStream.Read(texture2d.Bytes, 0, (int)texture2dBytesCount);
+                                    ReadFully(reader.BaseStream, texture2d.Bytes, (int)texture2dBytesCount);
 
                                     meshFromTextureValue.Texture2D = texture2d;
                                 }
@@ -4539,7 +4539,7 @@ namespace Brilemex
                                     texture2dDepth.Height = reader.ReadInt32();
                                     ulong texture2dDepthBytesCount = reader.ReadUInt64();
                                     texture2dDepth.Bytes = new byte[texture2dDepthBytesCount];
-                                    reader.BaseStream.Read(texture2dDepth.Bytes, 0, (int)texture2dDepthBytesCount);
+                                    ReadFully(reader.BaseStream, texture2dDepth.Bytes, (int)texture2dDepthBytesCount);
 
                                     meshFromTextureValue.Texture2DDepth = texture2dDepth;
                                 }
