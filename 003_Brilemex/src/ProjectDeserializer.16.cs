@@ -280,7 +280,7 @@ namespace Brilemex
                     // AudioClip.Create and SetData are Unity engine calls, so this loader has to
                     // run on the main thread. The clip is created from the decoded samples rather
                     // than kept as a file path.
-                    audioAnimation.AudioClip = AudioClip.Create(name, data.Length, channels, frequency, false);
+                    audioAnimation.AudioClip = AudioClip.Create(name, data.Length / channels, channels, frequency, false);
                     audioAnimation.AudioClip.SetData(data, 0);
                     animationBundle.Audio = audioAnimation;
                 }
@@ -1213,9 +1213,9 @@ namespace Brilemex
                 // allocated.
                 var byteCount = ReadV38Count(reader, 1);
                 texture2D.Bytes = new byte[byteCount];
-                // Stream.Read can return fewer bytes than requested, and its return value is not
-                // examined here. Width and height are stored separately from these bytes.
-                reader.BaseStream.Read(texture2D.Bytes, 0, (int)byteCount);
+                // The bytes are read in full, looping over short reads. Width and height are
+                // stored separately from these bytes.
+                ReadFully(reader.BaseStream, texture2D.Bytes, (int)byteCount);
                 mesh.Texture2D = texture2D;
 
                 // The depth texture is optional and has the same width, height and bytes layout as
@@ -1227,9 +1227,8 @@ namespace Brilemex
                     texture2DDepth.Height = reader.ReadInt32();
                     var byteCountDepth = ReadV38Count(reader, 1);
                     texture2DDepth.Bytes = new byte[byteCountDepth];
-                    // Stream.Read may fill less than the whole buffer, and the count it returns is
-                    // not used.
-                    reader.BaseStream.Read(texture2DDepth.Bytes, 0, (int)byteCountDepth);
+                    // The whole buffer is filled, or the load fails at the end of the stream.
+                    ReadFully(reader.BaseStream, texture2DDepth.Bytes, (int)byteCountDepth);
                     mesh.Texture2DDepth = texture2DDepth;
                 }
                 else
@@ -1274,8 +1273,8 @@ namespace Brilemex
                 texture2D.Height = reader.ReadInt32();
                 var byteCount = ReadV38Count(reader, 1);
                 texture2D.Bytes = new byte[byteCount];
-                // Stream.Read's returned count is not checked, as with the skybox textures.
-                reader.BaseStream.Read(texture2D.Bytes, 0, (int)byteCount);
+                // The bytes are read in full, as with the skybox textures.
+                ReadFully(reader.BaseStream, texture2D.Bytes, (int)byteCount);
                 mesh.Texture2D = texture2D;
 
                     if (reader.ReadBoolean())
@@ -1286,7 +1285,7 @@ namespace Brilemex
                         var byteCountDepth = ReadV38Count(reader, 1);
                         texture2DDepth.Bytes = new byte[byteCountDepth];
                         // This has the same optional depth layout as the skybox entries.
-                        reader.BaseStream.Read(texture2DDepth.Bytes, 0, (int)byteCountDepth);
+                        ReadFully(reader.BaseStream, texture2DDepth.Bytes, (int)byteCountDepth);
                         mesh.Texture2DDepth = texture2DDepth;
                     }
                     else
