@@ -83,7 +83,7 @@ namespace Brilemex {
                 // The samples are stored as raw 4-byte floats in stream byte order and copied into
                 // the array without conversion.
                 System.Buffer.BlockCopy((System.Array)reader.ReadBytes((int)(sampleCount * 4)), 0, (System.Array)samples, 0, (int)(sampleCount * 4));
-                audio.AudioClip = UnityEngine.AudioClip.Create(clipName, samples.Length, channels, frequency, false);
+                audio.AudioClip = UnityEngine.AudioClip.Create(clipName, samples.Length / channels, channels, frequency, false);
                 audio.AudioClip.SetData(samples, 0);
                 audioClipAnimations.Add(audio);
             }
@@ -111,7 +111,7 @@ namespace Brilemex {
                 // makes the int cast below exact.
                 ulong byteCount = ReadV4Length(reader, 1);
                 video.Bytes = new byte[byteCount];
-                reader.BaseStream.Read(video.Bytes, 0, (int)byteCount);
+                ReadV4Exact(reader.BaseStream, video.Bytes, (int)byteCount);
                 video.Duration = reader.ReadSingle();
                 video.Width = reader.ReadInt32();
                 video.Height = reader.ReadInt32();
@@ -178,7 +178,7 @@ namespace Brilemex {
                 };
                 ulong byteCount = ReadV4Length(reader, 1);
                 brilemex.Bytes = new byte[byteCount];
-                reader.BaseStream.Read(brilemex.Bytes, 0, (int)byteCount);
+                ReadV4Exact(reader.BaseStream, brilemex.Bytes, (int)byteCount);
                 brilemexs.Add(brilemex);
             }
             project.AnimatableBrilemexs = brilemexs;
@@ -192,7 +192,7 @@ namespace Brilemex {
                 };
                 ulong byteCount = ReadV4Length(reader, 1);
                 prop.Bytes = new byte[byteCount];
-                reader.BaseStream.Read(prop.Bytes, 0, (int)byteCount);
+                ReadV4Exact(reader.BaseStream, prop.Bytes, (int)byteCount);
                 props.Add(prop);
             }
             project.AnimatableProps = props;
@@ -457,6 +457,17 @@ namespace Brilemex {
                 throw new System.IO.EndOfStreamException(string.Format("Element count {0} exceeds the available data.", count));
             }
             return count;
+        }
+
+        private static void ReadV4Exact(System.IO.Stream stream, byte[] buffer, int count) {
+            int offset = 0;
+            while (offset < count) {
+                int read = stream.Read(buffer, offset, count - offset);
+                if (read <= 0) {
+                    throw new System.IO.EndOfStreamException();
+                }
+                offset += read;
+            }
         }
 
         private static System.Nullable<int> ReadV4NullableInt(System.IO.BinaryReader reader) {
