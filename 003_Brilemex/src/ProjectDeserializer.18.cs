@@ -1685,7 +1685,7 @@ namespace Brilemex {
                                 Buffer.BlockCopy(bf.ReadBytes((int)(v141_ElementCnt_Prim * sizeof(float))), 0, v141_ObjValue, 0, (int)(v141_ElementCnt_Prim * sizeof(float)));
                                 System.Collections.Generic.List<float> v140_arraylistcon = new List<float>();
                                 v140_arraylistcon.AddRange(v141_ObjValue);
-                                v140 = v140_arraylistcon.Count;
+                                v140 = v140_arraylistcon.Count / v138;
                                 v135_AudioClipAnimations_Obj_.AudioClip = UnityEngine.AudioClip.Create(v137, v140, v138, v139, false);
                                 v135_AudioClipAnimations_Obj_.AudioClip.SetData(v140_arraylistcon.ToArray(), 0);
                             }
@@ -1926,8 +1926,7 @@ namespace Brilemex {
                                     v161_VideoAnimations_Obj_.Id = bf.ReadInt32();
                                     v161_VideoAnimations_Obj_.Path = bf.ReadString();
                                     ulong v163 = bf.ReadUInt64();
-                                    v161_VideoAnimations_Obj_.Bytes = new byte[v163];
-                                    bf.BaseStream.Read(v161_VideoAnimations_Obj_.Bytes, 0, (int)v163);
+                                    v161_VideoAnimations_Obj_.Bytes = bf.ReadBytes((int)v163);
                                     v161_VideoAnimations_Obj_.Duration = bf.ReadSingle();
                                     v161_VideoAnimations_Obj_.Width = bf.ReadInt32();
                                     v161_VideoAnimations_Obj_.Height = bf.ReadInt32();
@@ -1992,8 +1991,7 @@ namespace Brilemex {
                                         v167_AnimatableBrilemexs_Obj_.Id = bf.ReadInt32();
                                         v167_AnimatableBrilemexs_Obj_.Path = bf.ReadString();
                                         ulong v169 = bf.ReadUInt64();
-                                        v167_AnimatableBrilemexs_Obj_.Bytes = new byte[v169];
-                                        bf.BaseStream.Read(v167_AnimatableBrilemexs_Obj_.Bytes, 0, (int)v169);
+                                        v167_AnimatableBrilemexs_Obj_.Bytes = bf.ReadBytes((int)v169);
                                         v167_AnimatableBrilemexs_ElementValue = v167_AnimatableBrilemexs_Obj_;
                                         v167_AnimatableBrilemexs_Obj.Add(v167_AnimatableBrilemexs_ElementValue);
                                     }
@@ -2009,8 +2007,7 @@ namespace Brilemex {
                                             v170_AnimatableProps_Obj_.Id = bf.ReadInt32();
                                             v170_AnimatableProps_Obj_.Path = bf.ReadString();
                                             ulong v172 = bf.ReadUInt64();
-                                            v170_AnimatableProps_Obj_.Bytes = new byte[v172];
-                                            bf.BaseStream.Read(v170_AnimatableProps_Obj_.Bytes, 0, (int)v172);
+                                            v170_AnimatableProps_Obj_.Bytes = bf.ReadBytes((int)v172);
                                             v170_AnimatableProps_ElementValue = v170_AnimatableProps_Obj_;
                                             v170_AnimatableProps_Obj.Add(v170_AnimatableProps_ElementValue);
                                         }
