@@ -323,9 +323,9 @@ namespace Brilemex
                 // BlockCopy reinterprets the raw bytes as floats in machine byte order. A sample
                 // count of 0 yields an empty float array.
                 Buffer.BlockCopy(sampleBytes, 0, samples, 0, sampleByteCount);
-                // The sample count, rather than a frame count, is passed as the length and the
+                // The per-channel frame count is passed as the length and the
                 // clip is not streamed, so the whole buffer is written in one call.
-                audioClipAnimation.AudioClip = AudioClip.Create(clipName, samples.Length, channels, frequency, false);
+                audioClipAnimation.AudioClip = AudioClip.Create(clipName, samples.Length / channels, channels, frequency, false);
                 audioClipAnimation.AudioClip.SetData(samples, 0);
                 audioClipAnimations.Add(audioClipAnimation);
             }
