@@ -2572,15 +2572,15 @@ namespace Brilemex
                 #region Audio Clip
 
                 string name = reader.ReadString();
-                int sampleRate = reader.ReadInt32();
                 int channels = reader.ReadInt32();
+                int sampleRate = reader.ReadInt32();
                 var sampleCount = reader.ReadUInt64();
                 var floats = new float[sampleCount];
                 Buffer.BlockCopy(reader.ReadBytes((Int32)(sampleCount * 4)), 0, floats, 0, (Int32)(sampleCount * 4));
 
                 #endregion
 
-                audioClipAnimation.AudioClip = AudioClip.Create(name, floats.Length, sampleRate, channels, false);
+                audioClipAnimation.AudioClip = AudioClip.Create(name, floats.Length / channels, channels, sampleRate, false);
                 audioClipAnimation.AudioClip.SetData(floats, 0);
 
                 audioClipAnimations.Add(audioClipAnimation);
