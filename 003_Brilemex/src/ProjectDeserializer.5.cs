@@ -90,7 +90,7 @@ namespace Brilemex {
         // ReadBytes may return fewer bytes at end of stream. BlockCopy then throws
         // ArgumentException rather than EndOfStreamException.
         Buffer.BlockCopy(reader.ReadBytes(sampleByteCount), 0, samples, 0, sampleByteCount);
-        audio.AudioClip = AudioClip.Create(clipName, samples.Length, channels, frequency, false);
+        audio.AudioClip = AudioClip.Create(clipName, samples.Length / channels, channels, frequency, false);
         audio.AudioClip.SetData(samples, 0);
         audioClipAnimations.Add(audio);
       }
