@@ -92,10 +92,10 @@ namespace Brilemex
                         Buffer.BlockCopy(reader.ReadBytes((int)(audioClipDataCount * 4)), 0, deserializedVariable, 0, (int)(audioClipDataCount * 4));
                         audioClipData = deserializedVariable;
                     }
-                    // The sample array length is passed as the clip length together with the
-                    // channel count. The data is written into the clip directly afterwards, so the
+                    // The sample array length divided by the channel count is passed as the clip
+                    // length. The data is written into the clip directly afterwards, so the
                     // clip does not stream.
-                    item.AudioClip = AudioClip.Create(audioClipName, audioClipData.Length, audioClipChannels, audioClipFrequency, false);
+                    item.AudioClip = AudioClip.Create(audioClipName, audioClipData.Length / audioClipChannels, audioClipChannels, audioClipFrequency, false);
                     item.AudioClip.SetData(audioClipData, 0);
                     collection.Add(item);
                 }
