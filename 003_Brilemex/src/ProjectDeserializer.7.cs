@@ -68,7 +68,7 @@ namespace Brilemex
 				animatable.Bytes = new byte[bytesLength];
 				// The count was already limited to int.MaxValue by ReadCount, so this cast cannot
 				// overflow.
-				r.BaseStream.Read(animatable.Bytes, 0, (int)bytesLength);
+				ReadFully(r.BaseStream, animatable.Bytes, (int)bytesLength);
 
 				animatables.Add(animatable);
 			}
@@ -1245,10 +1245,10 @@ namespace Brilemex
 					// The bytes are block-copied into the float array. This assumes the file
 					// stores floats in the machine's byte order.
 					Buffer.BlockCopy(r.ReadBytes((int)(samplesLength * 4)), 0, samples, 0, (int)(samplesLength * 4)); // float = 4 bytes
-					// The clip length passed here is the total number of floats read from the
-					// file. The clip is created without streaming, and the data is set starting at
-					// offset 0.
-					animation.AudioClip = AudioClip.Create(name, samples.Length, numChannels, sampleRate, false);
+					// The clip length passed here is the number of frames per channel, the total
+					// number of floats divided by the channel count. The clip is created without
+					// streaming, and the data is set starting at offset 0.
+					animation.AudioClip = AudioClip.Create(name, samples.Length / numChannels, numChannels, sampleRate, false);
 					animation.AudioClip.SetData(samples, 0);
 
 					t.AudioClipAnimation = animation;
