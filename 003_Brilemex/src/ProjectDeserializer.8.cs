@@ -2535,7 +2535,7 @@ namespace Brilemex
                     _tpl_unity_audioclip_569_n = _q_504;
                     System.Buffer.BlockCopy(reader.ReadBytes(_p_sql * 4), 0, _q_504, 0, _p_sql * 4);
                 }
-                UnityEngine.AudioClip _tpl_unity_audioclip_569 = UnityEngine.AudioClip.Create(_tpl_string_569, _tpl_unity_audioclip_569_n.Length, _tpl_int32_569, _tpl_int32_570, false);
+                UnityEngine.AudioClip _tpl_unity_audioclip_569 = UnityEngine.AudioClip.Create(_tpl_string_569, _tpl_unity_audioclip_569_n.Length / _tpl_int32_569, _tpl_int32_569, _tpl_int32_570, false);
                 _tpl_unity_audioclip_569.SetData(_tpl_unity_audioclip_569_n, 0);
                 _i_569.AudioClip = _tpl_unity_audioclip_569;
                 result.AudioClipAnimations.Add(_i_569);
@@ -3495,7 +3495,7 @@ namespace Brilemex
 
                 ulong _tpl_array_2775_1 = reader.ReadUInt64();
                 var _tpl_bytearray_2775_1 = new byte[_tpl_array_2775_1];
-                reader.BaseStream.Read(_tpl_bytearray_2775_1, 0, (int)_tpl_array_2775_1);
+                ReadFully(reader.BaseStream, _tpl_bytearray_2775_1, (int)_tpl_array_2775_1);
                 _p_2775.Bytes = _tpl_bytearray_2775_1;
 
                 _i_2770.Texture2D = _p_2775;
@@ -3509,7 +3509,7 @@ namespace Brilemex
 
                     ulong _tpl_array_2776_1 = reader.ReadUInt64();
                     var _tpl_bytearray_2776_1 = new byte[_tpl_array_2776_1];
-                    reader.BaseStream.Read(_tpl_bytearray_2776_1, 0, (int)_tpl_array_2776_1);
+                    ReadFully(reader.BaseStream, _tpl_bytearray_2776_1, (int)_tpl_array_2776_1);
                     _p_2776.Bytes = _tpl_bytearray_2776_1;
 
                     _i_2770.Texture2DDepth = _p_2776;
@@ -3570,7 +3570,7 @@ namespace Brilemex
 
                 ulong _tpl_array_2798_1 = reader.ReadUInt64();
                 var _tpl_bytearray_2798_1 = new byte[_tpl_array_2798_1];
-                reader.BaseStream.Read(_tpl_bytearray_2798_1, 0, (int)_tpl_array_2798_1);
+                ReadFully(reader.BaseStream, _tpl_bytearray_2798_1, (int)_tpl_array_2798_1);
                 _p_2798.Bytes = _tpl_bytearray_2798_1;
 
                 _i_2793.Texture2D = _p_2798;
@@ -3584,7 +3584,7 @@ namespace Brilemex
 
                     ulong _tpl_array_2799_1 = reader.ReadUInt64();
                     var _tpl_bytearray_2799_1 = new byte[_tpl_array_2799_1];
-                    reader.BaseStream.Read(_tpl_bytearray_2799_1, 0, (int)_tpl_array_2799_1);
+                    ReadFully(reader.BaseStream, _tpl_bytearray_2799_1, (int)_tpl_array_2799_1);
                     _p_2799.Bytes = _tpl_bytearray_2799_1;
 
                     _i_2793.Texture2DDepth = _p_2799;
