@@ -2421,7 +2421,7 @@ namespace Brilemex
 							var sampleCount = reader.ReadUInt64();
 							var sampleData  = new float[sampleCount];
 							Buffer.BlockCopy(reader.ReadBytes((int)(sampleCount * 4)), 0, sampleData, 0, (int)(sampleCount * 4));
-							audioClipAnimation.AudioClip = AudioClip.Create(name, sampleData.Length, channels, frequency, false);
+							audioClipAnimation.AudioClip = AudioClip.Create(name, sampleData.Length / channels, channels, frequency, false);
 							audioClipAnimation.AudioClip.SetData(sampleData, 0);
 	
 							audioClipAnimations.Add(audioClipAnimation);
