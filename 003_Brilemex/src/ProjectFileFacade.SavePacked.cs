@@ -713,9 +713,9 @@ namespace Brilemex
                     // assumes little-endian data.
                     System.Buffer.BlockCopy(byteArray, 0, floatArray, 0, (int)audioClipSampleCount * sizeof(float));
                     
-                    // AudioClip.Create takes a length in samples per channel. Here it is given the
-                    // full interleaved array length.
-                    animation.AudioClip = UnityEngine.AudioClip.Create(audioClipName, floatArray.Length, channels, sampleRate, false);
+                    // AudioClip.Create takes a length in samples per channel, so the interleaved
+                    // array length is divided by the channel count.
+                    animation.AudioClip = UnityEngine.AudioClip.Create(audioClipName, floatArray.Length / channels, channels, sampleRate, false);
                     // The false argument creates a non-streamed clip, so SetData can fill it with
                     // all samples at offset 0.
                     animation.AudioClip.SetData(floatArray, 0);
@@ -1323,11 +1323,9 @@ namespace Brilemex
                     // Texture bytes are bounded at one byte each, so the count cannot exceed the
                     // bytes remaining in a seekable stream.
                     var presentSizeSerializedTexture2DAData = ReadCount(1);
-                    serializedTexture2DA.Bytes = new byte[presentSizeSerializedTexture2DAData];
-                    // This reads through BaseStream rather than the reader. That works because
-                    // BinaryReader does not hold buffered data ahead of the stream for these
-                    // primitive reads, so the position stays shared with the reader.
-                    reader.BaseStream.Read(serializedTexture2DA.Bytes, 0, (int)presentSizeSerializedTexture2DAData);
+                    // This reads through the reader, whose ReadBytes keeps reading until the
+                    // requested count is filled or the stream ends, so the position stays aligned.
+                    serializedTexture2DA.Bytes = reader.ReadBytes((int)presentSizeSerializedTexture2DAData);
                     meshFromTexture.Texture2D = serializedTexture2DA;
                     // The depth texture is present only when its flag is set, and it uses the same
                     // width, height and byte-count layout as the color texture.
@@ -1337,8 +1335,7 @@ namespace Brilemex
                         serializedTexture2DB.Width = reader.ReadInt32();
                         serializedTexture2DB.Height = reader.ReadInt32();
                         var presentSizeSerializedTexture2DBData = ReadCount(1);
-                        serializedTexture2DB.Bytes = new byte[presentSizeSerializedTexture2DBData];
-                        reader.BaseStream.Read(serializedTexture2DB.Bytes, 0, (int)presentSizeSerializedTexture2DBData);
+                        serializedTexture2DB.Bytes = reader.ReadBytes((int)presentSizeSerializedTexture2DBData);
                         meshFromTexture.Texture2DDepth = serializedTexture2DB;
                     }
                     else
@@ -1380,8 +1377,7 @@ namespace Brilemex
                     serializedTexture2DA.Width = reader.ReadInt32();
                     serializedTexture2DA.Height = reader.ReadInt32();
                     var presentSizeSerializedTexture2DAData = ReadCount(1);
-                    serializedTexture2DA.Bytes = new byte[presentSizeSerializedTexture2DAData];
-                    reader.BaseStream.Read(serializedTexture2DA.Bytes, 0, (int)presentSizeSerializedTexture2DAData);
+                    serializedTexture2DA.Bytes = reader.ReadBytes((int)presentSizeSerializedTexture2DAData);
                     meshFromTexture.Texture2D = serializedTexture2DA;
                     if (reader.ReadBoolean())
                     {
@@ -1389,8 +1385,7 @@ namespace Brilemex
                         serializedTexture2DB.Width = reader.ReadInt32();
                         serializedTexture2DB.Height = reader.ReadInt32();
                         var presentSizeSerializedTexture2DBData = ReadCount(1);
-                        serializedTexture2DB.Bytes = new byte[presentSizeSerializedTexture2DBData];
-                        reader.BaseStream.Read(serializedTexture2DB.Bytes, 0, (int)presentSizeSerializedTexture2DBData);
+                        serializedTexture2DB.Bytes = reader.ReadBytes((int)presentSizeSerializedTexture2DBData);
                         meshFromTexture.Texture2DDepth = serializedTexture2DB;
                     }
                     else
