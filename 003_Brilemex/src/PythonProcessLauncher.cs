@@ -115,7 +115,7 @@ namespace Brilemex
 
             // The Force folder and its Library, Scripts and bin subfolders go first so their DLLs
             // and tools win over anything already on PATH.
-            _startInfo.EnvironmentVariables["PATH"] = JoinPath(applicationPath) + ";" + (_startInfo.EnvironmentVariables.ContainsKey("PATH") ? _startInfo.EnvironmentVariables["PATH"] : Environment.GetEnvironmentVariable("PATH"));
+            _startInfo.EnvironmentVariables["PATH"] = JoinPath(Path.GetFullPath(applicationPath)) + ";" + (_startInfo.EnvironmentVariables.ContainsKey("PATH") ? _startInfo.EnvironmentVariables["PATH"] : Environment.GetEnvironmentVariable("PATH"));
 
             // Every subfolder of Force\modules is put on PYTHONPATH ahead of existing entries;
             // this throws if the modules folder is missing.
