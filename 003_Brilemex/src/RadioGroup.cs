@@ -33,12 +33,14 @@ namespace Brilemex
         private static List<Toggle> _GetToggleChildren(ToggleGroup toggleGroup)
         {
             var result = new List<Toggle>();
-            // Only direct children are scanned, and a child without a Toggle adds null, which the
-            // loops below would dereference.
+            // Only direct children are scanned, and a child without a Toggle is skipped.
             for (var i = 0; i < toggleGroup.transform.childCount; i++)
             {
                 var t = toggleGroup.transform.GetChild(i).GetComponent<Toggle>();
-                result.Add(t);
+                if (t != null)
+                {
+                    result.Add(t);
+                }
             }
 
             return result;
