@@ -403,7 +403,7 @@ namespace Brilemex
 
 	    public void OnPointerClick(PointerEventData eventData)
 	    {
-	        if (eventData.button == PointerEventData.InputButton.Right)
+	        if (eventData.button == PointerEventData.InputButton.Right && !eventData.dragging)
 	        {
 	            UndoHistory.RunCommand(
 	                new RemoveKeyframeCommand(
