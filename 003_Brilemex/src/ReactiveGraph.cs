@@ -73,11 +73,14 @@ public sealed class ReactiveGraph {
 		}
 	}
 	public T RunUntracked<T>(Func<T> block) {
-		// The flag is not restored if the block throws, so later reads would stay untracked.
+		// The previous flag is restored afterwards, even if the block throws.
+		var wasUntracked = isUntracked;
 		isUntracked = true;
-		var result = block();
-		isUntracked = false;
-		return result;
+		try {
+			return block();
+		} finally {
+			isUntracked = wasUntracked;
+		}
 	}
 	public IReadOnlyCollection<INode> EndTracking() {
 		TrackerStack.Pop();
