@@ -422,7 +422,7 @@ namespace Brilemex
                 }
             }
 
-            if (!CheckMicrophoneWorks(AudioDevice))
+            if (IsAudioEnabled && !CheckMicrophoneWorks(AudioDevice))
             {
                 AppEvents.Dialogs.ShowWarning(
                     "Failed to record audio from " + AudioDevice.HumanName + ".", null, null);
@@ -480,7 +480,8 @@ namespace Brilemex
 
                     string inputString = "video=" + source.MachineName;
 
-                    inputString += ":audio=" + AudioDevice.Path;
+                    if (IsAudioEnabled)
+                        inputString += ":audio=" + AudioDevice.Path;
                     // Resolution is nullable, and .Value throws if a camera in use has no
                     // resolution set.
                     int resolutionX = source.Resolution.Value.Item1;
