@@ -33,7 +33,7 @@ namespace Brilemex
         {
             if (started) return;
 
-            startTime = Time.time;
+            startTime = Time.realtimeSinceStartup;
             curves = new Dictionary<Serialization.FaceBlendShape, AnimationCurve>();
             for (int i = 0; i < 52; i++)
             {
@@ -90,9 +90,9 @@ namespace Brilemex
                 return;
             }
 
-            // Frames are stamped with Time.fixedTime against a start taken from Time.time, so key
-            // times depend on both clocks agreeing.
-            var timeSinceStartOfRecording = Time.fixedTime - startTime;
+            // Frames are stamped with Time.realtimeSinceStartup against a start taken from the same
+            // clock, so key times follow frame arrival.
+            var timeSinceStartOfRecording = Time.realtimeSinceStartup - startTime;
 
             var leftEyeTransform = brilemex.PoseVisualizer.Animator.GetBoneTransform(HumanBodyBones.LeftEye);
             var rightEyeTransform = brilemex.PoseVisualizer.Animator.GetBoneTransform(HumanBodyBones.RightEye);
