@@ -39,7 +39,8 @@ namespace Brilemex
             var gameObject = animator.gameObject;
             var rootTransforms = gameObject.GetComponentsInChildren<Transform>(true);
             var parentNames = rootTransforms
-                .ToDictionary(t => t.name, t => t.parent?.name);
+                .GroupBy(t => t.name)
+                .ToDictionary(g => g.Key, g => g.First().parent?.name);
             var rigBones = humanDescription.skeleton.ToArray();
             var rootMap = rigBones
                 .Select((rigBone, i) =>
