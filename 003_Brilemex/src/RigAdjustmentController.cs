@@ -96,6 +96,8 @@ namespace Brilemex
             }
             
             _floor.gameObject.SetActive(Enabled);
+            _floor.rotation = new Rotation(clip.RotationOffset, RotationOrder.XYZ, RotationUnit.Degrees,
+                CoordinateSystem.Unity).ToQuaternion();
 
             for (var bone = HumanBodyBones.Hips; bone < HumanBodyBones.LastBone; bone++)
             {
