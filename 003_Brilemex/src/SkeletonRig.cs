@@ -118,6 +118,8 @@ namespace Brilemex
 		public void Dispose()
 		{
 			PoseHandler.Dispose();
+			if(Animator && Animator.avatar)
+				Object.Destroy(Animator.avatar);
 			
 			if(RigRoot)
 				Object.Destroy(RigRoot);
@@ -277,6 +279,7 @@ namespace Brilemex
 			}
 			
 			Avatar avatar = AvatarBuilder.BuildHumanAvatar(RigRoot, RigDescription);
+			Avatar oldAvatar = Animator.avatar;
 			Animator.avatar = avatar;
 			
 			
@@ -289,6 +292,8 @@ namespace Brilemex
 			// is made for the current avatar.
 			PoseHandler?.Dispose();
 			PoseHandler = new HumanPoseHandler(Animator.avatar, Animator.transform);
+			if(oldAvatar)
+				Object.Destroy(oldAvatar);
 		}
 		
 		/// <summary>
