@@ -32,6 +32,7 @@ namespace Brilemex
             for (var i = 0; i < def.JointCount; i++)
             {
                 boneObjects[i] = new(def.JointNames[i]);
+                boneObjects[i].transform.position = def.BindPose[i];
             }
 
             bones = boneObjects;
@@ -41,10 +42,10 @@ namespace Brilemex
                 var pti = def.ParentIndices[bi];
                 // A null parent index hangs the joint under the root object.
                 var parent = pti is { } ptiv ? Bones[ptiv] : root;
-                Bones[bi].transform.SetParent(parent.transform, false);
+                Bones[bi].transform.SetParent(parent.transform, true);
             }
 
-            // World positions are set only after the whole hierarchy exists, so each bind pose
+            // World positions are set before parenting and kept through it, so each bind pose
             // position holds no matter where its parents sit.
             for (var bi = 0; bi < def.JointCount; bi++)
             {
