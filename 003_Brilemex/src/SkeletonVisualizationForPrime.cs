@@ -193,9 +193,9 @@ namespace Brilemex
             var bindPoses = new Matrix4x4[entries.Count];
             for (var i = 0; i < entries.Count; i++)
             {
-                // The bind poses are relative to the character root. The mesh stays bound to the
-                // current pose wherever ro is placed.
-                bindPoses[i] = entries[i].BoneTransform.worldToLocalMatrix * ro.localToWorldMatrix;
+                // The merged vertices are in world space, so the bind poses are the bones' current
+                // world-to-local matrices. The mesh stays bound to the current pose.
+                bindPoses[i] = entries[i].BoneTransform.worldToLocalMatrix;
             }
             mesh.bindposes = bindPoses;
             mesh.SetBoneWeights(bonesPerVertex, bw);
