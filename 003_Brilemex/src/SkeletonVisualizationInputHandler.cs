@@ -179,6 +179,10 @@ namespace Brilemex
                     }
 
                 }
+                else
+                {
+                    viewportCameraController.OnInitializePotentialDrag(eventData);
+                }
             }
         }
 
