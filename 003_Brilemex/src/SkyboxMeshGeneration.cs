@@ -21,6 +21,7 @@ namespace Brilemex
         [SerializeField] private int _latitudeCells = 128;
         [SerializeField] private Texture2D _texture2D;
         private bool _isReady;
+        private Mesh _generatedMesh;
 
         public Texture2D HeightTexture
         {
@@ -95,10 +96,9 @@ namespace Brilemex
             var totalVerts = (_longitudeCells + 1) * (_latitudeCells + 1);
             var verts = new Vector3[totalVerts];
             var uv = new UnityEngine.Vector2[totalVerts];
-            // Integer division: a texture narrower than the cell count gives a stride of 0, so
-            // every sample reads the first column or row.
-            var xStride = HeightTexture.width / _longitudeCells;
-            var yStride = HeightTexture.height / _latitudeCells;
+            // Pixels per cell along each axis; sample positions are truncated to whole pixels.
+            var xStride = (float)HeightTexture.width / _longitudeCells;
+            var yStride = (float)HeightTexture.height / _latitudeCells;
             for (var i = 0; i <= _latitudeCells; i++)
             for (var j = 0; j <= _longitudeCells; j++)
             {
@@ -106,7 +106,7 @@ namespace Brilemex
                 var lon = (float)j / _longitudeCells * 360f - 180f; //Changes horizontal Yaw from -180, +180
                 // Grayscale is 0 to 1, so the radial push ranges from 0 to the height scale,
                 // inward when the scale is negative.
-                var spherical = HeightTexture.GetPixel(j * xStride, i * yStride).grayscale * _depthModifier;
+                var spherical = HeightTexture.GetPixel((int)(j * xStride), (int)(i * yStride)).grayscale * _depthModifier;
                 var pos3D = CoordinatesToPos(lat, lon, spherical);
                 verts[i * (_longitudeCells + 1) + j] = pos3D;
                 uv[i * (_longitudeCells + 1) + j] = new UnityEngine.Vector2(((float)j) / _longitudeCells, (float)i / _latitudeCells);
@@ -139,6 +139,8 @@ namespace Brilemex
                 .Select(n => -n)
                 .ToArray();
             _meshFilter.mesh = mesh;
+            if (_generatedMesh != null) Destroy(_generatedMesh);
+            _generatedMesh = mesh;
             
         }
     }
