@@ -41,9 +41,13 @@ namespace Brilemex {
             // build, so rows are not duplicated when the avatar changes.
             reactions.Add(new Reaction(BuildSliders, null, null));
         }
+        private void OnDisable() {
+            foreach (var s in reactions) s.Dispose();
+            reactions.Clear();
+        }
         /// <summary>
-        /// Reactions are disposed only here, while OnEnable adds a new one on every enable, so
-        /// disabling and re-enabling the tab leaves more than one live Reaction.
+        /// Reactions are disposed on disable and here, so only the Reaction added by the latest
+        /// OnEnable stays live.
         /// </summary>
         private void OnDestroy() {
             foreach (var s in reactions) s.Dispose();
