@@ -357,11 +357,12 @@ namespace Brilemex
             connectionStatusPanel.SetActive(openOnStartToggle.isOn);
             UpdateSelectionState();
             // Recording the timeline forces camera recording on. SetIsOnWithoutNotify is used, so
-            // OnRecordCamerasChanged does not run and usingIosDevicesHolder and
-            // recording.RecordCameras are not updated here.
+            // OnRecordCamerasChanged is called directly to update usingIosDevicesHolder and
+            // recording.RecordCameras.
             if (openOnStartToggle.isOn && !alwaysTopToggle.isOn)
             {
                 alwaysTopToggle.SetIsOnWithoutNotify(true);
+                OnRecordCamerasChanged(true);
             }
             recording.RecordTimeline = openOnStartToggle.isOn;
             recording.Options.RecordTimeline = openOnStartToggle.isOn;
@@ -386,11 +387,12 @@ namespace Brilemex
         private void OnRecordTakeChanged(bool value)
         {
             usingVideoCaptureGameObject.SetActive(useMkvVideoToggle.isOn);
-            // Recording a take also forces camera recording on, with the same silent update as in
+            // Recording a take also forces camera recording on, in the same way as in
             // OnRecordTimelineChanged.
             if (useMkvVideoToggle.isOn && !alwaysTopToggle.isOn)
             {
                 alwaysTopToggle.SetIsOnWithoutNotify(true);
+                OnRecordCamerasChanged(true);
             }
             // When take recording is turned off, every camera is deselected and CamerasChanged
             // fires once after the loop, not once per camera.
