@@ -35,6 +35,8 @@ namespace Brilemex
         {
             // This turns keyframe reduction off in the settings every time the tab starts.
             Settings.KeyframeReductionOnExport.Value = false;
+            _keyframeReduction.SetIsOnWithoutNotify(false);
+            _keyframeReductionThresholdParent.SetActive(false);
             _currentProject = FindAnyObjectByType<CurrentProject>(FindObjectsInactive.Include);
             // These two listeners are added once in Start and never removed, unlike the toggle
             // listeners, which follow enable and disable.
@@ -135,7 +137,7 @@ namespace Brilemex
         {
             // Any text float.TryParse cannot read, including an empty field, stores 0.0001 rather
             // than keeping the previous value. For example, "abc" becomes 0.0001.
-            Settings.KeyframeReductionThresholdOnExport.Value = float.TryParse(value, out var result) ? result : 0.0001f;
+            Settings.KeyframeReductionThresholdOnExport.Value = float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var result) ? result : 0.0001f;
         }
 
         private void On_ExportClipsAsSeparateAnimations_ValueChanged(bool value)
