@@ -59,8 +59,16 @@ namespace Brilemex
 				return;
 			}
 			// A value change outside a drag, such as a keyboard or click step, has no press
-			// snapshot, so CommitChanges relies on an earlier press having set
-			// originalReachTargets.
+			// snapshot, so the current clip state is captured here as the previous state.
+			RuntimeClip clip = Clip;
+			if (clip == null)
+			{
+				throw new UnreachableCodeException();
+			}
+			this.originalReachDuration = clip.ReachDuration;
+			this.originalReleaseDuration = clip.ReleaseDuration;
+			this.originalTransitionDuration = clip.TransitionDuration;
+			this.originalReachTargets = clip.ReachTargets.Select((RuntimeClip.ReachTargetGroup target) => new RuntimeClip.ReachTargetGroup(target)).ToArray<RuntimeClip.ReachTargetGroup>();
 			this.CommitChanges();
 		}
 
