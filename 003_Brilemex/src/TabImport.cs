@@ -74,6 +74,7 @@ namespace Brilemex
             LoadingOverlay.LoadBrilemexBrowseAnims.Invoke();
             // The listener is added per click, so a file selection without a prior browse click
             // does nothing here.
+            LoadingOverlay.AnimFileSelected.RemoveListener(HandleFbxAnimFileSelected);
             LoadingOverlay.AnimFileSelected.AddListener(HandleFbxAnimFileSelected);
         }
 
