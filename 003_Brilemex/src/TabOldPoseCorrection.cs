@@ -154,7 +154,7 @@ namespace Brilemex
 			var boneId = activeBoneSelection.ToHumanBodyBone();
 			originalBonesDictionary[activeBoneSelection.BoneId].transform.rotation = Quaternion.Euler(offsetSliderX.value,
 				offsetSliderY.value, offsetSliderZ.value);
-			if (boneId != HumanBodyBones.LastBone && mirrorSelectionsToggle)
+			if (boneId != HumanBodyBones.LastBone && mirrorSelectionsToggle.isOn)
 			{
 				originalBonesDictionary[boneId].transform.rotation =
 					Quaternion.Euler(offsetSliderX.value, offsetSliderY.value, offsetSliderZ.value);
@@ -190,7 +190,7 @@ namespace Brilemex
 			{
 				originalBonesDictionary[activeBoneSelection.BoneId].gameObject.SetActive(true);
 				originalBonesDictionary[activeBoneSelection.BoneId].transform.position = targetTransform.position;
-				if (mirrorSelectionsToggle && boneId != HumanBodyBones.LastBone)
+				if (mirrorSelectionsToggle.isOn && boneId != HumanBodyBones.LastBone)
 				{
 					targetTransform = currentProject.SelectedBrilemexRoot.BrilemexArmature.Animator
 						.GetBoneTransform(boneId);
@@ -204,7 +204,7 @@ namespace Brilemex
 				originalBonesDictionary[activeBoneSelection.BoneId] =
 					CreateBone("PoseCorrection_" + activeBoneSelection.BoneId);
 				originalBonesDictionary[activeBoneSelection.BoneId].transform.position = targetTransform.position;
-				if (mirrorSelectionsToggle && boneId != HumanBodyBones.LastBone)
+				if (mirrorSelectionsToggle.isOn && boneId != HumanBodyBones.LastBone)
 				{
 					targetTransform = currentProject.SelectedBrilemexRoot.BrilemexArmature.Animator
 						.GetBoneTransform(boneId);
