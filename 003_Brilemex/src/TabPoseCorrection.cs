@@ -290,6 +290,8 @@ namespace Brilemex
             // The sliders show the runtime offset and are set without notify so selecting a bone
             // does not rewrite its offset.
             BoneRotation tPoseBone =  selectedBrilemex.RuntimeData.TPoseOffsets[boneSelection.BoneType];
+            _bonePose       = tPoseBone;
+            _poseToRevertTo = tPoseBone;
             pitchSlider.SetValueWithoutNotify(tPoseBone.X);
             rollSlider.SetValueWithoutNotify(tPoseBone.Y);
             yawSlider.SetValueWithoutNotify(tPoseBone.Z);
