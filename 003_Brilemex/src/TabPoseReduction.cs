@@ -142,9 +142,12 @@ namespace Brilemex
 
         private IEnumerator SendBakedFramesToDccRoutine()
         {
+	        // One frame passes first so that the handle is set before any exit clears it.
+	        yield return null;
 	        if (Clip.Rig == null)
 	        {
 		        UI.Notification("The selected clip does not have rig attached.");
+		        _generatePoseDataTimelineCoroutine = null;
 		        yield break;
 	        }
 	        var eventData = Clip.Rig.Project.EditorLink.Client.Session;
@@ -152,11 +155,13 @@ namespace Brilemex
 	        if (eventData == null)
 	        {
 		        UI.Notification("Not connected to a DCC.");
+		        _generatePoseDataTimelineCoroutine = null;
 		        yield break;
 	        }
 	        if (Clip.CountKeyAndBreakdownFrames() == 0)
 	        {
 		        UI.Notification("The selected clip does not have any key or breakdown frames.");
+		        _generatePoseDataTimelineCoroutine = null;
 		        yield break;
 	        }
 	        var motionInOutStart = Clip.MotionIn;
@@ -171,6 +176,7 @@ namespace Brilemex
 	        // before any progress or DCC call.
 	        if (!TabClips.ClearIfClipAlignsAreIncludedInSelection(CurrentProject, pad))
 	        {
+		        _generatePoseDataTimelineCoroutine = null;
 		        yield break;
 	        }
 	        // The progress status is disposed on every exit path, including the early yield
@@ -189,6 +195,7 @@ namespace Brilemex
 		        catch (DccException)
 		        {
 			        UI.Notification("Failed to send to DCC.");
+			        TabClips.RestoreClipAligns(CurrentProject, pad);
 			        // Clearing the handle on every exit lets the send button start a new run
 			        // later. SendBakedToDcc and Clean_SendFramesToDcc start no new run while it is
 			        // set.
@@ -219,6 +226,7 @@ namespace Brilemex
 					        catch (DccException)
 					        {
 						        UI.Notification("Failed to send to DCC.");
+						        TabClips.RestoreClipAligns(CurrentProject, pad);
 						        _generatePoseDataTimelineCoroutine = null;
 						        yield break;
 					        }
@@ -247,13 +255,14 @@ namespace Brilemex
 			        {
 				        UI.Notification("Failed to send to DCC.");
 				        Debug.LogException(e);
+				        TabClips.RestoreClipAligns(CurrentProject, pad);
 				        _generatePoseDataTimelineCoroutine = null;
 				        yield break;
 			        }
 		        }
 		        UI.Notification("Sent to DCC.");
 		        _generatePoseDataTimelineCoroutine = null;
-		        // This only runs after a successful send. Every failure exit above leaves it out.
+		        // The aligns are restored here after a successful send and in each failure exit above.
 		        TabClips.RestoreClipAligns(CurrentProject, pad);
 	        }
         }
@@ -299,8 +308,8 @@ namespace Brilemex
 
         private void SendBakedToDcc()
         {
-	        // With a null Clip the condition is false, so the routine starts without asking for
-	        // confirmation.
+	        // With a null Clip nothing is sent.
+	        if (Clip == null) return;
 	        if (Clip?.Processors.Clean.KeyFrames.Count == 0)
 	        {
 		        CurrentProject.Confirm("Copy Without Clean?",
