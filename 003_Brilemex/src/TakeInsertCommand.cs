@@ -263,9 +263,9 @@ namespace Brilemex
         }
         public void Undo(CurrentProject currentProject)
         {
-            foreach (var operation in subOperations)
+            for (int i = subOperations.Count - 1; i >= 0; i--)
             {
-                operation.Undo(currentProject);
+                subOperations[i].Undo(currentProject);
             }
 
             if (groupWithClipsUnderneath)
