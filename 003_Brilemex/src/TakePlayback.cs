@@ -24,7 +24,7 @@ namespace Brilemex
         /// <summary>
         /// The current frame of the take.
         /// </summary>
-        public int FrameIndex => Clip?.BundleFrame ?? 0;
+        public int FrameIndex => Clip?.CurrentFrame ?? 0;
 
         /// <summary>
         /// The length of the take, in seconds.
