@@ -68,8 +68,8 @@ namespace Brilemex
         }
 
         /// <summary>
-        /// These listeners are added on each enable and never removed in this class, so each
-        /// further enable adds another listener.
+        /// These listeners are added on each enable and removed on each disable, so each
+        /// handler is registered once while the panel is enabled.
         /// </summary>
         private void OnEnable()
         {
@@ -78,6 +78,15 @@ namespace Brilemex
             takeInfo.OptionFiveButton.onClick.AddListener(RotateVideo);
             takeInfo.Dropdown.onValueChanged.AddListener(OnReferenceTakeSelected);
             takeInfo.OptionThreeButton.onClick.AddListener(RevealTake);
+        }
+
+        private void OnDisable()
+        {
+            takeInfo.OptionSixButton.onClick.RemoveListener(ToggleVideoMuted);
+            takeInfo.OptionTwoButton.onClick.RemoveListener(MirrorVideo);
+            takeInfo.OptionFiveButton.onClick.RemoveListener(RotateVideo);
+            takeInfo.Dropdown.onValueChanged.RemoveListener(OnReferenceTakeSelected);
+            takeInfo.OptionThreeButton.onClick.RemoveListener(RevealTake);
         }
 
         void OnDestroy()
