@@ -18,7 +18,7 @@ namespace Brilemex
         {
             // With no argument this cancels the foreground task and throws when there is none. The
             // overlay's cancel button uses this form.
-            if (asyncTask == null)
+            if (asyncTask == null || asyncTask == _asyncTask)
             {
                 if (_asyncTask == null)
                 {
