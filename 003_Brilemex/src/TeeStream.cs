@@ -16,6 +16,8 @@ namespace Brilemex
         [NotNull]
         private readonly Stream source;
 
+        private readonly bool ownsSink;
+
         public TeeStream([NotNull] Stream source, [NotNull] Stream sink)
         {
             this.source = source;
@@ -27,6 +29,17 @@ namespace Brilemex
         /// </summary>
         private TeeStream([NotNull] Stream source, [NotNull] string path) : this(source, new FileStream(path, FileMode.Create))
         {
+            ownsSink = true;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && ownsSink)
+            {
+                sink.Dispose();
+            }
+
+            base.Dispose(disposing);
         }
 
         public override bool CanRead => true;
