@@ -1114,20 +1114,21 @@ namespace Brilemex
 			cameraController.gameObject.SetActive(true);
 			livePanelsHidden = false;
 
-			// When several slots are in use, all of them get Previewing set, but previewSlot ends
-			// as the last one. Only that slot is shown, and only it is cleared on the next
+			// When several slots are in use, previewSlot ends as the last one. Only that slot gets
+			// Previewing set and is shown, and only it is cleared on the next
 			// refresh.
 			foreach (var slot in recording.Cameras)
 			{
 				if (slot.InUse)
 				{
-					slot.Previewing = true;
 					previewSlot = slot;
 				}
 			}
 
 			if (previewSlot != null)
 			{
+				previewSlot.Previewing = true;
+
 				// Live panels are created lazily and reused. At most one is ever bound.
 				while (livePanels.Count < 1)
 				{
