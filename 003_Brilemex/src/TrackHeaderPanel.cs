@@ -47,8 +47,8 @@ namespace Brilemex
             // Setting isOn here fires no command, because the listeners are only added further
             // down.
             lockToggle.isOn                                        =  Track.Selection.Locked;
-            lockGraphic.SetActive(!lockToggle.isOn);
-            unlockGraphic.SetActive(lockToggle.isOn);
+            lockGraphic.SetActive(lockToggle.isOn);
+            unlockGraphic.SetActive(!lockToggle.isOn);
             Track.TrackOverlay.SetActive(Track.Selection.Locked);
             // Moving the overlay to the last sibling draws it above the track contents.
             Track.TrackOverlay.transform.SetAsLastSibling();
