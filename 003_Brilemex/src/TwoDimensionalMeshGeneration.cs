@@ -22,6 +22,7 @@ namespace Brilemex
         [SerializeField] private MeshRenderer meshRenderer;
         [SerializeField] private Texture2D depth;
         private bool _isTextured;
+        private Mesh _generatedMesh;
 
         public bool IsTextured
         {
@@ -38,17 +39,20 @@ namespace Brilemex
         [Availability(StepKind.Step2, LogLevel.Warning)]
         public void GenerateMesh()
         {
-            Mesh mesh = new Mesh();
+            if (_generatedMesh == null)
+                _generatedMesh = new Mesh();
+            else
+                _generatedMesh.Clear();
+            Mesh mesh = _generatedMesh;
 
             // Create mesh
             int vertexCount = textureResolution * resolution;
             Vector3[] vertices = new Vector3[vertexCount];
             Vector2[] uvs = new Vector2[vertexCount];
-            // Integer step between sampled pixels; a 1024-wide depth image at 256 columns samples
-            // every 4th pixel. An image smaller than the grid gives a step of 0, so every vertex
-            // reads the corner pixel.
-            int textureWin = depth.width / textureResolution;
-            int textureHin = depth.height / resolution;
+            // Step between sampled pixels; a 1024-wide depth image at 256 columns samples every
+            // 4th pixel. Sample positions are truncated to whole pixels.
+            float textureWin = (float)depth.width / textureResolution;
+            float textureHin = (float)depth.height / resolution;
 
             for (int y = 0; y < resolution; y++)
             {
@@ -59,7 +63,7 @@ namespace Brilemex
                     var ypos = ((float)y / resolution) * scale3D;
 
                     // read the texture to get depth information
-                    var pixelDepth = depth.GetPixel(x * textureWin, y * textureHin).grayscale;
+                    var pixelDepth = depth.GetPixel((int)(x * textureWin), (int)(y * textureHin)).grayscale;
                     var depthOffset = pixelDepth * depthScalar;
 
                     var vertexIndex = y * textureResolution + x;
