@@ -28,8 +28,8 @@ namespace Brilemex
             HumanPoseSnapshot target)
         {
             // Reads index 0 (Hips) with .Value, so it throws when either snapshot has no Hips
-            // position. The sign is source minus target, e.g. (1,0,0) - (0,0,2) = (1,0,-2).
-            var rootPositionOffset = source.Positions[0].Value - target.Positions[0].Value;
+            // position. The sign is target minus source, so source plus offset gives the target.
+            var rootPositionOffset = target.Positions[0].Value - source.Positions[0].Value;
             var jointRotationOffsets = new Quaternion[(int) HumanBodyBones.LastBone];
             for (var boneIndex = HumanBodyBones.Hips; boneIndex < HumanBodyBones.LastBone; boneIndex++)
             {
@@ -49,15 +49,15 @@ namespace Brilemex
 
         public void ApplyOffset(HumanPoseOffset offset)
         {
-            // Root position and every joint rotation are combined component-wise through the
-            // bit-level XOR below, not by vector addition or quaternion multiplication.
-            RootPosition = XorVector(RootPosition, offset.RootPosition);
+            // Root positions are added and joint rotations are combined by quaternion
+            // multiplication, with the given offset applied after this one.
+            RootPosition = RootPosition + offset.RootPosition;
             // Walks this offset's array length, so offset.JointRotations must be at least as long.
             // JointRotations is a shared array reference, so the writes also show through every
             // copy of this struct.
             for (var i = 0; i < JointRotations.Length; i++)
             {
-                JointRotations[i] = XorQuaternion(JointRotations[i], offset.JointRotations[i]);
+                JointRotations[i] = offset.JointRotations[i] * JointRotations[i];
             }
         }
 
