@@ -50,12 +50,18 @@ public sealed class UnityDispatcher : MonoBehaviour
 				(currentlyExecutingActions, queuedActions) = (queuedActions, currentlyExecutingActions);
 				queued = false;
 			}
-			foreach (var action in currentlyExecutingActions)
+			try
 			{
-				action();
+				foreach (var action in currentlyExecutingActions)
+				{
+					action();
+				}
 			}
-			// Clearing after the run leaves the list empty for the next swap.
-			currentlyExecutingActions.Clear();
+			finally
+			{
+				// Clearing after the run leaves the list empty for the next swap.
+				currentlyExecutingActions.Clear();
+			}
 		}
 	}
 }
