@@ -2240,7 +2240,7 @@ namespace Brilemex
             var XD349 = new float[countXD349];
             Buffer.BlockCopy(reader.ReadBytes((int)(countXD349 * 4)), 0, XD349, 0, (int)(countXD349 * 4));
             XD348 = XD349;
-            XD343.AudioClip = UnityEngine.AudioClip.Create(XD345, XD348.Length, XD346, XD347, false);
+            XD343.AudioClip = UnityEngine.AudioClip.Create(XD345, XD348.Length / XD346, XD346, XD347, false);
             XD343.AudioClip.SetData(XD348, 0);
             xD342 = XD343;
             XD342.Add(xD342);
