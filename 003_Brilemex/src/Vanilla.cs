@@ -24,10 +24,10 @@ namespace Brilemex
         {
             PoseSet output = default;
 
-            // Orientation is rotated by the offset, but Anchor only takes the offset's position
-            // and is not rotated.
+            // Orientation is rotated by the offset, and Anchor is rotated and then moved by the
+            // offset's position.
             output.Orientation = offset.rotation * Orientation;
-            output.Anchor = Anchor + offset.position;
+            output.Anchor = offset.rotation * Anchor + offset.position;
 
             output.Offset = offset.rotation * Offset + offset.position;
 
