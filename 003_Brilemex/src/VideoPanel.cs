@@ -205,19 +205,19 @@ namespace Brilemex
         
         public void RotateClockwise()
         {
-            // Handled as a lookup table over the eight transformation states. As written,
-            // clockwise toggles the FlipX component, for example None becomes FlipX and Rotate90
-            // becomes Rotate270FlipX. Any other enum value throws.
+            // Handled as a lookup table over the eight transformation states. Clockwise steps the
+            // quarter-turn state back, for example None becomes Rotate270 and Rotate90 becomes
+            // None, while FlipX is kept. Any other enum value throws.
             VideoTransformation newVideoTransformation = CurrentSettings.VideoTransformation switch
             {
-                VideoTransformation.None           => VideoTransformation.FlipX,
-                VideoTransformation.FlipX          => VideoTransformation.None,
-                VideoTransformation.Rotate180FlipX => VideoTransformation.Rotate180,
-                VideoTransformation.Rotate180      => VideoTransformation.Rotate180FlipX,
-                VideoTransformation.Rotate90       => VideoTransformation.Rotate270FlipX,
-                VideoTransformation.Rotate90FlipX  => VideoTransformation.Rotate270,
-                VideoTransformation.Rotate270FlipX => VideoTransformation.Rotate90,
-                VideoTransformation.Rotate270      => VideoTransformation.Rotate90FlipX,
+                VideoTransformation.None           => VideoTransformation.Rotate270,
+                VideoTransformation.FlipX          => VideoTransformation.Rotate270FlipX,
+                VideoTransformation.Rotate180FlipX => VideoTransformation.Rotate90FlipX,
+                VideoTransformation.Rotate180      => VideoTransformation.Rotate90,
+                VideoTransformation.Rotate90       => VideoTransformation.None,
+                VideoTransformation.Rotate90FlipX  => VideoTransformation.FlipX,
+                VideoTransformation.Rotate270FlipX => VideoTransformation.Rotate180FlipX,
+                VideoTransformation.Rotate270      => VideoTransformation.Rotate180,
                 _                                  => throw new SessionDisposedException()
             };
 
@@ -314,9 +314,21 @@ namespace Brilemex
         
         public void ToggleMirror()
         {
-            // Despite its name, this toggles the saved paused flag and applies it to playback.
-            CurrentSettings.Paused = !CurrentSettings.Paused;
-            SetPaused(CurrentSettings.Paused);
+            // Toggles the horizontal mirroring of the current transformation.
+            CurrentSettings.VideoTransformation = CurrentSettings.VideoTransformation switch
+            {
+                VideoTransformation.None           => VideoTransformation.FlipX,
+                VideoTransformation.FlipX          => VideoTransformation.None,
+                VideoTransformation.Rotate180FlipX => VideoTransformation.Rotate180,
+                VideoTransformation.Rotate180      => VideoTransformation.Rotate180FlipX,
+                VideoTransformation.Rotate90       => VideoTransformation.Rotate270FlipX,
+                VideoTransformation.Rotate90FlipX  => VideoTransformation.Rotate270,
+                VideoTransformation.Rotate270FlipX => VideoTransformation.Rotate90,
+                VideoTransformation.Rotate270      => VideoTransformation.Rotate90FlipX,
+                _                                  => throw new SessionDisposedException()
+            };
+            SetVideoTransformation(CurrentSettings.VideoTransformation);
+            _currentProject.VideoTimeline.SetDirty(true);
         }
 
         private void LoadVideo(ClipNode settings, UnityEvent bufferingStarted, 
@@ -522,6 +534,7 @@ namespace Brilemex
                 _playbackController.BufferingBegan -= onBufferingBegan;
                 _playbackController.BufferingFinished -= onBufferingFinished;
                 _playbackController.BufferingCancelled -= onBufferingCancelled;
+                _playbackController = null;
             }
 
             if (VideoPlayer != null)
