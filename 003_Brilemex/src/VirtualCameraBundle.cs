@@ -38,9 +38,8 @@ namespace Brilemex
             flatScreenPreviewDesktop.transform.SetParent(flatPreviewParent);
 
             cameraPanelRawImage.texture = cameraTexture;
-            // Always the long side over the short side, so a portrait 1080x1920 gives 1.78, the
-            // same as landscape 1920x1080.
-            previewAspectFitter.aspectRatio = width > height ? (float)width / (float)height : (float)height / (float)width;
+            // Width over height, so a portrait texture keeps its portrait shape in the preview.
+            previewAspectFitter.aspectRatio = (float)width / (float)height;
         }
 
         /// <summary>
@@ -50,6 +49,13 @@ namespace Brilemex
         public void Release()
         {
             launcher.RuntimeCameras.Remove(captureCamera);
+            RenderTexture cameraTexture = captureCamera.targetTexture;
+            captureCamera.targetTexture = null;
+            if (cameraTexture != null)
+            {
+                cameraTexture.Release();
+                Destroy(cameraTexture);
+            }
             Destroy(flatScreenPreviewDesktop.gameObject);
             Destroy(unityLikeCamera.gameObject);
             Destroy(gameObject);
