@@ -14,13 +14,15 @@ namespace Brilemex
         public static WebCamTexture GetWebCamTexture(WebCamDevice webCamDevice)
         {
             Init();
+            if (!devices.ContainsKey(webCamDevice))
+                devices.Add(webCamDevice, new WebCamTexture(webCamDevice.name));
             return devices[webCamDevice];
         }
 
         static void Init()
         {
-            // The device list is read only once; a camera attached later has no entry, and the
-            // lookup throws KeyNotFoundException.
+            // The device list is read only once; a camera attached later gets its entry when it
+            // is first looked up.
             if (initialized) return;
             foreach (var device in WebCamTexture.devices)
             {
