@@ -77,7 +77,7 @@ namespace Brilemex
             // Stops the current feed before switching so the previous device does not keep
             // streaming; this assumes Start already assigned a texture, because a null field would
             // throw here.
-            if (_inputWebCamTexture.isPlaying)
+            if (_inputWebCamTexture.isPlaying && !IsTextureSharedWithOtherView())
                 _inputWebCamTexture.Stop();
             WebCamDevice userCameraDevice = devices[index];
             // The cache hands back one shared WebCamTexture per device, so stopping or resizing it
@@ -85,6 +85,16 @@ namespace Brilemex
             _inputWebCamTexture = WebCamTextureCache.GetWebCamTexture(userCameraDevice);
             _rawImage.texture = _inputWebCamTexture;
             _inputWebCamTexture.Play();
+        }
+
+        private bool IsTextureSharedWithOtherView()
+        {
+            foreach (var webcam in FindObjectsOfType<Webcam>())
+            {
+                if (webcam != this && webcam._inputWebCamTexture == _inputWebCamTexture)
+                    return true;
+            }
+            return false;
         }
 
         private void OnDisable()
@@ -212,9 +222,14 @@ namespace Brilemex
             _aspectRatioFitter.aspectRatio = width > height ? (float)width/(float)height : (float)height / (float)width;
 
             // These are only requests and are set after Play has started; the device may pick
-            // another size, and nothing here restarts the texture.
+            // another size, and a playing texture is restarted so the request takes effect.
+            bool wasPlaying = _inputWebCamTexture.isPlaying;
+            if (wasPlaying)
+                _inputWebCamTexture.Stop();
             _inputWebCamTexture.requestedWidth = width;
             _inputWebCamTexture.requestedHeight = height;
+            if (wasPlaying)
+                _inputWebCamTexture.Play();
         }
     }
 }
