@@ -63,8 +63,8 @@ namespace Brilemex
         {
             lock (_frameLock)
             {
-                // _frameSnapshot is only allocated by StartCapture, so calling this before the
-                // first start fails.
+                // _frameSnapshot is only allocated by StartCapture or Reconfigure, so calling this
+                // before either has allocated it fails.
                 if (_frame is null || _frame.Length != _frameSnapshot.Length)
                 {
                     _frame = new byte[_frameSnapshot.Length];
@@ -99,6 +99,10 @@ namespace Brilemex
             // The texture must match the new size before restarting, or LoadRawTextureData would
             // get a buffer of the wrong length.
             _tex.Reinitialize(_width, _height);
+            lock (_frameLock)
+            {
+                _frameSnapshot = new byte[_width * _height * 3];
+            }
 
             if (wasRunning)
             {
@@ -175,9 +179,8 @@ namespace Brilemex
 
         public DateTimeOffset? UploadFrame()
         {
-            // A null thread does not match this pattern, so before any start the method still
-            // uploads the snapshot.
-            if (_captureThread is { IsAlive: false })
+            // Nothing is uploaded until a frame buffer exists or while a started feed has ended.
+            if (_frameSnapshot is null || _captureThread is { IsAlive: false })
             {
                 return null;
             }
