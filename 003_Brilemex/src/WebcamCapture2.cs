@@ -199,7 +199,9 @@ namespace Brilemex
         {
             // A thread that ended on its own means the stream stopped; null tells the caller no
             // new frame was applied.
-            if (captureThread is not null && !captureThread.IsAlive)
+            if (frameBuffer is null
+                || frameBuffer.Length != width * height * 3
+                || (captureThread is not null && !captureThread.IsAlive))
             {
                 return null;
             }
