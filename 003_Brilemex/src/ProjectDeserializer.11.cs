@@ -2619,7 +2619,7 @@ namespace Brilemex
 											System.Buffer.BlockCopy(reader.ReadBytes((int)(sampleCount * 4)), 0, sampleData, 0, (int)(sampleCount * 4));
 											samples = sampleData;
 										}
-										audioClipAnimation.AudioClip = AudioClip.Create(name, samples.Length, channels, frequency, false);
+										audioClipAnimation.AudioClip = AudioClip.Create(name, samples.Length / channels, channels, frequency, false);
 										audioClipAnimation.AudioClip.SetData(samples, 0);
 										audioClipAnimations.Add(audioClipAnimation);
 									}
@@ -3487,7 +3487,7 @@ namespace Brilemex
 																					texture.Height = reader.ReadInt32();
 																					ulong byteCount = reader.ReadUInt64();
 																					texture.Bytes = new byte[byteCount];
-																					reader.BaseStream.Read(texture.Bytes, 0, (int)byteCount);
+																					ReadFully(reader.BaseStream, texture.Bytes, (int)byteCount);
 																					meshFromTexture.Texture2D = texture;
 																					// Texture2DDepth (nested)
 																					if (reader.ReadBoolean())
@@ -3497,7 +3497,7 @@ namespace Brilemex
 																						depthTexture.Height = reader.ReadInt32();
 																						ulong depthByteCount = reader.ReadUInt64();
 																						depthTexture.Bytes = new byte[depthByteCount];
-																						reader.BaseStream.Read(depthTexture.Bytes, 0, (int)depthByteCount);
+																						ReadFully(reader.BaseStream, depthTexture.Bytes, (int)depthByteCount);
 																						meshFromTexture.Texture2DDepth = depthTexture;
 																					}
 																					else
@@ -3542,7 +3542,7 @@ namespace Brilemex
 																							texture.Height = reader.ReadInt32();
 																							ulong byteCount = reader.ReadUInt64();
 																							texture.Bytes = new byte[byteCount];
-																							reader.BaseStream.Read(texture.Bytes, 0, (int)byteCount);
+																							ReadFully(reader.BaseStream, texture.Bytes, (int)byteCount);
 																							meshFromTexture.Texture2D = texture;
 																							// Texture2DDepth (nested)
 																							if (reader.ReadBoolean())
@@ -3552,7 +3552,7 @@ namespace Brilemex
 																								depthTexture.Height = reader.ReadInt32();
 																								ulong depthByteCount = reader.ReadUInt64();
 																								depthTexture.Bytes = new byte[depthByteCount];
-																								reader.BaseStream.Read(depthTexture.Bytes, 0, (int)depthByteCount);
+																								ReadFully(reader.BaseStream, depthTexture.Bytes, (int)depthByteCount);
 																								meshFromTexture.Texture2DDepth = depthTexture;
 																							}
 																							else
