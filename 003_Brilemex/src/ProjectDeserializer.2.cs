@@ -2693,7 +2693,7 @@ namespace Brilemex
                                              checked((int)(__len_AudioClip_SampleData * sizeof(float))));
                             audioClipSampleData = tmp304;
                         }
-                        tmp303.AudioClip = AudioClip.Create(audioClipName, audioClipSampleData.Length, audioClipChannels, audioClipFrequency, false);
+                        tmp303.AudioClip = AudioClip.Create(audioClipName, audioClipSampleData.Length / audioClipChannels, audioClipChannels, audioClipFrequency, false);
                         tmp303.AudioClip.SetData(audioClipSampleData, 0);
                         tmp301 = tmp303;
                     }
