@@ -3172,7 +3172,7 @@ namespace Brilemex
 						audioData = floatSwapArray;
 					}
 			
-					animation.AudioClip = AudioClip.Create( audioName, audioData.Length, audioChannels, sampleRate, false );
+					animation.AudioClip = AudioClip.Create( audioName, audioData.Length / audioChannels, audioChannels, sampleRate, false );
 					animation.AudioClip.SetData( audioData, 0 );
 				
 					audioClipAnimations.Add( animation );
