@@ -220,7 +220,7 @@ namespace Brilemex
                 var channels = reader.ReadInt32();
                 var frequency = reader.ReadInt32();
                 var samples = ReadV24FloatArray(reader);
-                serializedAudioClipAnimation.AudioClip = UnityEngine.AudioClip.Create(name, samples.Length, channels, frequency, false);
+                serializedAudioClipAnimation.AudioClip = UnityEngine.AudioClip.Create(name, samples.Length / channels, channels, frequency, false);
                 serializedAudioClipAnimation.AudioClip.SetData(samples, 0);
                 audioClipAnimations.Add(serializedAudioClipAnimation);
             }
