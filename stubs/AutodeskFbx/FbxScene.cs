@@ -136,8 +136,8 @@ namespace Autodesk.Fbx
 
 		public FbxDeformer GetDeformer(int index) => Deformers[index];
 
-		/// <summary>The index-th deformer when it is a blend shape, else null.</summary>
-		public FbxBlendShape GetBlendShapeDeformer(int index) => index < Deformers.Count ? Deformers[index] as FbxBlendShape : null;
+		/// <summary>The index-th blend shape deformer (counting blend shapes only), else null.</summary>
+		public FbxBlendShape GetBlendShapeDeformer(int index) { var shapes = Deformers.FindAll(d => d is FbxBlendShape); return index < shapes.Count ? (FbxBlendShape)shapes[index] : null; }
 	}
 
 	public class FbxMesh : FbxGeometry
