@@ -249,5 +249,38 @@ namespace Brilemex.Tests {
 			player.Send("click FlatUI/helpPanel/backButton");
 			player.Tree("FlatUI/PopupMenu", "Save diagnostics for support [button]");
 		}
+
+		[Fact]
+		public void UndoingADeleteAfterAnUnsavedEditBringsBackTheSavedText() {
+			using var player = new Player(dir, null);
+			const string annotate = "FlatUI/previewPanelRoot/VStack/VStack (6)/HStack (1)/Annotate (0)";
+			player.Send($"click {annotate}");
+			player.Tree("FlatUI/AddAnnotationPanel", "TextInput");
+			player.Send("set FlatUI/AddAnnotationPanel/TextInput = Jump");
+			player.Send("click FlatUI/AddAnnotationPanel/ConfirmButton");
+			player.Tree("FlatUI/timelinePanel/inOutMarkersPanel", "inPrefab(Clone)");
+			player.Send($"click {annotate}");
+			player.Tree("FlatUI/EditAnnotationPanel", "textInput [text field \"Jump\"]");
+			player.Send("set FlatUI/EditAnnotationPanel/textInput = Run"); // typed, not saved
+			player.Send("click FlatUI/EditAnnotationPanel/deleteButton");
+			player.Tree("FlatUI/timelinePanel/inOutMarkersPanel", "inPrefab(Clone)", false);
+			player.Send("key ctrl+z");
+			player.Tree("FlatUI/timelinePanel/inOutMarkersPanel", "inPrefab(Clone)");
+			player.Send($"click {annotate}");
+			player.Tree("FlatUI/EditAnnotationPanel", "textInput [text field \"Jump\"]");
+		}
+
+		[Fact]
+		public void SavingAfterAProjectFailedToLoadLeavesItsFile() {
+			var broken = Path.Combine(dir, "broken.brilemex");
+			File.WriteAllText(broken, "not a project");
+			using var player = new Player(dir, null, broken);
+			player.Wait(() => player.Output.Contains("An error occurred while loading the project."), "load error");
+			// Saving asks where (the dialog answers nothing) instead of writing the reset project over the file.
+			player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
+			var timer = Stopwatch.StartNew();
+			while (timer.Elapsed < TimeSpan.FromSeconds(10) && File.ReadAllText(broken) == "not a project") Thread.Sleep(200);
+			Assert.Equal("not a project", File.ReadAllText(broken));
+		}
 	}
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Brilemex;
 using UnityEngine;
 using Xunit;
@@ -89,6 +91,28 @@ namespace Brilemex.Tests
             Assert.Equal(LicenseActivation.LicenseProduct.Edition3, LicenseCatalog.GetLicenseType("studio"));
             Assert.Equal(LicenseActivation.LicenseProduct.Edition1, LicenseCatalog.GetLicenseType("free"));
             Assert.Equal(LicenseActivation.LicenseProduct.Edition1, LicenseCatalog.GetLicenseType("Studio"));
+        }
+
+        [Fact]
+        public void AFacialServerStartedAfterTheFirstIsDestroyed_AnswersAHeartbeat()
+        {
+            // As on a scene reload: the first server binds the port, is destroyed, and a new one starts.
+            var first = new GameObject("Facial").AddComponent<FacialStreamingServer>();
+            PlayerLoop.RunFrame();
+            Assert.True(FacialStreamingServer.IsBound);
+            UnityEngine.Object.DestroyImmediate(first.gameObject);
+            var second = new GameObject("Facial").AddComponent<FacialStreamingServer>();
+            PlayerLoop.RunFrame();
+
+            using var phone = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            phone.Send(new byte[] { 0 }, 1, new IPEndPoint(IPAddress.Loopback, 12601)); // a heartbeat
+            for (var frame = 0; frame < 50 && phone.Available == 0; frame++)
+            {
+                System.Threading.Thread.Sleep(10);
+                PlayerLoop.RunFrame();
+            }
+            UnityEngine.Object.DestroyImmediate(second.gameObject);
+            Assert.Equal(1, phone.Available); // the Idle reply
         }
     }
 }

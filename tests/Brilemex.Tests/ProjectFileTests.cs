@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Brilemex;
 using Brilemex.Serialization;
 using UnityEngine;
@@ -84,6 +85,107 @@ namespace Brilemex.Tests {
 			Assert.Throws<EndOfStreamException>(() => ProjectDeserializer.Deserialize(path));
 			File.WriteAllBytes(path, BitConverter.GetBytes(9));
 			Assert.Throws<NotSupportedException>(() => ProjectDeserializer.Deserialize(path));
+		}
+
+		[Fact]
+		public void StereoAudioOfATakeOpensWithItsLength() {
+			var project = Project();
+			var clip = AudioClip.Create("tone", 4, 2, 44100, false);
+			clip.SetData(new[] { 1f, 2f, 3f, 4f, 5f, 6f, 7f, 8f }, 0);
+			project.Takes[0].AnimationBundle.Audio = new AudioClipAnimation { AudioClip = clip };
+			ProjectDeserializer.WriteToFile(project, path, true);
+			var opened = ProjectDeserializer.Deserialize(path).Takes[0].AnimationBundle.Audio.AudioClip;
+			Assert.Equal(4, opened.samples);
+			Assert.Equal(2, opened.channels);
+		}
+
+		// A version 1 file: one take holding a stereo audio clip of two frames, and one track with
+		// one clip that has no character, or with none.
+		private void WriteVersion1File(bool withClip) {
+			using (var w = new BinaryWriter(File.Create(path))) {
+				w.Write(1);                                   // version
+				w.Write(5); w.Write(2);                       // NextAvailableId, NextAvailableTakeNumber
+				w.Write(0UL); w.Write(0UL); w.Write(1UL);     // animatables, visible ids, one take
+				w.Write("Take 1"); w.Write(false);            // name, no animatable
+				for (int i = 0; i < 5; i++) w.Write(false);   // recording settings
+				w.Write(false); w.Write(false); w.Write(true); // no human, no face, audio
+				w.Write(3); w.Write("Take 1"); w.Write(2); w.Write(48000); // id, name, channels, frequency
+				w.Write(4UL); foreach (float f in new[] { 0.1f, 0.2f, 0.3f, 0.4f }) w.Write(f);
+				for (int i = 0; i < 7; i++) w.Write(false);   // transforms and poses
+				w.Write(false); w.Write(false); w.Write(0f);  // no In, no Out, CurrentTime
+				w.Write(1UL); w.Write("Track 1"); w.Write(withClip ? 1UL : 0UL);
+				if (withClip) {
+					w.Write("Clip 1"); w.Write(false);        // name, no animatable
+					for (int i = 0; i < 5; i++) w.Write(false); // recording settings
+					w.Write(false); w.Write(false); w.Write(true); w.Write(3); w.Write(false); // animation ids
+					w.Write(0f); w.Write(0f); w.Write(1f);    // Begin, CroppedStart, CroppedEnd
+				}
+				w.Write(0f); w.Write(false); w.Write(false);  // CurrentTime, no In, no Out
+			}
+		}
+
+		[Fact]
+		public void StereoAudioOfAnOldFileKeepsItsLength() {
+			WriteVersion1File(false);
+			SerializedProject opened = ProjectDeserializer.Deserialize(path);
+			var clip = opened.Takes.Single().AnimationBundle.Audio.AudioClip;
+			Assert.Equal(2, clip.channels);
+			Assert.Equal(2, clip.samples);
+		}
+
+		[Fact]
+		public void ClipWithoutCharacterUpgrades() {
+			WriteVersion1File(true);
+			SerializedProject opened = ProjectDeserializer.Deserialize(path);
+			Assert.Equal("Clip 1", opened.Timeline.Tracks.Single().Clips.Single().Name);
+		}
+
+		// Writes the audio section of versions 4 and 6: one stereo clip of 4 frames, id 7.
+		private static void WriteStereoAudio(BinaryWriter w) {
+			w.Write(0UL); w.Write(0UL); w.Write(0UL); // human, facial, lip-sync animations
+			w.Write(1UL); w.Write(7); w.Write("voice"); w.Write(2); w.Write(100);
+			w.Write(8UL);
+			for (int i = 0; i < 8; i++) w.Write(i * 0.1f);
+		}
+
+		private AudioClip OpenedClip() {
+			var clip = ProjectDeserializer.Deserialize(path).Takes[0].AnimationBundle.Audio.AudioClip;
+			Assert.Equal(2, clip.channels);
+			return clip;
+		}
+
+		[Fact]
+		public void StereoAudioOfAVersion4ProjectOpensWithItsLength() {
+			using (var w = new BinaryWriter(File.Create(path))) {
+				w.Write(4);
+				WriteStereoAudio(w);
+				w.Write(0UL); w.Write(0UL); // transform, video animations
+				w.Write(8); w.Write(2); // next id, next take number
+				w.Write(0UL); w.Write(0UL); // brilemexs, props
+				w.Write(1UL); w.Write(1); w.Write("Take 1"); w.Write(false); w.Write(new byte[7]);
+				w.Write(false); w.Write(false); w.Write(false); w.Write(true); w.Write(7); w.Write(false); w.Write(0UL);
+				w.Write(false); w.Write(false); w.Write(0f); w.Write(false); w.Write(false);
+				w.Write(0UL); w.Write(0f); w.Write(false); w.Write(false); // timeline
+			}
+
+			Assert.Equal(4, OpenedClip().samples);
+		}
+
+		[Fact]
+		public void StereoAudioOfAVersion6ProjectOpensWithItsLength() {
+			using (var w = new BinaryWriter(File.Create(path))) {
+				w.Write(6);
+				WriteStereoAudio(w);
+				w.Write(0UL); w.Write(0UL); w.Write(0UL); // transform, triangulated, video animations
+				w.Write(2); // next take number
+				w.Write(0UL); w.Write(0UL); // brilemexs, props
+				w.Write(1UL); w.Write(1); w.Write("Take 1"); w.Write(false); w.Write(new byte[7]);
+				w.Write(false); w.Write(false); w.Write(false); w.Write(true); w.Write(7); w.Write(false); w.Write(false); w.Write(0UL);
+				w.Write(false); w.Write(false); w.Write(0f); w.Write(false); w.Write(false); w.Write(""); w.Write(0UL);
+				w.Write(0UL); w.Write(0f); w.Write(false); w.Write(false); // timeline
+			}
+
+			Assert.Equal(0.04f, OpenedClip().length);
 		}
 	}
 }

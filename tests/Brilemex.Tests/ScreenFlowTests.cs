@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using Brilemex;
 using TMPro;
@@ -124,6 +125,48 @@ namespace Brilemex.Tests
             Assert.True(licence.gameObject.activeSelf);
             Assert.False(legal.gameObject.activeSelf);
             Assert.False(onboarding.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CancellingTheRunningTaskByName_FreesTheSlotAndClosesTheOverlay()
+        {
+            // A clip takes its own fitting task off the runner this way, also when it is the one running.
+            var runner = new TaskRunner();
+            var task = new StepTask();
+            runner.StartTask(task);
+
+            runner.CancelTask(task);
+
+            Assert.True(task.Disposed);
+            Assert.False(runner.IsTaskRunning);
+            Assert.False(LoadingOverlay.IsDisplayed);
+        }
+
+        [Fact]
+        public void ExportThresholdKeepsItsValueUnderACommaCulture()
+        {
+            var tab = Inactive<TabExport>("Export");
+            foreach (var field in new[] { "_exportClipsAsSeparateAnimations", "_includeMesh", "_keyframeReduction", "_exportOnlyPoses", "_exportStartWithTPose", "_exportWithOriginBasedOnFirstFrame" })
+                Set(tab, field, new GameObject(field).AddComponent<Toggle>());
+            var threshold = new GameObject("Threshold").AddComponent<TMP_InputField>();
+            Set(tab, "_keyframeReductionThreshold", threshold);
+            Set(tab, "_keyframeReductionThresholdParent", new GameObject("ThresholdParent"));
+            var before = Settings.KeyframeReductionThresholdOnExport.Value;
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Settings.KeyframeReductionThresholdOnExport.Value = 0.25f;
+                tab.gameObject.SetActive(true);
+                // The field shows "0.25"; ending the edit keeps it.
+                typeof(TabExport).GetMethod("OnKeyframeReductionThresholdEndEdit", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(tab, new object[] { threshold.text });
+                Assert.Equal(0.25f, Settings.KeyframeReductionThresholdOnExport.Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                Settings.KeyframeReductionThresholdOnExport.Value = before;
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using Brilemex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,6 +62,24 @@ namespace Brilemex.Tests
             var second = NewOverlay(out _);
             second.ShowIfNotSeen();
             Assert.False(second.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public async Task EnteringAnotherFieldAsTheLastEditEndsKeepsShortcutsPaused()
+        {
+            InputHandlers.IsSuspended = true; // one field's edit ends: shortcuts come back shortly
+            InputHandlers.IsSuspended = false; // the next field is entered before they do
+            await Task.Delay(500);
+            Assert.False(InputHandlers.IsSuspended); // it reads true while shortcuts are on
+            InputHandlers.IsSuspended = true;
+        }
+
+        [Fact]
+        public void ACellWhoseGetterThrowsLeavesNoTrackerBehind()
+        {
+            var graph = new ReactiveGraph();
+            Assert.Throws<InvalidOperationException>(() => new DerivedCell<int>(() => throw new InvalidOperationException(), graph: graph));
+            Assert.Empty(graph.TrackerStack);
         }
     }
 }

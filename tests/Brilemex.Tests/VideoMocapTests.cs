@@ -82,5 +82,12 @@ namespace Brilemex.Tests {
 			Assert.Contains("[CLI] Export may have failed", output);
 			Assert.False(System.IO.File.Exists(File("dance_out.fbx")));
 		}
+
+		[Fact]
+		public void ALensWithNegativeAndExponentCellsReadsBackFromItsText() {
+			var lens = new Matrix3x4(-384d, 0d, 160d, 0d, 0d, 384d, -120d, 0d, 0d, 0d, 1d, 1e-20);
+			Assert.True(Matrix3x4.TryParse(lens.ToString(), out var read));
+			for (var i = 0; i < 12; i++) Assert.Equal(lens[i / 4, i % 4], read[i / 4, i % 4]);
+		}
 	}
 }

@@ -10,7 +10,7 @@ namespace Brilemex.Tests
     /// Pose editing: the edit carried into the clip's pose offset, and the editor's handles.
     /// </summary>
     [Collection("CurrentProject")]
-    public sealed class MendsposeTests
+    public sealed class PoseEditTests
     {
         [Fact]
         public void AnEditThatRaisesTheHipsRaisesTheRootOffset()
