@@ -107,7 +107,7 @@ namespace Brilemex.Tests {
 			player.Tree("FlatUI/menuWindow", "Settings SettingsTab");
 			player.Tree("FlatUI/menuWindow", "EnvironmentTab", false);
 			// The start went through without the errors of a scene built otherwise than the program expects.
-			foreach (var site in new[] { "MenuNavigator.cs:line", "TabRigAdjustment.cs:line", "SalientTrackPanel.cs:line", "CurrentProject.3.cs:line", "Exception: Index" })
+			foreach (var site in new[] { "MenuNavigator.cs:line", "TabRigAdjustment.cs:line", "SalientTrackPanel.cs:line", "CurrentProject.SaveAndRelink.cs:line", "Exception: Index" })
 				Assert.DoesNotContain(site, player.Output);
 		}
 
