@@ -6,7 +6,6 @@ using Brilemex.Serialization;
 using UnityEngine;
 using UnityEngine.Assertions;
 using MonoProcess = System.Diagnostics.Process;
-using Component = System.ComponentModel.Component;
 
 namespace Brilemex
 {
@@ -59,7 +58,7 @@ namespace Brilemex
             }
 
             codec.Dispose();
-            ((Component)process).Dispose();
+            process.Dispose();
             disposed = true;
         }
 

@@ -34,7 +34,7 @@ namespace Brilemex
             {
                 var j = 0;
 
-                for (var o = 0; o < ((IReadOnlyCollection<(int, Skeleton)>)track.KeyframeView).Count; o++)
+                for (var o = 0; o < track.KeyframeView.Count; o++)
                 {
                     var keyframe = track.KeyframeView[o];
 

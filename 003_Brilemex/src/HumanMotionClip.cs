@@ -22,7 +22,7 @@ namespace Brilemex
             this.frameRate = frameRate;
             // One empty curve per humanoid muscle, so every index can be keyed and evaluated right
             // away.
-            this.muscles = new AnimationCurve[(int)HumanTrait.MuscleCount];
+            this.muscles = new AnimationCurve[HumanTrait.MuscleCount];
             for (var i = 0; i < this.muscles.Length; i++)
                 this.muscles[i] = new AnimationCurve();
             this.body = new(); this.leftFoot = new(); this.rightFoot = new(); this.leftHand = new(); this.rightHand = new();

@@ -61,7 +61,7 @@ namespace Brilemex
                     {
                         if ((clip.Begin >= from) && (clip.EndFrame <= to))
                         {
-                            _actions.Add((IUndoableAction)ClipMoveCommand.CreateRemoveFromTrack(clip, track));
+                            _actions.Add(ClipMoveCommand.CreateRemoveFromTrack(clip, track));
                         }
                         else if ((clip.Begin >= from) && (clip.Begin < to))
                         {
@@ -90,20 +90,20 @@ namespace Brilemex
                             // range. Example: Begin 10, range 20..30, CroppedStart 0 gives the
                             // tail CroppedStart 20.
                             RuntimeClip tail = new RuntimeClip(clip){Begin = ripple ? from : to, CroppedStart = clip.CroppedStart - (clip.Begin - to)};
-                            _actions.Add((IUndoableAction)ClipMoveCommand.CreateMoveToTrack(tail, track));
+                            _actions.Add(ClipMoveCommand.CreateMoveToTrack(tail, track));
                         }
                         else if (ripple && (clip.Begin >= to))
                         {
                             // Clips wholly after the range move left by the removed length only
                             // when rippling. Without ripple, the gap stays.
-                            _actions.Add((IUndoableAction)ClipMoveCommand.CreateMoveFromTo(clip, track, track, clip.Begin - RemovedLength));
+                            _actions.Add(ClipMoveCommand.CreateMoveFromTo(clip, track, track, clip.Begin - RemovedLength));
                         }
                     }
                 }
             }
             // Clears the in and out marks after the clip edits. It is added last, so Undo restores
             // it first.
-            _actions.Add((IUndoableAction)SetTimelineRangeCommand.CreateRange(currentProject.Timeline.State, null, null));
+            _actions.Add(SetTimelineRangeCommand.CreateRange(currentProject.Timeline.State, null, null));
         }
 
         public void Execute(CurrentProject project)

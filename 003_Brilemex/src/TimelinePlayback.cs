@@ -236,7 +236,7 @@ namespace Brilemex
             SyncedClip? result = null;
             var selected = _project.ProjectData.SelectedClips;
 
-            if (((IReadOnlyCollection<RuntimeClip>)selected).Count > 0
+            if (selected.Count > 0
                 && CurrentTime >= Converter.FramesToSeconds(selected[0].Begin)
                 && CurrentTime < Converter.FramesToSeconds(selected[0].EndFrame))
             {
@@ -502,7 +502,7 @@ namespace Brilemex
         }
 
         private static PoseKeyframe FindKey(RuntimeClip.SalientRegionPoses regionPoses, int clipFrame) =>
-            ((IEnumerable<PoseKeyframe>)regionPoses.Poses).FirstOrDefault(p => p.Frame == clipFrame);
+            regionPoses.Poses.FirstOrDefault(p => p.Frame == clipFrame);
 
         /// <summary>
         /// When a track and a region are both selected, only that region on that same track is
@@ -598,7 +598,7 @@ namespace Brilemex
             _project.ActiveTake = BrilemexProject.Mode.Takes;
 
             var selected = _project.ProjectData.SelectedClips;
-            if (((IReadOnlyCollection<RuntimeClip>)selected).Count > 0)
+            if (selected.Count > 0)
             {
                 UndoHistory.RunCommand(new CommandSequence(
                     selected.Select(c => ClipMoveCommand.CreateRemoveFromTrack(c, c.Track)).ToList()));
@@ -617,7 +617,7 @@ namespace Brilemex
             _project.ActiveTake = BrilemexProject.Mode.Takes;
 
             var selected = _project.ProjectData.SelectedClips;
-            if (((IReadOnlyCollection<RuntimeClip>)selected).Count > 0)
+            if (selected.Count > 0)
             {
                 UndoHistory.RunCommand(new CommandSequence(
                     selected.Select(c => ClipMoveCommand.CreateRemoveFromTrack(c, c.Track)).ToList()));

@@ -82,7 +82,7 @@ namespace UnityEngine
                 var existing = GetComponent(componentType);
                 if (existing != null) return existing;
             }
-            var c = (Component)PlayerLoop.CreateComponent(componentType, this);
+            var c = PlayerLoop.CreateComponent(componentType, this);
             m_Components.Add(c);
             if (activeInHierarchy) PlayerLoop.Awaken(c);
             return c;
