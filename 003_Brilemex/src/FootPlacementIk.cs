@@ -239,8 +239,7 @@ namespace Brilemex
                     InterpolateFootRotation ? Quaternion.Slerp(height.rotation, ikL.rotation, t) : height.rotation);
             }
             ApplyPose(track, frame, time, dip);
-            Pose output = AnimatorNoCrouch(animator, bone);
-            return output;
+            return AnimatorNoCrouch(animator, bone);
         }
 
         private void ApplyPose([NotNull] IAnimationTrack track, [NotNull] IPoseFrame frame, float time, float groundOffset)

@@ -68,8 +68,7 @@ namespace Brilemex
             get
             {
                 // This is the count converted by the frame rate. With no poses, the count is 0.
-                var time = FrameRate.FramesToSeconds(FrameCount);
-                return time;
+                return FrameRate.FramesToSeconds(FrameCount);
             }
         }
 

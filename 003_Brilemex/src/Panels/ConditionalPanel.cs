@@ -38,8 +38,7 @@ namespace Brilemex.Panels
                     break;
             }
             
-            PanelHandle a = e.Attach(parent, siblingIndex);
-            return a;
+            return e.Attach(parent, siblingIndex);
         }
 
         /// <summary>
