@@ -80,13 +80,13 @@ namespace Brilemex
         /// Only the flagged bones are taken into account by <see cref="GetMaxChannelLength"/>.
         /// </remarks>
         ///
-        readonly bool[] hasChanged = new bool[55];
+        readonly bool[] hasChanged = new bool[HumanTrait.BoneCount];
 
         /// <summary>The rotation curves of the bones in <see cref="HumanBodyBones"/> order (for a total of 55 bones).</summary>
-        readonly RotationCurves[] rotations = new RotationCurves[55];
+        readonly RotationCurves[] rotations = new RotationCurves[HumanTrait.BoneCount];
 
         /// <summary>The position curves of the bones in <see cref="HumanBodyBones"/> order (for a total of 55 bones).</summary>
-        readonly PositionCurves[] positions = new PositionCurves[55];
+        readonly PositionCurves[] positions = new PositionCurves[HumanTrait.BoneCount];
 
         /// <summary>
         /// Curves are stored in Blender coordinates, ZXY radians and centimetres; incoming samples
@@ -100,7 +100,7 @@ namespace Brilemex
             for (int i = 0; i < positions.Length; i++)
                 positions[i] = new PositionCurves(PositionUnit.Centimeter, CoordinateSystem.Blender);
 
-            var boneTransforms = new Transform[55];
+            var boneTransforms = new Transform[HumanTrait.BoneCount];
             for (int i = 0; i < boneTransforms.Length; i++)
                 boneTransforms[i] = animator.GetBoneTransform((HumanBodyBones)i);
 

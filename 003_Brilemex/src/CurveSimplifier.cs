@@ -30,7 +30,7 @@ namespace Brilemex
 
             // Each of the 42 joint indices is screened on its own and the window restarts at j = 0
             // for each.
-            for (var i = 0; i < 42; i++)
+            for (var i = 0; i < Skeleton.BoneCount; i++)
             {
                 var j = 0;
 

@@ -12,7 +12,7 @@ namespace Brilemex
         {
             // A null array is allowed and gets allocated below; a non-null array of any other
             // length is rejected rather than resized.
-            if (pose.muscles != null && pose.muscles.Length != 95)
+            if (pose.muscles != null && pose.muscles.Length != HumanTrait.MuscleCount)
             {
                 throw new System.ArgumentException(null, nameof(pose.muscles));
             }
@@ -32,7 +32,7 @@ namespace Brilemex
 
             // Only allocates when null; an existing 95-element array is overwritten in place, so
             // anyone else holding that array sees the new values.
-            pose.muscles ??= new float[95];
+            pose.muscles ??= new float[HumanTrait.MuscleCount];
 
             // All 95 entries are assigned in index order, so no earlier value survives. Editing
             // one entry changes only that muscle in the default pose.
