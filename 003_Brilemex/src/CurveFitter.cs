@@ -302,7 +302,7 @@ namespace Brilemex {
                     int remaining = toFrame - fromFrame;
                     // Frames are sent in chunks of at most ChunkSize frames; for example, 650
                     // frames go as 300, 300 and 50.
-                    int chunkCount = Mathf.CeilToInt(remaining / 300f);
+                    int chunkCount = Mathf.CeilToInt(remaining / (float)ChunkSize);
                     for (int chunk = 0; chunk < chunkCount; chunk++) {
                         try {
                             stream.WriteInt32(leadingCount);

@@ -201,7 +201,7 @@ namespace Brilemex
         /// One rotation per joint, all identity, so the T-pose rotations add nothing on top of the
         /// bind pose.
         /// </summary>
-        public static IReadOnlyList<Quaternion> IdentityRotations { get; } = new Quaternion[36] // T-Pose（すべて単位回転）
+        public static IReadOnlyList<Quaternion> IdentityRotations { get; } = new Quaternion[TotalJointCount] // T-Pose（すべて単位回転）
         {
             Quaternion.identity, Quaternion.identity, Quaternion.identity, Quaternion.identity, 
             Quaternion.identity, Quaternion.identity, Quaternion.identity, Quaternion.identity, 

@@ -110,7 +110,7 @@ namespace Brilemex
             // The scale is an integer so that Downscale can sample every scale-th pixel. A width
             // of 1920 gives ceil(1.5) = 2, which sends 960 pixels. A width of 1280 or less sends
             // the image unchanged.
-            int lScale = Mathf.Max(1, Mathf.CeilToInt(width / 1280f));
+            int lScale = Mathf.Max(1, Mathf.CeilToInt(width / (float)MaxSendWidth));
             (int lSendWidth, int lSendHeight, byte[] lSendData) = lScale != 1
                 ? Downscale(width, height, rgb, lScale)
                 : (width, height, rgb);

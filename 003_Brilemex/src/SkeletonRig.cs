@@ -80,7 +80,7 @@ namespace Brilemex
 				human = humanBones.ToArray(),
 
 				// The root bone and its 42 children.
-				skeleton = new SkeletonBone[1 + 42],
+				skeleton = new SkeletonBone[1 + BoneCount],
 				
 				// We use 0.5 for these values since they make the twist extraction the most accurate,
 				// as it uses the “swing-twist” decomposition method. Unity’s humanoid retargeting algorithm
