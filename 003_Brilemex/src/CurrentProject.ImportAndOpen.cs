@@ -154,87 +154,87 @@ namespace Brilemex
 
         public void ImportCharacter()
         {
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Import Character", "",
+            var paths = StandaloneFileBrowser.OpenFilePanel("Import Character", "",
                 CharacterFileFilters, false);
             // An empty selection or an entry without data means the dialog was cancelled.
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
             // The count is used as the index so the character is appended at the end of the list.
             StartCoroutine(ImportCharacter(ProjectData.Brilemexs.Count, BrilemexModelType.Imported,
-                extensions[0].Name, IsBusy));
+                paths[0].Name, IsBusy));
         }
 
         public void ImportSkyboxWithDepth()
         {
-            var v = "";
-            var v2 = "";
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
+            var texturePath = "";
+            var depthMapPath = "";
+            var paths = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
                 ImageFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            v = extensions[0].Name;
+            texturePath = paths[0].Name;
 
             // Both dialogs must succeed. Cancelling the second one discards the first choice and
             // imports nothing.
-            extensions = StandaloneFileBrowser.OpenFilePanel("Import Skybox Depth Map Texture", "",
+            paths = StandaloneFileBrowser.OpenFilePanel("Import Skybox Depth Map Texture", "",
                 ImageFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            v2 = extensions[0].Name;
+            depthMapPath = paths[0].Name;
 
-            StartCoroutine(ImportSkyboxTexture(v, v2));
+            StartCoroutine(ImportSkyboxTexture(texturePath, depthMapPath));
         }
 
         public void ImportSkyboxTexture()
         {
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
+            var paths = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
                 ImageFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            StartCoroutine(ImportSkybox(extensions[0].Name));
+            StartCoroutine(ImportSkybox(paths[0].Name));
         }
 
         public void ImportProcessedSkyboxWithDepth()
         {
-            var v = "";
-            var v2 = "";
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
+            var texturePath = "";
+            var depthMapPath = "";
+            var paths = StandaloneFileBrowser.OpenFilePanel("Import Skybox Texture", "",
                 ImageFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            v = extensions[0].Name;
+            texturePath = paths[0].Name;
 
-            extensions = StandaloneFileBrowser.OpenFilePanel("Import Skybox Depth Map Texture", "",
+            paths = StandaloneFileBrowser.OpenFilePanel("Import Skybox Depth Map Texture", "",
                 ImageFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            v2 = extensions[0].Name;
+            depthMapPath = paths[0].Name;
 
-            StartCoroutine(ImportSkybox(v, v2));
+            StartCoroutine(ImportSkybox(texturePath, depthMapPath));
         }
 
         public void ImportFiles(IReadOnlyList<string> paths,
@@ -253,19 +253,19 @@ namespace Brilemex
             // Switches to Takes mode before the file dialog opens, so the mode changes even if the
             // user cancels.
             ActiveTake = BrilemexProject.Mode.Takes;
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Import Video", "",
+            var paths = StandaloneFileBrowser.OpenFilePanel("Import Video", "",
                 VideoExtensionFilters,
                 true);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            string[] files = new string[extensions.Count];
-            for (int i = 0; i < extensions.Count; i++)
+            string[] files = new string[paths.Count];
+            for (int i = 0; i < paths.Count; i++)
             {
-                files[i] = extensions[i].Name;
+                files[i] = paths[i].Name;
             }
 
             ImportFiles(files, -1, -1, false);
@@ -373,15 +373,15 @@ namespace Brilemex
 
         public void OpenProject()
         {
-            var extensions = StandaloneFileBrowser.OpenFilePanel("Open Project", "",
+            var paths = StandaloneFileBrowser.OpenFilePanel("Open Project", "",
                 ProjectFileFilters, false);
-            if (extensions.Count == 0 ||
-                !extensions[0].HasData)
+            if (paths.Count == 0 ||
+                !paths[0].HasData)
             {
                 return;
             }
 
-            LoadProject(extensions[0].Name);
+            LoadProject(paths[0].Name);
             FlatUi.LeftSide.Tabs.Refresh();
         }
     }
