@@ -143,7 +143,7 @@ namespace Brilemex.Components
 
             // True when the picture is turned a quarter, so its width lies along the parent's
             // height.
-            var _v = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Rotate90FlipX or VideoTransformation.Rotate90FlipY or VideoTransformation.Rotate270;
+            var _quarterTurned = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Rotate90FlipX or VideoTransformation.Rotate90FlipY or VideoTransformation.Rotate270;
 
             _rectTransform.anchorMin = new Vector2(0.5f, 0.5f);
             _rectTransform.anchorMax = new Vector2(0.5f, 0.5f);
@@ -154,20 +154,20 @@ namespace Brilemex.Components
             var _parentSize = _parentRect ? _parentRect.rect.size : Vector2.zero;
             // With a quarter turn the parent's width and height swap roles: a 400x300 parent gives
             // 400 as the height limit and 300 as the width limit.
-            var _parentRotatedSize_1 = _v ? _parentSize.x : _parentSize.y;
-            var _parentRotatedSize_2 = _v ? _parentSize.y : _parentSize.x;
+            var _heightLimit = _quarterTurned ? _parentSize.x : _parentSize.y;
+            var _widthLimit = _quarterTurned ? _parentSize.y : _parentSize.x;
 
             // Fits to the limiting side; with ratio 2 and limits 300 high by 400 wide, 600 is not
             // below 400, so width is 400 and height 200.
-            if (_parentRotatedSize_1 * _ratio < _parentRotatedSize_2)
+            if (_heightLimit * _ratio < _widthLimit)
             {
-                size.y = _parentRotatedSize_1;
+                size.y = _heightLimit;
                 size.x = size.y * this._ratio;
             }
 
             else
             {
-                size.x = _parentRotatedSize_2;
+                size.x = _widthLimit;
                 // A ratio of zero divides to infinity here; the height-bound branch is never taken
                 // then, since 0 < width limit is false only for a zero-width parent.
                 size.y = size.x / this._ratio;

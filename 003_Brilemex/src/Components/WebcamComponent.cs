@@ -155,7 +155,7 @@ namespace Brilemex.Components
 
             // True when the picture is turned a quarter, so its width lies along the parent's
             // height.
-            var _v = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Rotate90FlipX or VideoTransformation.Rotate90FlipY or VideoTransformation.Rotate270;
+            var _quarterTurned = _transformation is VideoTransformation.Rotate90 or VideoTransformation.Rotate90FlipX or VideoTransformation.Rotate90FlipY or VideoTransformation.Rotate270;
 
             _rectTransform.anchorMin = new Vector2(0.5f, 0.5f);
             _rectTransform.anchorMax = new Vector2(0.5f, 0.5f);
@@ -165,20 +165,20 @@ namespace Brilemex.Components
             var size = Vector2.zero;
             var _parentSize = _parentRect ? _parentRect.rect.size : Vector2.zero;
             // With a quarter turn the parent's axes swap before fitting.
-            var _parentRotatedSize_1 = _v ? _parentSize.x : _parentSize.y;
-            var _parentRotatedSize_2 = _v ? _parentSize.y : _parentSize.x;
+            var _heightLimit = _quarterTurned ? _parentSize.x : _parentSize.y;
+            var _widthLimit = _quarterTurned ? _parentSize.y : _parentSize.x;
 
             // Fits to the limiting side: a 300-high, 400-wide limit with ratio 4/3 gives 300 *
             // 1.333 = 400, not below 400, so 400 wide by 300 high.
-            if (_parentRotatedSize_1 * _ratio < _parentRotatedSize_2)
+            if (_heightLimit * _ratio < _widthLimit)
             {
-                size.y = _parentRotatedSize_1;
+                size.y = _heightLimit;
                 size.x = size.y * this._ratio;
             }
             
             else
             {
-                size.x = _parentRotatedSize_2;
+                size.x = _widthLimit;
                 size.y = size.x / this._ratio;
             }
 
