@@ -33,15 +33,15 @@ namespace Brilemex
 
             for (var i = 0; i < maximumIteration; i++)
             {
-                var a1 = mappedX * mappedX + mappedY * mappedY;
-                // Reciprocal of the radial factor 1 + k1 r² + k2 r⁴ + k3 r⁶, where a1 is r².
-                var a2 = 1 / (1 + k1 * a1 + k2 * a1 * a1 + k3 * a1 * a1 * a1);
+                var r2 = mappedX * mappedX + mappedY * mappedY;
+                // Reciprocal of the radial factor 1 + k1 r² + k2 r⁴ + k3 r⁶, where r2 is r².
+                var inverseRadialFactor = 1 / (1 + k1 * r2 + k2 * r2 * r2 + k3 * r2 * r2 * r2);
 
-                var a3 = 2 * p1 * mappedX * mappedY + p2 * (a1 + 2 * mappedX * mappedX);
-                var a4 = p1 * (a1 + 2 * mappedY * mappedY) + 2 * p2 * mappedX * mappedY;
+                var tangentialX = 2 * p1 * mappedX * mappedY + p2 * (r2 + 2 * mappedX * mappedX);
+                var tangentialY = p1 * (r2 + 2 * mappedY * mappedY) + 2 * p2 * mappedX * mappedY;
 
-                mappedX = (tempX - a3) * a2;
-                mappedY = (tempY - a4) * a2;
+                mappedX = (tempX - tangentialX) * inverseRadialFactor;
+                mappedY = (tempY - tangentialY) * inverseRadialFactor;
             }
 
             // Maps back through the intrinsics and divides by the image size to return to
