@@ -68,10 +68,10 @@ namespace Brilemex
 
                 var obj = new GameObject($"{ch.name}Bone");
                 obj.transform.SetParent(tr);
-                var @bone = obj.AddComponent<MeshFilter>();
-                @bone.mesh = MeshBone;
-                var b1 = obj.AddComponent<MeshRenderer>();
-                b1.material = MaterialBone;
+                var boneFilter = obj.AddComponent<MeshFilter>();
+                boneFilter.mesh = MeshBone;
+                var boneRenderer = obj.AddComponent<MeshRenderer>();
+                boneRenderer.material = MaterialBone;
 
                 var sphere = GameObject.CreatePrimitive(PrimitiveType.Sphere);
                 sphere.name = ch.name + "Sphere";
@@ -79,22 +79,22 @@ namespace Brilemex
                 sphere.transform.SetParent(obj.transform, false);
                 sphere.transform.localScale = Vector3.one * 0.2f;
                 sphere.layer = gameObject.layer;
-                var b2 = sphere.GetComponent<MeshRenderer>();
-                b2.material = MaterialBone;
+                var sphereRenderer = sphere.GetComponent<MeshRenderer>();
+                sphereRenderer.material = MaterialBone;
 
-                var s = obj.transform;
-                entries.Add(new BoneEntry(ch, sphere.GetComponent<MeshFilter>(), @bone));
+                var boneTransform = obj.transform;
+                entries.Add(new BoneEntry(ch, sphere.GetComponent<MeshFilter>(), boneFilter));
 
                 var ot = tr;
                 var ct = ch;
 
                 // Primitive
-                s.position = ot.position;
+                boneTransform.position = ot.position;
                 // The bone mesh is assumed to run one unit along local +Z. It is aimed from parent
                 // to child and scaled by their distance, so a 0.4 gap gives a uniform scale of
                 // 0.4.
-                s.LookAt(ct, ot.up);
-                s.localScale = Vector3.one * Vector3.Distance(ot.position, ct.position);
+                boneTransform.LookAt(ct, ot.up);
+                boneTransform.localScale = Vector3.one * Vector3.Distance(ot.position, ct.position);
 
                 // The sphere keeps its world pose but leaves the stretched bone object. It stays
                 // at the parent joint and is not scaled with the bone length.
