@@ -23,4567 +23,4567 @@ namespace Brilemex
             var deserialized = new SerializedProject();
             
             // HumanAnimations
-            var __len_HumanAnimations = reader.ReadUInt64();
+            var humanAnimationCount = reader.ReadUInt64();
             {
-                var tmp26 = new List<HumanAnimation>();
-                for (var i26 = 0UL; i26 < __len_HumanAnimations; i26++)
+                var humanAnimations = new List<HumanAnimation>();
+                for (var humanAnimationIndex = 0UL; humanAnimationIndex < humanAnimationCount; humanAnimationIndex++)
                 {
-                    HumanAnimation tmp23;
+                    HumanAnimation humanAnimationElement;
                     {
-                        var tmp25 = new HumanAnimation();
-                        tmp25.Id = reader.ReadInt32();
+                        var humanAnimation = new HumanAnimation();
+                        humanAnimation.Id = reader.ReadInt32();
                         {
-                            var __len_Muscles = reader.ReadUInt64();
+                            var muscleCount = reader.ReadUInt64();
                             {
-                                var __arr_Muscles = new AnimationCurve[__len_Muscles];
-                                for (var i0 = 0UL; i0 < __len_Muscles; i0++)
+                                var muscles = new AnimationCurve[muscleCount];
+                                for (var muscleIndex = 0UL; muscleIndex < muscleCount; muscleIndex++)
                                 {
-                                    __arr_Muscles[i0] = new AnimationCurve();
+                                    muscles[muscleIndex] = new AnimationCurve();
                                     if (keyframeSize == 28)
                                     {
-                                        var keyCountKeyframes0 = reader.ReadUInt64();
-                                        UnityEngine.Keyframe[] tmpKeyframes0 = new Keyframe[keyCountKeyframes0];
-                                        if (tmpKeyframes0.Length > 0)
+                                        var keyCount = reader.ReadUInt64();
+                                        UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                        if (keys.Length > 0)
                                         {
-                                            var buffer = reader.ReadBytes(tmpKeyframes0.Length * Unsafe.SizeOf<Keyframe>());
-                                            fixed (void* dest = tmpKeyframes0)
+                                            var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                            fixed (void* dest = keys)
                                             {
-                                                Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes0.Length * Unsafe.SizeOf<Keyframe>());
+                                                Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                             }
                                         }
-                                        __arr_Muscles[i0].keys = tmpKeyframes0;
+                                        muscles[muscleIndex].keys = keys;
                                     }
                                     else
                                     {
-                                        var __len_Muscles_keys = reader.ReadUInt64();
+                                        var keyCount = reader.ReadUInt64();
                                         {
-                                            var tmp4 = new Keyframe[__len_Muscles_keys];
-                                            for (var i4 = 0UL; i4 < __len_Muscles_keys; i4++)
+                                            var keys = new Keyframe[keyCount];
+                                            for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                             {
-                                                Keyframe tmp5;
+                                                Keyframe keyElement;
                                                 {
-                                                    var tmp7 = new Keyframe();
-                                                    tmp7.time = reader.ReadSingle();
-                                                    tmp7.value = reader.ReadSingle();
-                                                    tmp7.inTangent = reader.ReadSingle();
-                                                    tmp7.outTangent = reader.ReadSingle();
-                                                    tmp7.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                    tmp7.inWeight = reader.ReadSingle();
-                                                    tmp7.outWeight = reader.ReadSingle();
-                                                    tmp5 = tmp7;
+                                                    var key = new Keyframe();
+                                                    key.time = reader.ReadSingle();
+                                                    key.value = reader.ReadSingle();
+                                                    key.inTangent = reader.ReadSingle();
+                                                    key.outTangent = reader.ReadSingle();
+                                                    key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                    key.inWeight = reader.ReadSingle();
+                                                    key.outWeight = reader.ReadSingle();
+                                                    keyElement = key;
                                                 }
-                                                tmp4[i4] = tmp5;
+                                                keys[keyIndex] = keyElement;
                                             }
-                                            __arr_Muscles[i0].keys = tmp4;
+                                            muscles[muscleIndex].keys = keys;
                                         }
                                     }
-                                    __arr_Muscles[i0].preWrapMode = (WrapMode)reader.ReadInt32();
-                                    __arr_Muscles[i0].postWrapMode = (WrapMode)reader.ReadInt32();
+                                    muscles[muscleIndex].preWrapMode = (WrapMode)reader.ReadInt32();
+                                    muscles[muscleIndex].postWrapMode = (WrapMode)reader.ReadInt32();
                                 }
-                                tmp25.Muscles = __arr_Muscles;
+                                humanAnimation.Muscles = muscles;
                             }
                         }
                         {
-                            var tmp9 = new PoseAnimation();
+                            var body = new PoseAnimation();
                             {
-                                var tmp11 = new PositionAnimation();
-                                tmp11.X = new AnimationCurve();
+                                var bodyPosition = new PositionAnimation();
+                                bodyPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes1 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes1 = new Keyframe[keyCountKeyframes1];
-                                    if (tmpKeyframes1.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes1.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes1)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes1.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp11.X.keys = tmpKeyframes1;
+                                    bodyPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp13 = new Keyframe[__len_X_keys];
-                                        for (var i13 = 0UL; i13 < __len_X_keys; i13++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp14;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp16 = new Keyframe();
-                                                tmp16.time = reader.ReadSingle();
-                                                tmp16.value = reader.ReadSingle();
-                                                tmp16.inTangent = reader.ReadSingle();
-                                                tmp16.outTangent = reader.ReadSingle();
-                                                tmp16.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp16.inWeight = reader.ReadSingle();
-                                                tmp16.outWeight = reader.ReadSingle();
-                                                tmp14 = tmp16;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp13[i13] = tmp14;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp11.X.keys = tmp13;
+                                        bodyPosition.X.keys = keys;
                                     }
                                 }
-                                tmp11.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp11.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp11.Y = new AnimationCurve();
+                                bodyPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes2 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes2 = new Keyframe[keyCountKeyframes2];
-                                    if (tmpKeyframes2.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes2.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes2)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes2.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp11.Y.keys = tmpKeyframes2;
+                                    bodyPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp17 = new Keyframe[__len_Y_keys];
-                                        for (var i17 = 0UL; i17 < __len_Y_keys; i17++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp18;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp20 = new Keyframe();
-                                                tmp20.time = reader.ReadSingle();
-                                                tmp20.value = reader.ReadSingle();
-                                                tmp20.inTangent = reader.ReadSingle();
-                                                tmp20.outTangent = reader.ReadSingle();
-                                                tmp20.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp20.inWeight = reader.ReadSingle();
-                                                tmp20.outWeight = reader.ReadSingle();
-                                                tmp18 = tmp20;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp17[i17] = tmp18;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp11.Y.keys = tmp17;
+                                        bodyPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp11.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp11.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp11.Z = new AnimationCurve();
+                                bodyPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes3 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes3 = new Keyframe[keyCountKeyframes3];
-                                    if (tmpKeyframes3.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes3.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes3)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes3.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp11.Z.keys = tmpKeyframes3;
+                                    bodyPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp21 = new Keyframe[__len_Z_keys];
-                                        for (var i21 = 0UL; i21 < __len_Z_keys; i21++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp22;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp24 = new Keyframe();
-                                                tmp24.time = reader.ReadSingle();
-                                                tmp24.value = reader.ReadSingle();
-                                                tmp24.inTangent = reader.ReadSingle();
-                                                tmp24.outTangent = reader.ReadSingle();
-                                                tmp24.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp24.inWeight = reader.ReadSingle();
-                                                tmp24.outWeight = reader.ReadSingle();
-                                                tmp22 = tmp24;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp21[i21] = tmp22;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp11.Z.keys = tmp21;
+                                        bodyPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp11.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp11.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp9.Position = tmp11;
+                                bodyPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                body.Position = bodyPosition;
                             }
                             {
-                                var tmp27 = new RotationAnimation();
-                                tmp27.X = new AnimationCurve();
+                                var bodyRotation = new RotationAnimation();
+                                bodyRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes4 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes4 = new Keyframe[keyCountKeyframes4];
-                                    if (tmpKeyframes4.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes4.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes4)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes4.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp27.X.keys = tmpKeyframes4;
+                                    bodyRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp28 = new Keyframe[__len_X_keys];
-                                        for (var i28 = 0UL; i28 < __len_X_keys; i28++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp29;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp31 = new Keyframe();
-                                                tmp31.time = reader.ReadSingle();
-                                                tmp31.value = reader.ReadSingle();
-                                                tmp31.inTangent = reader.ReadSingle();
-                                                tmp31.outTangent = reader.ReadSingle();
-                                                tmp31.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp31.inWeight = reader.ReadSingle();
-                                                tmp31.outWeight = reader.ReadSingle();
-                                                tmp29 = tmp31;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp28[i28] = tmp29;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp27.X.keys = tmp28;
+                                        bodyRotation.X.keys = keys;
                                     }
                                 }
-                                tmp27.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.Y = new AnimationCurve();
+                                bodyRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes5 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes5 = new Keyframe[keyCountKeyframes5];
-                                    if (tmpKeyframes5.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes5.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes5)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes5.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp27.Y.keys = tmpKeyframes5;
+                                    bodyRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp32 = new Keyframe[__len_Y_keys];
-                                        for (var i32 = 0UL; i32 < __len_Y_keys; i32++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp33;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp35 = new Keyframe();
-                                                tmp35.time = reader.ReadSingle();
-                                                tmp35.value = reader.ReadSingle();
-                                                tmp35.inTangent = reader.ReadSingle();
-                                                tmp35.outTangent = reader.ReadSingle();
-                                                tmp35.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp35.inWeight = reader.ReadSingle();
-                                                tmp35.outWeight = reader.ReadSingle();
-                                                tmp33 = tmp35;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp32[i32] = tmp33;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp27.Y.keys = tmp32;
+                                        bodyRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp27.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.Z = new AnimationCurve();
+                                bodyRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes6 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes6 = new Keyframe[keyCountKeyframes6];
-                                    if (tmpKeyframes6.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes6.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes6)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes6.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp27.Z.keys = tmpKeyframes6;
+                                    bodyRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp36 = new Keyframe[__len_Z_keys];
-                                        for (var i36 = 0UL; i36 < __len_Z_keys; i36++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp37;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp39 = new Keyframe();
-                                                tmp39.time = reader.ReadSingle();
-                                                tmp39.value = reader.ReadSingle();
-                                                tmp39.inTangent = reader.ReadSingle();
-                                                tmp39.outTangent = reader.ReadSingle();
-                                                tmp39.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp39.inWeight = reader.ReadSingle();
-                                                tmp39.outWeight = reader.ReadSingle();
-                                                tmp37 = tmp39;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp36[i36] = tmp37;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp27.Z.keys = tmp36;
+                                        bodyRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp27.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.W = new AnimationCurve();
+                                bodyRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes7 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes7 = new Keyframe[keyCountKeyframes7];
-                                    if (tmpKeyframes7.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes7.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes7)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes7.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp27.W.keys = tmpKeyframes7;
+                                    bodyRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp40 = new Keyframe[__len_W_keys];
-                                        for (var i40 = 0UL; i40 < __len_W_keys; i40++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp41;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp43 = new Keyframe();
-                                                tmp43.time = reader.ReadSingle();
-                                                tmp43.value = reader.ReadSingle();
-                                                tmp43.inTangent = reader.ReadSingle();
-                                                tmp43.outTangent = reader.ReadSingle();
-                                                tmp43.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp43.inWeight = reader.ReadSingle();
-                                                tmp43.outWeight = reader.ReadSingle();
-                                                tmp41 = tmp43;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp40[i40] = tmp41;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp27.W.keys = tmp40;
+                                        bodyRotation.W.keys = keys;
                                     }
                                 }
-                                tmp27.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp27.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp9.Rotation = tmp27;
+                                bodyRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                bodyRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                body.Rotation = bodyRotation;
                             }
-                            tmp25.Body = tmp9;
+                            humanAnimation.Body = body;
                         }
                         {
-                            var tmp44 = new PoseAnimation();
+                            var leftFoot = new PoseAnimation();
                             {
-                                var tmp46 = new PositionAnimation();
-                                tmp46.X = new AnimationCurve();
+                                var leftFootPosition = new PositionAnimation();
+                                leftFootPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes8 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes8 = new Keyframe[keyCountKeyframes8];
-                                    if (tmpKeyframes8.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes8.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes8)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes8.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp46.X.keys = tmpKeyframes8;
+                                    leftFootPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp48 = new Keyframe[__len_X_keys];
-                                        for (var i48 = 0UL; i48 < __len_X_keys; i48++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp49;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp51 = new Keyframe();
-                                                tmp51.time = reader.ReadSingle();
-                                                tmp51.value = reader.ReadSingle();
-                                                tmp51.inTangent = reader.ReadSingle();
-                                                tmp51.outTangent = reader.ReadSingle();
-                                                tmp51.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp51.inWeight = reader.ReadSingle();
-                                                tmp51.outWeight = reader.ReadSingle();
-                                                tmp49 = tmp51;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp48[i48] = tmp49;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp46.X.keys = tmp48;
+                                        leftFootPosition.X.keys = keys;
                                     }
                                 }
-                                tmp46.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp46.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp46.Y = new AnimationCurve();
+                                leftFootPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes9 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes9 = new Keyframe[keyCountKeyframes9];
-                                    if (tmpKeyframes9.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes9.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes9)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes9.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp46.Y.keys = tmpKeyframes9;
+                                    leftFootPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp52 = new Keyframe[__len_Y_keys];
-                                        for (var i52 = 0UL; i52 < __len_Y_keys; i52++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp53;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp55 = new Keyframe();
-                                                tmp55.time = reader.ReadSingle();
-                                                tmp55.value = reader.ReadSingle();
-                                                tmp55.inTangent = reader.ReadSingle();
-                                                tmp55.outTangent = reader.ReadSingle();
-                                                tmp55.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp55.inWeight = reader.ReadSingle();
-                                                tmp55.outWeight = reader.ReadSingle();
-                                                tmp53 = tmp55;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp52[i52] = tmp53;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp46.Y.keys = tmp52;
+                                        leftFootPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp46.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp46.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp46.Z = new AnimationCurve();
+                                leftFootPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes10 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes10 = new Keyframe[keyCountKeyframes10];
-                                    if (tmpKeyframes10.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes10.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes10)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes10.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp46.Z.keys = tmpKeyframes10;
+                                    leftFootPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp56 = new Keyframe[__len_Z_keys];
-                                        for (var i56 = 0UL; i56 < __len_Z_keys; i56++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp57;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp59 = new Keyframe();
-                                                tmp59.time = reader.ReadSingle();
-                                                tmp59.value = reader.ReadSingle();
-                                                tmp59.inTangent = reader.ReadSingle();
-                                                tmp59.outTangent = reader.ReadSingle();
-                                                tmp59.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp59.inWeight = reader.ReadSingle();
-                                                tmp59.outWeight = reader.ReadSingle();
-                                                tmp57 = tmp59;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp56[i56] = tmp57;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp46.Z.keys = tmp56;
+                                        leftFootPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp46.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp46.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp44.Position = tmp46;
+                                leftFootPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFoot.Position = leftFootPosition;
                             }
                             {
-                                var tmp60 = new RotationAnimation();
-                                tmp60.X = new AnimationCurve();
+                                var leftFootRotation = new RotationAnimation();
+                                leftFootRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes11 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes11 = new Keyframe[keyCountKeyframes11];
-                                    if (tmpKeyframes11.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes11.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes11)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes11.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp60.X.keys = tmpKeyframes11;
+                                    leftFootRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp61 = new Keyframe[__len_X_keys];
-                                        for (var i61 = 0UL; i61 < __len_X_keys; i61++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp62;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp64 = new Keyframe();
-                                                tmp64.time = reader.ReadSingle();
-                                                tmp64.value = reader.ReadSingle();
-                                                tmp64.inTangent = reader.ReadSingle();
-                                                tmp64.outTangent = reader.ReadSingle();
-                                                tmp64.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp64.inWeight = reader.ReadSingle();
-                                                tmp64.outWeight = reader.ReadSingle();
-                                                tmp62 = tmp64;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp61[i61] = tmp62;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp60.X.keys = tmp61;
+                                        leftFootRotation.X.keys = keys;
                                     }
                                 }
-                                tmp60.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.Y = new AnimationCurve();
+                                leftFootRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes12 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes12 = new Keyframe[keyCountKeyframes12];
-                                    if (tmpKeyframes12.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes12.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes12)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes12.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp60.Y.keys = tmpKeyframes12;
+                                    leftFootRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp65 = new Keyframe[__len_Y_keys];
-                                        for (var i65 = 0UL; i65 < __len_Y_keys; i65++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp66;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp68 = new Keyframe();
-                                                tmp68.time = reader.ReadSingle();
-                                                tmp68.value = reader.ReadSingle();
-                                                tmp68.inTangent = reader.ReadSingle();
-                                                tmp68.outTangent = reader.ReadSingle();
-                                                tmp68.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp68.inWeight = reader.ReadSingle();
-                                                tmp68.outWeight = reader.ReadSingle();
-                                                tmp66 = tmp68;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp65[i65] = tmp66;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp60.Y.keys = tmp65;
+                                        leftFootRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp60.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.Z = new AnimationCurve();
+                                leftFootRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes13 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes13 = new Keyframe[keyCountKeyframes13];
-                                    if (tmpKeyframes13.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes13.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes13)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes13.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp60.Z.keys = tmpKeyframes13;
+                                    leftFootRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp69 = new Keyframe[__len_Z_keys];
-                                        for (var i69 = 0UL; i69 < __len_Z_keys; i69++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp70;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp72 = new Keyframe();
-                                                tmp72.time = reader.ReadSingle();
-                                                tmp72.value = reader.ReadSingle();
-                                                tmp72.inTangent = reader.ReadSingle();
-                                                tmp72.outTangent = reader.ReadSingle();
-                                                tmp72.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp72.inWeight = reader.ReadSingle();
-                                                tmp72.outWeight = reader.ReadSingle();
-                                                tmp70 = tmp72;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp69[i69] = tmp70;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp60.Z.keys = tmp69;
+                                        leftFootRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp60.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.W = new AnimationCurve();
+                                leftFootRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes14 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes14 = new Keyframe[keyCountKeyframes14];
-                                    if (tmpKeyframes14.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes14.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes14)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes14.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp60.W.keys = tmpKeyframes14;
+                                    leftFootRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp73 = new Keyframe[__len_W_keys];
-                                        for (var i73 = 0UL; i73 < __len_W_keys; i73++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp74;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp76 = new Keyframe();
-                                                tmp76.time = reader.ReadSingle();
-                                                tmp76.value = reader.ReadSingle();
-                                                tmp76.inTangent = reader.ReadSingle();
-                                                tmp76.outTangent = reader.ReadSingle();
-                                                tmp76.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp76.inWeight = reader.ReadSingle();
-                                                tmp76.outWeight = reader.ReadSingle();
-                                                tmp74 = tmp76;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp73[i73] = tmp74;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp60.W.keys = tmp73;
+                                        leftFootRotation.W.keys = keys;
                                     }
                                 }
-                                tmp60.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp60.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp44.Rotation = tmp60;
+                                leftFootRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFootRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftFoot.Rotation = leftFootRotation;
                             }
-                            tmp25.LeftFoot = tmp44;
+                            humanAnimation.LeftFoot = leftFoot;
                         }
                         {
-                            var tmp77 = new PoseAnimation();
+                            var rightFoot = new PoseAnimation();
                             {
-                                var tmp79 = new PositionAnimation();
-                                tmp79.X = new AnimationCurve();
+                                var rightFootPosition = new PositionAnimation();
+                                rightFootPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes15 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes15 = new Keyframe[keyCountKeyframes15];
-                                    if (tmpKeyframes15.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes15.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes15)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes15.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp79.X.keys = tmpKeyframes15;
+                                    rightFootPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp81 = new Keyframe[__len_X_keys];
-                                        for (var i81 = 0UL; i81 < __len_X_keys; i81++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp82;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp84 = new Keyframe();
-                                                tmp84.time = reader.ReadSingle();
-                                                tmp84.value = reader.ReadSingle();
-                                                tmp84.inTangent = reader.ReadSingle();
-                                                tmp84.outTangent = reader.ReadSingle();
-                                                tmp84.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp84.inWeight = reader.ReadSingle();
-                                                tmp84.outWeight = reader.ReadSingle();
-                                                tmp82 = tmp84;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp81[i81] = tmp82;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp79.X.keys = tmp81;
+                                        rightFootPosition.X.keys = keys;
                                     }
                                 }
-                                tmp79.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp79.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp79.Y = new AnimationCurve();
+                                rightFootPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes16 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes16 = new Keyframe[keyCountKeyframes16];
-                                    if (tmpKeyframes16.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes16.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes16)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes16.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp79.Y.keys = tmpKeyframes16;
+                                    rightFootPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp85 = new Keyframe[__len_Y_keys];
-                                        for (var i85 = 0UL; i85 < __len_Y_keys; i85++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp86;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp88 = new Keyframe();
-                                                tmp88.time = reader.ReadSingle();
-                                                tmp88.value = reader.ReadSingle();
-                                                tmp88.inTangent = reader.ReadSingle();
-                                                tmp88.outTangent = reader.ReadSingle();
-                                                tmp88.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp88.inWeight = reader.ReadSingle();
-                                                tmp88.outWeight = reader.ReadSingle();
-                                                tmp86 = tmp88;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp85[i85] = tmp86;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp79.Y.keys = tmp85;
+                                        rightFootPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp79.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp79.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp79.Z = new AnimationCurve();
+                                rightFootPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes17 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes17 = new Keyframe[keyCountKeyframes17];
-                                    if (tmpKeyframes17.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes17.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes17)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes17.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp79.Z.keys = tmpKeyframes17;
+                                    rightFootPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp89 = new Keyframe[__len_Z_keys];
-                                        for (var i89 = 0UL; i89 < __len_Z_keys; i89++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp90;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp92 = new Keyframe();
-                                                tmp92.time = reader.ReadSingle();
-                                                tmp92.value = reader.ReadSingle();
-                                                tmp92.inTangent = reader.ReadSingle();
-                                                tmp92.outTangent = reader.ReadSingle();
-                                                tmp92.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp92.inWeight = reader.ReadSingle();
-                                                tmp92.outWeight = reader.ReadSingle();
-                                                tmp90 = tmp92;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp89[i89] = tmp90;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp79.Z.keys = tmp89;
+                                        rightFootPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp79.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp79.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp77.Position = tmp79;
+                                rightFootPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFoot.Position = rightFootPosition;
                             }
                             {
-                                var tmp93 = new RotationAnimation();
-                                tmp93.X = new AnimationCurve();
+                                var rightFootRotation = new RotationAnimation();
+                                rightFootRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes18 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes18 = new Keyframe[keyCountKeyframes18];
-                                    if (tmpKeyframes18.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes18.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes18)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes18.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp93.X.keys = tmpKeyframes18;
+                                    rightFootRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp94 = new Keyframe[__len_X_keys];
-                                        for (var i94 = 0UL; i94 < __len_X_keys; i94++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp95;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp97 = new Keyframe();
-                                                tmp97.time = reader.ReadSingle();
-                                                tmp97.value = reader.ReadSingle();
-                                                tmp97.inTangent = reader.ReadSingle();
-                                                tmp97.outTangent = reader.ReadSingle();
-                                                tmp97.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp97.inWeight = reader.ReadSingle();
-                                                tmp97.outWeight = reader.ReadSingle();
-                                                tmp95 = tmp97;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp94[i94] = tmp95;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp93.X.keys = tmp94;
+                                        rightFootRotation.X.keys = keys;
                                     }
                                 }
-                                tmp93.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.Y = new AnimationCurve();
+                                rightFootRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes19 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes19 = new Keyframe[keyCountKeyframes19];
-                                    if (tmpKeyframes19.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes19.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes19)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes19.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp93.Y.keys = tmpKeyframes19;
+                                    rightFootRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp98 = new Keyframe[__len_Y_keys];
-                                        for (var i98 = 0UL; i98 < __len_Y_keys; i98++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp99;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp101 = new Keyframe();
-                                                tmp101.time = reader.ReadSingle();
-                                                tmp101.value = reader.ReadSingle();
-                                                tmp101.inTangent = reader.ReadSingle();
-                                                tmp101.outTangent = reader.ReadSingle();
-                                                tmp101.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp101.inWeight = reader.ReadSingle();
-                                                tmp101.outWeight = reader.ReadSingle();
-                                                tmp99 = tmp101;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp98[i98] = tmp99;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp93.Y.keys = tmp98;
+                                        rightFootRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp93.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.Z = new AnimationCurve();
+                                rightFootRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes20 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes20 = new Keyframe[keyCountKeyframes20];
-                                    if (tmpKeyframes20.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes20.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes20)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes20.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp93.Z.keys = tmpKeyframes20;
+                                    rightFootRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp102 = new Keyframe[__len_Z_keys];
-                                        for (var i102 = 0UL; i102 < __len_Z_keys; i102++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp103;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp105 = new Keyframe();
-                                                tmp105.time = reader.ReadSingle();
-                                                tmp105.value = reader.ReadSingle();
-                                                tmp105.inTangent = reader.ReadSingle();
-                                                tmp105.outTangent = reader.ReadSingle();
-                                                tmp105.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp105.inWeight = reader.ReadSingle();
-                                                tmp105.outWeight = reader.ReadSingle();
-                                                tmp103 = tmp105;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp102[i102] = tmp103;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp93.Z.keys = tmp102;
+                                        rightFootRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp93.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.W = new AnimationCurve();
+                                rightFootRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes21 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes21 = new Keyframe[keyCountKeyframes21];
-                                    if (tmpKeyframes21.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes21.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes21)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes21.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp93.W.keys = tmpKeyframes21;
+                                    rightFootRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp106 = new Keyframe[__len_W_keys];
-                                        for (var i106 = 0UL; i106 < __len_W_keys; i106++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp107;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp109 = new Keyframe();
-                                                tmp109.time = reader.ReadSingle();
-                                                tmp109.value = reader.ReadSingle();
-                                                tmp109.inTangent = reader.ReadSingle();
-                                                tmp109.outTangent = reader.ReadSingle();
-                                                tmp109.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp109.inWeight = reader.ReadSingle();
-                                                tmp109.outWeight = reader.ReadSingle();
-                                                tmp107 = tmp109;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp106[i106] = tmp107;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp93.W.keys = tmp106;
+                                        rightFootRotation.W.keys = keys;
                                     }
                                 }
-                                tmp93.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp93.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp77.Rotation = tmp93;
+                                rightFootRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFootRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightFoot.Rotation = rightFootRotation;
                             }
-                            tmp25.RightFoot = tmp77;
+                            humanAnimation.RightFoot = rightFoot;
                         }
                         {
-                            var tmp110 = new PoseAnimation();
+                            var leftHand = new PoseAnimation();
                             {
-                                var tmp112 = new PositionAnimation();
-                                tmp112.X = new AnimationCurve();
+                                var leftHandPosition = new PositionAnimation();
+                                leftHandPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes22 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes22 = new Keyframe[keyCountKeyframes22];
-                                    if (tmpKeyframes22.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes22.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes22)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes22.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp112.X.keys = tmpKeyframes22;
+                                    leftHandPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp114 = new Keyframe[__len_X_keys];
-                                        for (var i114 = 0UL; i114 < __len_X_keys; i114++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp115;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp117 = new Keyframe();
-                                                tmp117.time = reader.ReadSingle();
-                                                tmp117.value = reader.ReadSingle();
-                                                tmp117.inTangent = reader.ReadSingle();
-                                                tmp117.outTangent = reader.ReadSingle();
-                                                tmp117.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp117.inWeight = reader.ReadSingle();
-                                                tmp117.outWeight = reader.ReadSingle();
-                                                tmp115 = tmp117;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp114[i114] = tmp115;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp112.X.keys = tmp114;
+                                        leftHandPosition.X.keys = keys;
                                     }
                                 }
-                                tmp112.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp112.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp112.Y = new AnimationCurve();
+                                leftHandPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes23 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes23 = new Keyframe[keyCountKeyframes23];
-                                    if (tmpKeyframes23.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes23.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes23)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes23.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp112.Y.keys = tmpKeyframes23;
+                                    leftHandPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp118 = new Keyframe[__len_Y_keys];
-                                        for (var i118 = 0UL; i118 < __len_Y_keys; i118++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp119;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp121 = new Keyframe();
-                                                tmp121.time = reader.ReadSingle();
-                                                tmp121.value = reader.ReadSingle();
-                                                tmp121.inTangent = reader.ReadSingle();
-                                                tmp121.outTangent = reader.ReadSingle();
-                                                tmp121.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp121.inWeight = reader.ReadSingle();
-                                                tmp121.outWeight = reader.ReadSingle();
-                                                tmp119 = tmp121;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp118[i118] = tmp119;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp112.Y.keys = tmp118;
+                                        leftHandPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp112.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp112.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp112.Z = new AnimationCurve();
+                                leftHandPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes24 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes24 = new Keyframe[keyCountKeyframes24];
-                                    if (tmpKeyframes24.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes24.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes24)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes24.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp112.Z.keys = tmpKeyframes24;
+                                    leftHandPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp122 = new Keyframe[__len_Z_keys];
-                                        for (var i122 = 0UL; i122 < __len_Z_keys; i122++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp123;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp125 = new Keyframe();
-                                                tmp125.time = reader.ReadSingle();
-                                                tmp125.value = reader.ReadSingle();
-                                                tmp125.inTangent = reader.ReadSingle();
-                                                tmp125.outTangent = reader.ReadSingle();
-                                                tmp125.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp125.inWeight = reader.ReadSingle();
-                                                tmp125.outWeight = reader.ReadSingle();
-                                                tmp123 = tmp125;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp122[i122] = tmp123;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp112.Z.keys = tmp122;
+                                        leftHandPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp112.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp112.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp110.Position = tmp112;
+                                leftHandPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHand.Position = leftHandPosition;
                             }
                             {
-                                var tmp126 = new RotationAnimation();
-                                tmp126.X = new AnimationCurve();
+                                var leftHandRotation = new RotationAnimation();
+                                leftHandRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes25 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes25 = new Keyframe[keyCountKeyframes25];
-                                    if (tmpKeyframes25.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes25.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes25)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes25.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp126.X.keys = tmpKeyframes25;
+                                    leftHandRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp127 = new Keyframe[__len_X_keys];
-                                        for (var i127 = 0UL; i127 < __len_X_keys; i127++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp128;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp130 = new Keyframe();
-                                                tmp130.time = reader.ReadSingle();
-                                                tmp130.value = reader.ReadSingle();
-                                                tmp130.inTangent = reader.ReadSingle();
-                                                tmp130.outTangent = reader.ReadSingle();
-                                                tmp130.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp130.inWeight = reader.ReadSingle();
-                                                tmp130.outWeight = reader.ReadSingle();
-                                                tmp128 = tmp130;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp127[i127] = tmp128;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp126.X.keys = tmp127;
+                                        leftHandRotation.X.keys = keys;
                                     }
                                 }
-                                tmp126.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.Y = new AnimationCurve();
+                                leftHandRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes26 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes26 = new Keyframe[keyCountKeyframes26];
-                                    if (tmpKeyframes26.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes26.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes26)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes26.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp126.Y.keys = tmpKeyframes26;
+                                    leftHandRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp131 = new Keyframe[__len_Y_keys];
-                                        for (var i131 = 0UL; i131 < __len_Y_keys; i131++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp132;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp134 = new Keyframe();
-                                                tmp134.time = reader.ReadSingle();
-                                                tmp134.value = reader.ReadSingle();
-                                                tmp134.inTangent = reader.ReadSingle();
-                                                tmp134.outTangent = reader.ReadSingle();
-                                                tmp134.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp134.inWeight = reader.ReadSingle();
-                                                tmp134.outWeight = reader.ReadSingle();
-                                                tmp132 = tmp134;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp131[i131] = tmp132;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp126.Y.keys = tmp131;
+                                        leftHandRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp126.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.Z = new AnimationCurve();
+                                leftHandRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes27 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes27 = new Keyframe[keyCountKeyframes27];
-                                    if (tmpKeyframes27.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes27.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes27)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes27.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp126.Z.keys = tmpKeyframes27;
+                                    leftHandRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp135 = new Keyframe[__len_Z_keys];
-                                        for (var i135 = 0UL; i135 < __len_Z_keys; i135++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp136;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp138 = new Keyframe();
-                                                tmp138.time = reader.ReadSingle();
-                                                tmp138.value = reader.ReadSingle();
-                                                tmp138.inTangent = reader.ReadSingle();
-                                                tmp138.outTangent = reader.ReadSingle();
-                                                tmp138.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp138.inWeight = reader.ReadSingle();
-                                                tmp138.outWeight = reader.ReadSingle();
-                                                tmp136 = tmp138;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp135[i135] = tmp136;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp126.Z.keys = tmp135;
+                                        leftHandRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp126.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.W = new AnimationCurve();
+                                leftHandRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes28 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes28 = new Keyframe[keyCountKeyframes28];
-                                    if (tmpKeyframes28.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes28.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes28)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes28.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp126.W.keys = tmpKeyframes28;
+                                    leftHandRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp139 = new Keyframe[__len_W_keys];
-                                        for (var i139 = 0UL; i139 < __len_W_keys; i139++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp140;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp142 = new Keyframe();
-                                                tmp142.time = reader.ReadSingle();
-                                                tmp142.value = reader.ReadSingle();
-                                                tmp142.inTangent = reader.ReadSingle();
-                                                tmp142.outTangent = reader.ReadSingle();
-                                                tmp142.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp142.inWeight = reader.ReadSingle();
-                                                tmp142.outWeight = reader.ReadSingle();
-                                                tmp140 = tmp142;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp139[i139] = tmp140;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp126.W.keys = tmp139;
+                                        leftHandRotation.W.keys = keys;
                                     }
                                 }
-                                tmp126.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp126.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp110.Rotation = tmp126;
+                                leftHandRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHandRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                leftHand.Rotation = leftHandRotation;
                             }
-                            tmp25.LeftHand = tmp110;
+                            humanAnimation.LeftHand = leftHand;
                         }
                         {
-                            var tmp143 = new PoseAnimation();
+                            var rightHand = new PoseAnimation();
                             {
-                                var tmp145 = new PositionAnimation();
-                                tmp145.X = new AnimationCurve();
+                                var rightHandPosition = new PositionAnimation();
+                                rightHandPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes29 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes29 = new Keyframe[keyCountKeyframes29];
-                                    if (tmpKeyframes29.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes29.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes29)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes29.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp145.X.keys = tmpKeyframes29;
+                                    rightHandPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp147 = new Keyframe[__len_X_keys];
-                                        for (var i147 = 0UL; i147 < __len_X_keys; i147++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp148;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp150 = new Keyframe();
-                                                tmp150.time = reader.ReadSingle();
-                                                tmp150.value = reader.ReadSingle();
-                                                tmp150.inTangent = reader.ReadSingle();
-                                                tmp150.outTangent = reader.ReadSingle();
-                                                tmp150.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp150.inWeight = reader.ReadSingle();
-                                                tmp150.outWeight = reader.ReadSingle();
-                                                tmp148 = tmp150;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp147[i147] = tmp148;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp145.X.keys = tmp147;
+                                        rightHandPosition.X.keys = keys;
                                     }
                                 }
-                                tmp145.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp145.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp145.Y = new AnimationCurve();
+                                rightHandPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes30 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes30 = new Keyframe[keyCountKeyframes30];
-                                    if (tmpKeyframes30.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes30.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes30)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes30.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp145.Y.keys = tmpKeyframes30;
+                                    rightHandPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp151 = new Keyframe[__len_Y_keys];
-                                        for (var i151 = 0UL; i151 < __len_Y_keys; i151++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp152;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp154 = new Keyframe();
-                                                tmp154.time = reader.ReadSingle();
-                                                tmp154.value = reader.ReadSingle();
-                                                tmp154.inTangent = reader.ReadSingle();
-                                                tmp154.outTangent = reader.ReadSingle();
-                                                tmp154.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp154.inWeight = reader.ReadSingle();
-                                                tmp154.outWeight = reader.ReadSingle();
-                                                tmp152 = tmp154;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp151[i151] = tmp152;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp145.Y.keys = tmp151;
+                                        rightHandPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp145.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp145.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp145.Z = new AnimationCurve();
+                                rightHandPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes31 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes31 = new Keyframe[keyCountKeyframes31];
-                                    if (tmpKeyframes31.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes31.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes31)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes31.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp145.Z.keys = tmpKeyframes31;
+                                    rightHandPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp155 = new Keyframe[__len_Z_keys];
-                                        for (var i155 = 0UL; i155 < __len_Z_keys; i155++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp156;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp158 = new Keyframe();
-                                                tmp158.time = reader.ReadSingle();
-                                                tmp158.value = reader.ReadSingle();
-                                                tmp158.inTangent = reader.ReadSingle();
-                                                tmp158.outTangent = reader.ReadSingle();
-                                                tmp158.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp158.inWeight = reader.ReadSingle();
-                                                tmp158.outWeight = reader.ReadSingle();
-                                                tmp156 = tmp158;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp155[i155] = tmp156;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp145.Z.keys = tmp155;
+                                        rightHandPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp145.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp145.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp143.Position = tmp145;
+                                rightHandPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHand.Position = rightHandPosition;
                             }
                             {
-                                var tmp159 = new RotationAnimation();
-                                tmp159.X = new AnimationCurve();
+                                var rightHandRotation = new RotationAnimation();
+                                rightHandRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes32 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes32 = new Keyframe[keyCountKeyframes32];
-                                    if (tmpKeyframes32.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes32.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes32)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes32.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp159.X.keys = tmpKeyframes32;
+                                    rightHandRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp160 = new Keyframe[__len_X_keys];
-                                        for (var i160 = 0UL; i160 < __len_X_keys; i160++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp161;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp163 = new Keyframe();
-                                                tmp163.time = reader.ReadSingle();
-                                                tmp163.value = reader.ReadSingle();
-                                                tmp163.inTangent = reader.ReadSingle();
-                                                tmp163.outTangent = reader.ReadSingle();
-                                                tmp163.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp163.inWeight = reader.ReadSingle();
-                                                tmp163.outWeight = reader.ReadSingle();
-                                                tmp161 = tmp163;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp160[i160] = tmp161;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp159.X.keys = tmp160;
+                                        rightHandRotation.X.keys = keys;
                                     }
                                 }
-                                tmp159.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.Y = new AnimationCurve();
+                                rightHandRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes33 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes33 = new Keyframe[keyCountKeyframes33];
-                                    if (tmpKeyframes33.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes33.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes33)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes33.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp159.Y.keys = tmpKeyframes33;
+                                    rightHandRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp164 = new Keyframe[__len_Y_keys];
-                                        for (var i164 = 0UL; i164 < __len_Y_keys; i164++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp165;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp167 = new Keyframe();
-                                                tmp167.time = reader.ReadSingle();
-                                                tmp167.value = reader.ReadSingle();
-                                                tmp167.inTangent = reader.ReadSingle();
-                                                tmp167.outTangent = reader.ReadSingle();
-                                                tmp167.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp167.inWeight = reader.ReadSingle();
-                                                tmp167.outWeight = reader.ReadSingle();
-                                                tmp165 = tmp167;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp164[i164] = tmp165;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp159.Y.keys = tmp164;
+                                        rightHandRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp159.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.Z = new AnimationCurve();
+                                rightHandRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes34 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes34 = new Keyframe[keyCountKeyframes34];
-                                    if (tmpKeyframes34.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes34.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes34)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes34.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp159.Z.keys = tmpKeyframes34;
+                                    rightHandRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp168 = new Keyframe[__len_Z_keys];
-                                        for (var i168 = 0UL; i168 < __len_Z_keys; i168++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp169;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp171 = new Keyframe();
-                                                tmp171.time = reader.ReadSingle();
-                                                tmp171.value = reader.ReadSingle();
-                                                tmp171.inTangent = reader.ReadSingle();
-                                                tmp171.outTangent = reader.ReadSingle();
-                                                tmp171.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp171.inWeight = reader.ReadSingle();
-                                                tmp171.outWeight = reader.ReadSingle();
-                                                tmp169 = tmp171;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp168[i168] = tmp169;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp159.Z.keys = tmp168;
+                                        rightHandRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp159.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.W = new AnimationCurve();
+                                rightHandRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes35 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes35 = new Keyframe[keyCountKeyframes35];
-                                    if (tmpKeyframes35.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes35.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes35)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes35.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp159.W.keys = tmpKeyframes35;
+                                    rightHandRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp172 = new Keyframe[__len_W_keys];
-                                        for (var i172 = 0UL; i172 < __len_W_keys; i172++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp173;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp175 = new Keyframe();
-                                                tmp175.time = reader.ReadSingle();
-                                                tmp175.value = reader.ReadSingle();
-                                                tmp175.inTangent = reader.ReadSingle();
-                                                tmp175.outTangent = reader.ReadSingle();
-                                                tmp175.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp175.inWeight = reader.ReadSingle();
-                                                tmp175.outWeight = reader.ReadSingle();
-                                                tmp173 = tmp175;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp172[i172] = tmp173;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp159.W.keys = tmp172;
+                                        rightHandRotation.W.keys = keys;
                                     }
                                 }
-                                tmp159.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp159.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp143.Rotation = tmp159;
+                                rightHandRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHandRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                rightHand.Rotation = rightHandRotation;
                             }
-                            tmp25.RightHand = tmp143;
+                            humanAnimation.RightHand = rightHand;
                         }
-                        tmp23 = tmp25;
+                        humanAnimationElement = humanAnimation;
                     }
-                    tmp26.Add(tmp23);
+                    humanAnimations.Add(humanAnimationElement);
                 }
-                deserialized.HumanAnimations = tmp26;
+                deserialized.HumanAnimations = humanAnimations;
             }
 
             // FacialAnimations
-            var __len_FacialAnimations = reader.ReadUInt64();
+            var facialAnimationCount = reader.ReadUInt64();
             {
-                var tmp176 = new List<FacialAnimation>();
-                for (var i176 = 0UL; i176 < __len_FacialAnimations; i176++)
+                var facialAnimations = new List<FacialAnimation>();
+                for (var facialAnimationIndex = 0UL; facialAnimationIndex < facialAnimationCount; facialAnimationIndex++)
                 {
-                    FacialAnimation tmp177;
+                    FacialAnimation facialAnimationElement;
                     {
-                        var tmp179 = new FacialAnimation();
-                        tmp179.Id = reader.ReadInt32();
-                        tmp179.Duration = reader.ReadSingle();
+                        var facialAnimation = new FacialAnimation();
+                        facialAnimation.Id = reader.ReadInt32();
+                        facialAnimation.Duration = reader.ReadSingle();
                         {
-                            var __len_BlendShapes = reader.ReadUInt64();
+                            var blendShapeCount = reader.ReadUInt64();
                             {
-                                var tmp183 = new List<(string, AnimationCurve)>();
-                                for (var i183 = 0UL; i183 < __len_BlendShapes; i183++)
+                                var blendShapes = new List<(string, AnimationCurve)>();
+                                for (var blendShapeIndex = 0UL; blendShapeIndex < blendShapeCount; blendShapeIndex++)
                                 {
-                                    (string name, AnimationCurve keyframes) tmp180;
+                                    (string name, AnimationCurve keyframes) blendShapeElement;
                                     {
-                                        var tmp181 = reader.ReadString();
-                                        var tmp182 = new AnimationCurve();
+                                        var blendShapeName = reader.ReadString();
+                                        var blendShapeCurve = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes36 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes36 = new Keyframe[keyCountKeyframes36];
-                                            if (tmpKeyframes36.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes36.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes36)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes36.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp182.keys = tmpKeyframes36;
+                                            blendShapeCurve.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_BlendShapes_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp184 = new Keyframe[__len_BlendShapes_keys];
-                                                for (var i184 = 0UL; i184 < __len_BlendShapes_keys; i184++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp185;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp187 = new Keyframe();
-                                                        tmp187.time = reader.ReadSingle();
-                                                        tmp187.value = reader.ReadSingle();
-                                                        tmp187.inTangent = reader.ReadSingle();
-                                                        tmp187.outTangent = reader.ReadSingle();
-                                                        tmp187.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp187.inWeight = reader.ReadSingle();
-                                                        tmp187.outWeight = reader.ReadSingle();
-                                                        tmp185 = tmp187;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp184[i184] = tmp185;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp182.keys = tmp184;
+                                                blendShapeCurve.keys = keys;
                                             }
                                         }
-                                        tmp182.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp182.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp180 = (tmp181, tmp182);
+                                        blendShapeCurve.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        blendShapeCurve.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        blendShapeElement = (blendShapeName, blendShapeCurve);
                                     }
-                                    tmp183.Add(tmp180);
+                                    blendShapes.Add(blendShapeElement);
                                 }
-                                tmp179.BlendShapes = tmp183;
+                                facialAnimation.BlendShapes = blendShapes;
                             }
                         }
                         {
-                            var tmp188 = new PoseAnimation();
+                            var headPose = new PoseAnimation();
                             {
-                                var tmp190 = new PositionAnimation();
-                                tmp190.X = new AnimationCurve();
+                                var headPosePosition = new PositionAnimation();
+                                headPosePosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes37 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes37 = new Keyframe[keyCountKeyframes37];
-                                    if (tmpKeyframes37.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes37.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes37)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes37.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp190.X.keys = tmpKeyframes37;
+                                    headPosePosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp192 = new Keyframe[__len_X_keys];
-                                        for (var i192 = 0UL; i192 < __len_X_keys; i192++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp193;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp195 = new Keyframe();
-                                                tmp195.time = reader.ReadSingle();
-                                                tmp195.value = reader.ReadSingle();
-                                                tmp195.inTangent = reader.ReadSingle();
-                                                tmp195.outTangent = reader.ReadSingle();
-                                                tmp195.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp195.inWeight = reader.ReadSingle();
-                                                tmp195.outWeight = reader.ReadSingle();
-                                                tmp193 = tmp195;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp192[i192] = tmp193;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp190.X.keys = tmp192;
+                                        headPosePosition.X.keys = keys;
                                     }
                                 }
-                                tmp190.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp190.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp190.Y = new AnimationCurve();
+                                headPosePosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPosePosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPosePosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes38 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes38 = new Keyframe[keyCountKeyframes38];
-                                    if (tmpKeyframes38.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes38.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes38)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes38.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp190.Y.keys = tmpKeyframes38;
+                                    headPosePosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp196 = new Keyframe[__len_Y_keys];
-                                        for (var i196 = 0UL; i196 < __len_Y_keys; i196++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp197;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp199 = new Keyframe();
-                                                tmp199.time = reader.ReadSingle();
-                                                tmp199.value = reader.ReadSingle();
-                                                tmp199.inTangent = reader.ReadSingle();
-                                                tmp199.outTangent = reader.ReadSingle();
-                                                tmp199.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp199.inWeight = reader.ReadSingle();
-                                                tmp199.outWeight = reader.ReadSingle();
-                                                tmp197 = tmp199;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp196[i196] = tmp197;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp190.Y.keys = tmp196;
+                                        headPosePosition.Y.keys = keys;
                                     }
                                 }
-                                tmp190.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp190.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp190.Z = new AnimationCurve();
+                                headPosePosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPosePosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPosePosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes39 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes39 = new Keyframe[keyCountKeyframes39];
-                                    if (tmpKeyframes39.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes39.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes39)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes39.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp190.Z.keys = tmpKeyframes39;
+                                    headPosePosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp200 = new Keyframe[__len_Z_keys];
-                                        for (var i200 = 0UL; i200 < __len_Z_keys; i200++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp201;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp203 = new Keyframe();
-                                                tmp203.time = reader.ReadSingle();
-                                                tmp203.value = reader.ReadSingle();
-                                                tmp203.inTangent = reader.ReadSingle();
-                                                tmp203.outTangent = reader.ReadSingle();
-                                                tmp203.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp203.inWeight = reader.ReadSingle();
-                                                tmp203.outWeight = reader.ReadSingle();
-                                                tmp201 = tmp203;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp200[i200] = tmp201;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp190.Z.keys = tmp200;
+                                        headPosePosition.Z.keys = keys;
                                     }
                                 }
-                                tmp190.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp190.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp188.Position = tmp190;
+                                headPosePosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPosePosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPose.Position = headPosePosition;
                             }
                             {
-                                var tmp204 = new RotationAnimation();
-                                tmp204.X = new AnimationCurve();
+                                var headPoseRotation = new RotationAnimation();
+                                headPoseRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes40 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes40 = new Keyframe[keyCountKeyframes40];
-                                    if (tmpKeyframes40.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes40.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes40)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes40.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp204.X.keys = tmpKeyframes40;
+                                    headPoseRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp205 = new Keyframe[__len_X_keys];
-                                        for (var i205 = 0UL; i205 < __len_X_keys; i205++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp206;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp208 = new Keyframe();
-                                                tmp208.time = reader.ReadSingle();
-                                                tmp208.value = reader.ReadSingle();
-                                                tmp208.inTangent = reader.ReadSingle();
-                                                tmp208.outTangent = reader.ReadSingle();
-                                                tmp208.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp208.inWeight = reader.ReadSingle();
-                                                tmp208.outWeight = reader.ReadSingle();
-                                                tmp206 = tmp208;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp205[i205] = tmp206;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp204.X.keys = tmp205;
+                                        headPoseRotation.X.keys = keys;
                                     }
                                 }
-                                tmp204.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.Y = new AnimationCurve();
+                                headPoseRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes41 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes41 = new Keyframe[keyCountKeyframes41];
-                                    if (tmpKeyframes41.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes41.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes41)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes41.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp204.Y.keys = tmpKeyframes41;
+                                    headPoseRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp209 = new Keyframe[__len_Y_keys];
-                                        for (var i209 = 0UL; i209 < __len_Y_keys; i209++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp210;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp212 = new Keyframe();
-                                                tmp212.time = reader.ReadSingle();
-                                                tmp212.value = reader.ReadSingle();
-                                                tmp212.inTangent = reader.ReadSingle();
-                                                tmp212.outTangent = reader.ReadSingle();
-                                                tmp212.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp212.inWeight = reader.ReadSingle();
-                                                tmp212.outWeight = reader.ReadSingle();
-                                                tmp210 = tmp212;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp209[i209] = tmp210;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp204.Y.keys = tmp209;
+                                        headPoseRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp204.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.Z = new AnimationCurve();
+                                headPoseRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes42 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes42 = new Keyframe[keyCountKeyframes42];
-                                    if (tmpKeyframes42.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes42.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes42)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes42.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp204.Z.keys = tmpKeyframes42;
+                                    headPoseRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp213 = new Keyframe[__len_Z_keys];
-                                        for (var i213 = 0UL; i213 < __len_Z_keys; i213++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp214;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp216 = new Keyframe();
-                                                tmp216.time = reader.ReadSingle();
-                                                tmp216.value = reader.ReadSingle();
-                                                tmp216.inTangent = reader.ReadSingle();
-                                                tmp216.outTangent = reader.ReadSingle();
-                                                tmp216.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp216.inWeight = reader.ReadSingle();
-                                                tmp216.outWeight = reader.ReadSingle();
-                                                tmp214 = tmp216;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp213[i213] = tmp214;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp204.Z.keys = tmp213;
+                                        headPoseRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp204.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.W = new AnimationCurve();
+                                headPoseRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes43 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes43 = new Keyframe[keyCountKeyframes43];
-                                    if (tmpKeyframes43.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes43.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes43)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes43.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp204.W.keys = tmpKeyframes43;
+                                    headPoseRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp217 = new Keyframe[__len_W_keys];
-                                        for (var i217 = 0UL; i217 < __len_W_keys; i217++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp218;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp220 = new Keyframe();
-                                                tmp220.time = reader.ReadSingle();
-                                                tmp220.value = reader.ReadSingle();
-                                                tmp220.inTangent = reader.ReadSingle();
-                                                tmp220.outTangent = reader.ReadSingle();
-                                                tmp220.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp220.inWeight = reader.ReadSingle();
-                                                tmp220.outWeight = reader.ReadSingle();
-                                                tmp218 = tmp220;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp217[i217] = tmp218;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp204.W.keys = tmp217;
+                                        headPoseRotation.W.keys = keys;
                                     }
                                 }
-                                tmp204.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp204.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp188.Rotation = tmp204;
+                                headPoseRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                headPoseRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                headPose.Rotation = headPoseRotation;
                             }
-                            tmp179.HeadPose = tmp188;
+                            facialAnimation.HeadPose = headPose;
                         }
                         {
-                            var tmp221 = new PoseAnimation();
+                            var cameraPose = new PoseAnimation();
                             {
-                                var tmp223 = new PositionAnimation();
-                                tmp223.X = new AnimationCurve();
+                                var cameraPosePosition = new PositionAnimation();
+                                cameraPosePosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes44 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes44 = new Keyframe[keyCountKeyframes44];
-                                    if (tmpKeyframes44.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes44.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes44)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes44.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp223.X.keys = tmpKeyframes44;
+                                    cameraPosePosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp225 = new Keyframe[__len_X_keys];
-                                        for (var i225 = 0UL; i225 < __len_X_keys; i225++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp226;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp228 = new Keyframe();
-                                                tmp228.time = reader.ReadSingle();
-                                                tmp228.value = reader.ReadSingle();
-                                                tmp228.inTangent = reader.ReadSingle();
-                                                tmp228.outTangent = reader.ReadSingle();
-                                                tmp228.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp228.inWeight = reader.ReadSingle();
-                                                tmp228.outWeight = reader.ReadSingle();
-                                                tmp226 = tmp228;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp225[i225] = tmp226;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp223.X.keys = tmp225;
+                                        cameraPosePosition.X.keys = keys;
                                     }
                                 }
-                                tmp223.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp223.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp223.Y = new AnimationCurve();
+                                cameraPosePosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPosePosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPosePosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes45 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes45 = new Keyframe[keyCountKeyframes45];
-                                    if (tmpKeyframes45.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes45.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes45)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes45.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp223.Y.keys = tmpKeyframes45;
+                                    cameraPosePosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp229 = new Keyframe[__len_Y_keys];
-                                        for (var i229 = 0UL; i229 < __len_Y_keys; i229++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp230;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp232 = new Keyframe();
-                                                tmp232.time = reader.ReadSingle();
-                                                tmp232.value = reader.ReadSingle();
-                                                tmp232.inTangent = reader.ReadSingle();
-                                                tmp232.outTangent = reader.ReadSingle();
-                                                tmp232.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp232.inWeight = reader.ReadSingle();
-                                                tmp232.outWeight = reader.ReadSingle();
-                                                tmp230 = tmp232;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp229[i229] = tmp230;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp223.Y.keys = tmp229;
+                                        cameraPosePosition.Y.keys = keys;
                                     }
                                 }
-                                tmp223.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp223.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp223.Z = new AnimationCurve();
+                                cameraPosePosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPosePosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPosePosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes46 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes46 = new Keyframe[keyCountKeyframes46];
-                                    if (tmpKeyframes46.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes46.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes46)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes46.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp223.Z.keys = tmpKeyframes46;
+                                    cameraPosePosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp233 = new Keyframe[__len_Z_keys];
-                                        for (var i233 = 0UL; i233 < __len_Z_keys; i233++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp234;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp236 = new Keyframe();
-                                                tmp236.time = reader.ReadSingle();
-                                                tmp236.value = reader.ReadSingle();
-                                                tmp236.inTangent = reader.ReadSingle();
-                                                tmp236.outTangent = reader.ReadSingle();
-                                                tmp236.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp236.inWeight = reader.ReadSingle();
-                                                tmp236.outWeight = reader.ReadSingle();
-                                                tmp234 = tmp236;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp233[i233] = tmp234;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp223.Z.keys = tmp233;
+                                        cameraPosePosition.Z.keys = keys;
                                     }
                                 }
-                                tmp223.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp223.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp221.Position = tmp223;
+                                cameraPosePosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPosePosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPose.Position = cameraPosePosition;
                             }
                             {
-                                var tmp237 = new RotationAnimation();
-                                tmp237.X = new AnimationCurve();
+                                var cameraPoseRotation = new RotationAnimation();
+                                cameraPoseRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes47 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes47 = new Keyframe[keyCountKeyframes47];
-                                    if (tmpKeyframes47.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes47.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes47)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes47.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp237.X.keys = tmpKeyframes47;
+                                    cameraPoseRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp238 = new Keyframe[__len_X_keys];
-                                        for (var i238 = 0UL; i238 < __len_X_keys; i238++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp239;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp241 = new Keyframe();
-                                                tmp241.time = reader.ReadSingle();
-                                                tmp241.value = reader.ReadSingle();
-                                                tmp241.inTangent = reader.ReadSingle();
-                                                tmp241.outTangent = reader.ReadSingle();
-                                                tmp241.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp241.inWeight = reader.ReadSingle();
-                                                tmp241.outWeight = reader.ReadSingle();
-                                                tmp239 = tmp241;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp238[i238] = tmp239;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp237.X.keys = tmp238;
+                                        cameraPoseRotation.X.keys = keys;
                                     }
                                 }
-                                tmp237.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.Y = new AnimationCurve();
+                                cameraPoseRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes48 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes48 = new Keyframe[keyCountKeyframes48];
-                                    if (tmpKeyframes48.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes48.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes48)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes48.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp237.Y.keys = tmpKeyframes48;
+                                    cameraPoseRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp242 = new Keyframe[__len_Y_keys];
-                                        for (var i242 = 0UL; i242 < __len_Y_keys; i242++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp243;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp245 = new Keyframe();
-                                                tmp245.time = reader.ReadSingle();
-                                                tmp245.value = reader.ReadSingle();
-                                                tmp245.inTangent = reader.ReadSingle();
-                                                tmp245.outTangent = reader.ReadSingle();
-                                                tmp245.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp245.inWeight = reader.ReadSingle();
-                                                tmp245.outWeight = reader.ReadSingle();
-                                                tmp243 = tmp245;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp242[i242] = tmp243;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp237.Y.keys = tmp242;
+                                        cameraPoseRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp237.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.Z = new AnimationCurve();
+                                cameraPoseRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes49 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes49 = new Keyframe[keyCountKeyframes49];
-                                    if (tmpKeyframes49.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes49.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes49)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes49.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp237.Z.keys = tmpKeyframes49;
+                                    cameraPoseRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp246 = new Keyframe[__len_Z_keys];
-                                        for (var i246 = 0UL; i246 < __len_Z_keys; i246++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp247;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp249 = new Keyframe();
-                                                tmp249.time = reader.ReadSingle();
-                                                tmp249.value = reader.ReadSingle();
-                                                tmp249.inTangent = reader.ReadSingle();
-                                                tmp249.outTangent = reader.ReadSingle();
-                                                tmp249.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp249.inWeight = reader.ReadSingle();
-                                                tmp249.outWeight = reader.ReadSingle();
-                                                tmp247 = tmp249;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp246[i246] = tmp247;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp237.Z.keys = tmp246;
+                                        cameraPoseRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp237.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.W = new AnimationCurve();
+                                cameraPoseRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes50 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes50 = new Keyframe[keyCountKeyframes50];
-                                    if (tmpKeyframes50.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes50.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes50)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes50.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp237.W.keys = tmpKeyframes50;
+                                    cameraPoseRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp250 = new Keyframe[__len_W_keys];
-                                        for (var i250 = 0UL; i250 < __len_W_keys; i250++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp251;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp253 = new Keyframe();
-                                                tmp253.time = reader.ReadSingle();
-                                                tmp253.value = reader.ReadSingle();
-                                                tmp253.inTangent = reader.ReadSingle();
-                                                tmp253.outTangent = reader.ReadSingle();
-                                                tmp253.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp253.inWeight = reader.ReadSingle();
-                                                tmp253.outWeight = reader.ReadSingle();
-                                                tmp251 = tmp253;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp250[i250] = tmp251;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp237.W.keys = tmp250;
+                                        cameraPoseRotation.W.keys = keys;
                                     }
                                 }
-                                tmp237.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp237.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp221.Rotation = tmp237;
+                                cameraPoseRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPoseRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                cameraPose.Rotation = cameraPoseRotation;
                             }
-                            tmp179.CameraPose = tmp221;
+                            facialAnimation.CameraPose = cameraPose;
                         }
                         {
-                            var tmp254 = new RotationAnimation();
-                            tmp254.X = new AnimationCurve();
+                            var leftEye = new RotationAnimation();
+                            leftEye.X = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes51 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes51 = new Keyframe[keyCountKeyframes51];
-                                if (tmpKeyframes51.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes51.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes51)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes51.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp254.X.keys = tmpKeyframes51;
+                                leftEye.X.keys = keys;
                             }
                             else
                             {
-                                var __len_X_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp255 = new Keyframe[__len_X_keys];
-                                    for (var i255 = 0UL; i255 < __len_X_keys; i255++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp256;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp258 = new Keyframe();
-                                            tmp258.time = reader.ReadSingle();
-                                            tmp258.value = reader.ReadSingle();
-                                            tmp258.inTangent = reader.ReadSingle();
-                                            tmp258.outTangent = reader.ReadSingle();
-                                            tmp258.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp258.inWeight = reader.ReadSingle();
-                                            tmp258.outWeight = reader.ReadSingle();
-                                            tmp256 = tmp258;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp255[i255] = tmp256;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp254.X.keys = tmp255;
+                                    leftEye.X.keys = keys;
                                 }
                             }
-                            tmp254.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.Y = new AnimationCurve();
+                            leftEye.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.Y = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes52 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes52 = new Keyframe[keyCountKeyframes52];
-                                if (tmpKeyframes52.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes52.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes52)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes52.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp254.Y.keys = tmpKeyframes52;
+                                leftEye.Y.keys = keys;
                             }
                             else
                             {
-                                var __len_Y_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp259 = new Keyframe[__len_Y_keys];
-                                    for (var i259 = 0UL; i259 < __len_Y_keys; i259++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp260;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp262 = new Keyframe();
-                                            tmp262.time = reader.ReadSingle();
-                                            tmp262.value = reader.ReadSingle();
-                                            tmp262.inTangent = reader.ReadSingle();
-                                            tmp262.outTangent = reader.ReadSingle();
-                                            tmp262.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp262.inWeight = reader.ReadSingle();
-                                            tmp262.outWeight = reader.ReadSingle();
-                                            tmp260 = tmp262;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp259[i259] = tmp260;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp254.Y.keys = tmp259;
+                                    leftEye.Y.keys = keys;
                                 }
                             }
-                            tmp254.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.Z = new AnimationCurve();
+                            leftEye.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.Z = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes53 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes53 = new Keyframe[keyCountKeyframes53];
-                                if (tmpKeyframes53.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes53.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes53)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes53.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp254.Z.keys = tmpKeyframes53;
+                                leftEye.Z.keys = keys;
                             }
                             else
                             {
-                                var __len_Z_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp263 = new Keyframe[__len_Z_keys];
-                                    for (var i263 = 0UL; i263 < __len_Z_keys; i263++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp264;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp266 = new Keyframe();
-                                            tmp266.time = reader.ReadSingle();
-                                            tmp266.value = reader.ReadSingle();
-                                            tmp266.inTangent = reader.ReadSingle();
-                                            tmp266.outTangent = reader.ReadSingle();
-                                            tmp266.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp266.inWeight = reader.ReadSingle();
-                                            tmp266.outWeight = reader.ReadSingle();
-                                            tmp264 = tmp266;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp263[i263] = tmp264;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp254.Z.keys = tmp263;
+                                    leftEye.Z.keys = keys;
                                 }
                             }
-                            tmp254.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.W = new AnimationCurve();
+                            leftEye.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.W = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes54 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes54 = new Keyframe[keyCountKeyframes54];
-                                if (tmpKeyframes54.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes54.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes54)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes54.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp254.W.keys = tmpKeyframes54;
+                                leftEye.W.keys = keys;
                             }
                             else
                             {
-                                var __len_W_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp267 = new Keyframe[__len_W_keys];
-                                    for (var i267 = 0UL; i267 < __len_W_keys; i267++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp268;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp270 = new Keyframe();
-                                            tmp270.time = reader.ReadSingle();
-                                            tmp270.value = reader.ReadSingle();
-                                            tmp270.inTangent = reader.ReadSingle();
-                                            tmp270.outTangent = reader.ReadSingle();
-                                            tmp270.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp270.inWeight = reader.ReadSingle();
-                                            tmp270.outWeight = reader.ReadSingle();
-                                            tmp268 = tmp270;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp267[i267] = tmp268;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp254.W.keys = tmp267;
+                                    leftEye.W.keys = keys;
                                 }
                             }
-                            tmp254.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp254.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp179.LeftEye = tmp254;
+                            leftEye.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                            leftEye.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                            facialAnimation.LeftEye = leftEye;
                         }
                         {
-                            var tmp271 = new RotationAnimation();
-                            tmp271.X = new AnimationCurve();
+                            var rightEye = new RotationAnimation();
+                            rightEye.X = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes55 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes55 = new Keyframe[keyCountKeyframes55];
-                                if (tmpKeyframes55.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes55.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes55)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes55.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp271.X.keys = tmpKeyframes55;
+                                rightEye.X.keys = keys;
                             }
                             else
                             {
-                                var __len_X_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp272 = new Keyframe[__len_X_keys];
-                                    for (var i272 = 0UL; i272 < __len_X_keys; i272++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp273;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp275 = new Keyframe();
-                                            tmp275.time = reader.ReadSingle();
-                                            tmp275.value = reader.ReadSingle();
-                                            tmp275.inTangent = reader.ReadSingle();
-                                            tmp275.outTangent = reader.ReadSingle();
-                                            tmp275.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp275.inWeight = reader.ReadSingle();
-                                            tmp275.outWeight = reader.ReadSingle();
-                                            tmp273 = tmp275;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp272[i272] = tmp273;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp271.X.keys = tmp272;
+                                    rightEye.X.keys = keys;
                                 }
                             }
-                            tmp271.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.Y = new AnimationCurve();
+                            rightEye.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.Y = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes56 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes56 = new Keyframe[keyCountKeyframes56];
-                                if (tmpKeyframes56.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes56.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes56)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes56.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp271.Y.keys = tmpKeyframes56;
+                                rightEye.Y.keys = keys;
                             }
                             else
                             {
-                                var __len_Y_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp276 = new Keyframe[__len_Y_keys];
-                                    for (var i276 = 0UL; i276 < __len_Y_keys; i276++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp277;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp279 = new Keyframe();
-                                            tmp279.time = reader.ReadSingle();
-                                            tmp279.value = reader.ReadSingle();
-                                            tmp279.inTangent = reader.ReadSingle();
-                                            tmp279.outTangent = reader.ReadSingle();
-                                            tmp279.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp279.inWeight = reader.ReadSingle();
-                                            tmp279.outWeight = reader.ReadSingle();
-                                            tmp277 = tmp279;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp276[i276] = tmp277;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp271.Y.keys = tmp276;
+                                    rightEye.Y.keys = keys;
                                 }
                             }
-                            tmp271.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.Z = new AnimationCurve();
+                            rightEye.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.Z = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes57 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes57 = new Keyframe[keyCountKeyframes57];
-                                if (tmpKeyframes57.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes57.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes57)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes57.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp271.Z.keys = tmpKeyframes57;
+                                rightEye.Z.keys = keys;
                             }
                             else
                             {
-                                var __len_Z_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp280 = new Keyframe[__len_Z_keys];
-                                    for (var i280 = 0UL; i280 < __len_Z_keys; i280++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp281;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp283 = new Keyframe();
-                                            tmp283.time = reader.ReadSingle();
-                                            tmp283.value = reader.ReadSingle();
-                                            tmp283.inTangent = reader.ReadSingle();
-                                            tmp283.outTangent = reader.ReadSingle();
-                                            tmp283.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp283.inWeight = reader.ReadSingle();
-                                            tmp283.outWeight = reader.ReadSingle();
-                                            tmp281 = tmp283;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp280[i280] = tmp281;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp271.Z.keys = tmp280;
+                                    rightEye.Z.keys = keys;
                                 }
                             }
-                            tmp271.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.W = new AnimationCurve();
+                            rightEye.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.W = new AnimationCurve();
                             if (keyframeSize == 28)
                             {
-                                var keyCountKeyframes58 = reader.ReadUInt64();
-                                UnityEngine.Keyframe[] tmpKeyframes58 = new Keyframe[keyCountKeyframes58];
-                                if (tmpKeyframes58.Length > 0)
+                                var keyCount = reader.ReadUInt64();
+                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                if (keys.Length > 0)
                                 {
-                                    var buffer = reader.ReadBytes(tmpKeyframes58.Length * Unsafe.SizeOf<Keyframe>());
-                                    fixed (void* dest = tmpKeyframes58)
+                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                    fixed (void* dest = keys)
                                     {
-                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes58.Length * Unsafe.SizeOf<Keyframe>());
+                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                     }
                                 }
-                                tmp271.W.keys = tmpKeyframes58;
+                                rightEye.W.keys = keys;
                             }
                             else
                             {
-                                var __len_W_keys = reader.ReadUInt64();
+                                var keyCount = reader.ReadUInt64();
                                 {
-                                    var tmp284 = new Keyframe[__len_W_keys];
-                                    for (var i284 = 0UL; i284 < __len_W_keys; i284++)
+                                    var keys = new Keyframe[keyCount];
+                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                     {
-                                        Keyframe tmp285;
+                                        Keyframe keyElement;
                                         {
-                                            var tmp287 = new Keyframe();
-                                            tmp287.time = reader.ReadSingle();
-                                            tmp287.value = reader.ReadSingle();
-                                            tmp287.inTangent = reader.ReadSingle();
-                                            tmp287.outTangent = reader.ReadSingle();
-                                            tmp287.weightedMode = (WeightedMode)reader.ReadInt32();
-                                            tmp287.inWeight = reader.ReadSingle();
-                                            tmp287.outWeight = reader.ReadSingle();
-                                            tmp285 = tmp287;
+                                            var key = new Keyframe();
+                                            key.time = reader.ReadSingle();
+                                            key.value = reader.ReadSingle();
+                                            key.inTangent = reader.ReadSingle();
+                                            key.outTangent = reader.ReadSingle();
+                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                            key.inWeight = reader.ReadSingle();
+                                            key.outWeight = reader.ReadSingle();
+                                            keyElement = key;
                                         }
-                                        tmp284[i284] = tmp285;
+                                        keys[keyIndex] = keyElement;
                                     }
-                                    tmp271.W.keys = tmp284;
+                                    rightEye.W.keys = keys;
                                 }
                             }
-                            tmp271.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp271.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                            tmp179.RightEye = tmp271;
+                            rightEye.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                            rightEye.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                            facialAnimation.RightEye = rightEye;
                         }
-                        tmp177 = tmp179;
+                        facialAnimationElement = facialAnimation;
                     }
-                    tmp176.Add(tmp177);
+                    facialAnimations.Add(facialAnimationElement);
                 }
-                deserialized.FacialAnimations = tmp176;
+                deserialized.FacialAnimations = facialAnimations;
             }
 
             // LipSyncAnimations
-            var __len_LipSyncAnimations = reader.ReadUInt64();
+            var lipSyncAnimationCount = reader.ReadUInt64();
             {
-                var tmp288 = new List<LipSyncAnimation>();
-                for (var i288 = 0UL; i288 < __len_LipSyncAnimations; i288++)
+                var lipSyncAnimations = new List<LipSyncAnimation>();
+                for (var lipSyncAnimationIndex = 0UL; lipSyncAnimationIndex < lipSyncAnimationCount; lipSyncAnimationIndex++)
                 {
-                    LipSyncAnimation tmp289;
+                    LipSyncAnimation lipSyncAnimationElement;
                     {
-                        var tmp291 = new LipSyncAnimation();
-                        tmp291.Id = reader.ReadInt32();
+                        var lipSyncAnimation = new LipSyncAnimation();
+                        lipSyncAnimation.Id = reader.ReadInt32();
                         {
-                            var __len_BlendShapes = reader.ReadUInt64();
+                            var blendShapeCount = reader.ReadUInt64();
                             {
-                                var tmp295 = new List<(string, AnimationCurve)>();
-                                for (var i295 = 0UL; i295 < __len_BlendShapes; i295++)
+                                var blendShapes = new List<(string, AnimationCurve)>();
+                                for (var blendShapeIndex = 0UL; blendShapeIndex < blendShapeCount; blendShapeIndex++)
                                 {
-                                    (string name, AnimationCurve keyframes) tmp292;
+                                    (string name, AnimationCurve keyframes) blendShapeElement;
                                     {
-                                        var tmp293 = reader.ReadString();
-                                        var tmp294 = new AnimationCurve();
+                                        var blendShapeName = reader.ReadString();
+                                        var blendShapeCurve = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes59 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes59 = new Keyframe[keyCountKeyframes59];
-                                            if (tmpKeyframes59.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes59.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes59)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes59.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp294.keys = tmpKeyframes59;
+                                            blendShapeCurve.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_BlendShapes_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp296 = new Keyframe[__len_BlendShapes_keys];
-                                                for (var i296 = 0UL; i296 < __len_BlendShapes_keys; i296++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp297;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp299 = new Keyframe();
-                                                        tmp299.time = reader.ReadSingle();
-                                                        tmp299.value = reader.ReadSingle();
-                                                        tmp299.inTangent = reader.ReadSingle();
-                                                        tmp299.outTangent = reader.ReadSingle();
-                                                        tmp299.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp299.inWeight = reader.ReadSingle();
-                                                        tmp299.outWeight = reader.ReadSingle();
-                                                        tmp297 = tmp299;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp296[i296] = tmp297;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp294.keys = tmp296;
+                                                blendShapeCurve.keys = keys;
                                             }
                                         }
-                                        tmp294.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp294.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp292 = (tmp293, tmp294);
+                                        blendShapeCurve.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        blendShapeCurve.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        blendShapeElement = (blendShapeName, blendShapeCurve);
                                     }
-                                    tmp295.Add(tmp292);
+                                    blendShapes.Add(blendShapeElement);
                                 }
-                                tmp291.BlendShapes = tmp295;
+                                lipSyncAnimation.BlendShapes = blendShapes;
                             }
                         }
-                        tmp291.Duration = reader.ReadSingle();
-                        tmp289 = tmp291;
+                        lipSyncAnimation.Duration = reader.ReadSingle();
+                        lipSyncAnimationElement = lipSyncAnimation;
                     }
-                    tmp288.Add(tmp289);
+                    lipSyncAnimations.Add(lipSyncAnimationElement);
                 }
-                deserialized.LipSyncAnimations = tmp288;
+                deserialized.LipSyncAnimations = lipSyncAnimations;
             }
 
             // AudioClipAnimations
-            var __len_AudioClipAnimations = reader.ReadUInt64();
+            var audioClipAnimationCount = reader.ReadUInt64();
             {
-                var tmp300 = new List<AudioClipAnimation>();
-                for (var i300 = 0UL; i300 < __len_AudioClipAnimations; i300++)
+                var audioClipAnimations = new List<AudioClipAnimation>();
+                for (var audioClipAnimationIndex = 0UL; audioClipAnimationIndex < audioClipAnimationCount; audioClipAnimationIndex++)
                 {
-                    AudioClipAnimation tmp301;
+                    AudioClipAnimation audioClipAnimationElement;
                     {
-                        var tmp303 = new AudioClipAnimation();
-                        tmp303.Id = reader.ReadInt32();
+                        var audioClipAnimation = new AudioClipAnimation();
+                        audioClipAnimation.Id = reader.ReadInt32();
                         var audioClipName = reader.ReadString();
                         var audioClipChannels = reader.ReadInt32();
                         var audioClipFrequency = reader.ReadInt32();
-                        var __len_AudioClip_SampleData = reader.ReadUInt64();
+                        var audioClipSampleCount = reader.ReadUInt64();
                         float[] audioClipSampleData;
                         {
-                            var tmp304 = new float[__len_AudioClip_SampleData];
-                            Buffer.BlockCopy(reader.ReadBytes(checked((int)(__len_AudioClip_SampleData * sizeof(float)))),
+                            var samples = new float[audioClipSampleCount];
+                            Buffer.BlockCopy(reader.ReadBytes(checked((int)(audioClipSampleCount * sizeof(float)))),
                                              0,
-                                             tmp304,
+                                             samples,
                                              0,
-                                             checked((int)(__len_AudioClip_SampleData * sizeof(float))));
-                            audioClipSampleData = tmp304;
+                                             checked((int)(audioClipSampleCount * sizeof(float))));
+                            audioClipSampleData = samples;
                         }
-                        tmp303.AudioClip = AudioClip.Create(audioClipName, audioClipSampleData.Length / audioClipChannels, audioClipChannels, audioClipFrequency, false);
-                        tmp303.AudioClip.SetData(audioClipSampleData, 0);
-                        tmp301 = tmp303;
+                        audioClipAnimation.AudioClip = AudioClip.Create(audioClipName, audioClipSampleData.Length / audioClipChannels, audioClipChannels, audioClipFrequency, false);
+                        audioClipAnimation.AudioClip.SetData(audioClipSampleData, 0);
+                        audioClipAnimationElement = audioClipAnimation;
                     }
-                    tmp300.Add(tmp301);
+                    audioClipAnimations.Add(audioClipAnimationElement);
                 }
-                deserialized.AudioClipAnimations = tmp300;
+                deserialized.AudioClipAnimations = audioClipAnimations;
             }
 
             // TransformAnimations
-            var __len_TransformAnimations = reader.ReadUInt64();
+            var transformAnimationCount = reader.ReadUInt64();
             {
-                var tmp305 = new List<TransformAnimation>();
-                for (var i305 = 0UL; i305 < __len_TransformAnimations; i305++)
+                var transformAnimations = new List<TransformAnimation>();
+                for (var transformAnimationIndex = 0UL; transformAnimationIndex < transformAnimationCount; transformAnimationIndex++)
                 {
-                    TransformAnimation tmp306;
+                    TransformAnimation transformAnimationElement;
                     {
-                        var tmp308 = new TransformAnimation();
-                        tmp308.Id = reader.ReadInt32();
+                        var transformAnimation = new TransformAnimation();
+                        transformAnimation.Id = reader.ReadInt32();
                         {
-                            var tmp311 = new PoseAnimation();
+                            var poseAnimation = new PoseAnimation();
                             {
-                                var tmp313 = new PositionAnimation();
-                                tmp313.X = new AnimationCurve();
+                                var poseAnimationPosition = new PositionAnimation();
+                                poseAnimationPosition.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes60 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes60 = new Keyframe[keyCountKeyframes60];
-                                    if (tmpKeyframes60.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes60.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes60)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes60.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp313.X.keys = tmpKeyframes60;
+                                    poseAnimationPosition.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp315 = new Keyframe[__len_X_keys];
-                                        for (var i315 = 0UL; i315 < __len_X_keys; i315++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp316;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp318 = new Keyframe();
-                                                tmp318.time = reader.ReadSingle();
-                                                tmp318.value = reader.ReadSingle();
-                                                tmp318.inTangent = reader.ReadSingle();
-                                                tmp318.outTangent = reader.ReadSingle();
-                                                tmp318.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp318.inWeight = reader.ReadSingle();
-                                                tmp318.outWeight = reader.ReadSingle();
-                                                tmp316 = tmp318;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp315[i315] = tmp316;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp313.X.keys = tmp315;
+                                        poseAnimationPosition.X.keys = keys;
                                     }
                                 }
-                                tmp313.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp313.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp313.Y = new AnimationCurve();
+                                poseAnimationPosition.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationPosition.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationPosition.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes61 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes61 = new Keyframe[keyCountKeyframes61];
-                                    if (tmpKeyframes61.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes61.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes61)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes61.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp313.Y.keys = tmpKeyframes61;
+                                    poseAnimationPosition.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp319 = new Keyframe[__len_Y_keys];
-                                        for (var i319 = 0UL; i319 < __len_Y_keys; i319++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp320;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp322 = new Keyframe();
-                                                tmp322.time = reader.ReadSingle();
-                                                tmp322.value = reader.ReadSingle();
-                                                tmp322.inTangent = reader.ReadSingle();
-                                                tmp322.outTangent = reader.ReadSingle();
-                                                tmp322.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp322.inWeight = reader.ReadSingle();
-                                                tmp322.outWeight = reader.ReadSingle();
-                                                tmp320 = tmp322;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp319[i319] = tmp320;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp313.Y.keys = tmp319;
+                                        poseAnimationPosition.Y.keys = keys;
                                     }
                                 }
-                                tmp313.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp313.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp313.Z = new AnimationCurve();
+                                poseAnimationPosition.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationPosition.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationPosition.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes62 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes62 = new Keyframe[keyCountKeyframes62];
-                                    if (tmpKeyframes62.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes62.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes62)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes62.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp313.Z.keys = tmpKeyframes62;
+                                    poseAnimationPosition.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp323 = new Keyframe[__len_Z_keys];
-                                        for (var i323 = 0UL; i323 < __len_Z_keys; i323++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp324;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp326 = new Keyframe();
-                                                tmp326.time = reader.ReadSingle();
-                                                tmp326.value = reader.ReadSingle();
-                                                tmp326.inTangent = reader.ReadSingle();
-                                                tmp326.outTangent = reader.ReadSingle();
-                                                tmp326.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp326.inWeight = reader.ReadSingle();
-                                                tmp326.outWeight = reader.ReadSingle();
-                                                tmp324 = tmp326;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp323[i323] = tmp324;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp313.Z.keys = tmp323;
+                                        poseAnimationPosition.Z.keys = keys;
                                     }
                                 }
-                                tmp313.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp313.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp311.Position = tmp313;
+                                poseAnimationPosition.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationPosition.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimation.Position = poseAnimationPosition;
                             }
                             {
-                                var tmp327 = new RotationAnimation();
-                                tmp327.X = new AnimationCurve();
+                                var poseAnimationRotation = new RotationAnimation();
+                                poseAnimationRotation.X = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes63 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes63 = new Keyframe[keyCountKeyframes63];
-                                    if (tmpKeyframes63.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes63.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes63)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes63.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp327.X.keys = tmpKeyframes63;
+                                    poseAnimationRotation.X.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_X_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp328 = new Keyframe[__len_X_keys];
-                                        for (var i328 = 0UL; i328 < __len_X_keys; i328++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp329;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp331 = new Keyframe();
-                                                tmp331.time = reader.ReadSingle();
-                                                tmp331.value = reader.ReadSingle();
-                                                tmp331.inTangent = reader.ReadSingle();
-                                                tmp331.outTangent = reader.ReadSingle();
-                                                tmp331.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp331.inWeight = reader.ReadSingle();
-                                                tmp331.outWeight = reader.ReadSingle();
-                                                tmp329 = tmp331;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp328[i328] = tmp329;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp327.X.keys = tmp328;
+                                        poseAnimationRotation.X.keys = keys;
                                     }
                                 }
-                                tmp327.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.Y = new AnimationCurve();
+                                poseAnimationRotation.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.Y = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes64 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes64 = new Keyframe[keyCountKeyframes64];
-                                    if (tmpKeyframes64.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes64.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes64)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes64.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp327.Y.keys = tmpKeyframes64;
+                                    poseAnimationRotation.Y.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Y_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp332 = new Keyframe[__len_Y_keys];
-                                        for (var i332 = 0UL; i332 < __len_Y_keys; i332++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp333;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp335 = new Keyframe();
-                                                tmp335.time = reader.ReadSingle();
-                                                tmp335.value = reader.ReadSingle();
-                                                tmp335.inTangent = reader.ReadSingle();
-                                                tmp335.outTangent = reader.ReadSingle();
-                                                tmp335.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp335.inWeight = reader.ReadSingle();
-                                                tmp335.outWeight = reader.ReadSingle();
-                                                tmp333 = tmp335;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp332[i332] = tmp333;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp327.Y.keys = tmp332;
+                                        poseAnimationRotation.Y.keys = keys;
                                     }
                                 }
-                                tmp327.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.Z = new AnimationCurve();
+                                poseAnimationRotation.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.Z = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes65 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes65 = new Keyframe[keyCountKeyframes65];
-                                    if (tmpKeyframes65.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes65.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes65)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes65.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp327.Z.keys = tmpKeyframes65;
+                                    poseAnimationRotation.Z.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_Z_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp336 = new Keyframe[__len_Z_keys];
-                                        for (var i336 = 0UL; i336 < __len_Z_keys; i336++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp337;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp339 = new Keyframe();
-                                                tmp339.time = reader.ReadSingle();
-                                                tmp339.value = reader.ReadSingle();
-                                                tmp339.inTangent = reader.ReadSingle();
-                                                tmp339.outTangent = reader.ReadSingle();
-                                                tmp339.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp339.inWeight = reader.ReadSingle();
-                                                tmp339.outWeight = reader.ReadSingle();
-                                                tmp337 = tmp339;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp336[i336] = tmp337;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp327.Z.keys = tmp336;
+                                        poseAnimationRotation.Z.keys = keys;
                                     }
                                 }
-                                tmp327.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.W = new AnimationCurve();
+                                poseAnimationRotation.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.W = new AnimationCurve();
                                 if (keyframeSize == 28)
                                 {
-                                    var keyCountKeyframes66 = reader.ReadUInt64();
-                                    UnityEngine.Keyframe[] tmpKeyframes66 = new Keyframe[keyCountKeyframes66];
-                                    if (tmpKeyframes66.Length > 0)
+                                    var keyCount = reader.ReadUInt64();
+                                    UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                    if (keys.Length > 0)
                                     {
-                                        var buffer = reader.ReadBytes(tmpKeyframes66.Length * Unsafe.SizeOf<Keyframe>());
-                                        fixed (void* dest = tmpKeyframes66)
+                                        var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                        fixed (void* dest = keys)
                                         {
-                                            Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes66.Length * Unsafe.SizeOf<Keyframe>());
+                                            Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                         }
                                     }
-                                    tmp327.W.keys = tmpKeyframes66;
+                                    poseAnimationRotation.W.keys = keys;
                                 }
                                 else
                                 {
-                                    var __len_W_keys = reader.ReadUInt64();
+                                    var keyCount = reader.ReadUInt64();
                                     {
-                                        var tmp340 = new Keyframe[__len_W_keys];
-                                        for (var i340 = 0UL; i340 < __len_W_keys; i340++)
+                                        var keys = new Keyframe[keyCount];
+                                        for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                         {
-                                            Keyframe tmp341;
+                                            Keyframe keyElement;
                                             {
-                                                var tmp343 = new Keyframe();
-                                                tmp343.time = reader.ReadSingle();
-                                                tmp343.value = reader.ReadSingle();
-                                                tmp343.inTangent = reader.ReadSingle();
-                                                tmp343.outTangent = reader.ReadSingle();
-                                                tmp343.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                tmp343.inWeight = reader.ReadSingle();
-                                                tmp343.outWeight = reader.ReadSingle();
-                                                tmp341 = tmp343;
+                                                var key = new Keyframe();
+                                                key.time = reader.ReadSingle();
+                                                key.value = reader.ReadSingle();
+                                                key.inTangent = reader.ReadSingle();
+                                                key.outTangent = reader.ReadSingle();
+                                                key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                key.inWeight = reader.ReadSingle();
+                                                key.outWeight = reader.ReadSingle();
+                                                keyElement = key;
                                             }
-                                            tmp340[i340] = tmp341;
+                                            keys[keyIndex] = keyElement;
                                         }
-                                        tmp327.W.keys = tmp340;
+                                        poseAnimationRotation.W.keys = keys;
                                     }
                                 }
-                                tmp327.W.preWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp327.W.postWrapMode = (WrapMode)reader.ReadInt32();
-                                tmp311.Rotation = tmp327;
+                                poseAnimationRotation.W.preWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimationRotation.W.postWrapMode = (WrapMode)reader.ReadInt32();
+                                poseAnimation.Rotation = poseAnimationRotation;
                             }
-                            tmp308.PoseAnimation = tmp311;
+                            transformAnimation.PoseAnimation = poseAnimation;
                         }
-                        tmp306 = tmp308;
+                        transformAnimationElement = transformAnimation;
                     }
-                    tmp305.Add(tmp306);
+                    transformAnimations.Add(transformAnimationElement);
                 }
-                deserialized.TransformAnimations = tmp305;
+                deserialized.TransformAnimations = transformAnimations;
             }
 
             // TriangulatedPoseAnimations
-            var __len_TriangulatedPoseAnimations = reader.ReadUInt64();
+            var triangulatedPoseAnimationCount = reader.ReadUInt64();
             {
-                var tmp344 = new List<TriangulatedPoseAnimation>();
-                for (var i344 = 0UL; i344 < __len_TriangulatedPoseAnimations; i344++)
+                var triangulatedPoseAnimations = new List<TriangulatedPoseAnimation>();
+                for (var triangulatedPoseAnimationIndex = 0UL; triangulatedPoseAnimationIndex < triangulatedPoseAnimationCount; triangulatedPoseAnimationIndex++)
                 {
-                    TriangulatedPoseAnimation tmp345;
+                    TriangulatedPoseAnimation triangulatedPoseAnimationElement;
                     {
-                        var tmp347 = new TriangulatedPoseAnimation();
-                        tmp347.Id = reader.ReadInt32();
+                        var triangulatedPoseAnimation = new TriangulatedPoseAnimation();
+                        triangulatedPoseAnimation.Id = reader.ReadInt32();
                         {
-                            var __len_BodyAnimation = reader.ReadUInt64();
+                            var bodyJointCount = reader.ReadUInt64();
                             {
-                                var tmp348 = new PositionAnimation[__len_BodyAnimation];
-                                for (var i348 = 0UL; i348 < __len_BodyAnimation; i348++)
+                                var bodyAnimation = new PositionAnimation[bodyJointCount];
+                                for (var bodyJointIndex = 0UL; bodyJointIndex < bodyJointCount; bodyJointIndex++)
                                 {
-                                    PositionAnimation tmp349;
+                                    PositionAnimation bodyJointElement;
                                     {
-                                        var tmp351 = new PositionAnimation();
-                                        tmp351.X = new AnimationCurve();
+                                        var bodyJoint = new PositionAnimation();
+                                        bodyJoint.X = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes67 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes67 = new Keyframe[keyCountKeyframes67];
-                                            if (tmpKeyframes67.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes67.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes67)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes67.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp351.X.keys = tmpKeyframes67;
+                                            bodyJoint.X.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_X_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp353 = new Keyframe[__len_X_keys];
-                                                for (var i353 = 0UL; i353 < __len_X_keys; i353++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp354;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp356 = new Keyframe();
-                                                        tmp356.time = reader.ReadSingle();
-                                                        tmp356.value = reader.ReadSingle();
-                                                        tmp356.inTangent = reader.ReadSingle();
-                                                        tmp356.outTangent = reader.ReadSingle();
-                                                        tmp356.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp356.inWeight = reader.ReadSingle();
-                                                        tmp356.outWeight = reader.ReadSingle();
-                                                        tmp354 = tmp356;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp353[i353] = tmp354;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp351.X.keys = tmp353;
+                                                bodyJoint.X.keys = keys;
                                             }
                                         }
-                                        tmp351.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp351.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp351.Y = new AnimationCurve();
+                                        bodyJoint.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJoint.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJoint.Y = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes68 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes68 = new Keyframe[keyCountKeyframes68];
-                                            if (tmpKeyframes68.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes68.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes68)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes68.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp351.Y.keys = tmpKeyframes68;
+                                            bodyJoint.Y.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Y_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp357 = new Keyframe[__len_Y_keys];
-                                                for (var i357 = 0UL; i357 < __len_Y_keys; i357++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp358;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp360 = new Keyframe();
-                                                        tmp360.time = reader.ReadSingle();
-                                                        tmp360.value = reader.ReadSingle();
-                                                        tmp360.inTangent = reader.ReadSingle();
-                                                        tmp360.outTangent = reader.ReadSingle();
-                                                        tmp360.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp360.inWeight = reader.ReadSingle();
-                                                        tmp360.outWeight = reader.ReadSingle();
-                                                        tmp358 = tmp360;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp357[i357] = tmp358;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp351.Y.keys = tmp357;
+                                                bodyJoint.Y.keys = keys;
                                             }
                                         }
-                                        tmp351.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp351.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp351.Z = new AnimationCurve();
+                                        bodyJoint.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJoint.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJoint.Z = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes69 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes69 = new Keyframe[keyCountKeyframes69];
-                                            if (tmpKeyframes69.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes69.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes69)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes69.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp351.Z.keys = tmpKeyframes69;
+                                            bodyJoint.Z.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Z_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp361 = new Keyframe[__len_Z_keys];
-                                                for (var i361 = 0UL; i361 < __len_Z_keys; i361++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp362;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp364 = new Keyframe();
-                                                        tmp364.time = reader.ReadSingle();
-                                                        tmp364.value = reader.ReadSingle();
-                                                        tmp364.inTangent = reader.ReadSingle();
-                                                        tmp364.outTangent = reader.ReadSingle();
-                                                        tmp364.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp364.inWeight = reader.ReadSingle();
-                                                        tmp364.outWeight = reader.ReadSingle();
-                                                        tmp362 = tmp364;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp361[i361] = tmp362;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp351.Z.keys = tmp361;
+                                                bodyJoint.Z.keys = keys;
                                             }
                                         }
-                                        tmp351.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp351.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp349 = tmp351;
+                                        bodyJoint.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJoint.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        bodyJointElement = bodyJoint;
                                     }
-                                    tmp348[i348] = tmp349;
+                                    bodyAnimation[bodyJointIndex] = bodyJointElement;
                                 }
-                                tmp347.BodyAnimation = tmp348;
+                                triangulatedPoseAnimation.BodyAnimation = bodyAnimation;
                             }
                         }
                         {
-                            var __len_LeftHandAnimation = reader.ReadUInt64();
+                            var leftHandJointCount = reader.ReadUInt64();
                             {
-                                var tmp365 = new PositionAnimation[__len_LeftHandAnimation];
-                                for (var i365 = 0UL; i365 < __len_LeftHandAnimation; i365++)
+                                var leftHandAnimation = new PositionAnimation[leftHandJointCount];
+                                for (var leftHandJointIndex = 0UL; leftHandJointIndex < leftHandJointCount; leftHandJointIndex++)
                                 {
-                                    PositionAnimation tmp366;
+                                    PositionAnimation leftHandJointElement;
                                     {
-                                        var tmp368 = new PositionAnimation();
-                                        tmp368.X = new AnimationCurve();
+                                        var leftHandJoint = new PositionAnimation();
+                                        leftHandJoint.X = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes70 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes70 = new Keyframe[keyCountKeyframes70];
-                                            if (tmpKeyframes70.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes70.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes70)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes70.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp368.X.keys = tmpKeyframes70;
+                                            leftHandJoint.X.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_X_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp370 = new Keyframe[__len_X_keys];
-                                                for (var i370 = 0UL; i370 < __len_X_keys; i370++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp371;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp373 = new Keyframe();
-                                                        tmp373.time = reader.ReadSingle();
-                                                        tmp373.value = reader.ReadSingle();
-                                                        tmp373.inTangent = reader.ReadSingle();
-                                                        tmp373.outTangent = reader.ReadSingle();
-                                                        tmp373.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp373.inWeight = reader.ReadSingle();
-                                                        tmp373.outWeight = reader.ReadSingle();
-                                                        tmp371 = tmp373;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp370[i370] = tmp371;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp368.X.keys = tmp370;
+                                                leftHandJoint.X.keys = keys;
                                             }
                                         }
-                                        tmp368.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp368.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp368.Y = new AnimationCurve();
+                                        leftHandJoint.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJoint.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJoint.Y = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes71 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes71 = new Keyframe[keyCountKeyframes71];
-                                            if (tmpKeyframes71.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes71.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes71)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes71.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp368.Y.keys = tmpKeyframes71;
+                                            leftHandJoint.Y.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Y_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp374 = new Keyframe[__len_Y_keys];
-                                                for (var i374 = 0UL; i374 < __len_Y_keys; i374++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp375;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp377 = new Keyframe();
-                                                        tmp377.time = reader.ReadSingle();
-                                                        tmp377.value = reader.ReadSingle();
-                                                        tmp377.inTangent = reader.ReadSingle();
-                                                        tmp377.outTangent = reader.ReadSingle();
-                                                        tmp377.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp377.inWeight = reader.ReadSingle();
-                                                        tmp377.outWeight = reader.ReadSingle();
-                                                        tmp375 = tmp377;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp374[i374] = tmp375;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp368.Y.keys = tmp374;
+                                                leftHandJoint.Y.keys = keys;
                                             }
                                         }
-                                        tmp368.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp368.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp368.Z = new AnimationCurve();
+                                        leftHandJoint.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJoint.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJoint.Z = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes72 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes72 = new Keyframe[keyCountKeyframes72];
-                                            if (tmpKeyframes72.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes72.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes72)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes72.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp368.Z.keys = tmpKeyframes72;
+                                            leftHandJoint.Z.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Z_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp378 = new Keyframe[__len_Z_keys];
-                                                for (var i378 = 0UL; i378 < __len_Z_keys; i378++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp379;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp381 = new Keyframe();
-                                                        tmp381.time = reader.ReadSingle();
-                                                        tmp381.value = reader.ReadSingle();
-                                                        tmp381.inTangent = reader.ReadSingle();
-                                                        tmp381.outTangent = reader.ReadSingle();
-                                                        tmp381.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp381.inWeight = reader.ReadSingle();
-                                                        tmp381.outWeight = reader.ReadSingle();
-                                                        tmp379 = tmp381;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp378[i378] = tmp379;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp368.Z.keys = tmp378;
+                                                leftHandJoint.Z.keys = keys;
                                             }
                                         }
-                                        tmp368.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp368.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp366 = tmp368;
+                                        leftHandJoint.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJoint.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        leftHandJointElement = leftHandJoint;
                                     }
-                                    tmp365[i365] = tmp366;
+                                    leftHandAnimation[leftHandJointIndex] = leftHandJointElement;
                                 }
-                                tmp347.LeftHandAnimation = tmp365;
+                                triangulatedPoseAnimation.LeftHandAnimation = leftHandAnimation;
                             }
                         }
                         {
-                            var __len_RightHandAnimation = reader.ReadUInt64();
+                            var rightHandJointCount = reader.ReadUInt64();
                             {
-                                var tmp382 = new PositionAnimation[__len_RightHandAnimation];
-                                for (var i382 = 0UL; i382 < __len_RightHandAnimation; i382++)
+                                var rightHandAnimation = new PositionAnimation[rightHandJointCount];
+                                for (var rightHandJointIndex = 0UL; rightHandJointIndex < rightHandJointCount; rightHandJointIndex++)
                                 {
-                                    PositionAnimation tmp383;
+                                    PositionAnimation rightHandJointElement;
                                     {
-                                        var tmp385 = new PositionAnimation();
-                                        tmp385.X = new AnimationCurve();
+                                        var rightHandJoint = new PositionAnimation();
+                                        rightHandJoint.X = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes73 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes73 = new Keyframe[keyCountKeyframes73];
-                                            if (tmpKeyframes73.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes73.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes73)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes73.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp385.X.keys = tmpKeyframes73;
+                                            rightHandJoint.X.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_X_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp387 = new Keyframe[__len_X_keys];
-                                                for (var i387 = 0UL; i387 < __len_X_keys; i387++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp388;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp390 = new Keyframe();
-                                                        tmp390.time = reader.ReadSingle();
-                                                        tmp390.value = reader.ReadSingle();
-                                                        tmp390.inTangent = reader.ReadSingle();
-                                                        tmp390.outTangent = reader.ReadSingle();
-                                                        tmp390.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp390.inWeight = reader.ReadSingle();
-                                                        tmp390.outWeight = reader.ReadSingle();
-                                                        tmp388 = tmp390;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp387[i387] = tmp388;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp385.X.keys = tmp387;
+                                                rightHandJoint.X.keys = keys;
                                             }
                                         }
-                                        tmp385.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp385.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp385.Y = new AnimationCurve();
+                                        rightHandJoint.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJoint.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJoint.Y = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes74 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes74 = new Keyframe[keyCountKeyframes74];
-                                            if (tmpKeyframes74.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes74.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes74)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes74.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp385.Y.keys = tmpKeyframes74;
+                                            rightHandJoint.Y.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Y_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp391 = new Keyframe[__len_Y_keys];
-                                                for (var i391 = 0UL; i391 < __len_Y_keys; i391++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp392;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp394 = new Keyframe();
-                                                        tmp394.time = reader.ReadSingle();
-                                                        tmp394.value = reader.ReadSingle();
-                                                        tmp394.inTangent = reader.ReadSingle();
-                                                        tmp394.outTangent = reader.ReadSingle();
-                                                        tmp394.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp394.inWeight = reader.ReadSingle();
-                                                        tmp394.outWeight = reader.ReadSingle();
-                                                        tmp392 = tmp394;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp391[i391] = tmp392;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp385.Y.keys = tmp391;
+                                                rightHandJoint.Y.keys = keys;
                                             }
                                         }
-                                        tmp385.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp385.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp385.Z = new AnimationCurve();
+                                        rightHandJoint.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJoint.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJoint.Z = new AnimationCurve();
                                         if (keyframeSize == 28)
                                         {
-                                            var keyCountKeyframes75 = reader.ReadUInt64();
-                                            UnityEngine.Keyframe[] tmpKeyframes75 = new Keyframe[keyCountKeyframes75];
-                                            if (tmpKeyframes75.Length > 0)
+                                            var keyCount = reader.ReadUInt64();
+                                            UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                            if (keys.Length > 0)
                                             {
-                                                var buffer = reader.ReadBytes(tmpKeyframes75.Length * Unsafe.SizeOf<Keyframe>());
-                                                fixed (void* dest = tmpKeyframes75)
+                                                var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                fixed (void* dest = keys)
                                                 {
-                                                    Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes75.Length * Unsafe.SizeOf<Keyframe>());
+                                                    Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                 }
                                             }
-                                            tmp385.Z.keys = tmpKeyframes75;
+                                            rightHandJoint.Z.keys = keys;
                                         }
                                         else
                                         {
-                                            var __len_Z_keys = reader.ReadUInt64();
+                                            var keyCount = reader.ReadUInt64();
                                             {
-                                                var tmp395 = new Keyframe[__len_Z_keys];
-                                                for (var i395 = 0UL; i395 < __len_Z_keys; i395++)
+                                                var keys = new Keyframe[keyCount];
+                                                for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                 {
-                                                    Keyframe tmp396;
+                                                    Keyframe keyElement;
                                                     {
-                                                        var tmp398 = new Keyframe();
-                                                        tmp398.time = reader.ReadSingle();
-                                                        tmp398.value = reader.ReadSingle();
-                                                        tmp398.inTangent = reader.ReadSingle();
-                                                        tmp398.outTangent = reader.ReadSingle();
-                                                        tmp398.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                        tmp398.inWeight = reader.ReadSingle();
-                                                        tmp398.outWeight = reader.ReadSingle();
-                                                        tmp396 = tmp398;
+                                                        var key = new Keyframe();
+                                                        key.time = reader.ReadSingle();
+                                                        key.value = reader.ReadSingle();
+                                                        key.inTangent = reader.ReadSingle();
+                                                        key.outTangent = reader.ReadSingle();
+                                                        key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                        key.inWeight = reader.ReadSingle();
+                                                        key.outWeight = reader.ReadSingle();
+                                                        keyElement = key;
                                                     }
-                                                    tmp395[i395] = tmp396;
+                                                    keys[keyIndex] = keyElement;
                                                 }
-                                                tmp385.Z.keys = tmp395;
+                                                rightHandJoint.Z.keys = keys;
                                             }
                                         }
-                                        tmp385.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp385.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                        tmp383 = tmp385;
+                                        rightHandJoint.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJoint.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                        rightHandJointElement = rightHandJoint;
                                     }
-                                    tmp382[i382] = tmp383;
+                                    rightHandAnimation[rightHandJointIndex] = rightHandJointElement;
                                 }
-                                tmp347.RightHandAnimation = tmp382;
+                                triangulatedPoseAnimation.RightHandAnimation = rightHandAnimation;
                             }
                         }
-                        tmp345 = tmp347;
+                        triangulatedPoseAnimationElement = triangulatedPoseAnimation;
                     }
-                    tmp344.Add(tmp345);
+                    triangulatedPoseAnimations.Add(triangulatedPoseAnimationElement);
                 }
-                deserialized.TriangulatedPoseAnimations = tmp344;
+                deserialized.TriangulatedPoseAnimations = triangulatedPoseAnimations;
             }
 
             // VideoAnimations
-            var __len_VideoAnimations = reader.ReadUInt64();
+            var videoAnimationCount = reader.ReadUInt64();
             {
-                var tmp399 = new List<VideoAnimation>();
-                for (var i399 = 0UL; i399 < __len_VideoAnimations; i399++)
+                var videoAnimations = new List<VideoAnimation>();
+                for (var videoAnimationIndex = 0UL; videoAnimationIndex < videoAnimationCount; videoAnimationIndex++)
                 {
-                    VideoAnimation tmp400;
+                    VideoAnimation videoAnimationElement;
                     {
-                        var tmp402 = new VideoAnimation();
-                        tmp402.Id = reader.ReadInt32();
-                        tmp402.Path = reader.ReadString();
-                        tmp402.Duration = reader.ReadSingle();
-                        tmp402.Width = reader.ReadInt32();
-                        tmp402.Height = reader.ReadInt32();
-                        tmp402.FrameRate = reader.ReadSingle();
-                        tmp402.SyncOffset = reader.ReadSingle();
-                        tmp402.Muted = reader.ReadBoolean();
-                        tmp402.ResolutionIndex = reader.ReadInt32();
+                        var videoAnimation = new VideoAnimation();
+                        videoAnimation.Id = reader.ReadInt32();
+                        videoAnimation.Path = reader.ReadString();
+                        videoAnimation.Duration = reader.ReadSingle();
+                        videoAnimation.Width = reader.ReadInt32();
+                        videoAnimation.Height = reader.ReadInt32();
+                        videoAnimation.FrameRate = reader.ReadSingle();
+                        videoAnimation.SyncOffset = reader.ReadSingle();
+                        videoAnimation.Muted = reader.ReadBoolean();
+                        videoAnimation.ResolutionIndex = reader.ReadInt32();
                         if (reader.ReadBoolean())
                         {
-                            var tmp403 = new IntrinsicsCalibrationPreset();
+                            var intrinsicsCalibrationPreset = new IntrinsicsCalibrationPreset();
                             {
-                                var tmp405 = new IntrinsicsMatrix();
-                                tmp405.M00 = reader.ReadDouble();
-                                tmp405.M01 = reader.ReadDouble();
-                                tmp405.M02 = reader.ReadDouble();
-                                tmp405.M03 = reader.ReadDouble();
-                                tmp405.M10 = reader.ReadDouble();
-                                tmp405.M11 = reader.ReadDouble();
-                                tmp405.M12 = reader.ReadDouble();
-                                tmp405.M13 = reader.ReadDouble();
-                                tmp405.M20 = reader.ReadDouble();
-                                tmp405.M21 = reader.ReadDouble();
-                                tmp405.M22 = reader.ReadDouble();
-                                tmp405.M23 = reader.ReadDouble();
-                                tmp403.IntrinsicsMatrix = tmp405;
+                                var intrinsicsCalibrationPresetIntrinsicsMatrix = new IntrinsicsMatrix();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M00 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M01 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M02 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M03 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M10 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M11 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M12 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M13 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M20 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M21 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M22 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetIntrinsicsMatrix.M23 = reader.ReadDouble();
+                                intrinsicsCalibrationPreset.IntrinsicsMatrix = intrinsicsCalibrationPresetIntrinsicsMatrix;
                             }
                             {
-                                var tmp406 = new DistortionCoefficients();
-                                tmp406.K1 = reader.ReadDouble();
-                                tmp406.K2 = reader.ReadDouble();
-                                tmp406.P1 = reader.ReadDouble();
-                                tmp406.P2 = reader.ReadDouble();
-                                tmp406.K3 = reader.ReadDouble();
-                                tmp403.DistortionCoefficients = tmp406;
+                                var intrinsicsCalibrationPresetDistortionCoefficients = new DistortionCoefficients();
+                                intrinsicsCalibrationPresetDistortionCoefficients.K1 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetDistortionCoefficients.K2 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetDistortionCoefficients.P1 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetDistortionCoefficients.P2 = reader.ReadDouble();
+                                intrinsicsCalibrationPresetDistortionCoefficients.K3 = reader.ReadDouble();
+                                intrinsicsCalibrationPreset.DistortionCoefficients = intrinsicsCalibrationPresetDistortionCoefficients;
                             }
-                            tmp403.Width = reader.ReadInt32();
-                            tmp403.Height = reader.ReadInt32();
-                            tmp403.PresetName = reader.ReadString();
-                            tmp403.IsBuildInPreset = reader.ReadBoolean();
-                            tmp402.IntrinsicsCalibrationPreset = tmp403;
+                            intrinsicsCalibrationPreset.Width = reader.ReadInt32();
+                            intrinsicsCalibrationPreset.Height = reader.ReadInt32();
+                            intrinsicsCalibrationPreset.PresetName = reader.ReadString();
+                            intrinsicsCalibrationPreset.IsBuildInPreset = reader.ReadBoolean();
+                            videoAnimation.IntrinsicsCalibrationPreset = intrinsicsCalibrationPreset;
                         }
                         else
                         {
-                            tmp402.IntrinsicsCalibrationPreset = default;
+                            videoAnimation.IntrinsicsCalibrationPreset = default;
                         }
                         {
-                            var tmp407 = new ExtrinsicsMatrix();
-                            tmp407.M00 = reader.ReadDouble();
-                            tmp407.M01 = reader.ReadDouble();
-                            tmp407.M02 = reader.ReadDouble();
-                            tmp407.M03 = reader.ReadDouble();
-                            tmp407.M10 = reader.ReadDouble();
-                            tmp407.M11 = reader.ReadDouble();
-                            tmp407.M12 = reader.ReadDouble();
-                            tmp407.M13 = reader.ReadDouble();
-                            tmp407.M20 = reader.ReadDouble();
-                            tmp407.M21 = reader.ReadDouble();
-                            tmp407.M22 = reader.ReadDouble();
-                            tmp407.M23 = reader.ReadDouble();
-                            tmp407.M30 = reader.ReadDouble();
-                            tmp407.M31 = reader.ReadDouble();
-                            tmp407.M32 = reader.ReadDouble();
-                            tmp407.M33 = reader.ReadDouble();
-                            tmp402.ExtrinsicsMatrix = tmp407;
+                            var extrinsicsMatrix = new ExtrinsicsMatrix();
+                            extrinsicsMatrix.M00 = reader.ReadDouble();
+                            extrinsicsMatrix.M01 = reader.ReadDouble();
+                            extrinsicsMatrix.M02 = reader.ReadDouble();
+                            extrinsicsMatrix.M03 = reader.ReadDouble();
+                            extrinsicsMatrix.M10 = reader.ReadDouble();
+                            extrinsicsMatrix.M11 = reader.ReadDouble();
+                            extrinsicsMatrix.M12 = reader.ReadDouble();
+                            extrinsicsMatrix.M13 = reader.ReadDouble();
+                            extrinsicsMatrix.M20 = reader.ReadDouble();
+                            extrinsicsMatrix.M21 = reader.ReadDouble();
+                            extrinsicsMatrix.M22 = reader.ReadDouble();
+                            extrinsicsMatrix.M23 = reader.ReadDouble();
+                            extrinsicsMatrix.M30 = reader.ReadDouble();
+                            extrinsicsMatrix.M31 = reader.ReadDouble();
+                            extrinsicsMatrix.M32 = reader.ReadDouble();
+                            extrinsicsMatrix.M33 = reader.ReadDouble();
+                            videoAnimation.ExtrinsicsMatrix = extrinsicsMatrix;
                         }
                         if (reader.ReadBoolean())
                         {
-                            var tmp408 = new EstimatedPoseAnimation();
+                            var mocap = new EstimatedPoseAnimation();
                             {
-                                var __len_BodyAnimation = reader.ReadUInt64();
+                                var bodyLandmarkCount = reader.ReadUInt64();
                                 {
-                                    var tmp410 = new LandmarkAnimation[__len_BodyAnimation];
-                                    for (var i410 = 0UL; i410 < __len_BodyAnimation; i410++)
+                                    var mocapBodyAnimation = new LandmarkAnimation[bodyLandmarkCount];
+                                    for (var bodyLandmarkIndex = 0UL; bodyLandmarkIndex < bodyLandmarkCount; bodyLandmarkIndex++)
                                     {
-                                        LandmarkAnimation tmp411;
+                                        LandmarkAnimation mocapBodyLandmarkElement;
                                         {
-                                            var tmp413 = new LandmarkAnimation();
-                                            tmp413.X = new AnimationCurve();
+                                            var mocapBodyLandmark = new LandmarkAnimation();
+                                            mocapBodyLandmark.X = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes76 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes76 = new Keyframe[keyCountKeyframes76];
-                                                if (tmpKeyframes76.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes76.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes76)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes76.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp413.X.keys = tmpKeyframes76;
+                                                mocapBodyLandmark.X.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_X_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp415 = new Keyframe[__len_X_keys];
-                                                    for (var i415 = 0UL; i415 < __len_X_keys; i415++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp416;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp418 = new Keyframe();
-                                                            tmp418.time = reader.ReadSingle();
-                                                            tmp418.value = reader.ReadSingle();
-                                                            tmp418.inTangent = reader.ReadSingle();
-                                                            tmp418.outTangent = reader.ReadSingle();
-                                                            tmp418.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp418.inWeight = reader.ReadSingle();
-                                                            tmp418.outWeight = reader.ReadSingle();
-                                                            tmp416 = tmp418;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp415[i415] = tmp416;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp413.X.keys = tmp415;
+                                                    mocapBodyLandmark.X.keys = keys;
                                                 }
                                             }
-                                            tmp413.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Y = new AnimationCurve();
+                                            mocapBodyLandmark.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Y = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes77 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes77 = new Keyframe[keyCountKeyframes77];
-                                                if (tmpKeyframes77.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes77.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes77)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes77.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp413.Y.keys = tmpKeyframes77;
+                                                mocapBodyLandmark.Y.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Y_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp419 = new Keyframe[__len_Y_keys];
-                                                    for (var i419 = 0UL; i419 < __len_Y_keys; i419++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp420;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp422 = new Keyframe();
-                                                            tmp422.time = reader.ReadSingle();
-                                                            tmp422.value = reader.ReadSingle();
-                                                            tmp422.inTangent = reader.ReadSingle();
-                                                            tmp422.outTangent = reader.ReadSingle();
-                                                            tmp422.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp422.inWeight = reader.ReadSingle();
-                                                            tmp422.outWeight = reader.ReadSingle();
-                                                            tmp420 = tmp422;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp419[i419] = tmp420;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp413.Y.keys = tmp419;
+                                                    mocapBodyLandmark.Y.keys = keys;
                                                 }
                                             }
-                                            tmp413.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Z = new AnimationCurve();
+                                            mocapBodyLandmark.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Z = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes78 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes78 = new Keyframe[keyCountKeyframes78];
-                                                if (tmpKeyframes78.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes78.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes78)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes78.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp413.Z.keys = tmpKeyframes78;
+                                                mocapBodyLandmark.Z.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Z_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp423 = new Keyframe[__len_Z_keys];
-                                                    for (var i423 = 0UL; i423 < __len_Z_keys; i423++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp424;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp426 = new Keyframe();
-                                                            tmp426.time = reader.ReadSingle();
-                                                            tmp426.value = reader.ReadSingle();
-                                                            tmp426.inTangent = reader.ReadSingle();
-                                                            tmp426.outTangent = reader.ReadSingle();
-                                                            tmp426.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp426.inWeight = reader.ReadSingle();
-                                                            tmp426.outWeight = reader.ReadSingle();
-                                                            tmp424 = tmp426;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp423[i423] = tmp424;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp413.Z.keys = tmp423;
+                                                    mocapBodyLandmark.Z.keys = keys;
                                                 }
                                             }
-                                            tmp413.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Visibility = new AnimationCurve();
+                                            mocapBodyLandmark.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Visibility = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes79 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes79 = new Keyframe[keyCountKeyframes79];
-                                                if (tmpKeyframes79.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes79.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes79)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes79.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp413.Visibility.keys = tmpKeyframes79;
+                                                mocapBodyLandmark.Visibility.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Visibility_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp427 = new Keyframe[__len_Visibility_keys];
-                                                    for (var i427 = 0UL; i427 < __len_Visibility_keys; i427++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp428;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp430 = new Keyframe();
-                                                            tmp430.time = reader.ReadSingle();
-                                                            tmp430.value = reader.ReadSingle();
-                                                            tmp430.inTangent = reader.ReadSingle();
-                                                            tmp430.outTangent = reader.ReadSingle();
-                                                            tmp430.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp430.inWeight = reader.ReadSingle();
-                                                            tmp430.outWeight = reader.ReadSingle();
-                                                            tmp428 = tmp430;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp427[i427] = tmp428;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp413.Visibility.keys = tmp427;
+                                                    mocapBodyLandmark.Visibility.keys = keys;
                                                 }
                                             }
-                                            tmp413.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp413.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp411 = tmp413;
+                                            mocapBodyLandmark.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmark.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapBodyLandmarkElement = mocapBodyLandmark;
                                         }
-                                        tmp410[i410] = tmp411;
+                                        mocapBodyAnimation[bodyLandmarkIndex] = mocapBodyLandmarkElement;
                                     }
-                                    tmp408.BodyAnimation = tmp410;
+                                    mocap.BodyAnimation = mocapBodyAnimation;
                                 }
                             }
                             {
-                                var __len_LeftHandAnimation = reader.ReadUInt64();
+                                var leftHandLandmarkCount = reader.ReadUInt64();
                                 {
-                                    var tmp431 = new LandmarkAnimation[__len_LeftHandAnimation];
-                                    for (var i431 = 0UL; i431 < __len_LeftHandAnimation; i431++)
+                                    var mocapLeftHandAnimation = new LandmarkAnimation[leftHandLandmarkCount];
+                                    for (var leftHandLandmarkIndex = 0UL; leftHandLandmarkIndex < leftHandLandmarkCount; leftHandLandmarkIndex++)
                                     {
-                                        LandmarkAnimation tmp432;
+                                        LandmarkAnimation mocapLeftHandLandmarkElement;
                                         {
-                                            var tmp434 = new LandmarkAnimation();
-                                            tmp434.X = new AnimationCurve();
+                                            var mocapLeftHandLandmark = new LandmarkAnimation();
+                                            mocapLeftHandLandmark.X = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes80 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes80 = new Keyframe[keyCountKeyframes80];
-                                                if (tmpKeyframes80.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes80.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes80)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes80.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp434.X.keys = tmpKeyframes80;
+                                                mocapLeftHandLandmark.X.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_X_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp436 = new Keyframe[__len_X_keys];
-                                                    for (var i436 = 0UL; i436 < __len_X_keys; i436++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp437;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp439 = new Keyframe();
-                                                            tmp439.time = reader.ReadSingle();
-                                                            tmp439.value = reader.ReadSingle();
-                                                            tmp439.inTangent = reader.ReadSingle();
-                                                            tmp439.outTangent = reader.ReadSingle();
-                                                            tmp439.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp439.inWeight = reader.ReadSingle();
-                                                            tmp439.outWeight = reader.ReadSingle();
-                                                            tmp437 = tmp439;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp436[i436] = tmp437;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp434.X.keys = tmp436;
+                                                    mocapLeftHandLandmark.X.keys = keys;
                                                 }
                                             }
-                                            tmp434.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Y = new AnimationCurve();
+                                            mocapLeftHandLandmark.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Y = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes81 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes81 = new Keyframe[keyCountKeyframes81];
-                                                if (tmpKeyframes81.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes81.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes81)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes81.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp434.Y.keys = tmpKeyframes81;
+                                                mocapLeftHandLandmark.Y.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Y_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp440 = new Keyframe[__len_Y_keys];
-                                                    for (var i440 = 0UL; i440 < __len_Y_keys; i440++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp441;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp443 = new Keyframe();
-                                                            tmp443.time = reader.ReadSingle();
-                                                            tmp443.value = reader.ReadSingle();
-                                                            tmp443.inTangent = reader.ReadSingle();
-                                                            tmp443.outTangent = reader.ReadSingle();
-                                                            tmp443.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp443.inWeight = reader.ReadSingle();
-                                                            tmp443.outWeight = reader.ReadSingle();
-                                                            tmp441 = tmp443;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp440[i440] = tmp441;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp434.Y.keys = tmp440;
+                                                    mocapLeftHandLandmark.Y.keys = keys;
                                                 }
                                             }
-                                            tmp434.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Z = new AnimationCurve();
+                                            mocapLeftHandLandmark.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Z = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes82 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes82 = new Keyframe[keyCountKeyframes82];
-                                                if (tmpKeyframes82.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes82.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes82)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes82.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp434.Z.keys = tmpKeyframes82;
+                                                mocapLeftHandLandmark.Z.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Z_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp444 = new Keyframe[__len_Z_keys];
-                                                    for (var i444 = 0UL; i444 < __len_Z_keys; i444++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp445;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp447 = new Keyframe();
-                                                            tmp447.time = reader.ReadSingle();
-                                                            tmp447.value = reader.ReadSingle();
-                                                            tmp447.inTangent = reader.ReadSingle();
-                                                            tmp447.outTangent = reader.ReadSingle();
-                                                            tmp447.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp447.inWeight = reader.ReadSingle();
-                                                            tmp447.outWeight = reader.ReadSingle();
-                                                            tmp445 = tmp447;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp444[i444] = tmp445;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp434.Z.keys = tmp444;
+                                                    mocapLeftHandLandmark.Z.keys = keys;
                                                 }
                                             }
-                                            tmp434.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Visibility = new AnimationCurve();
+                                            mocapLeftHandLandmark.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Visibility = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes83 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes83 = new Keyframe[keyCountKeyframes83];
-                                                if (tmpKeyframes83.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes83.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes83)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes83.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp434.Visibility.keys = tmpKeyframes83;
+                                                mocapLeftHandLandmark.Visibility.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Visibility_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp448 = new Keyframe[__len_Visibility_keys];
-                                                    for (var i448 = 0UL; i448 < __len_Visibility_keys; i448++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp449;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp451 = new Keyframe();
-                                                            tmp451.time = reader.ReadSingle();
-                                                            tmp451.value = reader.ReadSingle();
-                                                            tmp451.inTangent = reader.ReadSingle();
-                                                            tmp451.outTangent = reader.ReadSingle();
-                                                            tmp451.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp451.inWeight = reader.ReadSingle();
-                                                            tmp451.outWeight = reader.ReadSingle();
-                                                            tmp449 = tmp451;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp448[i448] = tmp449;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp434.Visibility.keys = tmp448;
+                                                    mocapLeftHandLandmark.Visibility.keys = keys;
                                                 }
                                             }
-                                            tmp434.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp434.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp432 = tmp434;
+                                            mocapLeftHandLandmark.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmark.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapLeftHandLandmarkElement = mocapLeftHandLandmark;
                                         }
-                                        tmp431[i431] = tmp432;
+                                        mocapLeftHandAnimation[leftHandLandmarkIndex] = mocapLeftHandLandmarkElement;
                                     }
-                                    tmp408.LeftHandAnimation = tmp431;
+                                    mocap.LeftHandAnimation = mocapLeftHandAnimation;
                                 }
                             }
                             {
-                                var __len_RightHandAnimation = reader.ReadUInt64();
+                                var rightHandLandmarkCount = reader.ReadUInt64();
                                 {
-                                    var tmp452 = new LandmarkAnimation[__len_RightHandAnimation];
-                                    for (var i452 = 0UL; i452 < __len_RightHandAnimation; i452++)
+                                    var mocapRightHandAnimation = new LandmarkAnimation[rightHandLandmarkCount];
+                                    for (var rightHandLandmarkIndex = 0UL; rightHandLandmarkIndex < rightHandLandmarkCount; rightHandLandmarkIndex++)
                                     {
-                                        LandmarkAnimation tmp453;
+                                        LandmarkAnimation mocapRightHandLandmarkElement;
                                         {
-                                            var tmp455 = new LandmarkAnimation();
-                                            tmp455.X = new AnimationCurve();
+                                            var mocapRightHandLandmark = new LandmarkAnimation();
+                                            mocapRightHandLandmark.X = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes84 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes84 = new Keyframe[keyCountKeyframes84];
-                                                if (tmpKeyframes84.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes84.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes84)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes84.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp455.X.keys = tmpKeyframes84;
+                                                mocapRightHandLandmark.X.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_X_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp457 = new Keyframe[__len_X_keys];
-                                                    for (var i457 = 0UL; i457 < __len_X_keys; i457++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp458;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp460 = new Keyframe();
-                                                            tmp460.time = reader.ReadSingle();
-                                                            tmp460.value = reader.ReadSingle();
-                                                            tmp460.inTangent = reader.ReadSingle();
-                                                            tmp460.outTangent = reader.ReadSingle();
-                                                            tmp460.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp460.inWeight = reader.ReadSingle();
-                                                            tmp460.outWeight = reader.ReadSingle();
-                                                            tmp458 = tmp460;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp457[i457] = tmp458;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp455.X.keys = tmp457;
+                                                    mocapRightHandLandmark.X.keys = keys;
                                                 }
                                             }
-                                            tmp455.X.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.X.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Y = new AnimationCurve();
+                                            mocapRightHandLandmark.X.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.X.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Y = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes85 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes85 = new Keyframe[keyCountKeyframes85];
-                                                if (tmpKeyframes85.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes85.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes85)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes85.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp455.Y.keys = tmpKeyframes85;
+                                                mocapRightHandLandmark.Y.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Y_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp461 = new Keyframe[__len_Y_keys];
-                                                    for (var i461 = 0UL; i461 < __len_Y_keys; i461++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp462;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp464 = new Keyframe();
-                                                            tmp464.time = reader.ReadSingle();
-                                                            tmp464.value = reader.ReadSingle();
-                                                            tmp464.inTangent = reader.ReadSingle();
-                                                            tmp464.outTangent = reader.ReadSingle();
-                                                            tmp464.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp464.inWeight = reader.ReadSingle();
-                                                            tmp464.outWeight = reader.ReadSingle();
-                                                            tmp462 = tmp464;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp461[i461] = tmp462;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp455.Y.keys = tmp461;
+                                                    mocapRightHandLandmark.Y.keys = keys;
                                                 }
                                             }
-                                            tmp455.Y.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Y.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Z = new AnimationCurve();
+                                            mocapRightHandLandmark.Y.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Y.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Z = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes86 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes86 = new Keyframe[keyCountKeyframes86];
-                                                if (tmpKeyframes86.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes86.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes86)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes86.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp455.Z.keys = tmpKeyframes86;
+                                                mocapRightHandLandmark.Z.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Z_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp465 = new Keyframe[__len_Z_keys];
-                                                    for (var i465 = 0UL; i465 < __len_Z_keys; i465++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp466;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp468 = new Keyframe();
-                                                            tmp468.time = reader.ReadSingle();
-                                                            tmp468.value = reader.ReadSingle();
-                                                            tmp468.inTangent = reader.ReadSingle();
-                                                            tmp468.outTangent = reader.ReadSingle();
-                                                            tmp468.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp468.inWeight = reader.ReadSingle();
-                                                            tmp468.outWeight = reader.ReadSingle();
-                                                            tmp466 = tmp468;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp465[i465] = tmp466;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp455.Z.keys = tmp465;
+                                                    mocapRightHandLandmark.Z.keys = keys;
                                                 }
                                             }
-                                            tmp455.Z.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Z.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Visibility = new AnimationCurve();
+                                            mocapRightHandLandmark.Z.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Z.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Visibility = new AnimationCurve();
                                             if (keyframeSize == 28)
                                             {
-                                                var keyCountKeyframes87 = reader.ReadUInt64();
-                                                UnityEngine.Keyframe[] tmpKeyframes87 = new Keyframe[keyCountKeyframes87];
-                                                if (tmpKeyframes87.Length > 0)
+                                                var keyCount = reader.ReadUInt64();
+                                                UnityEngine.Keyframe[] keys = new Keyframe[keyCount];
+                                                if (keys.Length > 0)
                                                 {
-                                                    var buffer = reader.ReadBytes(tmpKeyframes87.Length * Unsafe.SizeOf<Keyframe>());
-                                                    fixed (void* dest = tmpKeyframes87)
+                                                    var buffer = reader.ReadBytes(keys.Length * Unsafe.SizeOf<Keyframe>());
+                                                    fixed (void* dest = keys)
                                                     {
-                                                        Marshal.Copy(buffer, 0, (nint)dest, tmpKeyframes87.Length * Unsafe.SizeOf<Keyframe>());
+                                                        Marshal.Copy(buffer, 0, (nint)dest, keys.Length * Unsafe.SizeOf<Keyframe>());
                                                     }
                                                 }
-                                                tmp455.Visibility.keys = tmpKeyframes87;
+                                                mocapRightHandLandmark.Visibility.keys = keys;
                                             }
                                             else
                                             {
-                                                var __len_Visibility_keys = reader.ReadUInt64();
+                                                var keyCount = reader.ReadUInt64();
                                                 {
-                                                    var tmp469 = new Keyframe[__len_Visibility_keys];
-                                                    for (var i469 = 0UL; i469 < __len_Visibility_keys; i469++)
+                                                    var keys = new Keyframe[keyCount];
+                                                    for (var keyIndex = 0UL; keyIndex < keyCount; keyIndex++)
                                                     {
-                                                        Keyframe tmp470;
+                                                        Keyframe keyElement;
                                                         {
-                                                            var tmp472 = new Keyframe();
-                                                            tmp472.time = reader.ReadSingle();
-                                                            tmp472.value = reader.ReadSingle();
-                                                            tmp472.inTangent = reader.ReadSingle();
-                                                            tmp472.outTangent = reader.ReadSingle();
-                                                            tmp472.weightedMode = (WeightedMode)reader.ReadInt32();
-                                                            tmp472.inWeight = reader.ReadSingle();
-                                                            tmp472.outWeight = reader.ReadSingle();
-                                                            tmp470 = tmp472;
+                                                            var key = new Keyframe();
+                                                            key.time = reader.ReadSingle();
+                                                            key.value = reader.ReadSingle();
+                                                            key.inTangent = reader.ReadSingle();
+                                                            key.outTangent = reader.ReadSingle();
+                                                            key.weightedMode = (WeightedMode)reader.ReadInt32();
+                                                            key.inWeight = reader.ReadSingle();
+                                                            key.outWeight = reader.ReadSingle();
+                                                            keyElement = key;
                                                         }
-                                                        tmp469[i469] = tmp470;
+                                                        keys[keyIndex] = keyElement;
                                                     }
-                                                    tmp455.Visibility.keys = tmp469;
+                                                    mocapRightHandLandmark.Visibility.keys = keys;
                                                 }
                                             }
-                                            tmp455.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp455.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
-                                            tmp453 = tmp455;
+                                            mocapRightHandLandmark.Visibility.preWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmark.Visibility.postWrapMode = (WrapMode)reader.ReadInt32();
+                                            mocapRightHandLandmarkElement = mocapRightHandLandmark;
                                         }
-                                        tmp452[i452] = tmp453;
+                                        mocapRightHandAnimation[rightHandLandmarkIndex] = mocapRightHandLandmarkElement;
                                     }
-                                    tmp408.RightHandAnimation = tmp452;
+                                    mocap.RightHandAnimation = mocapRightHandAnimation;
                                 }
                             }
-                            tmp402.Mocap = tmp408;
+                            videoAnimation.Mocap = mocap;
                         }
                         else
                         {
-                            tmp402.Mocap = default;
+                            videoAnimation.Mocap = default;
                         }
-                        tmp402.Rotation = reader.ReadInt32();
-                        tmp402.FlippedX = reader.ReadBoolean();
-                        tmp402.FlippedY = reader.ReadBoolean();
-                        tmp400 = tmp402;
+                        videoAnimation.Rotation = reader.ReadInt32();
+                        videoAnimation.FlippedX = reader.ReadBoolean();
+                        videoAnimation.FlippedY = reader.ReadBoolean();
+                        videoAnimationElement = videoAnimation;
                     }
-                    tmp399.Add(tmp400);
+                    videoAnimations.Add(videoAnimationElement);
                 }
-                deserialized.VideoAnimations = tmp399;
+                deserialized.VideoAnimations = videoAnimations;
             }
 
             // NextAvailableTakeNumber
             deserialized.NextAvailableTakeNumber = reader.ReadInt32();
 
             // Brilemexs
-            var __len_Brilemexs = reader.ReadUInt64();
+            var brilemexCount = reader.ReadUInt64();
             {
-                var tmp473 = new List<global::Brilemex.Serialization.V11.Brilemex>();
-                for (var i473 = 0UL; i473 < __len_Brilemexs; i473++)
+                var brilemexs = new List<global::Brilemex.Serialization.V11.Brilemex>();
+                for (var brilemexIndex = 0UL; brilemexIndex < brilemexCount; brilemexIndex++)
                 {
-                    global::Brilemex.Serialization.V11.Brilemex tmp474;
+                    global::Brilemex.Serialization.V11.Brilemex brilemexElement;
                     {
-                        var tmp476 = new global::Brilemex.Serialization.V11.Brilemex();
-                        tmp476.Id = reader.ReadInt32();
-                        tmp476.Path = reader.ReadString();
+                        var brilemex = new global::Brilemex.Serialization.V11.Brilemex();
+                        brilemex.Id = reader.ReadInt32();
+                        brilemex.Path = reader.ReadString();
                         {
-                            Vector3 tmp478;
+                            Vector3 footOffset;
                             {
-                                Vector3 tmp480;
-                                tmp480.x = reader.ReadSingle();
-                                tmp480.y = reader.ReadSingle();
-                                tmp480.z = reader.ReadSingle();
-                                tmp478 = tmp480;
+                                Vector3 offset;
+                                offset.x = reader.ReadSingle();
+                                offset.y = reader.ReadSingle();
+                                offset.z = reader.ReadSingle();
+                                footOffset = offset;
                             }
-                            tmp476.FootOffset = tmp478;
+                            brilemex.FootOffset = footOffset;
                         }
                         {
-                            Quaternion tmp481;
+                            Quaternion rotationOffset;
                             {
-                                Quaternion tmp483;
-                                tmp483.x = reader.ReadSingle();
-                                tmp483.y = reader.ReadSingle();
-                                tmp483.z = reader.ReadSingle();
-                                tmp483.w = reader.ReadSingle();
-                                tmp481 = tmp483;
+                                Quaternion rotation;
+                                rotation.x = reader.ReadSingle();
+                                rotation.y = reader.ReadSingle();
+                                rotation.z = reader.ReadSingle();
+                                rotation.w = reader.ReadSingle();
+                                rotationOffset = rotation;
                             }
-                            tmp476.RotationOffset = tmp481;
+                            brilemex.RotationOffset = rotationOffset;
                         }
                         {
-                            var __len_AppleNameToBlendShapeRemapping = reader.ReadUInt64();
+                            var remappingCount = reader.ReadUInt64();
                             {
-                                var tmp484 = new List<RemappingBlendShapeApple>();
-                                for (var i484 = 0UL; i484 < __len_AppleNameToBlendShapeRemapping; i484++)
+                                var appleNameToBlendShapeRemapping = new List<RemappingBlendShapeApple>();
+                                for (var remappingIndex = 0UL; remappingIndex < remappingCount; remappingIndex++)
                                 {
-                                    RemappingBlendShapeApple tmp485;
+                                    RemappingBlendShapeApple remappingElement;
                                     {
-                                        var tmp487 = new RemappingBlendShapeApple();
-                                        tmp487.AppleName = reader.ReadString();
-                                        tmp487.MinRemapping = reader.ReadSingle();
-                                        tmp487.MaxRemapping = reader.ReadSingle();
-                                        tmp485 = tmp487;
+                                        var remapping = new RemappingBlendShapeApple();
+                                        remapping.AppleName = reader.ReadString();
+                                        remapping.MinRemapping = reader.ReadSingle();
+                                        remapping.MaxRemapping = reader.ReadSingle();
+                                        remappingElement = remapping;
                                     }
-                                    tmp484.Add(tmp485);
+                                    appleNameToBlendShapeRemapping.Add(remappingElement);
                                 }
-                                tmp476.AppleNameToBlendShapeRemapping = tmp484;
+                                brilemex.AppleNameToBlendShapeRemapping = appleNameToBlendShapeRemapping;
                             }
                         }
                         {
-                            var tmp488 = new EyeRemapValues();
-                            tmp488.MinVertical = reader.ReadSingle();
-                            tmp488.MaxVertical = reader.ReadSingle();
-                            tmp488.MinHorizontal = reader.ReadSingle();
-                            tmp488.MaxHorizontal = reader.ReadSingle();
-                            tmp476.LeftEyeRemapValues = tmp488;
+                            var leftEyeRemapValues = new EyeRemapValues();
+                            leftEyeRemapValues.MinVertical = reader.ReadSingle();
+                            leftEyeRemapValues.MaxVertical = reader.ReadSingle();
+                            leftEyeRemapValues.MinHorizontal = reader.ReadSingle();
+                            leftEyeRemapValues.MaxHorizontal = reader.ReadSingle();
+                            brilemex.LeftEyeRemapValues = leftEyeRemapValues;
                         }
                         {
-                            var tmp489 = new EyeRemapValues();
-                            tmp489.MinVertical = reader.ReadSingle();
-                            tmp489.MaxVertical = reader.ReadSingle();
-                            tmp489.MinHorizontal = reader.ReadSingle();
-                            tmp489.MaxHorizontal = reader.ReadSingle();
-                            tmp476.RightEyeRemapValues = tmp489;
+                            var rightEyeRemapValues = new EyeRemapValues();
+                            rightEyeRemapValues.MinVertical = reader.ReadSingle();
+                            rightEyeRemapValues.MaxVertical = reader.ReadSingle();
+                            rightEyeRemapValues.MinHorizontal = reader.ReadSingle();
+                            rightEyeRemapValues.MaxHorizontal = reader.ReadSingle();
+                            brilemex.RightEyeRemapValues = rightEyeRemapValues;
                         }
-                        tmp474 = tmp476;
+                        brilemexElement = brilemex;
                     }
-                    tmp473.Add(tmp474);
+                    brilemexs.Add(brilemexElement);
                 }
-                deserialized.Brilemexs = tmp473;
+                deserialized.Brilemexs = brilemexs;
             }
 
             // Props
-            var __len_Props = reader.ReadUInt64();
+            var propCount = reader.ReadUInt64();
             {
-                var tmp490 = new List<Prop>();
-                for (var i490 = 0UL; i490 < __len_Props; i490++)
+                var props = new List<Prop>();
+                for (var propIndex = 0UL; propIndex < propCount; propIndex++)
                 {
-                    Prop tmp491;
+                    Prop propElement;
                     {
-                        var tmp493 = new Prop();
-                        tmp493.Id = reader.ReadInt32();
-                        tmp493.Path = reader.ReadString();
-                        tmp491 = tmp493;
+                        var prop = new Prop();
+                        prop.Id = reader.ReadInt32();
+                        prop.Path = reader.ReadString();
+                        propElement = prop;
                     }
-                    tmp490.Add(tmp491);
+                    props.Add(propElement);
                 }
-                deserialized.Props = tmp490;
+                deserialized.Props = props;
             }
 
             // Takes
-            var __len_Takes = reader.ReadUInt64();
+            var takeCount = reader.ReadUInt64();
             {
-                var tmp494 = new List<Take>();
-                for (var i494 = 0UL; i494 < __len_Takes; i494++)
+                var takes = new List<Take>();
+                for (var takeIndex = 0UL; takeIndex < takeCount; takeIndex++)
                 {
-                    Take tmp495;
+                    Take takeElement;
                     {
-                        var tmp497 = new Take();
-                        tmp497.Id = reader.ReadInt32();
-                        tmp497.Name = reader.ReadString();
+                        var take = new Take();
+                        take.Id = reader.ReadInt32();
+                        take.Name = reader.ReadString();
                         if (reader.ReadBoolean())
                         {
-                            tmp497.BrilemexId = reader.ReadInt32();
+                            take.BrilemexId = reader.ReadInt32();
                         }
                         else
                         {
-                            tmp497.BrilemexId = default;
+                            take.BrilemexId = default;
                         }
                         {
-                            var tmp498 = new RecordingSettings();
-                            tmp498.Facial = reader.ReadBoolean();
-                            tmp498.LipSync = reader.ReadBoolean();
-                            tmp498.Audio = reader.ReadBoolean();
-                            tmp498.UpperBody = reader.ReadBoolean();
-                            tmp498.Fingers = reader.ReadBoolean();
-                            tmp498.LowerBody = reader.ReadBoolean();
-                            tmp498.Video = reader.ReadBoolean();
-                            tmp497.RecordingSettings = tmp498;
+                            var recordingSettings = new RecordingSettings();
+                            recordingSettings.Facial = reader.ReadBoolean();
+                            recordingSettings.LipSync = reader.ReadBoolean();
+                            recordingSettings.Audio = reader.ReadBoolean();
+                            recordingSettings.UpperBody = reader.ReadBoolean();
+                            recordingSettings.Fingers = reader.ReadBoolean();
+                            recordingSettings.LowerBody = reader.ReadBoolean();
+                            recordingSettings.Video = reader.ReadBoolean();
+                            take.RecordingSettings = recordingSettings;
                         }
                         {
-                            var tmp499 = new AnimationBundle();
+                            var animationBundle = new AnimationBundle();
                             if (reader.ReadBoolean())
                             {
-                                tmp499.HumanAnimationId = reader.ReadInt32();
+                                animationBundle.HumanAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.HumanAnimationId = default;
+                                animationBundle.HumanAnimationId = default;
                             }
                             if (reader.ReadBoolean())
                             {
-                                tmp499.FacialAnimationId = reader.ReadInt32();
+                                animationBundle.FacialAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.FacialAnimationId = default;
+                                animationBundle.FacialAnimationId = default;
                             }
                             if (reader.ReadBoolean())
                             {
-                                tmp499.LipSyncAnimationId = reader.ReadInt32();
+                                animationBundle.LipSyncAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.LipSyncAnimationId = default;
+                                animationBundle.LipSyncAnimationId = default;
                             }
                             if (reader.ReadBoolean())
                             {
-                                tmp499.AudioClipAnimationId = reader.ReadInt32();
+                                animationBundle.AudioClipAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.AudioClipAnimationId = default;
+                                animationBundle.AudioClipAnimationId = default;
                             }
                             if (reader.ReadBoolean())
                             {
-                                tmp499.TransformAnimationId = reader.ReadInt32();
+                                animationBundle.TransformAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.TransformAnimationId = default;
+                                animationBundle.TransformAnimationId = default;
                             }
                             if (reader.ReadBoolean())
                             {
-                                tmp499.TriangulatedPoseAnimationId = reader.ReadInt32();
+                                animationBundle.TriangulatedPoseAnimationId = reader.ReadInt32();
                             }
                             else
                             {
-                                tmp499.TriangulatedPoseAnimationId = default;
+                                animationBundle.TriangulatedPoseAnimationId = default;
                             }
                             {
-                                var __len_VideoAnimationIds = reader.ReadUInt64();
+                                var videoAnimationIdCount = reader.ReadUInt64();
                                 {
-                                    var tmp500 = new List<int>();
-                                    for (var i500 = 0UL; i500 < __len_VideoAnimationIds; i500++)
+                                    var animationBundleVideoAnimationIds = new List<int>();
+                                    for (var videoAnimationIdIndex = 0UL; videoAnimationIdIndex < videoAnimationIdCount; videoAnimationIdIndex++)
                                     {
-                                        int tmp501;
+                                        int animationBundleVideoAnimationIdElement;
                                         {
-                                            tmp501 = reader.ReadInt32();
+                                            animationBundleVideoAnimationIdElement = reader.ReadInt32();
                                         }
-                                        tmp500.Add(tmp501);
+                                        animationBundleVideoAnimationIds.Add(animationBundleVideoAnimationIdElement);
                                     }
-                                    tmp499.VideoAnimationIds = tmp500;
+                                    animationBundle.VideoAnimationIds = animationBundleVideoAnimationIds;
                                 }
                             }
-                            tmp497.AnimationBundle = tmp499;
+                            take.AnimationBundle = animationBundle;
                         }
                         if (reader.ReadBoolean())
                         {
-                            tmp497.In = reader.ReadSingle();
+                            take.In = reader.ReadSingle();
                         }
                         else
                         {
-                            tmp497.In = default;
+                            take.In = default;
                         }
                         if (reader.ReadBoolean())
                         {
-                            tmp497.Out = reader.ReadSingle();
+                            take.Out = reader.ReadSingle();
                         }
                         else
                         {
-                            tmp497.Out = default;
+                            take.Out = default;
                         }
-                        tmp497.CurrentTime = reader.ReadSingle();
+                        take.CurrentTime = reader.ReadSingle();
                         if (reader.ReadBoolean())
                         {
-                            tmp497.TakeVideoAnimationType = (TakeVideoAnimationType)reader.ReadInt32();
+                            take.TakeVideoAnimationType = (TakeVideoAnimationType)reader.ReadInt32();
                         }
                         else
                         {
-                            tmp497.TakeVideoAnimationType = default;
+                            take.TakeVideoAnimationType = default;
                         }
                         if (reader.ReadBoolean())
                         {
-                            tmp497.CalibrationTakeReferenceId = reader.ReadInt32();
+                            take.CalibrationTakeReferenceId = reader.ReadInt32();
                         }
                         else
                         {
-                            tmp497.CalibrationTakeReferenceId = default;
+                            take.CalibrationTakeReferenceId = default;
                         }
-                        tmp497.CurrentLensPreset = reader.ReadString();
+                        take.CurrentLensPreset = reader.ReadString();
                         {
-                            var __len_HumanMotionFromMocap = reader.ReadUInt64();
+                            var intervalCount = reader.ReadUInt64();
                             {
-                                var tmp503 = new List<Interval>();
-                                for (var i503 = 0UL; i503 < __len_HumanMotionFromMocap; i503++)
+                                var humanMotionFromMocap = new List<Interval>();
+                                for (var intervalIndex = 0UL; intervalIndex < intervalCount; intervalIndex++)
                                 {
-                                    Interval tmp504;
+                                    Interval intervalElement;
                                     {
-                                        var tmp506 = new Interval();
-                                        tmp506.Start = reader.ReadSingle();
-                                        tmp506.End = reader.ReadSingle();
-                                        tmp504 = tmp506;
+                                        var interval = new Interval();
+                                        interval.Start = reader.ReadSingle();
+                                        interval.End = reader.ReadSingle();
+                                        intervalElement = interval;
                                     }
-                                    tmp503.Add(tmp504);
+                                    humanMotionFromMocap.Add(intervalElement);
                                 }
-                                tmp497.HumanMotionFromMocap = tmp503;
+                                take.HumanMotionFromMocap = humanMotionFromMocap;
                             }
                         }
-                        tmp495 = tmp497;
+                        takeElement = take;
                     }
-                    tmp494.Add(tmp495);
+                    takes.Add(takeElement);
                 }
-                deserialized.Takes = tmp494;
+                deserialized.Takes = takes;
             }
 
             // Timeline
             ((System.Func<Timeline>)(() =>
             {
-                var tmp507 = new Timeline();
+                var timeline = new Timeline();
                 {
-                    var __len_Tracks = reader.ReadUInt64();
+                    var trackCount = reader.ReadUInt64();
                     {
-                        var tmp508 = new List<Track>();
-                        for (var i508 = 0UL; i508 < __len_Tracks; i508++)
+                        var timelineTracks = new List<Track>();
+                        for (var trackIndex = 0UL; trackIndex < trackCount; trackIndex++)
                         {
-                            Track tmp509;
+                            Track timelineTrackElement;
                             {
-                                var tmp511 = new Track();
-                                tmp511.Name = reader.ReadString();
+                                var timelineTrack = new Track();
+                                timelineTrack.Name = reader.ReadString();
                                 {
-                                    var __len_Clips = reader.ReadUInt64();
+                                    var clipCount = reader.ReadUInt64();
                                     {
-                                        var tmp512 = new List<Clip>();
-                                        for (var i512 = 0UL; i512 < __len_Clips; i512++)
+                                        var clips = new List<Clip>();
+                                        for (var clipIndex = 0UL; clipIndex < clipCount; clipIndex++)
                                         {
-                                            Clip tmp513;
+                                            Clip clipElement;
                                             {
-                                                var tmp515 = new Clip();
-                                                tmp515.Name = reader.ReadString();
-                                                tmp515.CroppedStart = reader.ReadSingle();
-                                                tmp515.CroppedEnd = reader.ReadSingle();
+                                                var clip = new Clip();
+                                                clip.Name = reader.ReadString();
+                                                clip.CroppedStart = reader.ReadSingle();
+                                                clip.CroppedEnd = reader.ReadSingle();
                                                 {
-                                                    var tmp516 = new RecordingSettings();
-                                                    tmp516.Facial = reader.ReadBoolean();
-                                                    tmp516.LipSync = reader.ReadBoolean();
-                                                    tmp516.Audio = reader.ReadBoolean();
-                                                    tmp516.UpperBody = reader.ReadBoolean();
-                                                    tmp516.Fingers = reader.ReadBoolean();
-                                                    tmp516.LowerBody = reader.ReadBoolean();
-                                                    tmp516.Video = reader.ReadBoolean();
-                                                    tmp515.RecordingSettings = tmp516;
+                                                    var recordingSettings = new RecordingSettings();
+                                                    recordingSettings.Facial = reader.ReadBoolean();
+                                                    recordingSettings.LipSync = reader.ReadBoolean();
+                                                    recordingSettings.Audio = reader.ReadBoolean();
+                                                    recordingSettings.UpperBody = reader.ReadBoolean();
+                                                    recordingSettings.Fingers = reader.ReadBoolean();
+                                                    recordingSettings.LowerBody = reader.ReadBoolean();
+                                                    recordingSettings.Video = reader.ReadBoolean();
+                                                    clip.RecordingSettings = recordingSettings;
                                                 }
                                                 {
-                                                    var __len_KeyframeReductionFilters = reader.ReadUInt64();
+                                                    var keyframeReductionFilterCount = reader.ReadUInt64();
                                                     {
-                                                        var tmp517 = new List<KeyframeReductionFilter>();
-                                                        for (var i517 = 0UL; i517 < __len_KeyframeReductionFilters; i517++)
+                                                        var keyframeReductionFilters = new List<KeyframeReductionFilter>();
+                                                        for (var keyframeReductionFilterIndex = 0UL; keyframeReductionFilterIndex < keyframeReductionFilterCount; keyframeReductionFilterIndex++)
                                                         {
-                                                            KeyframeReductionFilter tmp518;
+                                                            KeyframeReductionFilter keyframeReductionFilterElement;
                                                             {
-                                                                var tmp520 = new KeyframeReductionFilter();
-                                                                tmp520.ReductionAmount = reader.ReadSingle();
-                                                                tmp518 = tmp520;
+                                                                var keyframeReductionFilter = new KeyframeReductionFilter();
+                                                                keyframeReductionFilter.ReductionAmount = reader.ReadSingle();
+                                                                keyframeReductionFilterElement = keyframeReductionFilter;
                                                             }
-                                                            tmp517.Add(tmp518);
+                                                            keyframeReductionFilters.Add(keyframeReductionFilterElement);
                                                         }
-                                                        tmp515.KeyframeReductionFilters = tmp517;
+                                                        clip.KeyframeReductionFilters = keyframeReductionFilters;
                                                     }
                                                 }
                                                 {
-                                                    var __len_LipSyncFilters = reader.ReadUInt64();
+                                                    var lipSyncFilterCount = reader.ReadUInt64();
                                                     {
-                                                        var tmp521 = new List<LipSyncFilter>();
-                                                        for (var i521 = 0UL; i521 < __len_LipSyncFilters; i521++)
+                                                        var lipSyncFilters = new List<LipSyncFilter>();
+                                                        for (var lipSyncFilterIndex = 0UL; lipSyncFilterIndex < lipSyncFilterCount; lipSyncFilterIndex++)
                                                         {
-                                                            LipSyncFilter tmp522;
+                                                            LipSyncFilter lipSyncFilterElement;
                                                             {
-                                                                var tmp524 = new LipSyncFilter();
-                                                                tmp522 = tmp524;
+                                                                var lipSyncFilter = new LipSyncFilter();
+                                                                lipSyncFilterElement = lipSyncFilter;
                                                             }
-                                                            tmp521.Add(tmp522);
+                                                            lipSyncFilters.Add(lipSyncFilterElement);
                                                         }
-                                                        tmp515.LipSyncFilters = tmp521;
+                                                        clip.LipSyncFilters = lipSyncFilters;
                                                     }
                                                 }
                                                 {
-                                                    var __len_MedianFilters = reader.ReadUInt64();
+                                                    var medianFilterCount = reader.ReadUInt64();
                                                     {
-                                                        var tmp525 = new List<MedianFilter>();
-                                                        for (var i525 = 0UL; i525 < __len_MedianFilters; i525++)
+                                                        var medianFilters = new List<MedianFilter>();
+                                                        for (var medianFilterIndex = 0UL; medianFilterIndex < medianFilterCount; medianFilterIndex++)
                                                         {
-                                                            MedianFilter tmp526;
+                                                            MedianFilter medianFilterElement;
                                                             {
-                                                                var tmp528 = new MedianFilter();
-                                                                tmp528.WindowSize = reader.ReadUInt32();
-                                                                tmp526 = tmp528;
+                                                                var medianFilter = new MedianFilter();
+                                                                medianFilter.WindowSize = reader.ReadUInt32();
+                                                                medianFilterElement = medianFilter;
                                                             }
-                                                            tmp525.Add(tmp526);
+                                                            medianFilters.Add(medianFilterElement);
                                                         }
-                                                        tmp515.MedianFilters = tmp525;
+                                                        clip.MedianFilters = medianFilters;
                                                     }
                                                 }
                                                 {
-                                                    var __len_OneEuroFilters = reader.ReadUInt64();
+                                                    var oneEuroFilterCount = reader.ReadUInt64();
                                                     {
-                                                        var tmp529 = new List<OneEuroFilter>();
-                                                        for (var i529 = 0UL; i529 < __len_OneEuroFilters; i529++)
+                                                        var oneEuroFilters = new List<OneEuroFilter>();
+                                                        for (var oneEuroFilterIndex = 0UL; oneEuroFilterIndex < oneEuroFilterCount; oneEuroFilterIndex++)
                                                         {
-                                                            OneEuroFilter tmp530;
+                                                            OneEuroFilter oneEuroFilterElement;
                                                             {
-                                                                var tmp532 = new OneEuroFilter();
-                                                                tmp532.BodyPart = (BodyPart)reader.ReadInt32();
-                                                                tmp532.Frequency = reader.ReadSingle();
-                                                                tmp532.MinimumCutoffFrequency = reader.ReadSingle();
-                                                                tmp532.Beta = reader.ReadSingle();
-                                                                tmp532.CutoffForDerivative = reader.ReadSingle();
-                                                                tmp530 = tmp532;
+                                                                var oneEuroFilter = new OneEuroFilter();
+                                                                oneEuroFilter.BodyPart = (BodyPart)reader.ReadInt32();
+                                                                oneEuroFilter.Frequency = reader.ReadSingle();
+                                                                oneEuroFilter.MinimumCutoffFrequency = reader.ReadSingle();
+                                                                oneEuroFilter.Beta = reader.ReadSingle();
+                                                                oneEuroFilter.CutoffForDerivative = reader.ReadSingle();
+                                                                oneEuroFilterElement = oneEuroFilter;
                                                             }
-                                                            tmp529.Add(tmp530);
+                                                            oneEuroFilters.Add(oneEuroFilterElement);
                                                         }
-                                                        tmp515.OneEuroFilters = tmp529;
+                                                        clip.OneEuroFilters = oneEuroFilters;
                                                     }
                                                 }
                                                 {
-                                                    var __len_RemoveFootSlidingFilters = reader.ReadUInt64();
+                                                    var removeFootSlidingFilterCount = reader.ReadUInt64();
                                                     {
-                                                        var tmp533 = new List<RemoveFootSlidingFilter>();
-                                                        for (var i533 = 0UL; i533 < __len_RemoveFootSlidingFilters; i533++)
+                                                        var removeFootSlidingFilters = new List<RemoveFootSlidingFilter>();
+                                                        for (var removeFootSlidingFilterIndex = 0UL; removeFootSlidingFilterIndex < removeFootSlidingFilterCount; removeFootSlidingFilterIndex++)
                                                         {
-                                                            RemoveFootSlidingFilter tmp534;
+                                                            RemoveFootSlidingFilter removeFootSlidingFilterElement;
                                                             {
-                                                                var tmp536 = new RemoveFootSlidingFilter();
-                                                                tmp536.Threshold = reader.ReadSingle();
-                                                                tmp536.Offset = reader.ReadSingle();
-                                                                tmp534 = tmp536;
+                                                                var removeFootSlidingFilter = new RemoveFootSlidingFilter();
+                                                                removeFootSlidingFilter.Threshold = reader.ReadSingle();
+                                                                removeFootSlidingFilter.Offset = reader.ReadSingle();
+                                                                removeFootSlidingFilterElement = removeFootSlidingFilter;
                                                             }
-                                                            tmp533.Add(tmp534);
+                                                            removeFootSlidingFilters.Add(removeFootSlidingFilterElement);
                                                         }
-                                                        tmp515.RemoveFootSlidingFilters = tmp533;
+                                                        clip.RemoveFootSlidingFilters = removeFootSlidingFilters;
                                                     }
                                                 }
-                                                tmp515.TakeReferenceId = reader.ReadInt32();
+                                                clip.TakeReferenceId = reader.ReadInt32();
                                                 if (reader.ReadBoolean())
                                                 {
-                                                    var tmp537 = new AnimationBundle();
+                                                    var animationBundleSample = new AnimationBundle();
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.HumanAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.HumanAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.HumanAnimationId = default;
+                                                        animationBundleSample.HumanAnimationId = default;
                                                     }
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.FacialAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.FacialAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.FacialAnimationId = default;
+                                                        animationBundleSample.FacialAnimationId = default;
                                                     }
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.LipSyncAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.LipSyncAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.LipSyncAnimationId = default;
+                                                        animationBundleSample.LipSyncAnimationId = default;
                                                     }
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.AudioClipAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.AudioClipAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.AudioClipAnimationId = default;
+                                                        animationBundleSample.AudioClipAnimationId = default;
                                                     }
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.TransformAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.TransformAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.TransformAnimationId = default;
+                                                        animationBundleSample.TransformAnimationId = default;
                                                     }
                                                     if (reader.ReadBoolean())
                                                     {
-                                                        tmp537.TriangulatedPoseAnimationId = reader.ReadInt32();
+                                                        animationBundleSample.TriangulatedPoseAnimationId = reader.ReadInt32();
                                                     }
                                                     else
                                                     {
-                                                        tmp537.TriangulatedPoseAnimationId = default;
+                                                        animationBundleSample.TriangulatedPoseAnimationId = default;
                                                     }
                                                     {
-                                                        var __len_VideoAnimationIds = reader.ReadUInt64();
+                                                        var videoAnimationIdCount = reader.ReadUInt64();
                                                         {
-                                                            var tmp538 = new List<int>();
-                                                            for (var i538 = 0UL; i538 < __len_VideoAnimationIds; i538++)
+                                                            var animationBundleSampleVideoAnimationIds = new List<int>();
+                                                            for (var videoAnimationIdIndex = 0UL; videoAnimationIdIndex < videoAnimationIdCount; videoAnimationIdIndex++)
                                                             {
-                                                                int tmp539;
+                                                                int animationBundleSampleVideoAnimationIdElement;
                                                                 {
-                                                                    tmp539 = reader.ReadInt32();
+                                                                    animationBundleSampleVideoAnimationIdElement = reader.ReadInt32();
                                                                 }
-                                                                tmp538.Add(tmp539);
+                                                                animationBundleSampleVideoAnimationIds.Add(animationBundleSampleVideoAnimationIdElement);
                                                             }
-                                                            tmp537.VideoAnimationIds = tmp538;
+                                                            animationBundleSample.VideoAnimationIds = animationBundleSampleVideoAnimationIds;
                                                         }
                                                     }
-                                                    tmp515.AnimationBundleSample = tmp537;
+                                                    clip.AnimationBundleSample = animationBundleSample;
                                                 }
                                                 else
                                                 {
-                                                    tmp515.AnimationBundleSample = default;
+                                                    clip.AnimationBundleSample = default;
                                                 }
                                                 if (reader.ReadBoolean())
                                                 {
-                                                    tmp515.BrilemexId = reader.ReadInt32();
+                                                    clip.BrilemexId = reader.ReadInt32();
                                                 }
                                                 else
                                                 {
-                                                    tmp515.BrilemexId = default;
+                                                    clip.BrilemexId = default;
                                                 }
-                                                tmp515.Begin = reader.ReadSingle();
-                                                tmp513 = tmp515;
+                                                clip.Begin = reader.ReadSingle();
+                                                clipElement = clip;
                                             }
-                                            tmp512.Add(tmp513);
+                                            clips.Add(clipElement);
                                         }
-                                        tmp511.Clips = tmp512;
+                                        timelineTrack.Clips = clips;
                                     }
                                 }
-                                tmp511.Sampling = reader.ReadBoolean();
-                                tmp511.Locked = reader.ReadBoolean();
-                                tmp511.Visible = reader.ReadBoolean();
-                                tmp509 = tmp511;
+                                timelineTrack.Sampling = reader.ReadBoolean();
+                                timelineTrack.Locked = reader.ReadBoolean();
+                                timelineTrack.Visible = reader.ReadBoolean();
+                                timelineTrackElement = timelineTrack;
                             }
-                            tmp508.Add(tmp509);
+                            timelineTracks.Add(timelineTrackElement);
                         }
-                        tmp507.Tracks = tmp508;
+                        timeline.Tracks = timelineTracks;
                     }
                 }
-                tmp507.CurrentTime = reader.ReadSingle();
+                timeline.CurrentTime = reader.ReadSingle();
                 if (reader.ReadBoolean())
                 {
-                    tmp507.In = reader.ReadSingle();
+                    timeline.In = reader.ReadSingle();
                 }
                 else
                 {
-                    tmp507.In = default;
+                    timeline.In = default;
                 }
                 if (reader.ReadBoolean())
                 {
-                    tmp507.Out = reader.ReadSingle();
+                    timeline.Out = reader.ReadSingle();
                 }
                 else
                 {
-                    tmp507.Out = default;
+                    timeline.Out = default;
                 }
-                deserialized.Timeline = tmp507;
-                return tmp507;
+                deserialized.Timeline = timeline;
+                return timeline;
             }))();
 
             return deserialized;
