@@ -196,9 +196,9 @@ namespace Brilemex
         /// Each axis is interpolated separately as an Euler angle. The result keeps this instance's
         /// order, unit and space.
         /// </summary>
-        public Rotation Evaluate(float a0)
+        public Rotation Evaluate(float time)
         {
-            return new Rotation(x.Evaluate(a0), y.Evaluate(a0), z.Evaluate(a0), order, rotUnit, coords);
+            return new Rotation(x.Evaluate(time), y.Evaluate(time), z.Evaluate(time), order, rotUnit, coords);
         }
 
         /// <summary>
