@@ -36,18 +36,18 @@ namespace Brilemex {
             (HumanMotionClip body, FootContactSchedule footContacts) replacement,
             FacePose? replacementFace = null
         ) {
-            PlayableTake track = range.Track;
+            PlayableTake take = range.Take;
             // Duration comes from the frame count, so the range is treated as half-open: frames 10
             // to 40 cover 30 frames of time starting at frame 10.
-            float duration = track.Playable.FramesToSeconds(range.EndFrame - range.StartFrame);
+            float duration = take.Playable.FramesToSeconds(range.EndFrame - range.StartFrame);
 
-            HumanMotionClip body = track.AnimationBundle.Body;
-            FootContactSchedule footContacts = track.AnimationBundle.FootContacts;
-            FacePose face = track.AnimationBundle.Face;
-            PoseTrack2? videoMocap = track.AnimationBundle.Video?.Mocap;
-            HumanMotionClip? videoPreview = track.AnimationBundle.Video?.Preview;
+            HumanMotionClip body = take.AnimationBundle.Body;
+            FootContactSchedule footContacts = take.AnimationBundle.FootContacts;
+            FacePose face = take.AnimationBundle.Face;
+            PoseTrack2? videoMocap = take.AnimationBundle.Video?.Mocap;
+            HumanMotionClip? videoPreview = take.AnimationBundle.Video?.Preview;
 
-            float start = track.Playable.FramesToSeconds(range.StartFrame);
+            float start = take.Playable.FramesToSeconds(range.StartFrame);
 
             // Body, contacts and face are all spliced over the same window from start to start +
             // duration, so the three stay aligned in time.
@@ -62,7 +62,7 @@ namespace Brilemex {
             // Video tracks are passed as both old and new, so a range edit leaves video-derived
             // data untouched.
             return new SwapTakeCommand(
-                track,
+                take,
                 body,
                 footContacts,
                 face,

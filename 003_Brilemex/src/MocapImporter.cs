@@ -19,9 +19,9 @@ namespace Brilemex
     {
         public static IEnumerator CreateImportRoutine(MocapTools.SnippetRange snippet, (HumanMotionClip, FootContactSchedule, FacePose) output, IProgress<float> progressCallback = null, CancellationToken cancellationToken = default)
         {
-            AnimationSet animations = snippet.Track.AnimationBundle;
+            AnimationSet animations = snippet.Take.AnimationBundle;
             VideoAnimationAsset video = animations.Video;
-            Matrix3x4 intrinsics = snippet.Track.AnimationBundle.Video.Intrinsics;
+            Matrix3x4 intrinsics = snippet.Take.AnimationBundle.Video.Intrinsics;
             int videoFrom = animations.FrameRate.RebaseFloor(snippet.StartFrame, video.FrameRate);
             int durationInVideoFrames = animations.FrameRate.RebaseCeiling(snippet.EndFrame, video.FrameRate) - videoFrom;
             // Microseconds of the snippet start in the video. At 30 fps, videoFrom 90 gives 3 s,

@@ -37,47 +37,47 @@ namespace Brilemex
         }
 
         public static void ApplyMocapToClips(CurrentProject project) {
-            int num;
+            int startFrame;
             {
                 TimelineController timeline = project.Model;
                 int number = timeline.In.GetValueOrDefault();
-                num = number;
+                startFrame = number;
             }
-            int num2;
+            int endFrame;
             {
                 // With no Out mark the range runs one frame past Duration. ToLocalFrame clamps to
                 // each clip's cropped end anyway.
                 int end = project.Model.Out ?? project.Model.Duration + 1;
-                num2 = end;
+                endFrame = end;
             }
-            var list1 = new List<SnippetRange>();
-            foreach (var snippet in project.Model.Tracks) {
-                if (snippet.Locked || !snippet.Sampling) continue;
-                // consider only markers within bounds
-                foreach (var marker in snippet.Clips) {
+            var clipRanges = new List<SnippetRange>();
+            foreach (var track in project.Model.Tracks) {
+                if (track.Locked || !track.Sampling) continue;
+                // consider only clips within bounds
+                foreach (var clip in track.Clips) {
                     // Skips clips wholly outside the range. A clip ending exactly on the In frame
                     // is still kept.
-                    if (marker.EndFrame < num || marker.Begin >= num2) continue;
+                    if (clip.EndFrame < startFrame || clip.Begin >= endFrame) continue;
                     // Motion is tracked from the take's video; a take without one has none.
-                    if (marker.Take.AnimationBundle.Video == null) continue;
-                    var num3 = ToLocalFrame(num, marker);
-                    var num4 = ToLocalFrame(num2, marker);
-                    list1.Add(new SnippetRange
+                    if (clip.Take.AnimationBundle.Video == null) continue;
+                    var localStart = ToLocalFrame(startFrame, clip);
+                    var localEnd = ToLocalFrame(endFrame, clip);
+                    clipRanges.Add(new SnippetRange
                     {
-                        Track = marker.Take,
-                        StartFrame = num3,
-                        EndFrame = num4
+                        Take = clip.Take,
+                        StartFrame = localStart,
+                        EndFrame = localEnd
                     });
                 }
             }
-            if (list1.Count == 0) {
+            if (clipRanges.Count == 0) {
                 UI.Notification("There are no clips in the selected part of the timeline.");
                 return;
             }
-            var list2 = new List<SnippetRange>();
+            var takeRanges = new List<SnippetRange>();
             // Clips that play the same take can cover overlapping source frames. Merging them per
             // take means each stretch of the take is cleaned only once.
-            foreach (var group in list1.GroupBy(s => s.Track)) {
+            foreach (var group in clipRanges.GroupBy(s => s.Take)) {
                 var intervalSet = new IntervalSet();
                 // The set is new for each group, so ranges from another take never merge in.
                 intervalSet.ClearSegments();
@@ -87,16 +87,16 @@ namespace Brilemex
                 }
 
                 foreach (var range in intervalSet.Segments) {
-                    list2.Add(new SnippetRange
+                    takeRanges.Add(new SnippetRange
                     {
-                        Track = group.Key,
+                        Take = group.Key,
                         StartFrame = range.From,
                         EndFrame = range.To
                     });
                 }
             }
             // Cleaning runs as a cancellable loading task with progress, not on the current call.
-            project.Layout.StartTask(CreateMocapTask(project, list2));
+            project.Layout.StartTask(CreateMocapTask(project, takeRanges));
         }
 
         private static ILoadingTask CreateMocapTask(CurrentProject project, List<SnippetRange> snippets) {
@@ -106,11 +106,11 @@ namespace Brilemex
         }
 
         public struct SnippetRange {
-            private PlayableTake track;
+            private PlayableTake take;
             private int startFrame;
             private int endFrame;
 
-            public PlayableTake Track { readonly get => track; set => track = value; }
+            public PlayableTake Take { readonly get => take; set => take = value; }
             public int StartFrame { readonly get => startFrame; set => startFrame = value; }
             public int EndFrame { readonly get => endFrame; set => endFrame = value; }
         }
@@ -119,7 +119,7 @@ namespace Brilemex
             var results = new (HumanMotionClip, FootContactSchedule, FacePose)[snippets.Count];
             PerformanceMonitor.LogMessage("Before clean");
             for (var e = 0; e < snippets.Count; e++) {
-                var f = snippets[e];
+                var snippet = snippets[e];
                 var snippetIndex = e;
                 // Maps this clip's 0..1 progress onto the overall bar. Example: with 4 ranges,
                 // clip index 2 at half done reports (2 + 0.5) / 4 = 0.625.
@@ -129,7 +129,7 @@ namespace Brilemex
                 results[e] = (new HumanMotionClip(project.Avatar), new FootContactSchedule(), new FacePose());
                 // Ranges are cleaned one after another. Each result tuple is created before the
                 // import routine runs and is filled in by it.
-                yield return MocapImporter.CreateImportRoutine(f, results[e], snippetProgress, cancellationToken);
+                yield return MocapImporter.CreateImportRoutine(snippet, results[e], snippetProgress, cancellationToken);
             }
             PerformanceMonitor.LogMessage("After clean");
 
@@ -157,13 +157,13 @@ namespace Brilemex
                     // negative durations.
                     if (results[g].Item1.GetDuration() == 0)
                         continue;
-                    foreach (var snippet in project.ProjectData.Timeline.Tracks) {
-                        foreach (var marker in snippet.Clips) {
-                            if (marker.Take != snippets[g].Track)
+                    foreach (var track in project.ProjectData.Timeline.Tracks) {
+                        foreach (var clip in track.Clips) {
+                            if (clip.Take != snippets[g].Take)
                                 continue;
 
                             UndoHistory.RunCommand(
-                                new ReplaceClipStatesCommand(marker));
+                                new ReplaceClipStatesCommand(clip));
                         }
                     }
                 }
@@ -174,17 +174,17 @@ namespace Brilemex
                 for (var g = 0; g < snippets.Count; g++) {
                     if (results[g].Item1.GetDuration() == 0)
                         continue;
-                    var snippet = project.ProjectData.Timeline;
-                    for (var h = 0; h < snippet.Tracks.Count; h++) {
-                        for (var i = 0; i < snippet.Tracks[h].Clips.Count; i++) {
-                            var marker = project.ProjectData.Timeline
+                    var timeline = project.ProjectData.Timeline;
+                    for (var h = 0; h < timeline.Tracks.Count; h++) {
+                        for (var i = 0; i < timeline.Tracks[h].Clips.Count; i++) {
+                            var clip = project.ProjectData.Timeline
                                 .Tracks[h].Clips[i];
-                            if (marker.Take != snippets[g].Track)
+                            if (clip.Take != snippets[g].Take)
                                 continue;
                             // Pose extraction returns a task or null. Tasks are queued on the
                             // layout rather than run inline.
                             var motion = PoseExtractor
-                                .ExtractPoses(marker, BoneGroups.ExtremityEndBones);
+                                .ExtractPoses(clip, BoneGroups.ExtremityEndBones);
                             if (motion == null)
                                 continue;
                             project.Layout.EnqueueTask(motion);
@@ -196,11 +196,11 @@ namespace Brilemex
             yield break;
         }
 
-        static int ToLocalFrame(int a, RuntimeClip clip) {
+        static int ToLocalFrame(int timelineFrame, RuntimeClip clip) {
             // Maps a timeline frame into the clip's take-local frames and clamps it to the cropped
             // span. Example: Begin 100, CroppedStart 20, CroppedEnd 80, timeline frame 150 gives
             // 70; timeline frame 300 gives 80.
-            return Mathf.Clamp(a - clip.Begin + clip.CroppedStart, clip.CroppedStart, clip.CroppedEnd);
+            return Mathf.Clamp(timelineFrame - clip.Begin + clip.CroppedStart, clip.CroppedStart, clip.CroppedEnd);
         }
     }
 }
