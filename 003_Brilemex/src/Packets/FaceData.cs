@@ -101,25 +101,25 @@ namespace Brilemex.Packets
 
         public static ImageChunk Read(BinaryStreamCodec reader)
         {
-            int num = reader.ReadInt32(); // width
-            int num2 = reader.ReadInt32(); // height
+            int width = reader.ReadInt32();
+            int height = reader.ReadInt32();
             // Rejects negative sizes before they reach the byte count, where they would turn into
             // a negative read length.
-            if (num < 0 || num2 < 0)
+            if (width < 0 || height < 0)
             {
                 throw new InvalidDataException("Image chunk dimensions must not be negative.");
             }
             // Computed in long so width * height * 3 cannot wrap before the check; e.g. 640 x 480
             // gives 921,600 bytes of RGB.
-            long size = (long)num2 * num * 3;
+            long size = (long)height * width * 3;
             if (size > int.MaxValue)
             {
                 throw new InvalidDataException("Image chunk dimensions are too large.");
             }
             return new ImageChunk
             {
-                Width = num, // width
-                Height = num2, // height
+                Width = width,
+                Height = height,
                 Pixels = reader.ReadByteArray((int)size), // data
                 Index = reader.ReadInt32(),
             };
