@@ -400,11 +400,11 @@ namespace Brilemex
             // ids are assigned.
             for (int i = Takes.Count - 1; i >= 0; i--)
                 context.IndexTake(Takes[i]);
-            foreach (TimelineTrack section in Timeline.Tracks)
+            foreach (TimelineTrack track in Timeline.Tracks)
             {
-                foreach (RuntimeClip clip in section.Clips)
+                foreach (RuntimeClip clip in track.Clips)
                 {
-                    context.IndexTrack(clip);
+                    context.IndexClip(clip);
                 }
             }
 

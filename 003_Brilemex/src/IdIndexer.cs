@@ -9,7 +9,7 @@ namespace Brilemex {
         private int nextId = 0;
 
         public IReadOnlyDictionary<RuntimeClip, int>
-            TrackIndices => trackIndices;
+            ClipIndices => clipIndices;
         public IReadOnlyDictionary<Brilemex, int>
             BrilemexIndices => brilemexIndices;
         public IReadOnlyDictionary<PlayableTake, int>
@@ -39,18 +39,18 @@ namespace Brilemex {
             );
         }
 
-        public void IndexTrack(
+        public void IndexClip(
             RuntimeClip clip
         ) {
-            if (trackIndices.ContainsKey(clip))
+            if (clipIndices.ContainsKey(clip))
                 return;
 
-            trackIndices.Add(
+            clipIndices.Add(
                 clip, nextId++
             );
         }
 
-        private readonly Dictionary<RuntimeClip, int> trackIndices = new Dictionary<RuntimeClip, int>();
+        private readonly Dictionary<RuntimeClip, int> clipIndices = new Dictionary<RuntimeClip, int>();
         private readonly Dictionary<Brilemex, int> brilemexIndices = new Dictionary<Brilemex, int>();
         private readonly Dictionary<PlayableTake, int> takeIndices = new Dictionary<PlayableTake, int>();
     }

@@ -525,7 +525,7 @@ namespace Brilemex
         {
             Serialization.Clip clip = new Serialization.Clip
             {
-                Id = context.TrackIndices[this],
+                Id = context.ClipIndices[this],
                 Name = _name.Value,
                 CroppedStart = _croppedStart.Value,
                 CroppedEnd = _croppedEnd.Value,
@@ -535,7 +535,7 @@ namespace Brilemex
 
             clip.BrilemexId = _brilemex.Value != null ? context.BrilemexIndices[_brilemex.Value] : null;
             clip.Begin = _begin.Value;
-            clip.GroupIds = _neighborClips.Select(c => context.TrackIndices[c]).ToList();
+            clip.GroupIds = _neighborClips.Select(c => context.ClipIndices[c]).ToList();
             // Clips made by this class are always saved as non-pose clips.
             clip.IsPose = false;
             clip.RestingFaceBlendShapes = _restingFaceBlendShapes.ToArray();
