@@ -11,25 +11,25 @@ namespace Brilemex
         private readonly RuntimeClip _clip;
         private readonly TimelineTrack _trackToPlaceTheClipOn;
 
-        public static IUndoableAction Create(CurrentProject a, RuntimeClip b, int c)
+        public static IUndoableAction Create(CurrentProject project, RuntimeClip clipToPlace, int begin)
         {
-            RuntimeClip clip = b;
+            RuntimeClip clip = clipToPlace;
             var commands = new System.Collections.Generic.List<IUndoableAction>();
             
             // Begin is set before the track search so the overlap checks test the clip at its new
             // position.
             var originalBegin = clip.Begin;
-            clip.Begin = c;
+            clip.Begin = begin;
 
             // Takes the first suitable track in model order, so earlier tracks are filled first.
-            var foundTrack = a.Model.Tracks.FirstOrDefault(t => CanPlaceOnTrack(t, clip));
+            var foundTrack = project.Model.Tracks.FirstOrDefault(t => CanPlaceOnTrack(t, clip));
             clip.Begin = originalBegin;
             if (foundTrack == null)
             {
                 // A new track is created only when no existing track can take the clip.
-                commands.Add(InsertTrackCommand.CreateTrack(a.Model, a.Avatar, out foundTrack));
+                commands.Add(InsertTrackCommand.CreateTrack(project.Model, project.Avatar, out foundTrack));
             }
-            commands.Add(ClipMoveCommand.CreateMoveAt(clip, foundTrack, c));
+            commands.Add(ClipMoveCommand.CreateMoveAt(clip, foundTrack, begin));
             return new PlaceClipCommand(commands, clip, foundTrack);
         }
         
@@ -63,17 +63,17 @@ namespace Brilemex
             }
         }
         
-        public static bool CanPlaceOnTrack(TimelineTrack a, RuntimeClip b)
+        public static bool CanPlaceOnTrack(TimelineTrack track, RuntimeClip clip)
         {
             // Locked or hidden tracks never receive clips.
-            if (a.Locked || !a.Visible)
+            if (track.Locked || !track.Visible)
             {
                 return false;
             }
 
-            foreach (RuntimeClip clipMain in a.Clips)
+            foreach (RuntimeClip placed in track.Clips)
             {
-                if (b.OverlapsWith(clipMain))
+                if (clip.OverlapsWith(placed))
                 {
                     return false;
                 }
