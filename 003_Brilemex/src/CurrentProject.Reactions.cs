@@ -72,12 +72,12 @@ namespace Brilemex
 		}
 
 		private void ActivateSelectedBrilemex() {
-			var lastSelectedMario = ProjectData.SelectedTake?.Brilemex;
+			var shownBrilemex = ProjectData.SelectedTake?.Brilemex;
 			// Falls back from the playback take's brilemex to the retarget target, then the
 			// first instance; with no instances nothing is activated.
-			lastSelectedMario ??= ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
-			foreach (var animeInstance in ProjectData.Brilemexs) {
-				animeInstance.TakeVisualizer.Visuals.gameObject.SetActive(animeInstance == lastSelectedMario);
+			shownBrilemex ??= ProjectData.SelectedBrilemex ?? ProjectData.Brilemexs.FirstOrDefault();
+			foreach (var brilemex in ProjectData.Brilemexs) {
+				brilemex.TakeVisualizer.Visuals.gameObject.SetActive(brilemex == shownBrilemex);
 			}
 		}
 
