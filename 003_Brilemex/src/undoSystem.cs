@@ -84,13 +84,13 @@ namespace Brilemex
             SubActions = new List<ClipMoveCommand>();
             foreach (var track in currentProject.Model.Tracks)
             {
-                foreach (var stepData in track.Clips)
+                foreach (var clip in track.Clips)
                 {
-                    if (stepData.Take == takeToDelete)
+                    if (clip.Take == takeToDelete)
                     {
                         // Removals are captured here, when the command is built, so clips added to
                         // the take afterwards are not removed by Execute.
-                        SubActions.Add(ClipMoveCommand.CreateRemoveFromTrack(stepData, stepData.Track));
+                        SubActions.Add(ClipMoveCommand.CreateRemoveFromTrack(clip, clip.Track));
                     }
                 }
             }
