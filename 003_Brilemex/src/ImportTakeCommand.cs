@@ -13,7 +13,7 @@ namespace Brilemex
     {
         private readonly string _nameOfTake;
         private readonly string _path;
-        private List<PlayableTake> _state;
+        private List<PlayableTake> _importedTakes;
         
         public ImportTakeCommand([NotNull] string path, [NotNull] string nameOfTake = "")
         {
@@ -21,21 +21,21 @@ namespace Brilemex
             _nameOfTake = nameOfTake;
         }
 
-        public void Execute(CurrentProject a)
+        public void Execute(CurrentProject project)
         {
             // Holds the takes created by this import. Undo depends on it being set.
-            _state = a.LoadAnimationsFromFile(_path, _nameOfTake);
+            _importedTakes = project.LoadAnimationsFromFile(_path, _nameOfTake);
         }
 
-        public void Undo(CurrentProject a)
+        public void Undo(CurrentProject project)
         {
-            foreach (PlayableTake state in _state)
+            foreach (PlayableTake take in _importedTakes)
             {
                 // Each take is removed from the project before it is disposed.
-                a.ProjectData.Takes.Remove(state);
-                state.Dispose();
+                project.ProjectData.Takes.Remove(take);
+                take.Dispose();
             }
-            _state = null;
+            _importedTakes = null;
         }
     }
 }
