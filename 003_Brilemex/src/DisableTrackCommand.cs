@@ -23,14 +23,14 @@ namespace Brilemex
             return new DisableTrackCommand(timeline.Tracks.IndexOf(track));
         }
 
-        public void Execute(CurrentProject a)
+        public void Execute(CurrentProject project)
         {
-            a.Model.Tracks[_trackIndex].Visible = false;
+            project.Model.Tracks[_trackIndex].Visible = false;
         }
 
-        public void Undo(CurrentProject a)
+        public void Undo(CurrentProject project)
         {
-            a.Model.Tracks[_trackIndex].Visible = true;
+            project.Model.Tracks[_trackIndex].Visible = true;
         }
     }
 }

@@ -40,11 +40,11 @@ namespace Brilemex
             _trackToPlaceTheClipOn = trackToPlaceTheClipOn;
         }
         
-        public void Execute(CurrentProject a)
+        public void Execute(CurrentProject project)
         {
             for (int i = 0; i < _commands.Length; i++)
             {
-                _commands[i].Execute(a);
+                _commands[i].Execute(project);
             }
             
             // Expands reach tracks only when some reach target has intervals to show.
@@ -54,12 +54,12 @@ namespace Brilemex
             }
         }
 
-        public void Undo(CurrentProject a)
+        public void Undo(CurrentProject project)
         {
             // Runs in reverse so the clip move is undone before the inserted track is removed.
             for (int i = _commands.Length - 1; i >= 0; i--)
             {
-                _commands[i].Undo(a);
+                _commands[i].Undo(project);
             }
         }
         

@@ -22,18 +22,18 @@ namespace Brilemex
 			=> 
 				new TrackToggleAction(p.Tracks.IndexOf(track), !track.Sampling);
 		
-		public void Execute(CurrentProject p)
+		public void Execute(CurrentProject project)
 		{
 			// The track is found again by its stored index, so the track order must not change
 			// between Execute and Undo.
-			p.Model.Tracks[TargetTrack].Sampling = Enabled;
-			p.Timeline.SeekCurrentNoAdvance();
+			project.Model.Tracks[TargetTrack].Sampling = Enabled;
+			project.Timeline.SeekCurrentNoAdvance();
 		}
 		
-		public void Undo(CurrentProject p)
+		public void Undo(CurrentProject project)
 		{
-			p.Model.Tracks[TargetTrack].Sampling = !Enabled;
-			p.Timeline.SeekCurrentNoAdvance();
+			project.Model.Tracks[TargetTrack].Sampling = !Enabled;
+			project.Timeline.SeekCurrentNoAdvance();
 		}
 	}
 }
