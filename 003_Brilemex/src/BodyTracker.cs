@@ -224,7 +224,7 @@ namespace Brilemex
                         Index = GetClipElapsedTime(analysis.FrameIndex, ref videoReader),
                     }.Write(stream);
 
-                    SendAllSamJob50Frames(stream, analysis.Detection);
+                    WriteDetectionBox(stream, analysis.Detection);
                     stream.Flush();
                     analyzeStopwatch.Stop();
 
@@ -348,15 +348,15 @@ namespace Brilemex
         /// A detection goes out as a presence flag followed by a corner box: x1, y1, x2, y2. With
         /// no person in the frame, only false is sent.
         /// </summary>
-        static void SendAllSamJob50Frames(BinaryStreamCodec stream, Detector.Detection? detection)
+        static void WriteDetectionBox(BinaryStreamCodec stream, Detector.Detection? detection)
         {
             stream.WriteBool(detection.HasValue);
             if (!detection.HasValue) return;
-            var t = detection.Value;
-            stream.WriteSingle(t.X);
-            stream.WriteSingle(t.Y);
-            stream.WriteSingle(t.X + t.Width);
-            stream.WriteSingle(t.Y + t.Height);
+            var box = detection.Value;
+            stream.WriteSingle(box.X);
+            stream.WriteSingle(box.Y);
+            stream.WriteSingle(box.X + box.Width);
+            stream.WriteSingle(box.Y + box.Height);
         }
 
         internal static bool IsValidRoot(string root)
