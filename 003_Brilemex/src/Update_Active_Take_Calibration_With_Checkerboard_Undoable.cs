@@ -61,25 +61,25 @@ namespace Brilemex
         {
             // Captures the take's current calibration as the old state, so this factory must be
             // called before the take is changed.
-            var tt = take.AnimationBundle.Video;
+            var video = take.AnimationBundle.Video;
 
-            return new CalibrationUpdateCommand(take, tt.Intrinsics,
-                tt.Extrinsics,
-                tt.CalibrationStatus, take.CalibrationReference, newIntrinsics, newExtrinsics, newCalibrationStatus, take);
+            return new CalibrationUpdateCommand(take, video.Intrinsics,
+                video.Extrinsics,
+                video.CalibrationStatus, take.CalibrationReference, newIntrinsics, newExtrinsics, newCalibrationStatus, take);
         }
 
         public static CalibrationUpdateCommand FromCameraAndReference(PlayableTake take, PlayableTake newCalibrationReference)
         {
-            var tt = take.AnimationBundle.Video;
+            var video = take.AnimationBundle.Video;
 
             // Old and new lens, position and status are the same values, so only the calibration
             // reference changes and Undo restores just that.
-            return new CalibrationUpdateCommand(take, tt.Intrinsics,
-                tt.Extrinsics,
-                tt.CalibrationStatus, take.CalibrationReference,
-                tt.Intrinsics,
-                tt.Extrinsics,
-                tt.CalibrationStatus, newCalibrationReference);
+            return new CalibrationUpdateCommand(take, video.Intrinsics,
+                video.Extrinsics,
+                video.CalibrationStatus, take.CalibrationReference,
+                video.Intrinsics,
+                video.Extrinsics,
+                video.CalibrationStatus, newCalibrationReference);
         }
 
         public void Execute(CurrentProject project)
