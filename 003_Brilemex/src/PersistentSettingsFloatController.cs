@@ -65,7 +65,7 @@ namespace Brilemex
         private void UpdatedSettings()
         {
             inputField.text = FloatSetting.Value.ToString(CultureInfo.CurrentUICulture);
-            inputField.interactable = !FloatSetting.IsLocked6;
+            inputField.interactable = !FloatSetting.IsLocked;
         }
         
         private void OnInputFieldEndEdit(string change)

@@ -171,19 +171,19 @@ public static class Settings
 		public event System.Action Changed;
 
 		[NotNull]
-		public SettingSection Section3 => section;
+		public SettingSection Section => section;
 		[NotNull]
 		public string Key3 => key;
-		string ISetting.Section => Section3.ToString();
+		string ISetting.Section => Section.ToString();
 		string ISetting.Key => Key3;
 		bool ISetting.IsLocked => IsLocked;
-		bool ISetting.IsDefault => IsDefault3;
-		public bool IsLocked => Store.IsLocked2(Key3);
+		bool ISetting.IsDefault => IsDefault;
+		public bool IsLocked => Store.IsLocked(Key3);
 		/// <summary>
 		/// A stored value equal to the effective default still counts as default. The effective
 		/// default is the supplied default when it parses, otherwise the factory default.
 		/// </summary>
-		public bool IsDefault3 => !Store.HasStoredValue(Key3) || refValue.Value == EffectiveDefault();
+		public bool IsDefault => !Store.HasStoredValue(Key3) || refValue.Value == EffectiveDefault();
 
 		public bool Value
 		{
@@ -192,7 +192,7 @@ public static class Settings
 			// the store's change callback.
 			set
 			{
-				if (Store.IsLocked2(Key3))
+				if (Store.IsLocked(Key3))
 					return;
 				// bool.ToString writes "True"/"False"; bool.TryParse reads these back
 				// case-insensitively.
@@ -266,7 +266,7 @@ public static class Settings
 		public string Key { get; }
 		string ISetting.Section => Section.ToString();
 
-		public bool IsLocked => Store.IsLocked2(Key);
+		public bool IsLocked => Store.IsLocked(Key);
 		public bool IsDefault => !Store.HasStoredValue(Key) || System.Collections.Generic.EqualityComparer<T>.Default.Equals(refValue.Value, EffectiveDefault());
 
 		public T Value
@@ -274,7 +274,7 @@ public static class Settings
 			get => refValue.Value;
 			set
 			{
-				if (Store.IsLocked2(Key))
+				if (Store.IsLocked(Key))
 					return;
 				Store.SetValue(Key, SerializeEnum(value));
 			}
@@ -407,32 +407,32 @@ public static class Settings
 		public event System.Action Changed;
 
 		[NotNull]
-		public SettingSection Section5 => section;
+		public SettingSection Section => section;
 		[NotNull]
-		public string Key5 => key;
-		string ISetting.Section => Section5.ToString();
-		string ISetting.Key => Key5;
-		bool ISetting.IsLocked => IsLocked6;
-		bool ISetting.IsDefault => IsDefault5;
-		public bool IsLocked6 => Store.IsLocked2(Key5);
-		public bool IsDefault5 => !Store.HasStoredValue(Key5) || refValue.Value == EffectiveDefault();
+		public string Key => key;
+		string ISetting.Section => Section.ToString();
+		string ISetting.Key => Key;
+		bool ISetting.IsLocked => IsLocked;
+		bool ISetting.IsDefault => IsDefault;
+		public bool IsLocked => Store.IsLocked(Key);
+		public bool IsDefault => !Store.HasStoredValue(Key) || refValue.Value == EffectiveDefault();
 
 		public float Value
 		{
 			get => refValue.Value;
 			set
 			{
-				if (Store.IsLocked2(Key5))
+				if (Store.IsLocked(Key))
 					return;
 				// The invariant culture keeps the file readable across locales; this must stay
 				// paired with TryParseFloat.
-				Store.SetValue(Key5, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Store.SetValue(Key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
 		public void Reset()
 		{
-			Store.ResetValue(Key5);
+			Store.ResetValue(Key);
 		}
 
 		public static implicit operator float(FloatSetting setting) => setting.Value;
@@ -445,7 +445,7 @@ public static class Settings
 
 		private float EffectiveDefault()
 		{
-			string value = Store.GetDefaultValue(Key5);
+			string value = Store.GetDefaultValue(Key);
 			if (value != null && TryParseFloat(value, out float parsed))
 				return parsed;
 			return factoryDefault;
@@ -462,7 +462,7 @@ public static class Settings
 		/// </summary>
 		private void Recompute()
 		{
-			string value = Store.GetRawValue(Key5);
+			string value = Store.GetRawValue(Key);
 			if (value != null && TryParseFloat(value, out float result))
 			{
 				refValue.Value = result;
@@ -470,7 +470,7 @@ public static class Settings
 			else
 			{
 				if (value != null)
-					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key5}' = '{value}' did not parse; using factory default.");
+					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key}' = '{value}' did not parse; using factory default.");
 				refValue.Value = factoryDefault;
 			}
 		}
@@ -497,30 +497,30 @@ public static class Settings
 		public event System.Action Changed;
 
 		[NotNull]
-		public SettingSection Section4 => section;
+		public SettingSection Section => section;
 		[NotNull]
-		public string Key4 => key;
-		string ISetting.Section => Section4.ToString();
-		string ISetting.Key => Key4;
-		bool ISetting.IsLocked => IsLocked5;
-		bool ISetting.IsDefault => IsDefault4;
-		public bool IsLocked5 => Store.IsLocked2(Key4);
-		public bool IsDefault4 => !Store.HasStoredValue(Key4) || refValue.Value == EffectiveDefault();
+		public string Key => key;
+		string ISetting.Section => Section.ToString();
+		string ISetting.Key => Key;
+		bool ISetting.IsLocked => IsLocked;
+		bool ISetting.IsDefault => IsDefault;
+		public bool IsLocked => Store.IsLocked(Key);
+		public bool IsDefault => !Store.HasStoredValue(Key) || refValue.Value == EffectiveDefault();
 
 		public int Value
 		{
 			get => refValue.Value;
 			set
 			{
-				if (Store.IsLocked2(Key4))
+				if (Store.IsLocked(Key))
 					return;
-				Store.SetValue(Key4, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Store.SetValue(Key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 
 		public void Reset()
 		{
-			Store.ResetValue(Key4);
+			Store.ResetValue(Key);
 		}
 
 		public static implicit operator int(IntSetting setting) => setting.Value;
@@ -533,7 +533,7 @@ public static class Settings
 
 		private int EffectiveDefault()
 		{
-			string value = Store.GetDefaultValue(Key4);
+			string value = Store.GetDefaultValue(Key);
 			if (value != null && TryParseInt(value, out int parsed))
 				return parsed;
 			return factoryDefault;
@@ -547,7 +547,7 @@ public static class Settings
 
 		private void Recompute()
 		{
-			string value = Store.GetRawValue(Key4);
+			string value = Store.GetRawValue(Key);
 			if (value != null && TryParseInt(value, out int result))
 			{
 				refValue.Value = result;
@@ -555,7 +555,7 @@ public static class Settings
 			else
 			{
 				if (value != null)
-					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key4}' = '{value}' did not parse; using factory default.");
+					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key}' = '{value}' did not parse; using factory default.");
 				refValue.Value = factoryDefault;
 			}
 		}
@@ -645,7 +645,7 @@ public static class Settings
 		}
 
 		[Pure]
-		public bool IsLocked2(string key)
+		public bool IsLocked(string key)
 		{
 			return lockedValues.ContainsKey(key);
 		}
@@ -892,30 +892,30 @@ public static class Settings
 		public event System.Action Changed;
 
 		[NotNull]
-		public SettingSection Section2 => section;
+		public SettingSection Section => section;
 		[NotNull]
-		public string Key2 => key;
-		string ISetting.Section => Section2.ToString();
-		string ISetting.Key => Key2;
-		bool ISetting.IsLocked => IsLocked3;
-		bool ISetting.IsDefault => IsDefault2;
-		public bool IsLocked3 => Store.IsLocked2(Key2);
-		public bool IsDefault2 => !Store.HasStoredValue(Key2) || refValue.Value == EffectiveDefault();
+		public string Key => key;
+		string ISetting.Section => Section.ToString();
+		string ISetting.Key => Key;
+		bool ISetting.IsLocked => IsLocked;
+		bool ISetting.IsDefault => IsDefault;
+		public bool IsLocked => Store.IsLocked(Key);
+		public bool IsDefault => !Store.HasStoredValue(Key) || refValue.Value == EffectiveDefault();
 
 		public string Value
 		{
 			get => refValue.Value;
 			set
 			{
-				if (Store.IsLocked2(Key2))
+				if (Store.IsLocked(Key))
 					return;
-				Store.SetValue(Key2, Quote(value));
+				Store.SetValue(Key, Quote(value));
 			}
 		}
 
 		public void Reset()
 		{
-			Store.ResetValue(Key2);
+			Store.ResetValue(Key);
 		}
 
 		public static implicit operator string(StringSetting setting) => setting.Value;
@@ -923,7 +923,7 @@ public static class Settings
 		[Pure]
 		private string EffectiveDefault()
 		{
-			string value = Store.GetDefaultValue(Key2);
+			string value = Store.GetDefaultValue(Key);
 			return value != null && TryUnquote(value, out string? deserialized)
 				? deserialized
 				: factoryDefault;
@@ -941,7 +941,7 @@ public static class Settings
 		/// </summary>
 		private void Recompute()
 		{
-			string value = Store.GetRawValue(Key2);
+			string value = Store.GetRawValue(Key);
 			if (value != null && TryUnquote(value, out string result))
 			{
 				refValue.Value = result;
@@ -949,7 +949,7 @@ public static class Settings
 			else
 			{
 				if (value != null)
-					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key2}' = '{value}' did not parse; using factory default.");
+					UnityEngine.Debug.LogWarning($"PersistentSettings: '{Key}' = '{value}' did not parse; using factory default.");
 				refValue.Value = factoryDefault;
 			}
 		}
