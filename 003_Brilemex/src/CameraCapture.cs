@@ -587,9 +587,9 @@ public sealed unsafe class CameraCapture : IDisposable {
       if(brilemex != null) {
         if((bool) Settings.SmoothBody) {
           var bodyScale = BodyProportionFilter.EstimateBodyScale(skeleton);
-          // One filter per landmark index, created for 42 entries, so skeleton.Count3 must not
+          // One filter per landmark index, created for 42 entries, so skeleton.Count must not
           // exceed 42.
-          for(int i = 0; i < skeleton.Count3; i++) {
+          for(int i = 0; i < skeleton.Count; i++) {
             skeleton[i] = this._cameraSmoothingFilters[i].Filter(skeleton[i], bodyScale, Time.unscaledTime);
           }
         }

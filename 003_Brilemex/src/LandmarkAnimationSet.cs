@@ -55,8 +55,8 @@ namespace Brilemex
         public void AddFrame(
             float time, Skeleton skeleton)
         {
-            // Indexes Curves by landmark, so skeleton.Count3 must not exceed 42 or this throws.
-            for (int i = 0; i < skeleton.Count3; i++)
+            // Indexes Curves by landmark, so skeleton.Count must not exceed 42 or this throws.
+            for (int i = 0; i < skeleton.Count; i++)
             {
                 Curves[i]
                     .AddKey(time, skeleton[i]);
@@ -132,7 +132,7 @@ namespace Brilemex
 
                 // Each frame adds one key at its time to the X, Y, Z and visibility curves, so all
                 // four curves of a landmark share key times.
-                for (int j = 0; j < skeleton.Count3; j++)
+                for (int j = 0; j < skeleton.Count; j++)
                 {
                     Landmark landmark =
                         skeleton[j];

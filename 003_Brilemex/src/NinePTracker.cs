@@ -49,7 +49,7 @@ namespace Brilemex
 
         public BodyProportionFilter(Timebase frameRate)
         {
-            // There is one filter per joint slot, so body.Count3 must not go above 42.
+            // There is one filter per joint slot, so body.Count must not go above 42.
             _jointFilters = new JointFilter[42];
             for (int i = 0; i < _jointFilters.Length; i++)
             {
@@ -73,7 +73,7 @@ namespace Brilemex
             
             float scale = EstimateBodyScale(body);
 
-            for (int i = 0; i < body.Count3; i++)
+            for (int i = 0; i < body.Count; i++)
             {
                 body[i] = _jointFilters[i].Filter(body[i], scale, beta);
             }

@@ -169,7 +169,7 @@ namespace Brilemex
         {
             Settings.FloatSetting threshold = Settings.MinimumLandmarkVisibilityForHumanBasedCalibration;
 
-            for (int i = 0; i < pose.Count3; i++)
+            for (int i = 0; i < pose.Count; i++)
             {
                 // Only visibility is zeroed; the position is kept.
                 if (pose[i].Visibility < (float)threshold)
@@ -185,7 +185,7 @@ namespace Brilemex
             // to 639.
             const double border = 1d;
 
-            for (int i = 0; i < pose2d.Count3; i++)
+            for (int i = 0; i < pose2d.Count; i++)
             {
                 if (pose2d[i].X < 0f
                     || pose2d[i].X > calibration.Width - border

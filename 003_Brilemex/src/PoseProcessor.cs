@@ -20,7 +20,7 @@ namespace Brilemex
                 for (int lPersonIndex = 0; lPersonIndex < track.KeyframeView.Count; lPersonIndex++)
                 {
                     (int, Skeleton) lKeyframe = track.KeyframeView[lPersonIndex];
-                    for (int lIndex = 0; lIndex < track.KeyframeView[lPersonIndex].Item2.Count3; lIndex++)
+                    for (int lIndex = 0; lIndex < track.KeyframeView[lPersonIndex].Item2.Count; lIndex++)
                     {
                         // Landmarks are stored negated relative to the camera space that
                         // LensProjection expects. The hidden landmark keeps its stored position.

@@ -198,13 +198,13 @@ namespace Brilemex {
 
         private static Skeleton PoseFromVectors(Vector4[] vectors) {
             var pose = default(Skeleton);
-            for (var i = 0; i < pose.Count3; i++) pose[i] = new Landmark(vectors[i]);
+            for (var i = 0; i < pose.Count; i++) pose[i] = new Landmark(vectors[i]);
             return pose;
         }
 
         private static Skeleton InterpolatePoses((int, Skeleton) from, (int, Skeleton) to, int frame) {
             var pose = default(Skeleton);
-            for (var i = 0; i < pose.Count3; i++) {
+            for (var i = 0; i < pose.Count; i++) {
                 var t = Mathf.InverseLerp(from.Item1, to.Item1, frame);
                 pose[i] = Landmark.Interpolate(from.Item2[i], to.Item2[i], t);
             }
@@ -216,8 +216,8 @@ namespace Brilemex {
         /// The w component carries visibility next to the x, y, z position.
         /// </summary>
         private static Vector4[] PoseToVectors(Skeleton pose) {
-            var result = new Vector4[pose.Count3];
-            for (var i = 0; i < pose.Count3; i++) result[i] = new Vector4(pose[i].Position.x, pose[i].Position.y, pose[i].Position.z, pose[i].Visibility);
+            var result = new Vector4[pose.Count];
+            for (var i = 0; i < pose.Count; i++) result[i] = new Vector4(pose[i].Position.x, pose[i].Position.y, pose[i].Position.z, pose[i].Visibility);
             return result;
         }
     }

@@ -164,11 +164,11 @@ namespace Brilemex {
         /// <summary>
         /// Always equals BoneCount, the length of Names and Parents.
         /// </summary>
-        public readonly int Count3 => BoneCount;
+        public readonly int Count => BoneCount;
 
         public readonly IReadOnlyList<int> ToeTips => ToeTipIndices;
 
-        readonly int IItemList.Count => Count3;
+        readonly int IItemList.Count => Count;
 
         readonly IReadOnlyList<int> IHumanoidSkeleton.JointsTouchingGroundInTPose => ToeTipIndices;
 
@@ -469,7 +469,7 @@ namespace Brilemex {
         /// zero visibility everywhere and returns false.
         /// </summary>
         public readonly bool ContainsPerson() {
-            for (int i = 0; i < Count3; i++) {
+            for (int i = 0; i < Count; i++) {
                 if (this[i].Visibility > 0f) {
                     return true;
                 }
@@ -533,7 +533,7 @@ namespace Brilemex {
         /// unchanged. Visibility is kept.
         /// </summary>
         static Skeleton FlipVertically(Skeleton a) {
-            for (var i = 0; i < a.Count3; i++) {
+            for (var i = 0; i < a.Count; i++) {
                 a[i] = new Landmark(new Vector3(a[i].Position.x, -a[i].Position.y, a[i].Position.z), a[i].Visibility);
             }
             return a;
@@ -575,7 +575,7 @@ namespace Brilemex {
         /// lowest keypoints (toe2 and toe3 at y = 0.025) down to -0.0088.
         /// </summary>
         public static Skeleton operator +(Skeleton b, Vector3 v) {
-            for (int i = 0; i < b.Count3; i++) {
+            for (int i = 0; i < b.Count; i++) {
                 b[i] = new Landmark(b[i].Position + v, b[i].Visibility);
             }
             return b;
@@ -588,13 +588,13 @@ namespace Brilemex {
 
         /// <summary>
         /// Scans all 42 keypoints whatever their visibility, so untracked points with stale or zero
-        /// positions still count. The result is never positive infinity, because Count3 is always
+        /// positions still count. The result is never positive infinity, because Count is always
         /// 42. For Default it is 0.025, from the toe2 and toe3 points.
         /// </summary>
         public float LowestHeight() {
             float min = float.PositiveInfinity;
 
-            for (int i = 0; i < Count3; i++) {
+            for (int i = 0; i < Count; i++) {
                 float y = this[i].Position.y;
                 if (y < min) {
                     min = y;

@@ -129,8 +129,8 @@ namespace Brilemex
 		{
 			Skeleton pose = default(Skeleton);
 			
-			// Only the first Count3 landmarks are read, each with confidence 1.
-			for(int i = 0; i < pose.Count3; i++)
+			// Only the first Count landmarks are read, each with confidence 1.
+			for(int i = 0; i < pose.Count; i++)
 			{
 				pose[i] = new Landmark(Bones[i].transform.position, 1f);
 			}

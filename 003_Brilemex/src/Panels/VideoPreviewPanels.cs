@@ -426,7 +426,7 @@ namespace Brilemex.Panels {
 					// Any other mocap value, including null, clears the overlay instead of leaving
 					// stale points.
 					if (owner.playback.VideoMocap is Skeleton skeleton) {
-						for (Int32 i = 0; i < skeleton.Count3; i++) {
+						for (Int32 i = 0; i < skeleton.Count; i++) {
 							// Each landmark is replaced in the skeleton itself. X and Y are
 							// divided by the video's display size and Z and Visibility are copied
 							// unchanged, so a reading taken after this sees the divided values.
