@@ -26,12 +26,8 @@ namespace Brilemex
         /// </summary>
         private Task<int> frameCount;
         private readonly Timebase frameRate;
+        private readonly int height;
         private readonly int width;
-        /// <summary>
-        /// Despite the names, depth holds the output width and width holds the output height;
-        /// Width2 and Height2 map them back.
-        /// </summary>
-        private readonly int depth;
 
         /// <summary>
         /// Initializes a new instance of the VideoReader class
@@ -58,35 +54,35 @@ namespace Brilemex
             switch(transformation)
             {
                 case VideoTransformation.None:
-                    depth = originalWidth;
+                    width = originalWidth;
                     trasnformationArg = "";
                     break;
                 case VideoTransformation.Rotate90:
-                    depth = originalHeight;
+                    width = originalHeight;
                     trasnformationArg = "transpose=clock";
                     break;
                 case VideoTransformation.Rotate270:
-                    depth = originalHeight;
+                    width = originalHeight;
                     trasnformationArg = "transpose=cclock";
                     break;
                 case VideoTransformation.FlipX:
-                    depth = originalWidth;
+                    width = originalWidth;
                     trasnformationArg = "hflip";
                     break;
                 case VideoTransformation.FlipY:
-                    depth = originalWidth;
+                    width = originalWidth;
                     trasnformationArg = "vflip";
                     break;
                 case VideoTransformation.Rotate180:
-                    depth = originalWidth;
+                    width = originalWidth;
                     trasnformationArg = "hflip,vflip";
                     break;
                 case VideoTransformation.Rotate90FlipY:
-                    depth = originalHeight;
+                    width = originalHeight;
                     trasnformationArg = "transpose=clock_flip";
                     break;
                 case VideoTransformation.Rotate90FlipX:
-                    depth = originalHeight;
+                    width = originalHeight;
                     trasnformationArg = "transpose=cclock_flip";
                     break;
                 default:
@@ -98,28 +94,28 @@ namespace Brilemex
             switch(transformation)
             {
                 case VideoTransformation.None:
-                    width = originalHeight;
+                    height = originalHeight;
                     break;
                 case VideoTransformation.Rotate90:
-                    width = originalWidth;
+                    height = originalWidth;
                     break;
                 case VideoTransformation.Rotate270:
-                    width = originalWidth;
+                    height = originalWidth;
                     break;
                 case VideoTransformation.FlipX:
-                    width = originalHeight;
+                    height = originalHeight;
                     break;
                 case VideoTransformation.FlipY:
-                    width = originalHeight;
+                    height = originalHeight;
                     break;
                 case VideoTransformation.Rotate180:
-                    width = originalHeight;
+                    height = originalHeight;
                     break;
                 case VideoTransformation.Rotate90FlipY:
-                    width = originalWidth;
+                    height = originalWidth;
                     break;
                 case VideoTransformation.Rotate90FlipX:
-                    width = originalWidth;
+                    height = originalWidth;
                     break;
                 default:
                     throw new UnreachableCodeException();
@@ -184,12 +180,12 @@ namespace Brilemex
         /// <summary>
         /// Gets the width of the video in pixels
         /// </summary>
-        public int Width2 => depth;
+        public int Width2 => width;
 
         /// <summary>
         /// Gets the height of the video in pixels
         /// </summary>
-        public int Height2 => width;
+        public int Height2 => height;
 
         Timebase IVideoReader.FrameRate => FrameRate2;
 
