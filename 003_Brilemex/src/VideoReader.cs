@@ -50,40 +50,40 @@ namespace Brilemex
 
             // Besides choosing the FFmpeg filter, this switch sets the output width: transposing
             // filters swap the source axes, flips keep them.
-            string trasnformationArg;
+            string transformationArg;
             switch(transformation)
             {
                 case VideoTransformation.None:
                     width = originalWidth;
-                    trasnformationArg = "";
+                    transformationArg = "";
                     break;
                 case VideoTransformation.Rotate90:
                     width = originalHeight;
-                    trasnformationArg = "transpose=clock";
+                    transformationArg = "transpose=clock";
                     break;
                 case VideoTransformation.Rotate270:
                     width = originalHeight;
-                    trasnformationArg = "transpose=cclock";
+                    transformationArg = "transpose=cclock";
                     break;
                 case VideoTransformation.FlipX:
                     width = originalWidth;
-                    trasnformationArg = "hflip";
+                    transformationArg = "hflip";
                     break;
                 case VideoTransformation.FlipY:
                     width = originalWidth;
-                    trasnformationArg = "vflip";
+                    transformationArg = "vflip";
                     break;
                 case VideoTransformation.Rotate180:
                     width = originalWidth;
-                    trasnformationArg = "hflip,vflip";
+                    transformationArg = "hflip,vflip";
                     break;
                 case VideoTransformation.Rotate90FlipY:
                     width = originalHeight;
-                    trasnformationArg = "transpose=clock_flip";
+                    transformationArg = "transpose=clock_flip";
                     break;
                 case VideoTransformation.Rotate90FlipX:
                     width = originalHeight;
-                    trasnformationArg = "transpose=cclock_flip";
+                    transformationArg = "transpose=cclock_flip";
                     break;
                 default:
                     throw new UnreachableCodeException();
@@ -148,10 +148,10 @@ namespace Brilemex
             processStartInfo.ArgumentList.Add(videoPath);
 
             // An empty argument means no filter, so -vf is left out entirely.
-            if (trasnformationArg != "")
+            if (transformationArg != "")
             {
                 processStartInfo.ArgumentList.Add("-vf");
-                processStartInfo.ArgumentList.Add(trasnformationArg);
+                processStartInfo.ArgumentList.Add(transformationArg);
             }
 
             processStartInfo.ArgumentList.Add("-f");
