@@ -118,7 +118,7 @@ namespace Brilemex
                 }
             },
         };
-        public static readonly IHotkeySection Current2 = new IHotkeySection()
+        public static readonly IHotkeySection hkDeleteTake = new IHotkeySection()
         {
             name = "Delete Take",
             category = HotkeyCategory.Take,
@@ -693,7 +693,7 @@ namespace Brilemex
         public static IReadOnlyList<IHotkeySection> hotkeys => _hotkeys ??= new List<IHotkeySection>
         {
             hkMultSelect,
-            Current2,
+            hkDeleteTake,
             hkExport,
             hkNewProject,
             hkLoadProject,

@@ -79,7 +79,7 @@ namespace Brilemex
 			var targetTake = cp.ProjectData.SelectedTake;
 			if (targetTake == null)
 				return;
-			if (!InputHandlers.Current2.GetAnyKeyDown())
+			if (!InputHandlers.hkDeleteTake.GetAnyKeyDown())
 				return;
 			// Deletion goes through the undo history so it can be reverted.
 			UndoHistory.RunCommand(new DeleteTakeCommand(cp, targetTake));
