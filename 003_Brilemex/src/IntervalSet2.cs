@@ -26,14 +26,14 @@ namespace Brilemex
         private readonly List<IndexRange> _intervals;
         
 
-        public int Count2 => _intervals.Count;
+        public int Count => _intervals.Count;
 
 
         [NotNull]
         public IReadOnlyList<IndexRange> 
             Intervals2 => _intervals;
 
-        int IIntervalSet.Count => Count2;
+        int IIntervalSet.Count => Count;
 
         IReadOnlyList<IndexRange> IIntervalSet.Intervals => Intervals2;
 
