@@ -252,8 +252,6 @@ namespace Brilemex
         public static Matrix3x4 FromCamera(UnityEngine.Camera camera)
         {
             var focalLengthMm = camera.focalLength / 1000f;
-            var verticalViewRadians =
-                UnityEngine.Camera.VerticalToHorizontalFieldOfView(camera.focalLength, camera.aspect) / 1000f;
 
             // Pixel count divided by sensor size, with the sensor size divided by 1000.
             var focalLengthX = camera.pixelWidth / (camera.sensorSize.x / 1000.0f);
