@@ -230,10 +230,9 @@ namespace Brilemex
                 var texture = new SerializableTexture2D();
                 // One byte per element, so the count is limited only by the remaining bytes.
                 ulong length = ReadCount(reader, 1);
-                texture.Bytes = new byte[length];
-                // Reads straight from the base stream for the pixel bytes. Height then Width
-                // follow immediately after them.
-                reader.BaseStream.Read(texture.Bytes, 0, (int)length);
+                // ReadBytes keeps reading until the count is filled, so the pixel bytes are read in
+                // full. Height then Width follow immediately after them.
+                texture.Bytes = reader.ReadBytes((int)length);
                 texture.Height = reader.ReadInt32();
                 texture.Width = reader.ReadInt32();
                 return texture;
