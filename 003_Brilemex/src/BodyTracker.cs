@@ -134,10 +134,10 @@ namespace Brilemex
 
                 double focalLength = (double)intrinsics.Cell00;
                 // The focal length only counts as known when it is between 0.2 and 20 times
-                // Width2. For a width of 1920 that means a value strictly between 384 and 38400.
+                // Width. For a width of 1920 that means a value strictly between 384 and 38400.
                 // Outside that range only the false flag goes out, with no matrix after it.
-                bool intrinsicsKnown = focalLength > 0.2 * videoReader.Width2
-                                    && focalLength < 20.0 * videoReader.Width2;
+                bool intrinsicsKnown = focalLength > 0.2 * videoReader.Width
+                                    && focalLength < 20.0 * videoReader.Width;
                 stream.WriteBool(intrinsicsKnown);
                 if (intrinsicsKnown)
                 {
@@ -159,7 +159,7 @@ namespace Brilemex
                 // The divisor is clamped at 1e-6 so that a zero frame duration cannot produce
                 // infinity.
                 double framesPerSecond =
-                    1.0 / Math.Max(1e-6, (double)videoReader.FrameRate2.FramesToSeconds(1));
+                    1.0 / Math.Max(1e-6, (double)videoReader.FrameRate.FramesToSeconds(1));
                 // The stride is how many source frames fall on each tracked frame at 15 fps. At 30
                 // fps it is floor(2.01) = 2, and at 29.97 it is floor(1.998 + 0.01) = 2. The 0.01
                 // keeps rates slightly under a multiple from being rounded down.
@@ -215,11 +215,11 @@ namespace Brilemex
                     stream.WriteBool(true); // DO SEND PART2? -> YES
                     new ImageChunk()
                     {
-                        // Height is filled from Width2 and Width from Height2. The reader on the
+                        // Height is filled from Width and Width from Height. The reader on the
                         // Python side depends on this order, so keep it as it is unless both sides
                         // change together.
-                        Height = videoReader.Width2,
-                        Width = videoReader.Height2,
+                        Height = videoReader.Width,
+                        Width = videoReader.Height,
                         Pixels = analysis.Pixels,
                         Index = GetClipElapsedTime(analysis.FrameIndex, ref videoReader),
                     }.Write(stream);
@@ -366,7 +366,7 @@ namespace Brilemex
         /// The result is the frame's time in whole milliseconds. At 30 fps, frame 3 comes to 100.
         /// </summary>
         static int GetClipElapsedTime(int frameIndex, ref VideoReader videoFrameReader)
-            => Mathf.RoundToInt((float)(videoFrameReader.FrameRate2.FramesToSeconds(frameIndex) * 1000));
+            => Mathf.RoundToInt((float)(videoFrameReader.FrameRate.FramesToSeconds(frameIndex) * 1000));
 
         static void SendMissingFrames(int frameIndex, ref int nextIndex, BinaryStreamCodec stream, ref VideoReader videoReader)
         {

@@ -29,7 +29,7 @@ namespace Brilemex
             byte[] pixels = reader.ReadFrame();
             // Counts as a person only when more than one pose pair is sampled, so zero or one pair
             // returns false.
-            return tracker.SamplePosePairs(reader.Width2, reader.Height2, pixels).Length > 1;
+            return tracker.SamplePosePairs(reader.Width, reader.Height, pixels).Length > 1;
         }
 
         public static CameraExtrinsics CreateDefaultExtrinsics()

@@ -48,8 +48,8 @@ namespace Brilemex
                         cancellation.ThrowIfCancellationRequested();
                         // The order must be size, width, height, then pixels, which is the layout
                         // the helper reads.
-                        writer.WriteInt32(video.Width2);
-                        writer.WriteInt32(video.Height2);
+                        writer.WriteInt32(video.Width);
+                        writer.WriteInt32(video.Height);
                         writer.WriteBytes(pixels, 0);
                         writer.Flush();
                     }

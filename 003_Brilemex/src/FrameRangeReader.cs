@@ -38,14 +38,14 @@ namespace Brilemex
         /// <summary>
         /// The frame rate of the wrapped reader.
         /// </summary>
-        public Timebase FrameRate3 => reader.FrameRate2;
+        public Timebase FrameRate3 => reader.FrameRate;
 
         /// <summary>
         /// Width and height are taken from the wrapped reader.
         /// </summary>
-        public int Width3 => reader.Width2;
+        public int Width3 => reader.Width;
 
-        public int Height3 => reader.Height2;
+        public int Height3 => reader.Height;
 
         Timebase IVideoReader.FrameRate => FrameRate3;
 

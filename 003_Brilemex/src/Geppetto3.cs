@@ -87,8 +87,8 @@ namespace Brilemex {
             CancellationToken cancellationToken) {
             cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
 
-            int width = videoReader.Width2;
-            int height = videoReader.Height2;
+            int width = videoReader.Width;
+            int height = videoReader.Height;
             // The pool caps how many detection frames are out at once; each taken buffer must come
             // back through ReturnBuffer or the reader blocks on Take.
             for (int i = 0; i < preparedFrameCount; i++) {

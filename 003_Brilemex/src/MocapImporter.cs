@@ -122,7 +122,7 @@ namespace Brilemex
             using (BlendfaceSession session = new BlendfaceSession())
             using (VideoReader reader = VideoReader.FromVideoInfo(video, videoFrom))
             {
-                byte[] pixels = new byte[reader.Width2 * reader.Height2 * 3];
+                byte[] pixels = new byte[reader.Width * reader.Height * 3];
                 for (int index = 0; index < frameCount && !cancellationToken.IsCancellationRequested; index++)
                 {
                     // When the video runs out early, tracking stops, and the keys collected so far
@@ -132,10 +132,10 @@ namespace Brilemex
 
                     ImageChunk chunk = new ImageChunk
                     {
-                        Height = reader.Width2,
-                        Width = reader.Height2,
+                        Height = reader.Width,
+                        Width = reader.Height,
                         Pixels = pixels,
-                        Index = Mathf.RoundToInt(reader.FrameRate2.FramesToSeconds(index) * 1000f)
+                        Index = Mathf.RoundToInt(reader.FrameRate.FramesToSeconds(index) * 1000f)
                     };
                     BlendShapeWeights weights = session.Exchange(chunk);
                     // The frame is a local copy for each pass, so each deferred key keeps its own

@@ -125,7 +125,7 @@ namespace Brilemex
         private (Skeleton, Skeleton) Track(VideoAnimationAsset asset, int frame)
         {
             float time = asset.FrameRate.FramesToSeconds(frame);
-            (Skeleton, Skeleton) result = Estimator.TrackPoseAtTime(_reader!.Width2, _reader.Height2, _frame!, time, false);
+            (Skeleton, Skeleton) result = Estimator.TrackPoseAtTime(_reader!.Width, _reader.Height, _frame!, time, false);
             if (_needsReset)
             {
                 _smoother?.Reset();

@@ -175,23 +175,23 @@ namespace Brilemex
         /// <summary>
         /// Gets the frame rate of the video
         /// </summary>
-        public Timebase FrameRate2 => frameRate;
+        public Timebase FrameRate => frameRate;
 
         /// <summary>
         /// Gets the width of the video in pixels
         /// </summary>
-        public int Width2 => width;
+        public int Width => width;
 
         /// <summary>
         /// Gets the height of the video in pixels
         /// </summary>
-        public int Height2 => height;
+        public int Height => height;
 
-        Timebase IVideoReader.FrameRate => FrameRate2;
+        Timebase IVideoReader.FrameRate => FrameRate;
 
-        int IVideoReader.Width => Width2;
+        int IVideoReader.Width => Width;
 
-        int IVideoReader.Height => Height2;
+        int IVideoReader.Height => Height;
 
         /// <summary>
         /// Probes the width, height, frame rate and frame count of the video
@@ -327,7 +327,7 @@ namespace Brilemex
         public byte[] ReadFrame()
         {
             // One rgb24 frame: width times height times 3 bytes.
-            byte[] array = new byte[Width2 * Height2 * 3];
+            byte[] array = new byte[Width * Height * 3];
             int bytesRead = 0;
             int remainingBytes = array.Length;
 
@@ -357,9 +357,9 @@ namespace Brilemex
         /// </summary>
         public bool ReadFrame(ref byte[] target)
         {
-            if (target == null || target.Length != Width2 * Height2 * 3)
+            if (target == null || target.Length != Width * Height * 3)
             {
-                target = new byte[Width2 * Height2 * 3];
+                target = new byte[Width * Height * 3];
             }
 
             int bytesRead = 0;

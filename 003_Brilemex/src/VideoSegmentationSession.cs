@@ -412,7 +412,7 @@ namespace Brilemex {
 
               (Skeleton, Skeleton)[] persons;
               using (var tracker = MultiCameraTracker.Create(calibration.Intrinsics, calibration.Extrinsics)) {
-                persons = tracker.SamplePosePairs(videoReader.Width2, videoReader.Height2, frameData);
+                persons = tracker.SamplePosePairs(videoReader.Width, videoReader.Height, frameData);
               }
 
               for (var personIndex = 0; personIndex < persons.Length; personIndex++) {
@@ -420,8 +420,8 @@ namespace Brilemex {
 
                 void AddJoint(int joint) {
                   targetObject.Frames[State.SelectedFrame].Samples.Add(new CursorSample(State.ActiveTool, ImageAldatiaPoseVisualization.ApplyVideoTransformation(new Vector3(
-                    persons[personIndex].Item1[joint].Pde545620fc9649d756d8c652a46052b999d1e124ce14faf68e67b0527c763b53 / (float) videoReader.Width2,
-                    persons[personIndex].Item1[joint].P5e1f4a1d6cc54fb90c7b9f61f9063baf5645d83b8deb3c3d16662d8409d11f2f / (float) videoReader.Height2,
+                    persons[personIndex].Item1[joint].Pde545620fc9649d756d8c652a46052b999d1e124ce14faf68e67b0527c763b53 / (float) videoReader.Width,
+                    persons[personIndex].Item1[joint].P5e1f4a1d6cc54fb90c7b9f61f9063baf5645d83b8deb3c3d16662d8409d11f2f / (float) videoReader.Height,
                     persons[personIndex].Item1[joint].P68c36e9f868c4a46155d204ac24f723336aea24294be54cc4b12b31dce0d9f94
                   ), Video.Transformation), true));
                 }
