@@ -38,20 +38,20 @@ namespace Brilemex
         /// <summary>
         /// The frame rate of the wrapped reader.
         /// </summary>
-        public Timebase FrameRate3 => reader.FrameRate;
+        public Timebase FrameRate => reader.FrameRate;
 
         /// <summary>
         /// Width and height are taken from the wrapped reader.
         /// </summary>
-        public int Width3 => reader.Width;
+        public int Width => reader.Width;
 
-        public int Height3 => reader.Height;
+        public int Height => reader.Height;
 
-        Timebase IVideoReader.FrameRate => FrameRate3;
+        Timebase IVideoReader.FrameRate => FrameRate;
 
-        int IVideoReader.Width => Width3;
+        int IVideoReader.Width => Width;
 
-        int IVideoReader.Height => Height3;
+        int IVideoReader.Height => Height;
 
         private int framesRead;
         /// <summary>
