@@ -95,7 +95,7 @@ namespace Brilemex
                             (rotations));
             }
 
-            IsValid2 = isValid;
+            IsValid = isValid;
             this.rotations = rotations;
         }
 
@@ -105,7 +105,7 @@ namespace Brilemex
             { return Rotations.Length; }
         }
 
-        public bool IsValid2
+        public bool IsValid
         {
             get
             { return isValid; }
@@ -115,7 +115,7 @@ namespace Brilemex
 
         int IBoneRotations.Count => RotationCount;
 
-        bool IBoneRotations.IsValid => IsValid2;
+        bool IBoneRotations.IsValid => IsValid;
 
         private Quaternion[] Rotations
         {
@@ -160,7 +160,7 @@ namespace Brilemex
             return new
                 IsohandPose
                 {
-                    IsValid = IsValid2,
+                    IsValid = IsValid,
                     Rotations = Rotations,
                 };
         }

@@ -143,7 +143,7 @@ namespace Brilemex
             // Every track is evaluated with the same weight, and the pose is marked valid even
             // when nothing has been accumulated since Reset.
             for (int i = 0; i < tracks.Length; i++) pose[i] = tracks[i].Evaluate(weight);
-            pose.IsValid2 = true;
+            pose.IsValid = true;
         }
     }
 }
