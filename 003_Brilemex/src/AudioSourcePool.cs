@@ -129,7 +129,7 @@ namespace Brilemex
             if (key is RuntimeClip clipNode)
             {
                 var motionNode = clipNode.RecordingSettings;
-                if (!motionNode.Audio2)
+                if (!motionNode.Audio)
                     return;
                 // Takes with video media are skipped, as are takes whose recording settings turn
                 // audio off.

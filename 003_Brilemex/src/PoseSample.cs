@@ -334,7 +334,7 @@ public sealed class PoseSample {
 
             foreach (var clip in track.Clips) {
                 if (clip.Avatar == ik && clip.EndFrame > start && clip.Begin < end && clip.Take.AnimationBundle.Face != null) {
-                    return clip.RecordingSettings.Face2;
+                    return clip.RecordingSettings.Face;
                 }
             }
         }

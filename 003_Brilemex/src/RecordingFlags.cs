@@ -13,13 +13,13 @@ namespace Brilemex
 
         public FixedList<bool> HumanBoneFlags => humanBones;
 
-        public bool Audio2
+        public bool Audio
         {
             get => audio.Value;
             set => audio.Value = value;
         }
 
-        public bool Face2
+        public bool Face
         {
             get => face.Value;
             set => face.Value = value;
@@ -27,9 +27,9 @@ namespace Brilemex
 
         IReadOnlyList<bool> IPoseFrame.HumanBones => HumanBoneFlags;
 
-        bool IPoseFrame.Audio => Audio2;
+        bool IPoseFrame.Audio => Audio;
 
-        bool IPoseFrame.Face => Face2;
+        bool IPoseFrame.Face => Face;
 
         /// <summary>
         /// Argument order differs from the settings fields: Facial goes to face, Audio to audio.
@@ -55,8 +55,8 @@ namespace Brilemex
 
         public RecordingFlags(bool face, bool audio, bool humanBonesValue)
         {
-            Face2 = face;
-            Audio2 = audio;
+            Face = face;
+            Audio = audio;
             // Every bone gets the same value; per-bone choices come only through the settings or
             // copy paths.
             for (int i = 0; i < HumanBoneFlags.Count; i++)
@@ -67,30 +67,30 @@ namespace Brilemex
 
         private RecordingFlags(bool face, bool audio, bool[] humanBones)
         {
-            Face2 = face;
-            Audio2 = audio;
+            Face = face;
+            Audio = audio;
             this.humanBones = new FixedList<bool>(humanBones);
         }
 
         private RecordingFlags(bool face, bool audio, FixedList<bool> humanBones)
         {
-            Face2 = face;
-            Audio2 = audio;
+            Face = face;
+            Audio = audio;
             this.humanBones = new FixedList<bool>(humanBones);
         }
 
         /// <summary>
         /// Copies the bone flags so the copy can be edited without touching this instance.
         /// </summary>
-        public RecordingFlags DeepCopy() => new RecordingFlags(Face2, Audio2, new FixedList<bool>(HumanBoneFlags));
+        public RecordingFlags DeepCopy() => new RecordingFlags(Face, Audio, new FixedList<bool>(HumanBoneFlags));
 
         /// <summary>
         /// Writes a fresh bone array, so later flag edits do not change the returned settings.
         /// </summary>
         public Serialization.RecordingSettings ToSettings() => new Serialization.RecordingSettings
         {
-            Facial = Face2,
-            Audio = Audio2,
+            Facial = Face,
+            Audio = Audio,
             HumanBones = HumanBoneFlags.ToArray()
         };
     }

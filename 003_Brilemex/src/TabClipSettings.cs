@@ -85,8 +85,8 @@ namespace Brilemex
             // RecordingSettings.
             foreach (var binding in humanoidBoneSelection.SelectedBones)
                 binding.Toggle.SetIsOnWithoutNotify(Clip.RecordingSettings.HumanBoneFlags[(int)binding.Bone]);
-            loop.SetIsOnWithoutNotify(Clip.RecordingSettings.Audio2);
-            handGesture.SetIsOnWithoutNotify(Clip.RecordingSettings.Face2);
+            loop.SetIsOnWithoutNotify(Clip.RecordingSettings.Audio);
+            handGesture.SetIsOnWithoutNotify(Clip.RecordingSettings.Face);
             mouthShape.SetIsOnWithoutNotify(Clip.Take.AnimationBundle.LipSync != null);
         }
         private void moveToOnValueChanged(int a)
@@ -99,7 +99,7 @@ namespace Brilemex
         private void handGestureOnValueChanged(bool a)
         {
             if (Clip == null) return;
-            Clip.RecordingSettings.Face2 = handGesture.isOn;
+            Clip.RecordingSettings.Face = handGesture.isOn;
         }
         private void boneSelectionOnValueChanged(BoneSelection bone, bool a)
         {
@@ -120,7 +120,7 @@ namespace Brilemex
         private void loopOnValueChanged(bool a)
         {
             if (Clip == null) return;
-            Clip.RecordingSettings.Audio2 = loop.isOn;
+            Clip.RecordingSettings.Audio = loop.isOn;
         }
         private void mouthShapeOnValueChanged(bool a)
         {
