@@ -31,11 +31,11 @@ namespace Brilemex
 
         [NotNull]
         public IReadOnlyList<IndexRange> 
-            Intervals2 => _intervals;
+            Intervals => _intervals;
 
         int IIntervalSet.Count => Count;
 
-        IReadOnlyList<IndexRange> IIntervalSet.Intervals => Intervals2;
+        IReadOnlyList<IndexRange> IIntervalSet.Intervals => Intervals;
 
            public IndexRange this [int   i] => _intervals[ i ];
 
@@ -52,7 +52,7 @@ namespace Brilemex
         public void MergeFrom ([NotNull]
             IntervalSet2 other) =>
             AddIntervals(other
-                .Intervals2);
+                .Intervals);
 
         public void AddIntervals ([NotNull]
             IReadOnlyList<IndexRange> ranges)
