@@ -47,29 +47,29 @@ namespace Brilemex {
 
 		private static object Read(int version, BinaryReader reader) {
 			switch (version) {
-				case 1: return ReadProject11(reader);
-				case 2: return ReadSerializedProject5(reader);
+				case 1: return ReadProjectV1(reader);
+				case 2: return ReadProjectV2(reader);
 				case 3: return DeserializeProject(reader);
-				case 4: return ReadSerializedProject4(reader);
-				case 5: return ReadProject2(reader);
-				case 6: return Deserialize2(reader);
-				case 8: return DeserializeProject2(reader);
-				case 11: return ReadProject3(reader);
-				case 12: return ReadProject13(reader);
-				case 14: return ReadProject8(reader);
-				case 15: return ReadProject7(reader);
+				case 4: return ReadProjectV4(reader);
+				case 5: return ReadProjectV5(reader);
+				case 6: return ReadProjectV6(reader);
+				case 8: return ReadProjectV8(reader);
+				case 11: return ReadProjectV11(reader);
+				case 12: return ReadProjectV12(reader);
+				case 14: return ReadProjectV14(reader);
+				case 15: return ReadProjectV15(reader);
 				case 16: return Deserialize(reader);
-				case 17: return ReadProject6(reader);
-				case 20: return ReadProject5(reader);
-				case 24: return ReadSerializedProject3(reader);
-				case 27: return ReadProject12(reader);
-				case 28: return ReadSerializedProject2(reader);
+				case 17: return ReadProjectV17(reader);
+				case 20: return ReadProjectV20(reader);
+				case 24: return ReadProjectV24(reader);
+				case 27: return ReadProjectV27(reader);
+				case 28: return ReadProjectV28(reader);
 				case 29: return ReadProject(reader);
 				case 30: return ReadSerializedProject(reader);
-				case 31: return ReadProject4(reader);
-				case 32: return ReadProject9(reader);
-				case 36: return ReadProject14(reader);
-				case 38: return DeserializeProject3(reader);
+				case 31: return ReadProjectV31(reader);
+				case 32: return ReadProjectV32(reader);
+				case 36: return ReadProjectV36(reader);
+				case 38: return ReadProjectV38(reader);
 				case 46: return Cb153fc7c1394484e4a781085f4ae1f0d557efe69bc2ec0c78d694492269d1198.Mbed093c7a55c450f9129b14aa90a739d6c3ec2b0a5303606cfecf6851fd57db6(reader);
 				case DefaultCount: return CurrentFormat.ReadProject(reader);
 				default: throw new NotSupportedException($"Project file version {version} has no reader.");

@@ -2,7 +2,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static Serialization.V1.SerializedProject ReadProject11(System.IO.BinaryReader reader)
+        private static Serialization.V1.SerializedProject ReadProjectV1(System.IO.BinaryReader reader)
         {
             // The size is measured once and passed down so every curve in the file takes the same
             // read path.

@@ -12,7 +12,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        unsafe static SerializedProject ReadProject3(BinaryReader reader)
+        unsafe static SerializedProject ReadProjectV11(BinaryReader reader)
         {
             int keyframeSize = Unsafe.SizeOf<Keyframe>();
             if (!Application.isEditor && keyframeSize != 28)

@@ -8,7 +8,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static unsafe global::Brilemex.Serialization.V12.SerializedProject ReadProject13(BinaryReader reader)
+        private static unsafe global::Brilemex.Serialization.V12.SerializedProject ReadProjectV12(BinaryReader reader)
         {
             int sz = System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>();
             if (!Application.isEditor && sz != 28)

@@ -8,7 +8,7 @@ namespace Brilemex
 {
 	public static partial class ProjectDeserializer
 	{
-		private static unsafe SerializedProject ReadProject8( BinaryReader stream )
+		private static unsafe SerializedProject ReadProjectV14( BinaryReader stream )
 		{
 			int keySize = System.Runtime.CompilerServices.Unsafe.SizeOf< Keyframe >();
 			

@@ -10,7 +10,7 @@ namespace Brilemex
     public static partial class ProjectDeserializer
     {
 
-        private static unsafe SerializedProject ReadProject7(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV15(BinaryReader reader)
         {
             int keyframeSize = Unsafe.SizeOf<Keyframe>();
             if (!Application.isEditor && keyframeSize != 28)

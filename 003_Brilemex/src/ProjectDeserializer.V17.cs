@@ -21,7 +21,7 @@ namespace Brilemex
         /// entries. Optional values are stored as a Boolean flag followed by the value only when
         /// the flag is true.
         /// </summary>
-        private static unsafe SerializedProject ReadProject6(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV17(BinaryReader reader)
         {
             // The Keyframe size is measured once and passed to every curve reader, which uses it
             // to choose between a raw block copy and a per-field read.

@@ -19,7 +19,7 @@ namespace Brilemex
 		/// they cannot fit in the remaining data. A short stream in a plain BinaryReader read also
 		/// throws.
 		/// </summary>
-		private static V2.SerializedProject ReadSerializedProject5(BinaryReader r)
+		private static V2.SerializedProject ReadProjectV2(BinaryReader r)
 		{
 			// 28 bytes is the on-disk size of one keyframe: time, value, inTangent, outTangent,
 			// weightedMode as an int, inWeight and outWeight, each 4 bytes (7 × 4 = 28). The fast

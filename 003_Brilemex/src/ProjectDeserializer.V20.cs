@@ -2,7 +2,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static unsafe global::Brilemex.Serialization.V20.SerializedProject ReadProject5(System.IO.BinaryReader reader)
+        private static unsafe global::Brilemex.Serialization.V20.SerializedProject ReadProjectV20(System.IO.BinaryReader reader)
         {
             int _tpl_unity_keyframe_size = System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>();
 

@@ -27,7 +27,7 @@ namespace Brilemex
         /// <summary>
         /// Reads a serialized project from a binary stream.
         /// </summary>
-        private static unsafe SerializedProject ReadSerializedProject3(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV24(BinaryReader reader)
         {
             var keyFrameSize = System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>();
             if (!Application.isEditor && keyFrameSize != 28) 

@@ -20,7 +20,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static unsafe SerializedProject ReadProject12(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV27(BinaryReader reader)
         {
             // The fast curve path depends on this size, so it is measured once and captured by
             // ReadCurve.

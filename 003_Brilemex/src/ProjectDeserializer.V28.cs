@@ -10,7 +10,7 @@ namespace Brilemex
 	/// </summary>
 	public static partial class ProjectDeserializer
 	{
-		private static unsafe global::Brilemex.Serialization.V28.SerializedProject ReadSerializedProject2(BinaryReader reader)
+		private static unsafe global::Brilemex.Serialization.V28.SerializedProject ReadProjectV28(BinaryReader reader)
 		{
 			global::Brilemex.Serialization.V28.SerializedProject result = new global::Brilemex.Serialization.V28.SerializedProject();
 

@@ -14,7 +14,7 @@ namespace Brilemex
         /// its position, type and width. All counts are unsigned 64-bit little-endian values, as
         /// BinaryReader reads them, and strings are BinaryReader length-prefixed strings.
         /// </summary>
-        private static unsafe SerializedProject ReadProject4(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV31(BinaryReader reader)
         {
             // The raw-copy paths below reinterpret file bytes as Keyframe structs. They only run
             // when the in-memory struct is exactly 28 bytes: seven 4-byte fields (time, value,

@@ -9,7 +9,7 @@ namespace Brilemex
 {
 public static partial class ProjectDeserializer
 {
-    private static unsafe SerializedProject ReadProject9(BinaryReader reader)
+    private static unsafe SerializedProject ReadProjectV32(BinaryReader reader)
     {
         var keyframeSize = Unsafe.SizeOf<Keyframe>();
      

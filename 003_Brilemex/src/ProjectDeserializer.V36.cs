@@ -10,7 +10,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private unsafe static SerializedProject ReadProject14(BinaryReader reader)
+        private unsafe static SerializedProject ReadProjectV36(BinaryReader reader)
         {
             var keyframeSize = Unsafe.SizeOf<Keyframe>();
             if (!Application.isEditor && keyframeSize != 28)

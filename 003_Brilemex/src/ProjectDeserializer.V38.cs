@@ -13,7 +13,7 @@ namespace Brilemex
         /// are evaluated left to right, so the order of members inside each initializer block is
         /// also part of the wire format.
         /// </summary>
-        private static unsafe Serialization.V38.SerializedProject DeserializeProject3(System.IO.BinaryReader reader)
+        private static unsafe Serialization.V38.SerializedProject ReadProjectV38(System.IO.BinaryReader reader)
         {
             // Keyframe == 28 bytes layout expected by the fast reader.
             int keyframeSize = System.Runtime.CompilerServices.Unsafe.SizeOf<Keyframe>();

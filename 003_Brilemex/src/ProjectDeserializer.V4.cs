@@ -7,7 +7,7 @@ namespace Brilemex {
         /// timeline. The stream has no section markers, so reordering or skipping any read shifts
         /// every value after it.
         /// </summary>
-        private static global::Brilemex.Serialization.V4.SerializedProject ReadSerializedProject4(System.IO.BinaryReader reader) {
+        private static global::Brilemex.Serialization.V4.SerializedProject ReadProjectV4(System.IO.BinaryReader reader) {
             // The per-key size is measured once here and passed to every curve reader, which uses
             // it to choose between the bulk-copy path and the per-field path.
             int keyframeSize = System.Runtime.CompilerServices.Unsafe.SizeOf<UnityEngine.Keyframe>();

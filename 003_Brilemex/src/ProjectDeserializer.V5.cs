@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Brilemex {
     public static partial class ProjectDeserializer {
-        private static unsafe SerializedProject ReadProject2(System.IO.BinaryReader bf) {
+        private static unsafe SerializedProject ReadProjectV5(System.IO.BinaryReader bf) {
             int sizeOfKeyframe = System.Runtime.CompilerServices.Unsafe.SizeOf<Keyframe>();
             if (!Application.isEditor && sizeOfKeyframe != 28) {
                 Debug.LogWarning($"Keyframe size is {sizeOfKeyframe} bytes, expected 28 bytes. This will affect serialization speed.");

@@ -17,7 +17,7 @@ namespace Brilemex
         /// surfaces as EndOfStreamException, either from BinaryReader itself or from the explicit
         /// length checks below.
         /// </summary>
-        private static unsafe SerializedProject Deserialize2(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV6(BinaryReader reader)
         {
             int keyframeSize = Unsafe.SizeOf<Keyframe>();
             // Outside the editor a layout mismatch only costs speed, not correctness, so it is

@@ -11,7 +11,7 @@ namespace Brilemex
 {
 	public static partial class ProjectDeserializer
 	{
-		private static unsafe SerializedProject DeserializeProject2(BinaryReader reader)
+		private static unsafe SerializedProject ReadProjectV8(BinaryReader reader)
 		{
 			var keyframeSize = Unsafe.SizeOf<Keyframe>();
 			if (!Application.isEditor && keyframeSize != 28)
