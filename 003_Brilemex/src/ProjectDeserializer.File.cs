@@ -49,7 +49,7 @@ namespace Brilemex {
 			switch (version) {
 				case 1: return ReadProjectV1(reader);
 				case 2: return ReadProjectV2(reader);
-				case 3: return DeserializeProject(reader);
+				case 3: return ReadProjectV3(reader);
 				case 4: return ReadProjectV4(reader);
 				case 5: return ReadProjectV5(reader);
 				case 6: return ReadProjectV6(reader);
@@ -58,14 +58,14 @@ namespace Brilemex {
 				case 12: return ReadProjectV12(reader);
 				case 14: return ReadProjectV14(reader);
 				case 15: return ReadProjectV15(reader);
-				case 16: return Deserialize(reader);
+				case 16: return ReadProjectV16(reader);
 				case 17: return ReadProjectV17(reader);
 				case 20: return ReadProjectV20(reader);
 				case 24: return ReadProjectV24(reader);
 				case 27: return ReadProjectV27(reader);
 				case 28: return ReadProjectV28(reader);
-				case 29: return ReadProject(reader);
-				case 30: return ReadSerializedProject(reader);
+				case 29: return ReadProjectV29(reader);
+				case 30: return ReadProjectV30(reader);
 				case 31: return ReadProjectV31(reader);
 				case 32: return ReadProjectV32(reader);
 				case 36: return ReadProjectV36(reader);

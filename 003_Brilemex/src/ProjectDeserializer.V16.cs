@@ -17,7 +17,7 @@ namespace Brilemex {
     /// field order below must match the writer exactly. The format has no tags, so a single misread
     /// shifts every field after it.
     /// </summary>
-    private static SerializedProject Deserialize(BinaryReader reader) {
+    private static SerializedProject ReadProjectV16(BinaryReader reader) {
       int keyframeSize = Unsafe.SizeOf<Keyframe>();
       // The warning is suppressed in the editor. Either way, a size other than 28 falls back to
       // reading each field separately.
@@ -501,7 +501,7 @@ namespace Brilemex {
     private static unsafe AnimationCurve ReadV16Curve(BinaryReader reader, bool copyKeyframes) {
       var curve = new AnimationCurve();
       // The bulk path copies raw stream bytes straight into Keyframe memory. It relies on the
-      // in-memory Keyframe size being exactly 28 bytes, which Deserialize checks before setting
+      // in-memory Keyframe size being exactly 28 bytes, which ReadProjectV16 checks before setting
       // copyKeyframes.
       if (copyKeyframes) {
         var keys = new Keyframe[ReadV16Count(reader, Unsafe.SizeOf<Keyframe>())];

@@ -18,7 +18,7 @@ namespace Brilemex
         /// <summary>
         /// Reads a V29 SerializedProject from a BinaryReader.
         /// </summary>
-        private static SerializedProject ReadProject(BinaryReader reader)
+        private static SerializedProject ReadProjectV29(BinaryReader reader)
         {
             var keyframeSize = SizeOf<Keyframe>();
             if (!Application.isEditor && keyframeSize != 28) {

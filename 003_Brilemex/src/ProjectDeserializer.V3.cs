@@ -8,7 +8,7 @@ namespace Brilemex
 {
     public static partial class ProjectDeserializer
     {
-        private static unsafe SerializedProject DeserializeProject(BinaryReader reader)
+        private static unsafe SerializedProject ReadProjectV3(BinaryReader reader)
         {
             var size = System.Runtime.CompilerServices.Unsafe.SizeOf<Keyframe>();
             if (!UnityEngine.Application.isEditor && size != 28)

@@ -21,7 +21,7 @@ namespace Brilemex
         /// few, or reordering calls, shifts every later read. Strings use BinaryReader's
         /// length-prefixed UTF-8 format.
         /// </summary>
-        private static unsafe SerializedProject ReadSerializedProject(BinaryReader r)
+        private static unsafe SerializedProject ReadProjectV30(BinaryReader r)
         {
             // With any other Keyframe size, ReadCurve falls back to reading each field separately,
             // which is slower but reads the same bytes. The warning is only logged outside the
