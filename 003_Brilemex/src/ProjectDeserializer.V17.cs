@@ -41,7 +41,7 @@ namespace Brilemex
                 var collection = new List<HumanAnimation>();
                 for (ulong i = 0; i < collectionCount; i++)
                 {
-                    var item = DeserializeHumanAnimation6(reader, sizeOfKeyframe);
+                    var item = DeserializeHumanAnimationV17(reader, sizeOfKeyframe);
                     collection.Add(item);
                 }
                 result.HumanAnimations = collection;
@@ -53,7 +53,7 @@ namespace Brilemex
                 var collection = new List<FacialAnimation>();
                 for (ulong i = 0; i < collectionCount; i++)
                 {
-                    var item = DeserializeFacialAnimation6(reader, sizeOfKeyframe);
+                    var item = DeserializeFacialAnimationV17(reader, sizeOfKeyframe);
                     collection.Add(item);
                 }
                 result.FacialAnimations = collection;
@@ -65,7 +65,7 @@ namespace Brilemex
                 var collection = new List<LipSyncAnimation>();
                 for (ulong i = 0; i < collectionCount; i++)
                 {
-                    var item = DeserializeLipSyncAnimation6(reader, sizeOfKeyframe);
+                    var item = DeserializeLipSyncAnimationV17(reader, sizeOfKeyframe);
                     collection.Add(item);
                 }
                 result.LipSyncAnimations = collection;
@@ -118,7 +118,7 @@ namespace Brilemex
                         for (ulong j = 0; j < collectionCount1; j++)
                         {
                             PositionAnimation item1;
-                            item1 = DeserializePositionAnimation6(reader, sizeOfKeyframe);
+                            item1 = DeserializePositionAnimationV17(reader, sizeOfKeyframe);
                             collection1[j] = item1;
                         }
                         item.PositionAnimations = collection1;
@@ -222,7 +222,7 @@ namespace Brilemex
                             for (ulong j = 0; j < LandmarksAnimationCount; j++)
                             {
                                 LandmarkAnimation item1;
-                                item1 = DeserializeLandmarkAnimation6(reader, sizeOfKeyframe);
+                                item1 = DeserializeLandmarkAnimationV17(reader, sizeOfKeyframe);
                                 LandmarksAnimation[j] = item1;
                             }
                             Mocap.LandmarksAnimation = LandmarksAnimation;
@@ -729,7 +729,7 @@ namespace Brilemex
     /// Every curve in the project passes through here, so its byte layout fixes the layout of all
     /// animation data.
     /// </summary>
-    private static unsafe AnimationCurve DeserializeAnimationCurve6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe AnimationCurve DeserializeAnimationCurveV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new AnimationCurve();
         // A Keyframe of 28 bytes matches the on-disk record of seven 4-byte fields (time, value,
@@ -795,7 +795,7 @@ namespace Brilemex
     /// hand, right hand. Each pose is three position curves followed by four rotation curves, X, Y,
     /// Z, W.
     /// </summary>
-    private static unsafe HumanAnimation DeserializeHumanAnimation6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe HumanAnimation DeserializeHumanAnimationV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new HumanAnimation();
         item.Id = reader.ReadInt32();
@@ -807,7 +807,7 @@ namespace Brilemex
             for (ulong j = 0; j < MusclesCount; j++)
             {
                 AnimationCurve item1;
-                item1 = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                item1 = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 Muscles[j] = item1;
             }
             item.Muscles = Muscles;
@@ -816,17 +816,17 @@ namespace Brilemex
             var Body = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 Body.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 Body.Rotation = Rotation;
             }
             item.Body = Body;
@@ -835,17 +835,17 @@ namespace Brilemex
             var LeftFoot = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 LeftFoot.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 LeftFoot.Rotation = Rotation;
             }
             item.LeftFoot = LeftFoot;
@@ -854,17 +854,17 @@ namespace Brilemex
             var RightFoot = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 RightFoot.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 RightFoot.Rotation = Rotation;
             }
             item.RightFoot = RightFoot;
@@ -873,17 +873,17 @@ namespace Brilemex
             var LeftHand = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 LeftHand.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 LeftHand.Rotation = Rotation;
             }
             item.LeftHand = LeftHand;
@@ -892,17 +892,17 @@ namespace Brilemex
             var RightHand = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 RightHand.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 RightHand.Rotation = Rotation;
             }
             item.RightHand = RightHand;
@@ -914,7 +914,7 @@ namespace Brilemex
     /// Facial data is read as its ID, its duration, the named blend-shape curves, the head pose,
     /// the camera pose and then both eye rotations.
     /// </summary>
-    private static unsafe FacialAnimation DeserializeFacialAnimation6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe FacialAnimation DeserializeFacialAnimationV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new FacialAnimation();
         item.Id = reader.ReadInt32();
@@ -927,7 +927,7 @@ namespace Brilemex
                 (string Name, AnimationCurve Curve) item1;
                 {
                     var Name = reader.ReadString();
-                    var Curve = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                    var Curve = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                     item1 = (Name, Curve);
                 }
 
@@ -939,17 +939,17 @@ namespace Brilemex
             var HeadPose = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 HeadPose.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 HeadPose.Rotation = Rotation;
             }
             item.HeadPose = HeadPose;
@@ -958,41 +958,41 @@ namespace Brilemex
             var CameraPose = new PoseAnimation();
             {
                 var Position = new PositionAnimation();
-                Position.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Position.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Position.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Position.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 CameraPose.Position = Position;
             }
             {
                 var Rotation = new RotationAnimation();
-                Rotation.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-                Rotation.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                Rotation.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+                Rotation.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                 CameraPose.Rotation = Rotation;
             }
             item.CameraPose = CameraPose;
         }
         {
             var LeftEye = new RotationAnimation();
-            LeftEye.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            LeftEye.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            LeftEye.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            LeftEye.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+            LeftEye.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            LeftEye.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            LeftEye.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            LeftEye.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
             item.LeftEye = LeftEye;
         }
         {
             var RightEye = new RotationAnimation();
-            RightEye.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            RightEye.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            RightEye.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-            RightEye.W = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+            RightEye.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            RightEye.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            RightEye.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+            RightEye.W = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
             item.RightEye = RightEye;
         }
         return item;
     }
 
-    private static unsafe LipSyncAnimation DeserializeLipSyncAnimation6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe LipSyncAnimation DeserializeLipSyncAnimationV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new LipSyncAnimation();
         item.Id = reader.ReadInt32();
@@ -1004,7 +1004,7 @@ namespace Brilemex
                 (string Name, AnimationCurve Curve) item1;
                 {
                     var Name = reader.ReadString();
-                    var Curve = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+                    var Curve = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
                     item1 = (Name, Curve);
                 }
 
@@ -1021,25 +1021,25 @@ namespace Brilemex
     /// <summary>
     /// Reads three curves in X, Y, Z order.
     /// </summary>
-    private static unsafe PositionAnimation DeserializePositionAnimation6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe PositionAnimation DeserializePositionAnimationV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new PositionAnimation();
-        item.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-        item.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-        item.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+        item.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+        item.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+        item.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
         return item;
     }
 
     /// <summary>
     /// Reads four curves: X, Y, Z and then Visibility.
     /// </summary>
-    private static unsafe LandmarkAnimation DeserializeLandmarkAnimation6(BinaryReader reader, int sizeOfKeyframe)
+    private static unsafe LandmarkAnimation DeserializeLandmarkAnimationV17(BinaryReader reader, int sizeOfKeyframe)
     {
         var item = new LandmarkAnimation();
-        item.X = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-        item.Y = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-        item.Z = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
-        item.Visibility = DeserializeAnimationCurve6(reader, sizeOfKeyframe);
+        item.X = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+        item.Y = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+        item.Z = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
+        item.Visibility = DeserializeAnimationCurveV17(reader, sizeOfKeyframe);
         return item;
     }
     }
