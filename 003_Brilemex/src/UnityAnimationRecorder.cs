@@ -61,23 +61,6 @@ namespace Brilemex
             }
         }
 
-        private static Vector3 XorVector(Vector3 left, Vector3 right)
-        {
-            return new Vector3(XorFloat(left.x, right.x), XorFloat(left.y, right.y), XorFloat(left.z, right.z));
-        }
-        private static Quaternion XorQuaternion(Quaternion left, Quaternion right)
-        {
-            return new Quaternion(XorFloat(left.x, right.x), XorFloat(left.y, right.y), XorFloat(left.z, right.z), XorFloat(left.w, right.w));
-        }
-        private static unsafe float XorFloat(float left, float right)
-        {
-            // Reinterprets each float's raw 32 bits as a uint and XORs them bit for bit; this is
-            // not arithmetic addition. Combining a component with itself gives +0.0, and XOR with
-            // +0.0 leaves the other value unchanged.
-            uint addedValue = *(uint*)&left ^ *(uint*)&right;
-            return *(float*)&addedValue;
-        }
-
         public static HumanPoseOffset Identity => identity;
         /// <summary>
         /// One identity rotation per human bone, with a zero root offset.
