@@ -47,12 +47,6 @@ namespace Brilemex
 
         public int Height => reader.Height;
 
-        Timebase IVideoReader.FrameRate => FrameRate;
-
-        int IVideoReader.Width => Width;
-
-        int IVideoReader.Height => Height;
-
         private int framesRead;
         /// <summary>
         /// The number of frames this reader has read successfully.

@@ -115,8 +115,6 @@ namespace Brilemex
 
         int IBoneRotations.Count => RotationCount;
 
-        bool IBoneRotations.IsValid => IsValid;
-
         private Quaternion[] Rotations
         {
             get

@@ -33,10 +33,6 @@ namespace Brilemex
         public IReadOnlyList<IndexRange> 
             Intervals => _intervals;
 
-        int IIntervalSet.Count => Count;
-
-        IReadOnlyList<IndexRange> IIntervalSet.Intervals => Intervals;
-
            public IndexRange this [int   i] => _intervals[ i ];
 
 

@@ -27,10 +27,6 @@ namespace Brilemex
 
         IReadOnlyList<bool> IPoseFrame.HumanBones => HumanBoneFlags;
 
-        bool IPoseFrame.Audio => Audio;
-
-        bool IPoseFrame.Face => Face;
-
         /// <summary>
         /// Argument order differs from the settings fields: Facial goes to face, Audio to audio.
         /// </summary>

@@ -168,8 +168,6 @@ namespace Brilemex {
 
         public readonly IReadOnlyList<int> ToeTips => ToeTipIndices;
 
-        readonly int IItemList.Count => Count;
-
         readonly IReadOnlyList<int> IHumanoidSkeleton.JointsTouchingGroundInTPose => ToeTipIndices;
 
         public Landmark Belly { get; set; }

@@ -187,12 +187,6 @@ namespace Brilemex
         /// </summary>
         public int Height => height;
 
-        Timebase IVideoReader.FrameRate => FrameRate;
-
-        int IVideoReader.Width => Width;
-
-        int IVideoReader.Height => Height;
-
         /// <summary>
         /// Probes the width, height, frame rate and frame count of the video
         /// </summary>
