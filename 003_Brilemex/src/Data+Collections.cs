@@ -523,9 +523,19 @@ namespace Brilemex
         public TValue this[TKey key]
         {
             get => items[key].Value;
-            // The setter writes into an existing cell, so a missing key throws instead of adding.
-            // New keys enter only through Add, which keeps the count correct.
-            set => items[key].Value = value;
+            // The setter writes into an existing cell; a missing key goes through Add, which keeps
+            // the count correct.
+            set
+            {
+                if (items.TryGetValue(key, out var cell))
+                {
+                    cell.Value = value;
+                }
+                else
+                {
+                    Add(key, value);
+                }
+            }
         }
 
         ICollection<TKey> IDictionary<TKey, TValue>.Keys => items.Keys;
