@@ -28,8 +28,8 @@ namespace Brilemex {
     }
 
     [NotNull] public static Matrix4x4[] AlignAll([NotNull] List<double[,]> shapes, bool relativeToFirst = false, double tolerance = 1E-8, int maxIterations = 1024, bool keepScale = false) {
-      // A single set is returned unchanged as the identity. An empty list falls through and
-      // returns an empty array.
+      // A single set is returned unchanged as the identity; an empty list gives an empty array.
+      if (shapes.Count == 0) return new Matrix4x4[0];
       if (shapes.Count == 1) return new[] {Matrix4x4.identity};
       double[,] mean = null;
       Matrix4x4[] transforms = new Matrix4x4[shapes.Count];
