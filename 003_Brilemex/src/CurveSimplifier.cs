@@ -68,7 +68,7 @@ namespace Brilemex
                         var timeDelta = positions[j] - positions[j - 1];
 
                         velocities[j] =
-                            Math.Abs(accels[j - 1] - accels[j]) /
+                            (values[j - 1].Position - values[j].Position).magnitude /
                             timeDelta;
 
                         if (velocities[j] >= FirstDerivativeThreshold)
