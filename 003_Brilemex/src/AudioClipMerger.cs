@@ -58,24 +58,24 @@ namespace Brilemex
             {
                 var clip = audioClip.Take.AnimationBundle.Audio.Clip;
                 clip.GetData(audioClipData, 0);
-                // Indices count interleaved samples, so seconds are multiplied by frequency and
-                // channels; 0.5 s at 48000 Hz stereo is 48000.
+                // Indices count interleaved samples, so seconds are rounded to whole sample frames
+                // and then multiplied by channels; 0.5 s at 48000 Hz stereo is 48000.
                 int audioClipStart = Mathf.RoundToInt(
-                    audioClip.CroppedStartSeconds * clip.frequency * clip.channels
-                ); // audioClipStart is the index in a clip at which the desired part of audio starts
+                    audioClip.CroppedStartSeconds * clip.frequency
+                ) * clip.channels; // audioClipStart is the index in a clip at which the desired part of audio starts
                 audioClipStart = Math.Max(audioClipStart, 0);
                 // The end is capped one below the clip's total sample count; the copy length is
                 // end minus start.
                 int audioClipLength = Math.Min(
                                           Mathf.RoundToInt(
-                                              audioClip.CroppedEndSeconds * clip.frequency * clip.channels
-                                          ), clip.samples * clip.channels - 1
+                                              audioClip.CroppedEndSeconds * clip.frequency
+                                          ) * clip.channels, clip.samples * clip.channels - 1
                                       ) -
                                       audioClipStart; // number of indices to copy
 
                 int indexInMergedSDataForData = Mathf.RoundToInt(
-                    audioClip.BeginSeconds * audioClipFrequency * audioClipChannelCount
-                ); // the index in mergedData at which the clip should start
+                    audioClip.BeginSeconds * audioClipFrequency
+                ) * audioClipChannelCount; // the index in mergedData at which the clip should start
                 // Overlapping clips are not mixed; a later clip in the list overwrites an earlier
                 // one.
                 Array.Copy(
@@ -97,13 +97,13 @@ namespace Brilemex
 
             int startIndex = Mathf.RoundToInt(
                 timeline.FrameRate.FramesToSeconds(inFrame) *
-                audioClipFrequency * audioClipChannelCount
-            );
+                audioClipFrequency
+            ) * audioClipChannelCount;
 
             int lengthToCopy = Mathf.RoundToInt(
                 timeline.FrameRate.FramesToSeconds(outFrame) *
-                audioClipFrequency * audioClipChannelCount
-            ) - startIndex;
+                audioClipFrequency
+            ) * audioClipChannelCount - startIndex;
             // Rounding can push the end past the merged buffer, so the copy is shortened to fit
             // what is left.
             if (lengthToCopy > (mergedData.Length - startIndex))

@@ -79,5 +79,21 @@ namespace Brilemex.Tests {
 			Assert.Equal(0.1f, data[0], 5);
 			Assert.Equal(0.199f, data[99], 5);
 		}
+
+		[Fact]
+		public void ExportedStereoAudioKeepsItsChannelsWhenTheClipStartsBetweenSamples() {
+			var rate = new Timebase(30);
+			// One second of 45 Hz stereo, left 1 and right -1: a frame at 30 fps is 1.5 sample frames.
+			var audio = AudioClip.Create("take", 45, 2, 45, false);
+			audio.SetData(Enumerable.Range(0, 90).Select(i => i % 2 == 0 ? 1f : -1f).ToArray(), 0);
+			var take = new PlayableTake(null, "take", new AnimationSet(rate, audio: new AudioTrack(audio)));
+			var clip = new RuntimeClip("clip", 1, take.BundleFrame, new RecordingFlags(true), take, new float[0], rate);
+			var timeline = new TimelineController(rate);
+			timeline.Tracks.Add(new TimelineTrack("Track 1", rate, new List<RuntimeClip> { clip }));
+
+			var (_, _, data) = AudioClipMerger.MergeToSamples(timeline, new List<RuntimeClip> { clip });
+
+			Assert.Equal((1f, -1f), (data[0], data[1]));
+		}
 	}
 }
