@@ -22,9 +22,6 @@ namespace Brilemex
             public LoadSession([JetBrains.Annotations.NotNull] ModelLoader loadedModels, bool enableAldatia)
             {
                 loader = loadedModels;
-                // Set before touching the model, so StartSession and RecreateModels reject a
-                // second caller even if loading throws.
-                loadedModels.sessionActive = true;
                 if (enableAldatia)
                 {
                     CurrentModel = loadedModels.models.GetValidValue();
@@ -35,6 +32,9 @@ namespace Brilemex
                     // disposed.
                     suppression = loadedModels.models.Suppress();
                 }
+                // Set once the model is taken, so StartSession and RecreateModels reject a second
+                // caller, and a load that throws leaves no session open.
+                loadedModels.sessionActive = true;
             }
             
             [JetBrains.Annotations.NotNull] private readonly ModelLoader loader;
