@@ -126,9 +126,9 @@ namespace Brilemex
             // The editor runs the source script while builds ship only the compiled .pyc.
             _startInfo.ArgumentList.Add(Path.GetFullPath(Path.Combine(applicationPath, "modules", "force",
                 Application.isEditor ? "force.py" : "force.pyc")));
-            // Added as one argument, so the whole string reaches the script as a single argv entry
-            // even if it contains spaces.
-            _startInfo.ArgumentList.Add(arguments);
+            // Each space-separated argument reaches the script as its own argv entry.
+            foreach (var argument in arguments.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                _startInfo.ArgumentList.Add(argument);
 
             // Start process and return handle
             return Process.Start(_startInfo);
