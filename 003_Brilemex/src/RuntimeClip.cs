@@ -511,7 +511,7 @@ namespace Brilemex
                 if (_fittingTasks.TryGetValue(regionPoses.Region, out CoroutineRunner2 task) && task != null &&
                     !task.HasFinished)
                 {
-                    project.Layout.CancelTask(task);
+                    project?.Layout.CancelTask(task);
                 }
             }
         }
