@@ -567,7 +567,7 @@ namespace Brilemex
                 if (_fittingTasks.TryGetValue(region, out CoroutineRunner2 task) && task != null &&
                     !task.HasFinished)
                 {
-                    project.Layout.CancelTask(task);
+                    project?.Layout.CancelTask(task);
                 }
             }
         }
