@@ -87,9 +87,13 @@ namespace Brilemex
 
         private IEnumerator CopyPoseCoroutine()
         {
+            // StartCoroutine runs the first step at once: waiting a frame lets CopyClip set the
+            // handle before any exit below clears it.
+            yield return null;
             if (Clip.Avatar == null)
             {
                 UI.Notification("The selected clip does not have rig attached.");
+                _copyPoseCoroutine = null;
                 yield break;
             }
             var session = _filter.ConnectionManager.Session;
@@ -97,6 +101,7 @@ namespace Brilemex
             if (session == null)
             {
                 UI.Notification("Not connected to a DCC.");
+                _copyPoseCoroutine = null;
                 yield break;
             }
             var leftFrame = Clip.Begin;
@@ -115,6 +120,7 @@ namespace Brilemex
             var exportTime = TimeSpan.FromSeconds(_playback.Converter.FramesToSeconds(lastFrame - firstFrame));
             if (!ExportLimitPolicy.TryReserveExportTime(Project, exportTime))
             {
+                _copyPoseCoroutine = null;
                 yield break;
             }
             if (rig.PluginType == "UNITY")
@@ -249,8 +255,7 @@ namespace Brilemex
                 {
                     UI.Notification("Failed to send to DCC.");
                     Debug.LogException(exception);
-                    // The handle is cleared on every exit after it was set, so CopyClip can start
-                    // a new copy. The early exits before this point skip that step.
+                    // The handle is cleared on every exit, so CopyClip can start a new copy.
                     _copyPoseCoroutine = null;
                     yield break;
                 }
@@ -264,6 +269,7 @@ namespace Brilemex
             if (Clip.CountPopulatedRegions() == 0)
             {
                 UI.Notification("The selected clip does not have any key or breakdown frames.");
+                _copyPoseCoroutine = null;
                 yield break;
             }
             using (var progress = LoadingOverlay.Display(false, null, null))

@@ -154,13 +154,14 @@ namespace Brilemex.Tests {
 		}
 
 		/// <summary>The pose-extraction tab's "Copy to DCC" button.</summary>
-		private void CopyToDcc() {
+		private UnityEngine.UI.Button CopyToDcc() {
 			var tab = new GameObject("TabPoseExtraction").AddComponent<TabPoseExtraction>();
 			tabs.Add(tab.gameObject);
 			Scenes.GetMethod("Wire", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { tab });
 			PlayerLoop.RunFrame();
 			var button = (UnityEngine.UI.Button)typeof(TabPoseExtraction).GetProperty("BtnCopyClip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab);
 			button.onClick.Invoke();
+			return button;
 		}
 
 		[Fact]
@@ -175,6 +176,24 @@ namespace Brilemex.Tests {
 				Assert.True(Frames(() => Shown("Sent to DCC.") && Printed("CurveSet") != null));
 				// Root, hands and feet (3 position and 4 rotation curves each), then the muscles; a key a frame.
 				Assert.Equal($"CurveSet \"walk\": {35 + HumanTrait.MuscleCount} curves, RootT.x 3 keys, first (time, value) (0, 0.5)", Printed("CurveSet"));
+			}
+			finally {
+				project.ProjectData.ClearSelectedClips();
+				project.ProjectData.Brilemexs.Remove(rig);
+			}
+		}
+
+		[Fact]
+		public void ASecondCopyToAUnityPluginIsSentToo() {
+			var rig = Character();
+			Plugin();
+			Assert.True(Frames(() => project.Filter.Connected));
+			SelectedClip(rig);
+			try {
+				var copy = CopyToDcc();
+				Assert.True(Frames(() => Count("CurveSet") == 1));
+				copy.onClick.Invoke();
+				Assert.True(Frames(() => Count("CurveSet") == 2));
 			}
 			finally {
 				project.ProjectData.ClearSelectedClips();
