@@ -301,7 +301,7 @@ namespace Brilemex
 #endif
             // Calibration without segmentation works on the frame currently shown in the cache,
             // not on the whole take.
-            Layout.StartTask(Mode.CalibrateFrame(takeToCalibrate, Mode.Cache.CurrentFrame));
+            Layout.EnqueueTask(Mode.CalibrateFrame(takeToCalibrate, Mode.Cache.CurrentFrame));
         }
 
         /// <summary>

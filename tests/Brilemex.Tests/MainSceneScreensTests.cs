@@ -124,6 +124,18 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void CalibrateOnATakeOfOnePersonCalibratesItWithoutAsking() {
+			using var player = new Player(dir, null, "-v", files.Video("a.mp4", 320, 240, 30, 20));
+			player.Send("click FlatUI/leftPanel/cts/m_MenuNavigator/parent/m_DownloadsTab/mainButton");
+			player.Tree("FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content", "NameText \"a.mp4\"");
+			player.Send("click FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content/takePrefab(Clone)");
+			player.Send("click FlatUI/contextPanel/TakePreview/takeInfo/_calibrator/_button");
+			player.Wait(() => player.Output.Contains("Calibration successful.") || player.Output.Contains("[Error]"), "calibration");
+			Assert.DoesNotContain("[Error]", player.Output);
+			Assert.DoesNotContain("Run Segmentation?", player.Output);
+		}
+
+		[Fact]
 		public void ASkyboxImageWithoutDepthIsImportedSavedAndReopened() {
 			var sky = Path.Combine(dir, "sky.png");
 			File.WriteAllBytes(sky, UnityEngine.ImageConversion.EncodeToPNG(new UnityEngine.Texture2D(8, 4)));

@@ -8,7 +8,7 @@ namespace Brilemex.Tests {
 	/// through Debian's ffmpeg as the "video" module and the worker and native engine stand-ins.</summary>
 	public partial class PlayerTests {
 		/// <summary>A test-pattern video of the size, rate and frame count.</summary>
-		private string Video(string name, int width, int height, int rate, int frames) {
+		internal string Video(string name, int width, int height, int rate, int frames) {
 			var start = new ProcessStartInfo("ffmpeg") { UseShellExecute = false, RedirectStandardError = true };
 			foreach (var a in new[] { "-v", "error", "-f", "lavfi", "-i", $"testsrc=size={width}x{height}:rate={rate}", "-frames:v", $"{frames}", "-pix_fmt", "yuv420p", File(name) })
 				start.ArgumentList.Add(a);
