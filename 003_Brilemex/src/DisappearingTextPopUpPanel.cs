@@ -40,6 +40,10 @@ namespace Brilemex
 			UI.NotificationRequested += OnConfirmationRequested;
 		}
 
+		private void OnDestroy() {
+			UI.NotificationRequested -= OnConfirmationRequested;
+		}
+
 		private void OnDisable() {
 			DoneButton.onClick.RemoveListener(OnClick);
 		}

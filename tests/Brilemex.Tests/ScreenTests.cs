@@ -65,6 +65,23 @@ namespace Brilemex.Tests
         }
 
         [Fact]
+        public void NotificationPanel_HearsNoNotificationOnceDestroyed()
+        {
+            var go = new GameObject("DisappearingTextPopUpPanel");
+            go.SetActive(false);
+            var panel = go.AddComponent<DisappearingTextPopUpPanel>();
+            var text = new GameObject("Text").AddComponent<TMPro.TextMeshProUGUI>();
+            typeof(DisappearingTextPopUpPanel).GetField("Text", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(panel, text);
+            typeof(DisappearingTextPopUpPanel).GetField("DoneButton", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(panel, new GameObject("Done").AddComponent<Button>());
+            panel.CustomAwake();
+
+            UI.Notification("Saved");
+            UnityEngine.Object.DestroyImmediate(go); // e.g. its scene is left
+            UI.Notification("Exported");
+            Assert.Equal("Saved", text.text);
+        }
+
+        [Fact]
         public async Task EnteringAnotherFieldAsTheLastEditEndsKeepsShortcutsPaused()
         {
             InputHandlers.IsSuspended = true; // one field's edit ends: shortcuts come back shortly
