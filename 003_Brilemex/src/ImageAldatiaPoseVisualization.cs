@@ -84,11 +84,11 @@ namespace Brilemex
                 case VideoTransformation.Rotate270:
                     return new Vector3(1 - position.y, position.x, position.z);
                 case VideoTransformation.Rotate180:
-                    return new Vector3(1 - position.x, position.y, position.z);
-                case VideoTransformation.FlipX:
-                    return new Vector3(position.x, 1 - position.y, position.z);
-                case VideoTransformation.FlipY:
                     return new Vector3(1 - position.x, 1 - position.y, position.z);
+                case VideoTransformation.FlipX:
+                    return new Vector3(1 - position.x, position.y, position.z);
+                case VideoTransformation.FlipY:
+                    return new Vector3(position.x, 1 - position.y, position.z);
                 case VideoTransformation.Rotate90FlipX:
                     return new Vector3(1 - position.y, 1 - position.x, position.z);
                 case VideoTransformation.Rotate270FlipX:

@@ -84,6 +84,15 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void TheSkeletonOverlayTurnsAndMirrorsAsTheTakesVideo() {
+			var p = new UnityEngine.Vector3(0.2f, 0.7f, 0.5f);
+			UnityEngine.Vector3 On(VideoTransformation t, UnityEngine.Vector3 v) => ImageAldatiaPoseVisualization.ApplyVideoTransformation(v, t);
+			Assert.True(On(VideoTransformation.Rotate180, p) == On(VideoTransformation.Rotate90, On(VideoTransformation.Rotate90, p))); // two quarter turns
+			Assert.True(On(VideoTransformation.FlipX, p) == new UnityEngine.Vector3(0.8f, 0.7f, 0.5f)); // mirrored across
+			Assert.True(On(VideoTransformation.FlipY, p) == On(VideoTransformation.Rotate180, On(VideoTransformation.FlipX, p))); // Rotate180FlipX
+		}
+
+		[Fact]
 		public void ALensWithNegativeAndExponentCellsReadsBackFromItsText() {
 			var lens = new Matrix3x4(-384d, 0d, 160d, 0d, 0d, 384d, -120d, 0d, 0d, 0d, 1d, 1e-20);
 			Assert.True(Matrix3x4.TryParse(lens.ToString(), out var read));
