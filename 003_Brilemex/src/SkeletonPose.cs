@@ -64,8 +64,8 @@ namespace Brilemex
         }
 
         /// <summary>
-        /// Fits around landmark 35 as the centre. Landmarks 2, 1, 3 and 7 appear twice, which gives
-        /// them double weight in the fit compared with 9, 10 and 0. Both lists must keep the same
+        /// Fits around landmark 35 as the centre, against the left eye, ear and mouth corner (2, 1, 3,
+        /// 7, 9), the right ones (5, 4, 6, 8, 10) and the nose (0). Both lists must keep the same
         /// order, because points are paired by position.
         /// </summary>
         private Quaternion HeadRotation()
@@ -79,10 +79,10 @@ namespace Brilemex
                     PoseLibrary.LandmarkPositions[3],
                     PoseLibrary.LandmarkPositions[7],
                     PoseLibrary.LandmarkPositions[9],
-                    PoseLibrary.LandmarkPositions[2],
-                    PoseLibrary.LandmarkPositions[1],
-                    PoseLibrary.LandmarkPositions[3],
-                    PoseLibrary.LandmarkPositions[7],
+                    PoseLibrary.LandmarkPositions[5],
+                    PoseLibrary.LandmarkPositions[4],
+                    PoseLibrary.LandmarkPositions[6],
+                    PoseLibrary.LandmarkPositions[8],
                     PoseLibrary.LandmarkPositions[10],
                     PoseLibrary.LandmarkPositions[0],
                 },
@@ -94,10 +94,10 @@ namespace Brilemex
                     _array[3],
                     _array[7],
                     _array[9],
-                    _array[2],
-                    _array[1],
-                    _array[3],
-                    _array[7],
+                    _array[5],
+                    _array[4],
+                    _array[6],
+                    _array[8],
                     _array[10],
                     _array[0],
                 });
