@@ -203,10 +203,10 @@ namespace Brilemex
             if (eventData.button == PointerEventData.InputButton.Left) TakePanelToShow?.OnEndDrag(eventData);
         }
         
-        public void RotateClockwise()
+        public void RotateCounterClockwise()
         {
-            // Handled as a lookup table over the eight transformation states. Clockwise steps the
-            // quarter-turn state back, for example None becomes Rotate270 and Rotate90 becomes
+            // Handled as a lookup table over the eight transformation states. Counter-clockwise steps
+            // the quarter-turn state back, for example None becomes Rotate270 and Rotate90 becomes
             // None, while FlipX is kept. Any other enum value throws.
             VideoTransformation newVideoTransformation = CurrentSettings.VideoTransformation switch
             {
@@ -228,9 +228,9 @@ namespace Brilemex
             _currentProject.VideoTimeline.SetDirty(true);
         }
 
-        public void RotateCounterClockwise()
+        public void RotateClockwise()
         {
-            // Counter-clockwise steps the quarter-turn state. For example, None becomes Rotate90,
+            // Clockwise steps the quarter-turn state. For example, None becomes Rotate90,
             // Rotate90 becomes Rotate180, and Rotate270 returns to None, while FlipX is kept.
             VideoTransformation newVideoTransformation = CurrentSettings.VideoTransformation switch
             {
