@@ -171,27 +171,12 @@ namespace Brilemex.Tests {
 			Assert.True(Frames(() => project.Filter.Connected));
 			SelectedClip(rig);
 			try {
-				CopyToDcc();
+				var copy = CopyToDcc();
 
 				Assert.True(Frames(() => Shown("Sent to DCC.") && Printed("CurveSet") != null));
 				// Root, hands and feet (3 position and 4 rotation curves each), then the muscles; a key a frame.
 				Assert.Equal($"CurveSet \"walk\": {35 + HumanTrait.MuscleCount} curves, RootT.x 3 keys, first (time, value) (0, 0.5)", Printed("CurveSet"));
-			}
-			finally {
-				project.ProjectData.ClearSelectedClips();
-				project.ProjectData.Brilemexs.Remove(rig);
-			}
-		}
-
-		[Fact]
-		public void ASecondCopyToAUnityPluginIsSentToo() {
-			var rig = Character();
-			Plugin();
-			Assert.True(Frames(() => project.Filter.Connected));
-			SelectedClip(rig);
-			try {
-				var copy = CopyToDcc();
-				Assert.True(Frames(() => Count("CurveSet") == 1));
+				// A second click copies again.
 				copy.onClick.Invoke();
 				Assert.True(Frames(() => Count("CurveSet") == 2));
 			}
