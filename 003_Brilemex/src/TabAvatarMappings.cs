@@ -474,7 +474,8 @@ namespace Brilemex
         private void OnAnimatorScaleChanged()
         {
             // Rig scale 1.0 shows as 100 on the slider; RoundToInt gives whole percent, so 1.234
-            // shows as 123. Assumes a brilemex is loaded.
+            // shows as 123. With no brilemex selected the slider keeps its value.
+            if (_currentProject.ProjectData.SelectedBrilemex is null) return;
             m_BoneMappingGenerateAvatar.progressSlider.SetValueWithoutNotify(Mathf.RoundToInt(_currentProject.ProjectData.SelectedBrilemex.Rig.Scale * 100.0f));
         }
 

@@ -15,15 +15,21 @@ namespace Brilemex.Tests {
 			try { Directory.Delete(dir, true); } catch (IOException) { }
 		}
 
-		/// <summary>A project with the character at this path, opened with its take's clip on the timeline; the track's body row
-		/// is shown and clicked, then the rig, which shows the rig's context.</summary>
-		private MainSceneScreensTests.Player SelectRowAndRig(string character, string fileDialog, out string project) {
+		/// <summary>A project with the character at this path (none: the default one, not selected), opened with its take's clip
+		/// on the timeline; the track's body row is shown and clicked, which shows the rig's context.</summary>
+		private MainSceneScreensTests.Player SelectRow(string character, string fileDialog, out string project) {
 			project = files.WriteProject("a.brilemex", character);
 			var player = new MainSceneScreensTests.Player(dir, fileDialog, "-p", project, "-a", "0");
 			player.Tree("FlatUI/timelinePanel/TrackContainer", "ClipPanel");
 			player.Send("set FlatUI/timelinePanel/trackHeadersHolder/TrackHeader (0)/option2Toggle = on");
 			player.Tree("FlatUI/timelinePanel/TrackContainer", "SalientTrackPanel");
 			player.Send("click FlatUI/timelinePanel/TrackContainer/salientTrackPrefab(Clone)");
+			return player;
+		}
+
+		/// <summary>The row's rig context (<see cref="SelectRow"/>), then the rig clicked in the Rigs tab.</summary>
+		private MainSceneScreensTests.Player SelectRowAndRig(string character, string fileDialog, out string project) {
+			var player = SelectRow(character, fileDialog, out project);
 			player.Send("click FlatUI/leftPanel/cts/m_HomeTab/RigsPanel/Content/recorderPanelPrefab(Clone)");
 			player.Tree("FlatUI/contextPanel", "RigContextPanel");
 			return player;
@@ -42,6 +48,13 @@ namespace Brilemex.Tests {
 			player.Tree("FlatUI/leftPanel/cts/m_HomeTab/RigsPanel/Content", "\"moved.glb\"");
 			player.Send("click FlatUI/menuWindow/Files/TabProject/saveButton");
 			player.Saved(project, p => p.Brilemexs[0].Path == moved);
+		}
+
+		[Fact]
+		public void WithNoRigSelectedTheRigsContextShowsTheMapping() {
+			using var player = SelectRow(null, null, out _);
+			player.Tree(Generate, "valueInputField");
+			Assert.DoesNotContain("NullReferenceException", player.Output);
 		}
 
 		[Fact]
