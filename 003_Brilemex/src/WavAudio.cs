@@ -189,9 +189,9 @@ namespace Brilemex
 					// Write the audio data.
 					for (int i = 0; i < data.Length; i++)
 					{
-						// Values outside [-1, 1) overflow the short cast. 1.0 becomes 32768, which
-						// is outside the 16-bit range.
-						var sample = (short)(data[i] * 32768);
+						// Values are clamped to the 16-bit range before the cast, so 1.0 is written
+						// as 32767 instead of wrapping to -32768.
+						var sample = (short)Mathf.Clamp(data[i] * 32768, short.MinValue, short.MaxValue);
 						binaryWriter.Write(BitConverter.GetBytes(sample));
 					}
 				}

@@ -94,6 +94,10 @@ namespace Brilemex.Tests {
 			var (_, _, data) = AudioClipMerger.MergeToSamples(timeline, new List<RuntimeClip> { clip });
 
 			Assert.Equal((1f, -1f), (data[0], data[1]));
+			// Written to the WAV, full scale 1 is the loudest positive sample, not wrapped to the negative extreme.
+			var wav = Path.Combine(dir, "take.wav");
+			AudioClipMerger.ExportMerged(timeline, new List<RuntimeClip> { clip }, wav);
+			Assert.Equal(short.MaxValue, BitConverter.ToInt16(File.ReadAllBytes(wav), 44));
 		}
 	}
 }
