@@ -47,14 +47,15 @@ namespace Brilemex
             {
                 // Cleared first so the session no longer hands out the model once disposal starts.
                 CurrentModel = null;
+                // A second Dispose finds the flag already cleared and throws rather than silently
+                // passing; cleared before the model is recreated, so a creation that throws leaves
+                // no session open.
+                if (!loader.sessionActive) throw new SessionDisposedException();
+                loader.sessionActive = false;
                 suppression?.Dispose();
                 // Runs after the suppression is released, so the model is valid when the next
                 // session starts.
                 loader.models.GetValidValue();
-                // A second Dispose finds the flag already cleared and throws rather than silently
-                // passing.
-                if (!loader.sessionActive) throw new SessionDisposedException();
-                loader.sessionActive = false;
             }
         }
         
