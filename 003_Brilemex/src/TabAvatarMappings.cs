@@ -588,6 +588,7 @@ namespace Brilemex
         private void OnScaleSliderChanged(float sliderValue)
         {
             Brilemex brilemex = _currentProject.ProjectData.SelectedBrilemex;
+            if (brilemex is null) return;
             foreach (Transform child in brilemex.PoseVisualizer.Animator.transform)
             {
                 // Scales each direct child from the rig's stored skeleton values, not the current
@@ -611,6 +612,7 @@ namespace Brilemex
         {
             // The undoable command is recorded once when dragging ends; changes during the drag
             // only preview the scale.
+            if (_currentProject.ProjectData.SelectedBrilemex is null) return;
             UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(_currentProject.ProjectData.SelectedBrilemex, m_BoneMappingGenerateAvatar.progressSlider.value / 100f));
         }
     }

@@ -51,9 +51,11 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
-		public void WithNoRigSelectedTheRigsContextShowsTheMapping() {
+		public void WithNoRigSelectedTheRigsContextShowsTheMappingAndItsScaleSliderMovesNoRig() {
 			using var player = SelectRow(null, null, out _);
 			player.Tree(Generate, "valueInputField");
+			player.Send($"set {Generate}/progressSlider/valueInputField = 0.5");
+			player.Tree(Generate, "[slider 0.5]");
 			Assert.DoesNotContain("NullReferenceException", player.Output);
 		}
 
