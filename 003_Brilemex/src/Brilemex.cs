@@ -538,7 +538,7 @@ namespace Brilemex
 
             // Humanoid models are rescaled by rebuilding the avatar and refreshing the timeline.
             // Generic models instead scale only the direct children from their stored rig values.
-            if (PoseVisualizer.Animator.avatar.isHuman)
+            if (PoseVisualizer.Animator.isHuman)
             {
                 var avatar = Rig.BuildAvatar();
                 ApplyAvatar(avatar);

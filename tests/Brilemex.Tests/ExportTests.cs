@@ -58,6 +58,23 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
+		public void ScalingAGenericCharacterScalesItsTopBones() {
+			var project = Project();
+			var model = ModelRoot.CreateModel();
+			Chain(model.UseScene("Scene").CreateNode("Crane"), ("Boom", 0, 1));
+			var path = Path.Combine(dir, "crane.glb");
+			model.SaveGLB(path);
+			var rig = project.ImportRig(0, BrilemexModelType.Imported, path, false);
+
+			// The scale slider's command on a rig with no humanoid avatar.
+			UndoHistory.RunCommand(ScaleRigCommand.CreateForRig(rig, 2f));
+
+			Assert.Null(rig.PoseVisualizer.Animator.avatar);
+			Assert.Equal(new Vector3(2f, 2f, 2f), rig.PoseVisualizer.Animator.transform.Find("Crane").localScale);
+			project.ProjectData.Brilemexs.Remove(rig);
+		}
+
+		[Fact]
 		public void ExportedAudioIsTheTimelineBetweenInAndOut() {
 			var rate = new Timebase(30);
 			// Three seconds of 100 Hz mono whose sample i holds i / 1000.
