@@ -240,12 +240,12 @@ namespace Brilemex
 
             if (animator2.avatar != null)
             {
-                // Zeroed muscles and the default bodyRotation put the IK copy into the avatar's
+                // Zeroed muscles and an identity bodyRotation put the IK copy into the avatar's
                 // neutral muscle pose before biped references are auto-detected from its bones.
                 var pose = new HumanPose()
                 {
                     bodyPosition = Vector3.zero,
-                    bodyRotation = default,
+                    bodyRotation = Quaternion.identity,
                     muscles = new float[HumanTrait.MuscleCount],
                 };
                 using (var poseHandler = new HumanPoseHandler(animator2.avatar, animator2.transform))

@@ -54,6 +54,8 @@ namespace Brilemex.Tests {
 			Assert.Equal(path, rig.ResolveModelPath());
 			Assert.True(rig.PoseVisualizer.Animator.isHuman);
 			Assert.Equal("LeftHand", rig.PoseVisualizer.Animator.GetBoneTransform(HumanBodyBones.LeftHand).name);
+			// The full body IK's copy starts in the neutral pose: its body upright, not a zero rotation.
+			Assert.Equal(Quaternion.identity, rig.PoseVisualizer.FullBodyIk.references.pelvis.rotation);
 			project.ProjectData.Brilemexs.Remove(rig);
 		}
 
