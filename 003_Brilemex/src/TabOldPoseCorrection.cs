@@ -270,12 +270,10 @@ namespace Brilemex
 				return;
 			}
 
-			// Sliders are zeroed without notifying, then the zero rotation is applied to the
-			// markers once.
-			offsetSliderX.SetValueWithoutNotify(0);
-			offsetSliderY.SetValueWithoutNotify(0);
-			offsetSliderZ.SetValueWithoutNotify(0);
-			HandleRotationOffsetChanged();
+			// The hand offset slider is zeroed without notifying, then the zero offset is applied
+			// to the first pose target.
+			handOffsetSlider.SetValueWithoutNotify(0);
+			HandleHandOffsetChanged(0);
 			currentProject.PoseTargetController.UpdateAllTargetKeyframes();
 			currentProject.SelectedBrilemexRoot.SetPoseCorrectionEnabled(true);
 		}
