@@ -208,21 +208,21 @@ namespace Brilemex
         }
 
         /// <summary>
-        /// Starts playback forward.
+        /// Inserts the previewed take into the timeline at the playhead.
         /// </summary>
         public void Play()
         {
             project.ActiveTake = BrilemexProject.Mode.Timeline;
-            UndoHistory.RunCommand( new TakeInsertCommand( project, timelinePlayback, false, null, -1, false, false ) );
+            UndoHistory.RunCommand( new TakeInsertCommand( project, timelinePlayback, false, Clip, -1, false, false ) );
         }
 
         /// <summary>
-        /// Starts playback in reverse.
+        /// Ripple-inserts the previewed take into the timeline at the playhead.
         /// </summary>
         public void PlayReversed()
         {
             project.ActiveTake = BrilemexProject.Mode.Timeline;
-            UndoHistory.RunCommand( new TakeInsertCommand( project, timelinePlayback, true, null, -1, false, false ) );
+            UndoHistory.RunCommand( new TakeInsertCommand( project, timelinePlayback, true, Clip, -1, false, false ) );
         }
 
         /// <summary>

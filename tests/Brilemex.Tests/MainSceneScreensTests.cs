@@ -112,7 +112,7 @@ namespace Brilemex.Tests {
 		}
 
 		[Fact]
-		public void AnAudioImportFromTheFileTabIsATakeThatCanBeRenamed() {
+		public void AnAudioImportFromTheFileTabIsATakeThatCanBeRenamedAndInserted() {
 			using var player = new Player(dir, Wav());
 			player.Send("click FlatUI/menuWindow/Files/TabImportOwnAssets/audioButton");
 			player.Send("click FlatUI/leftPanel/cts/m_MenuNavigator/parent/m_DownloadsTab/mainButton");
@@ -121,6 +121,8 @@ namespace Brilemex.Tests {
 			player.Tree("FlatUI/contextPanel/TakePreview", "tfLine [text field \"tone.wav\"]");
 			player.Send("set FlatUI/contextPanel/TakePreview/tfLine = Walk");
 			player.Tree("FlatUI/leftPanel/cts/m_DownloadsTab/TakesPanel/Content", "NameText \"Walk\"");
+			player.Send("click FlatUI/contextPanel/TakePreview/VStack/HStack (1)/InsertNormal (13)");
+			player.Tree("FlatUI/timelinePanel/TrackContainer", "clipPanel(Clone) ClipPanel");
 		}
 
 		[Fact]
